@@ -1,0 +1,11 @@
+namespace LastVersionUA.Microcharts
+{
+    /// <summary>
+    /// Chart layout variants.
+    /// </summary>
+    public enum ExampleChartType
+    {
+        Simple,
+        Series
+    }
+}

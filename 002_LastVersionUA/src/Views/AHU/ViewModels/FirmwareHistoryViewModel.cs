@@ -1,0 +1,75 @@
+using Xamarin.Forms;
+using LastVersionUA.Renderers;
+using LastVersionUA.ViewModels;
+using IxleNo;
+using IxleNo.Networks;
+using IxleNo.ParametrInterfaces;
+using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+
+namespace LastVersionUA.Views.AHU.ViewModels
+{
+    /// <summary>
+    /// Firmware update state for the firmware history screen. Each property raises its change event
+    /// only when its value actually changes.
+    /// </summary>
+    public class FirmwareHistoryViewModel : BaseAHUViewModel
+    {
+        private bool downloadfmw;
+        private bool updateFMVViewIsVisible;
+        private double lastUpdatenumbet;
+        private bool updateFirmvareIsTrue;
+        public bool DownloadFMW
+        {
+            get => downloadfmw;
+            set
+            {
+                if (value != downloadfmw)
+                {
+                    downloadfmw = value;
+                    OnPropertyChanged(nameof(DownloadFMW));
+                }
+            }
+        }
+        public bool UpdateFMVViewIsVisible
+        {
+            get => updateFMVViewIsVisible;
+            set
+            {
+                if (value != updateFMVViewIsVisible)
+                {
+                    updateFMVViewIsVisible = value;
+                    OnPropertyChanged(nameof(UpdateFMVViewIsVisible));
+                }
+            }
+        }
+
+        public double LastUpdateNumber
+        {
+            get => lastUpdatenumbet;
+            set
+            {
+                // This is an exact double comparison, so a recomputed value that differs only by
+                // rounding still counts as a change.
+                if (value != lastUpdatenumbet)
+                {
+                    lastUpdatenumbet = value;
+                    OnPropertyChanged(nameof(LastUpdateNumber));
+                }
+            }
+        }
+
+        public bool UpdateFirmvareIsTrue
+        {
+            get => updateFirmvareIsTrue;
+            set
+            {
+                if (value != updateFirmvareIsTrue)
+                {
+                    updateFirmvareIsTrue = value;
+                    OnPropertyChanged(nameof(UpdateFirmvareIsTrue));
+                }
+            }
+        }
+
+    }
+}

@@ -1,0 +1,28 @@
+using LastVersionUA.Providers;
+using LastVersionUA.Resources;
+using LastVersionUA.ViewModels;
+using LastVersionUA.Views.ContentViews;
+using NLog;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LastVersionUA.Views.Device.Views
+{
+    public partial class WiFiSettingsView : ContentView, Vento.Views.IVentoView
+    {
+        #region Events
+        /// <summary>
+        /// Handlers receive the page to be updated.
+        /// </summary>
+        public delegate void CallPageUpdateDelegate(Page page);
+        #endregion
+
+        #region Static Field
+        /// <summary>
+        /// One logger shared by all instances of this view, named after its class by NLog.
+        /// </summary>
+        static Logger CustomLogger = LogManager.GetCurrentClassLogger();
+        #endregion
+    }
+}

@@ -1,0 +1,24 @@
+using NLog;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using System.Runtime.CompilerServices;
+using Microcharts;
+using SkiaSharp;
+using LastVersionUA.Core;
+using LastVersionUA.Views.Micra.DataTemplates.HelperViews;
+using LastVersionUA.Resources;
+using LastVersionUA.Views.Vento.Views;
+
+namespace LastVersionUA.Views.Micra.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AlarmView : ContentView, IVentoView
+    {
+        /// <summary>
+        /// One logger shared by all AlarmView instances; NLog names it after this class for rule
+        /// filtering.
+        /// </summary>
+        private static Logger CustomLogger = LogManager.GetCurrentClassLogger();
+
+    }
+}

@@ -1,0 +1,18 @@
+using LastVersionUA.Controller;
+using LastVersionUA.Models;
+using LastVersionUA.Renderers;
+using LastVersionUA.Resx;
+using LastVersionUA.Utils;
+using LastVersionUA.Views.Micra.ViewModels;
+using LastVersionUA.Views.Vento.Views;
+using NLog;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LastVersionUA.Views.Micra.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SensorCorrectionView : ContentView, IVentoView
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using LastVersionUA.Interfaces;
+using LastVersionUA.Vento;
+using LastVersionUA.Views.Vento.Views.Common;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LastVersionUA.Views.Vento.Views.Breezy
+{
+    public partial class DeviceScreenView : ContentView, IVentoView
+    {
+        /// <summary>
+        /// Delegate taking the Page to update; callers supply the target page.
+        /// </summary>
+        public delegate void CallPageUpdateDelegate(Page page);
+
+    }
+}

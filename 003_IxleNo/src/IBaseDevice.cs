@@ -1,0 +1,13 @@
+namespace IxleNo
+{
+    /// <summary>
+    /// Интерфейс, представляющий устройство,с вложенным устройством
+    /// </summary>
+    public interface IBaseDevice
+    {
+        /// <summary>
+        /// Конечное устройство, для которого будут применятся все исходящие команды
+        /// </summary>
+        IDevice CurrentDevice { get; set; }
+    }
+}
