@@ -12,7 +12,6 @@ using System.Threading;
 using Xamarin.Forms;
 using LastVersionUA.ViewModels;
 using Xamarin.Forms.Xaml;
-using LastVersionUA.Converter;
 
 namespace LastVersionUA
 {

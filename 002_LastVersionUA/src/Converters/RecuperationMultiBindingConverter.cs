@@ -2,7 +2,7 @@ using LastVersionUA.Extensions;
 using LastVersionUA.Renderers;
 using System;
 using System.Globalization;
-using IxleNo.AddedDevice;
+using static IxleNo.AddedDevice;
 using Xamarin.Forms;
 
 namespace LastVersionUA.Converters

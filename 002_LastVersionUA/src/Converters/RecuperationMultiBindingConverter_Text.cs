@@ -1,8 +1,8 @@
 using System;
 using System.Globalization;
 using LastVersionUA.ViewModels;
-using IxleNo.AddedDevice;
-using IxleNo.Device;
+using static IxleNo.AddedDevice;
+using static IxleNo.Device;
 using Xamarin.Forms;
 
 namespace LastVersionUA.Converters

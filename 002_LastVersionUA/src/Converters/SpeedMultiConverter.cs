@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using IxleNo.AddedDevice;
+using static IxleNo.AddedDevice;
 using Xamarin.Forms;
 
 namespace LastVersionUA.Converters

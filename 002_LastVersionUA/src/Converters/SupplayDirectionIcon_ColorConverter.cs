@@ -1,6 +1,6 @@
 using System;
 using LastVersionUA.ViewModels;
-using IxleNo.Device;
+using static IxleNo.Device;
 using Xamarin.Forms;
 using System.Globalization;
 

@@ -3,7 +3,7 @@ using System;
 using System.Globalization;
 using System.Reflection;
 using System.Resources;
-using IxleNo.AddedDevice;
+using static IxleNo.AddedDevice;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 

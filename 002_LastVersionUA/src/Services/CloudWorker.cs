@@ -1,5 +1,4 @@
 using LastVersionUA.Services.Interfaces;
-using LastVersionUA.Services.Messages;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

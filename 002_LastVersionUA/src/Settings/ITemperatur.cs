@@ -1,4 +1,3 @@
-using static IxleNo.ModbusWork.RegistersAndCoils;
 
 namespace LastVersionUA.Settings
 {

@@ -7,8 +7,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Xml.XPath;
 using System.Net.Http.Headers;
-using LastVersionUA.Database;
-using LastVersionUA.CIP;
 using LastVersionUA.Views;
 using Xamarin.Essentials;
 using Microcharts;
@@ -19,7 +17,6 @@ using Xamarin.Forms.Xaml.Internals;
 using Xamarin.Forms.Xaml;
 using ColorPicker;
 using System.Numerics;
-using Plugin.Geolocator;
 using static LastVersionUA.App;
 
 namespace LastVersionUA.ViewModels

@@ -1,14 +1,5 @@
-using Ixmevio.Models;
-using Ixmevio.Services;
-using Ixmevio.Views;
 using LastVersionUA.Models;
-using LastVersionUA.Models.Device.Energomera;
-using LastVersionUA.Models.Device.Information;
 using LastVersionUA.Services;
-using LastVersionUA.Services.Data;
-using LastVersionUA.Services.DataManages;
-using LastVersionUA.Services.DeviceManages;
-using LastVersionUA.Views.PagesInfo;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Xamarin.Essentials;

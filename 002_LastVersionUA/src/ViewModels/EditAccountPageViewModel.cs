@@ -4,7 +4,7 @@ using System;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static LastVersionUA.Account;
+using LastVersionUA.Account;
 using static LastVersionUA.Account.Status;
 using static LastVersionUA.Others.PatternChecker;
 

@@ -6,10 +6,10 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using IxleNo.AddedDevice;
-using IxleNo.Device;
+using static IxleNo.AddedDevice;
+using static IxleNo.Device;
 using Xamarin.Forms;
-using static LastVersionUA.Account;
+using LastVersionUA.Account;
 using static LastVersionUA.Account.Status;
 using static LastVersionUA.Others.PatternChecker;
 

@@ -3,7 +3,7 @@ using NLog;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static LastVersionUA.Account;
+using LastVersionUA.Account;
 using static LastVersionUA.Account.Status;
 
 namespace LastVersionUA.ViewModels

@@ -3,8 +3,8 @@ using NLog;
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using IxleNo.AddedDevice;
-using IxleNo.Device;
+using static IxleNo.AddedDevice;
+using static IxleNo.Device;
 using Xamarin.Forms;
 
 namespace LastVersionUA.ViewModels

@@ -5,9 +5,9 @@ using LastVersionUA.Interfaces;
 using LastVersionUA.Services;
 using LastVersionUA.Views;
 using LastVersionUA.Views.Vento.ViewModels;
-using IxleNo.AddedDevice;
-using IxleNo.Device;
-using IxleNo.Vento;
+using static IxleNo.AddedDevice;
+using static IxleNo.Device;
+using static IxleNo.Vento;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

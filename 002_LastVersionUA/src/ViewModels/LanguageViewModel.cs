@@ -2,10 +2,10 @@ using LastVersionUA.Localization;
 using LastVersionUA.Services.Interfaces;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
-using IxleNo.AddedDevice;
+using static IxleNo.AddedDevice;
 using LastVersionUA.Services;
 using LastVersionUA.Views.Vento.ViewModels;
-using IxleNo.Device;
+using static IxleNo.Device;
 using System;
 using Newtonsoft.Json;
 

@@ -7,9 +7,7 @@ using Xamarin.Forms;
 using LastVersionUA.Localization;
 using LastVersionUA.Resources;
 using LastVersionUA.Helpers;
-using LastVersionUA.Pages;
 using System.Dynamic;
-using LastVersionUA.Classes;
 
 namespace LastVersionUA.ViewModels
 {

@@ -1,12 +1,8 @@
-using LastVersionUA.Forms;
-using LastVersionUA.Forms.Css;
 using LastVersionUA.Interfaces;
 using LastVersionUA.Models;
-using LastVersionUA.Resourses;
 using LastVersionUA.Services;
 using LastVersionUA.Services.Interfaces;
 using LastVersionUA.Views.ContentViews;
-using LastVersionUA.Views.Css;
 using NLog;
 using System;
 using System.Threading;
@@ -14,7 +10,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static LastVersionUA.ViewModels.CustomEntryViewModel;
 
 namespace LastVersionUA.ViewModels
 {

@@ -2,7 +2,6 @@ using Xamarin.Essentials;
 using LastVersionUA.Interfaces;
 using LastVersionUA.Models;
 using LastVersionUA.ViewModels;
-using LogicFileUA;
 using NLog;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;

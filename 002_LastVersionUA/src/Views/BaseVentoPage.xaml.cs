@@ -12,7 +12,7 @@ using Xamarin.Forms.Xaml;
 using LastVersionUA.ViewModels;
 using NLog;
 using LastVersionUA.Views.Vento.Views;
-using IxleNo.Device;
+using static IxleNo.Device;
 using LastVersionUA.Views.Vento.ViewModels;
 using LastVersionUA.Search;
 using LastVersionUA.Extensions;

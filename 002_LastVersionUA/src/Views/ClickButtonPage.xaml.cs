@@ -12,8 +12,8 @@ using LastVersionUA.Services.Interfaces;
 using LastVersionUA.ViewModels;
 
 using NLog;
-using IxleNo.AddedDevice;
-using IxleNo.Device;
+using static IxleNo.AddedDevice;
+using static IxleNo.Device;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -3,7 +3,6 @@ using Xamarin.Essentials;
 using LastVersionUA.Models;
 using LastVersionUA.Views.ContentViews;
 using LastVersionUA.Services;
-using LastVersionUA.Localized;
 using LastVersionUA.Renderers;
 using Microcharts;
 using IxleNo;

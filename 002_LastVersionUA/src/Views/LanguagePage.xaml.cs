@@ -1,4 +1,3 @@
-using LastVersionUA.DependencyInterface;
 using LastVersionUA.Resources;
 using LastVersionUA.ViewModels;
 using System;

@@ -8,11 +8,8 @@ using LastVersionUA.Extensions;
 using System.Threading.Tasks;
 using LastVersionUA.Models;
 
-using IxleNo.Models;
 using IxleNo.Models.EventsInitialization;
-using IxleNo.Enums;
 using LastVersionUA.Services;
-using LastVersionUA.Colors;
 using LastVersionUA.Views.ContentViews;
 using System.Net.Sockets;
 using static Xamarin.Essentials.Permissions;

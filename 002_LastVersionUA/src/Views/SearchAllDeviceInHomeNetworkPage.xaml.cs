@@ -1,10 +1,9 @@
-using LastVersionUA.Interface;
 using LastVersionUA.ViewModels;
 using NLog;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using IxleNo.AddedDevice;
+using static IxleNo.AddedDevice;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

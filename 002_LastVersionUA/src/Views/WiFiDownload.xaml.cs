@@ -1,6 +1,5 @@
 using LastVersionUA.ViewModels;
 using LastVersionUA.Views.ContentViews;
-using LastVersionUA.Views.Popups;
 using Xamarin.Essentials;
 
 namespace LastVersionUA.Views

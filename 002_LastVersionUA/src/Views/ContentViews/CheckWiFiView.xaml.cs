@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 using LastVersionUA.ViewModels;
 using LastVersionUA.Services.Interfaces;
-using LastVersionUA.Themes;
 using LastVersionUA.Renderers;
 
 namespace LastVersionUA.Views.ContentViews

@@ -50,25 +50,25 @@ namespace LastVersionUA.Views.ContentViews
                     Path = "NewPassword"
                 };
                 NewPasswordEntry.MainCustomEntry.SetBinding(Entry.TextProperty, bindingNewPassword1);
-                PriraVel.FirstImage.ResourceId = Extensions.ImageResourceExtension.ProvideValue("BlockLogo.svg");
-                PriraVel.MainCustomEntry.ReturnType = ReturnType.Next;
-                PriraVel.PasswordStacLayout.IsEnabled = true;
-                PriraVel.PasswordStacLayout.IsVisible = true;
-                PriraVel.MainCustomEntry.IsPassword = true;
-                PriraVel.MainCustomEntry.MaxLength = 60;
+                OldPassword.FirstImage.ResourceId = Extensions.ImageResourceExtension.ProvideValue("BlockLogo.svg");
+                OldPassword.MainCustomEntry.ReturnType = ReturnType.Next;
+                OldPassword.PasswordStacLayout.IsEnabled = true;
+                OldPassword.PasswordStacLayout.IsVisible = true;
+                OldPassword.MainCustomEntry.IsPassword = true;
+                OldPassword.MainCustomEntry.MaxLength = 60;
                 Binding bindingOldPassword = new Binding
                 {
                     Source = viewModel,
                     Path = "Resources[CountSymbolPassword]"
                 };
-                PriraVel.MainCustomEntry.SetBinding(Entry.PlaceholderProperty, bindingOldPassword);
-                PriraVel.MainCustomEntry.TextChanged += MainCustomEntry_TextChanged1;
+                OldPassword.MainCustomEntry.SetBinding(Entry.PlaceholderProperty, bindingOldPassword);
+                OldPassword.MainCustomEntry.TextChanged += MainCustomEntry_TextChanged1;
                 Binding bindingOldPassword1 = new Binding
                 {
                     Source = viewModel,
                     Path = "OldPassword"
                 };
-                PriraVel.MainCustomEntry.SetBinding(Entry.TextProperty, bindingOldPassword1);
+                OldPassword.MainCustomEntry.SetBinding(Entry.TextProperty, bindingOldPassword1);
 
                 ReplyNewPasswordEntry.FirstImage.ResourceId = Extensions.ImageResourceExtension.ProvideValue("BlockLogo.svg");
                 ReplyNewPasswordEntry.MainCustomEntry.ReturnType = ReturnType.Next;
