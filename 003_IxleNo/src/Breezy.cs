@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using IxleNo;
 using System.Linq;
-using IxleNo.DataInterfacesFactory;
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
-using IxleNo.ParametrInterfaces.ValueTypes;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 using System.Threading.Tasks;
 using System.Timers;
 
@@ -74,7 +72,7 @@ namespace IxleNo
 		public Breezy(IDevice device) : base(device)
 		{
 			ChartList = new ChartElementList();
-			P_DIRECTION_MODE = Direction_Mode.Recuperator;
+			P_DIRECTION_MODE = BGCP.Recuperation;
 			P_MinSPEED = 10;
 		}
 
@@ -189,6 +187,7 @@ namespace IxleNo
         }
 
 		public P_AlarmsHistoryLIST ALARMs { get; set; }
+		public byte P_CurWeekSpeedMODE { get; set; }
 
 		#region P_KPD_Recup
 

@@ -1,4 +1,4 @@
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 
 namespace IxleNo
 {

@@ -3,7 +3,7 @@ namespace IxleNo
     /// <summary>
     /// Интерфейс, представляющий устройство,с вложенным устройством
     /// </summary>
-    public interface IBaseDevice
+    public interface IBaseDevice : IDevice
     {
         /// <summary>
         /// Конечное устройство, для которого будут применятся все исходящие команды

@@ -1,5 +1,5 @@
 using System;
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 
 namespace IxleNo
 {

@@ -106,7 +106,9 @@ namespace IxleNo
             CRC_EROR,
             FalseSize,
             SecurityWrite,
-            TimeOut
+            TimeOut,
+            Error,
+            Revert
         }
 
         private UpdateStatus status;

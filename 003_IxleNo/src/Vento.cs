@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxleNo.ParametrInterfaces;
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 
 namespace IxleNo
 {
@@ -234,7 +234,7 @@ namespace IxleNo
                 ParamId = (ushort)(Prefix << 8 | str_receive_wi_fi[j]);
 
                 // Тип устройства
-                if (ParamId == BGCP.P_DeviceType)
+                if (ParamId == BGCP.P_DeviceTYPE)
                 {
                     if (j + 2 >= str_receive_wi_fi.Length)
                         break;
@@ -388,7 +388,7 @@ namespace IxleNo
                         if (((new TimeSpan(hour, min, 0) == new TimeSpan(23, 59, 0)) || (new TimeSpan(hour, min, 0) == new TimeSpan(0, 0, 0))))
                             ListPeriod.PeriodsIsUpdate = true;
                         break;
-                    case BGCP.P_CurFMW_INFO:
+                    case BGCP.P_SearchDeviceID:
                         string InfoFMW = "";
                         for (int I_Fmw = i + 1; I_Fmw < i + param_size + 1; I_Fmw++) InfoFMW += ((char)str_receive_wi_fi[I_Fmw]).ToString();
                         ventilator.CurrentDevice.Id = InfoFMW;
@@ -440,7 +440,7 @@ namespace IxleNo
                     case BGCP.P_WIFI_DHCP:
                         ventilator.P_WIFI_DHCP = str_receive_wi_fi[i + 1];
                         break;
-                    case BGCP.P_WIFI_IP:
+                    case BGCP.P_SetWIFI_IP:
                         {
                             ventilator.P_SetWIFI_IP = str_receive_wi_fi[i + 1].ToString() + "." + str_receive_wi_fi[i + 2].ToString() + "." + str_receive_wi_fi[i + 3].ToString() + "." + str_receive_wi_fi[i + 4].ToString();
                             break;
@@ -455,7 +455,7 @@ namespace IxleNo
                             ventilator.P_WIFI_GATEWAY = str_receive_wi_fi[i + 1].ToString() + "." + str_receive_wi_fi[i + 2].ToString() + "." + str_receive_wi_fi[i + 3].ToString() + "." + str_receive_wi_fi[i + 4].ToString();
                             break;
                         }
-                    case BGCP.P_CUR_IP:
+                    case BGCP.P_CurWIFI_IP:
                         {
                             ventilator.P_CurWIFI_IP = str_receive_wi_fi[i + 1].ToString() + "." + str_receive_wi_fi[i + 2].ToString() + "." + str_receive_wi_fi[i + 3].ToString() + "." + str_receive_wi_fi[i + 4].ToString();
                             break;

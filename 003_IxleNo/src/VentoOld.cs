@@ -283,12 +283,12 @@ namespace IxleNo
         /// </summary>
         public static void ReceiveParametrs(byte[] data, IVentoOld ventilator)
         {
-            if (ventilator.ProtocolType == (byte)ProtocolType.BGCPold)
+            if (ventilator.ProtocolType == (byte)IxleNo.ProtocolType.BGCPold)
             {
-                if (ventilator.CheckStartProtocol(data, ventilator, ((byte)ProtocolType.BGCPold)))
+                if (ventilator.CheckStartProtocol(data, ventilator, ((byte)IxleNo.ProtocolType.BGCPold)))
                     Data_processing(data, ventilator); 
             }
-            else if (ventilator.ProtocolType == (byte)ProtocolType.BGCPold_Cloud)
+            else if (ventilator.ProtocolType == (byte)IxleNo.ProtocolType.BGCPold_Cloud)
             {
                 if (data == null || data.Length < 17)
                     return;
@@ -358,7 +358,7 @@ namespace IxleNo
             Group = AddedDevice.Groups.VentoOldGroup,
             DeviceType = Device.TypeDevice.VentoOld,
             Ip = "255.255.255.255",
-            ProtocolType = ((byte)ProtocolType.BGCPold),
+            ProtocolType = ((byte)IxleNo.ProtocolType.BGCPold),
         };
 
         public static VentoOld StandartVentoOld = new VentoOld(new Device())
@@ -367,7 +367,7 @@ namespace IxleNo
             Group = AddedDevice.Groups.VentoOldGroup,
             DeviceType = Device.TypeDevice.VentoOld,
             Ip = "192.168.1.4",
-            ProtocolType = ((byte)ProtocolType.BGCPold),
+            ProtocolType = ((byte)IxleNo.ProtocolType.BGCPold),
         };
     }
 }

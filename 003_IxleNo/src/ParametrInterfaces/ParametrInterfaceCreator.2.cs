@@ -7,54 +7,6 @@ namespace IxleNo.ParametrInterfaces
     public partial class ParametrInterfaceCreator
     {
       
-        /// <summary>
-        /// Sensor thresholds for the iFan family, each held in one byte.
-        /// </summary>
-        public interface IP_VALUE_TEMPERATURE : IConstValue
-        {
-            byte P_VALUE_TEMPERATURE { get; set; }
-        }
-
-        public interface IP_VALUE_AQI : IConstValue
-        {
-            byte P_VALUE_AQI { get; set; }
-        }
-
-        public interface IP_VALUE_HUMIDITY : IConstValue
-        {
-            byte P_VALUE_HUMIDITY { get; set; }
-        }
-
-        public interface IP_MOTION_LIGHT_SPEED : IConstValue
-        {
-            byte P_MOTION_LIGHT_SPEED { get; set; }
-        }
-
-        public interface IP_BOOST_SPEED : IConstValue
-        {
-            byte P_BOOST_SPEED { get; set; }
-        }
-
-        public interface IP_INTERVAL_SPEED : IConstValue
-        {
-            byte P_INTERVAL_SPEED { get; set; }
-        }
-
-        public interface IP_MANUAL_SPEED : IConstValue
-        {
-            byte P_MANUAL_SPEED { get; set; }
-        }
-
-        public interface IP_CURRENT_AQI : IConstValue
-        {
-            byte P_CURRENT_AQI { get; set; }
-        }
-
-        public interface IP_ENABLE_AQI : IConstValue
-        {
-            byte P_ENABLE_AQI { get; set; }
-        }
-
         public interface IP_BATTERY : IConstValue
         {
             byte P_BATTERY { get; set; }
@@ -122,11 +74,6 @@ namespace IxleNo.ParametrInterfaces
         public interface IP_STATUS_SILENT : IConstValue
         {
             byte P_STATUS_SILENT { get; set; }
-        }
-
-        public interface IP_ENABLE_HUMIDITY : IConstValue
-        {
-            byte P_ENABLE_HUMIDITY { get; set; }
         }
 
         public interface IP_ENABLE_LIGHT : IConstValue

@@ -28,266 +28,11 @@ namespace IxleNo.ParametrInterfaces
             byte P_RESET_FILTER_TIMER { get; set; }
         }
 
-        public interface IP_BoostDelaySwitchingOff : IConstValue
-        {
-            byte P_BoostDelaySwitchingOff { get; set; }
-        }
 
-        public interface IP_BoostDelaySwitchingOn : IConstValue
-        {
-            byte P_BoostDelaySwitchingOn { get; set; }
-        }
-
-        public interface IP_ManualSPEED : IConstValue
-        {
-            byte P_ManualSPEED { get; set; }
-        }
-
-        public interface IP_MinSPEED : IConstValue
-        {
-            byte P_MinSPEED { get; set; }
-        }
-
-        public interface IP_MaxSPEED : IConstValue
-        {
-            byte P_MaxSPEED { get; set; }
-        }
-
-        public interface IP_Set10V_SENSOR : IConstValue
-        {
-            byte P_Set10V_SENSOR { get; set; }
-        }
-
-        public interface IP_SetRH : IConstValue
-        {
-            byte P_SetRH { get; set; }
-        }
-
-        /// <summary>
-        /// A ushort, so the filter timer can go above 255.
-        /// </summary>
-        public interface IP_SetFILTER_TIMER : IConstValue
-        {
-            ushort P_SetFILTER_TIMER { get; set; }
-        }
-
-        public interface IP_Reacting10V_SENSOR : IConstValue
-        {
-            byte P_Reacting10V_SENSOR { get; set; }
-        }
-    
-        public interface IP_DIRECTION_MODE : IConstValue
-        {
-            byte P_DIRECTION_MODE { get; set; }
-        }
-
-        public interface IP_TIMER : IConstValue
-        {
-            byte P_TIMER { get; set; }
-        }
-
-        public interface IP_SPEED_MODE : IConstValue
-        {
-            byte P_SPEED_MODE { get; set; }
-        }
-
-        public interface IP_POWER : IConstValue
-        {
-            byte P_POWER { get; set; }
-        }
-
-        public interface IP_CurBoostSWITCH : IConstValue
-        {
-            byte P_CurBoostSWITCH { get; set; }
-        }
-
-        /// <summary>
-        /// The remaining timer time as a duration.
-        /// </summary>
-        public interface IP_CurTIMER_TIME : IConstValue
-        {
-            TimeSpan P_CurTIMER_TIME { get; set; }
-        }
-
-        public interface IP_RTC_TIME : IConstValue
-        {
-            TimeSpan P_RTC_TIME { get; set; }
-        }
-
-        public interface IP_RTC_CALENDAR : IConstValue
-        {
-            /// <summary>
-            /// Only the date part is implied, since the time is held in IP_RTC_TIME.
-            /// </summary>
-            DateTime P_RTC_CALENDAR { get; set; }
-        }
-
-        public interface IP_SetNightTIMER : IConstValue
-        {
-            TimeSpan P_SetNightTIMER { get; set; }
-        }
-
-        public interface IP_SetPartyTIMER : IConstValue
-        {
-            TimeSpan P_SetPartyTIMER { get; set; }
-        }
-
-        public interface IP_CurFILTER_TIMER : IConstValue
-        {
-            TimeSpan P_CurFILTER_TIMER { get; set; }
-        }
-
-
-        public interface IP_StateFILTER : IConstValue
-        {
-            byte P_StateFILTER { get; set; }
-        }
-
-        public interface IP_ReactingHUMIDITY : IConstValue
-        {
-            byte P_ReactingHUMIDITY { get; set; }
-        }
-
-        public interface IP_BOOST_MODE : IConstValue
-        {
-            byte P_BOOST_MODE { get; set; }
-        }
-
-        public interface IP_CurRH_Int : IConstValue
-        {
-            byte P_CurRH_Int { get; set; }
-        }
-
-        public interface IP_IntRH_CTRL : IConstValue
-        {
-            byte P_IntRH_CTRL { get; set; }
-        }
-
-        public interface IP_BoostSWITCH_CTRL : IConstValue
-        {
-            byte P_BoostSWITCH_CTRL { get; set; }
-        }
-
-        public interface IP_10V_SENSOR_CTRL : IConstValue
-        {
-            byte P_10V_SENSOR_CTRL { get; set; }
-        }
-
-        public interface IP_Cur10V_SENSOR : IConstValue
-        {
-            byte P_Cur10V_SENSOR { get; set; }
-        }
-
-        public interface IP_CurVBAT : IConstValue
-        {
-            byte P_CurVBAT { get; set; }
-        }
-
-
-       /// <summary>
-       /// Correction values are bytes, so any sign convention is not visible from the type.
-       /// </summary>
-       public interface IP_CorrTEMP_SuAirIn : IConstValue
-        {
-            byte P_CorrTEMP_SuAirIn { get; set; }
-        }
-
-        public interface IP_CorrTEMP_ExAirIn : IConstValue   
-        {
-            byte P_CorrTEMP_ExAirIn { get; set; }
-        }
-
-        public interface IP_CorrTEMP_ExAirOut : IConstValue
-        {
-            byte P_CorrTEMP_ExAirOut { get; set; }
-        }
-
-        public interface IP_CorrTEMP_Ext : IConstValue
-        {
-            byte P_CorrTEMP_Ext { get; set; }
-        }
-
-        public interface IP_CorrTEMP_SuAirOut : IConstValue
-        {
-            byte P_CorrTEMP_SuAirOut { get; set; }
-        }
-
-        public interface IP_CorrTEMP_Water : IConstValue
-        {
-            byte P_CorrTEMP_Water { get; set; }
-        }
 
         public interface IP_SetTEMP : IConstValue
         {
             byte P_SetTEMP { get; set; }
-        }
-
-        public interface IP_SetTIMER_TEMP : IConstValue
-        {
-            byte P_SetTIMER_TEMP { get; set; }
-        }
-
-        public interface IP_TEMP_CTRL : IConstValue
-        {
-            byte P_TEMP_CTRL { get; set; }
-        }
-
-        public interface IP_MainHEATER_TYPE : IConstValue
-        {
-            byte P_MainHEATER_TYPE { get; set; }
-        }
-
-        public interface IP_SuSPEED1 : IConstValue
-        {
-            byte P_SuSPEED1 { get; set; }
-        }
-
-        public interface IP_ExSPEED1 : IConstValue
-        {
-            byte P_ExSPEED1 { get; set; }
-        }
-
-        public interface IP_SuSPEED2 : IConstValue
-        {
-            byte P_SuSPEED2 { get; set; }
-        }
-
-        public interface IP_ExSPEED2 : IConstValue
-        {
-            byte P_ExSPEED2 { get; set; }
-        }
-
-        public interface IP_SuSPEED3 : IConstValue
-        {
-            byte P_SuSPEED3 { get; set; }
-        }
-
-        public interface IP_ExSPEED3 : IConstValue
-        {
-            byte P_ExSPEED3 { get; set; }
-        }
-
-        /// <summary>
-        /// Fan speed readings are ushort, up to 65535.
-        /// </summary>
-        public interface IP_SuRPM : IConstValue
-        {
-            ushort P_SuRPM { get; set; } 
-        }
-
-        public interface IP_ExRPM : IConstValue
-        {
-            ushort P_ExRPM { get; set; }
-        }
-
-        public interface IP_ETHR_AVAIL : IConstValue
-        {
-            byte P_ETHR_AVAIL { get; set; }
-        }
-
-        public interface IP_WIFI_AVAIL : IConstValue
-        {
-            byte P_WIFI_AVAIL { get; set; }
         }
 
         public interface IP_LOCK : IConstValue
@@ -296,40 +41,9 @@ namespace IxleNo.ParametrInterfaces
         }
 
 
-        /// <summary>
-        /// The C prefix marks a command, written to trigger an action, not a stored setting.
-        /// </summary>
-        public interface IC_RESET_FILTER_TIMER : IConstValue
-        {
-            byte C_RESET_FILTER_TIMER { get; set;}
-        }
-
         public interface IC_RESET_MAINTENANCE_TIMER : IConstValue
         {
             byte C_RESET_MAINTENANCE_TIMER { get; set; }
-        }
-
-        /// <summary>
-        /// Temperature readings are doubles, so fractional values can be kept.
-        /// </summary>
-        public interface IP_CurTEMP_SuAirIn : IConstValue
-        {
-            double P_CurTEMP_SuAirIn { get; set; }
-        }
-
-        public interface IP_CurTEMP_SuAirOut : IConstValue
-        {
-            double P_CurTEMP_SuAirOut { get; set; }
-        }
-
-        public interface IP_CurTEMP_ExAirIn : IConstValue
-        {
-            double P_CurTEMP_ExAirIn { get; set; }
-        }
-
-        public interface IP_CurTEMP_ExAirOut : IConstValue
-        {
-            double P_CurTEMP_ExAirOut { get; set; }
         }
 
         public interface IP_CurTEMP_Ext : IConstValue
@@ -340,24 +54,6 @@ namespace IxleNo.ParametrInterfaces
         public interface IP_CurTEMP_Water : IConstValue
         {
             double P_CurTEMP_Water { get; set; }
-        }
-
-        public interface IP_BEEPER_EN : IConstValue
-        {
-            byte P_BEEPER_EN { get; set; }
-        }
-        
-        /// <summary>
-        /// Alarm state as a raw byte array whose length is not fixed here.
-        /// </summary>
-        public interface IP_CurALARMS : IConstValue
-        {
-            byte[] P_CurALARMS { get; set; }
-        }
-
-        public interface IP_BRIGHTNESS_SETUP : IConstValue
-        {
-            byte P_BRIGHTNESS_SETUP { get; set; }
         }
 
         public interface IC_RESET_ALARM : IConstValue
@@ -408,44 +104,6 @@ namespace IxleNo.ParametrInterfaces
         public interface IP_TotalWorkingTime : IConstValue
         {
             TimeSpan P_TotalWorkingTime { get; set; }
-        }
-
-        /// <summary>
-        /// One schedule entry, given as day, period, speed, hour and minute.
-        /// </summary>
-        public interface IP_SetWEEK_ALL : IConstValue
-        {
-            byte P_SetWEEK_ALL_Day { get; set; }
-            byte P_SetWEEK_ALL_Period { get; set; }
-            byte P_SetWEEK_ALL_Speed { get; set; }
-            byte P_SetWEEK_ALL_Minuts { get; set; }
-            /// <summary>
-            /// Spelled Minuts, so code that refers to it must use this exact spelling.
-            /// </summary>
-            byte P_SetWEEK_ALL_Hour { get; set; }
-        }
-
-        public interface IP_WEEK : IConstValue
-        {
-            /// <summary>
-            /// The full weekly schedule as a list of periods.
-            /// </summary>
-            List<ListPeriod> ListDaysPeriod { get; set; }
-        }
-
-        public interface IP_AllowBoostInPassivVentMode : IConstValue
-        {
-            byte P_AllowBoostInPassivVentMode { get; set; }
-        }
-
-        public interface IP_PassivVentMode : IConstValue
-        {
-            byte P_PassivVentMode { get; set; }
-        }
-
-        public interface IP_C_RestorSpeedSettings : IConstValue
-        {
-            byte P_C_RestorSpeedSettings { get; set; }
         }
 
         /// <summary>
@@ -547,26 +205,6 @@ namespace IxleNo.ParametrInterfaces
             byte P_CurFireALARM { get; set; }
         }
 
-        public interface IP_SuSPEED4 : IConstValue
-        {
-            byte P_SuSPEED4 { get; set; }
-        }
-
-        public interface IP_ExSPEED4 : IConstValue
-        {
-            byte P_ExSPEED4 { get; set; }
-        }
-
-        public interface IP_SuSPEED5 : IConstValue
-        {
-            byte P_SuSPEED5 { get; set; }
-        }
-
-        public interface IP_ExSPEED5 : IConstValue
-        {
-            byte P_ExSPEED5 { get; set; }
-        }
-
         public interface IP_BlowingSPEED : IConstValue
         {
             byte P_BlowingSPEED { get; set; }
@@ -579,11 +217,6 @@ namespace IxleNo.ParametrInterfaces
         {
             byte P_SetWEEK_SPEED { get; set; }
             byte P_SetWEEK_TEMP { get; set; }
-        }
-
-        public interface IP_StatusHEATER : IConstValue
-        {
-            byte P_StatusHEATER { get; set; }
         }
 
         public interface IP_WIFI_CONN : IConstValue

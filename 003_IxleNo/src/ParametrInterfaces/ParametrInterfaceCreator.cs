@@ -8,7 +8,7 @@ namespace IxleNo.ParametrInterfaces
     /// interfaces for the parameters it supports, so callers can test for a parameter with a type
     /// check.
     /// </summary>
-    public class ParametrInterfaceCreator
+    public partial class ParametrInterfaceCreator
     {
         public interface IC_RESET_FILTER_TIMER
         {
@@ -191,6 +191,11 @@ namespace IxleNo.ParametrInterfaces
         public interface IP_CurTIMER_TIME
         {
             TimeSpan P_CurTIMER_TIME { get; set; }
+        }
+
+        public interface IP_CurWeekSpeedMODE
+        {
+            byte P_CurWeekSpeedMODE { get; set; }
         }
 
         public interface IP_CurVBAT
