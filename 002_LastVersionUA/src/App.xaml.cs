@@ -508,7 +508,7 @@ namespace LastVersionUA
                 {
                     // On UWP with no saved language, the culture is not touched, so
                     // CurrentLanguage keeps its default "ru" and CultureInfo stays null.
-                    if (Device.RuntimePlatform != (Device.UWP))
+                    if (Xamarin.Forms.Device.RuntimePlatform != (Xamarin.Forms.Device.UWP))
                     {
                         Resource.Culture = DependencyService.Get<ILocalize>().GetCurrentCultureInfo();
                         CultureInfo = Resource.Culture.Name;
@@ -536,7 +536,7 @@ namespace LastVersionUA
                 // These flags are set before any RadioButton or shape is created. If setting them
                 // fails, the error is only logged, and startup continues without the experimental
                 // controls.
-                Device.SetFlags(new List<string> { "RadioButton_Experimental", "Shapes_Experimental" });
+                Xamarin.Forms.Device.SetFlags(new List<string> { "RadioButton_Experimental", "Shapes_Experimental" });
                 ExperimentalFeatures.Enable(new string[]
                     {
                         "EmailAttachments_Experimental", // Required for EmailAttachments API (v3.6.3.1+)

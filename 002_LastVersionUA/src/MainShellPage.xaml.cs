@@ -62,7 +62,7 @@ namespace LastVersionUA
             HeadPageShellItem = HeadPage;
             SelectStartedPage();
 
-            if (Device.RuntimePlatform == Device.iOS)
+            if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS)
             {
                 //ВЫПОЛНЯЕТ ПОДДЕРЖКУ МОДИФИЦИРОВАННОГО САЙД МЕНЮ УДАЛЕНИЯ И ОБЛАЧКА ДЛЯ iOS
                 _manager = DependencyService.Get<ICustomContextActionsManager>();

@@ -33,7 +33,7 @@ namespace LastVersionUA.Renderers
         {
             if (bindable is IIsChecked switchView)
             {
-                Device.BeginInvokeOnMainThread(() => switchView.IsChecked = (bool)newvalue);
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(() => switchView.IsChecked = (bool)newvalue);
             }
         }
         /// <summary>
@@ -147,7 +147,7 @@ namespace LastVersionUA.Renderers
         public RadioButtonView()
         {
             SendValueController = new SendValueController(this);
-            if (Device.RuntimePlatform == Device.iOS)
+            if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS)
             {
                 CustomCheckBox nToggle = new CustomCheckBox();
                 nToggle.CheckedChanged += NewRadioButton_CheckedChanged;

@@ -319,7 +319,7 @@ namespace LastVersionUA.Views
 
 				// Only Android gets an explicit disconnect from the setup network before the
 				// manual route; AndroidWiFiManager may be null, in which case the step is skipped.
-				if (Device.RuntimePlatform == Device.Android)
+				if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.Android)
                 {
                     App.WiFiManager.AndroidWiFiManager?.DisconectWhithNetwork(this.SetupModeNetwork);
 				}

@@ -125,7 +125,7 @@ namespace LastVersionUA.Views
                 contentLayout.Children.Add(checkBox);
 
                 var typeIcon = new Icon();
-                typeIcon.SetValue(Icon.ResourceIdProperty, "");
+                typeIcon.SetValue(Renderers.Icon.ResourceIdProperty, "");
                 typeIcon.WidthRequest = 30;
                 typeIcon.ColorLine = (Color)FindResource("ButtonColorApp");
                 typeIcon.HorizontalOptions = LayoutOptions.Center;
@@ -149,7 +149,7 @@ namespace LastVersionUA.Views
 
                 var nameLabel = new Label();
                 nameLabel.SetBinding(Label.TextProperty, "Name");
-                nameLabel.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
+                nameLabel.FontSize = Xamarin.Forms.Device.GetNamedSize(NamedSize.Medium, typeof(Label));
                 nameLabel.VerticalOptions = LayoutOptions.Center;
                 nameLabel.TextColor = Color.FromHex("#484848");
                 nameLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
@@ -158,7 +158,7 @@ namespace LastVersionUA.Views
                 var idLabel = new Label();
                 // The Id is shown with a prefix; an Id of 42 displays as "ID: 42".
                 idLabel.SetBinding(Label.TextProperty, new Binding("Id", stringFormat: "ID: {0}"));
-                idLabel.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+                idLabel.FontSize = Xamarin.Forms.Device.GetNamedSize(NamedSize.Small, typeof(Label));
                 idLabel.VerticalOptions = LayoutOptions.End;
                 idLabel.TextColor = Color.FromHex("#8B8B8B");
                 textLayout.Children.Add(idLabel);
@@ -181,7 +181,7 @@ namespace LastVersionUA.Views
                 var alarmIcon = new Icon();
                 alarmIcon.ResourceId = (string)ImagePath("Allarms.svg");
                 alarmIcon.WidthRequest = 25;
-                alarmIcon.SetValue(Icon.ColorLineProperty, Color.Red);
+                alarmIcon.SetValue(Renderers.Icon.ColorLineProperty, Color.Red);
                 alarmIcon.HorizontalOptions = LayoutOptions.CenterAndExpand;
                 alarmIcon.VerticalOptions = LayoutOptions.CenterAndExpand;
                 alarmIcon.Margin = new Thickness(5, 0, 20, 0);
@@ -200,7 +200,7 @@ namespace LastVersionUA.Views
                 separator.ResourceId = (string)ImagePath("Line.svg");
                 separator.HorizontalOptions = LayoutOptions.Fill;
                 separator.HeightRequest = 1;
-                separator.SetValue(Icon.ColorLineProperty, Color.LightGray);
+                separator.SetValue(Renderers.Icon.ColorLineProperty, Color.LightGray);
                 // The background colour draws the 1-unit line even where the SVG renders thinner
                 // than the requested height.
                 separator.BackgroundColor = Color.LightGray;
@@ -224,7 +224,7 @@ namespace LastVersionUA.Views
                 };
                 trigger.Setters.Add(new Setter
                 {
-                    Property = Icon.ResourceIdProperty,
+                    Property = Renderers.Icon.ResourceIdProperty,
                     Value = ImagePath(imageSource)
                 });
                 return trigger;

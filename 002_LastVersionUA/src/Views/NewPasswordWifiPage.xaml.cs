@@ -8,7 +8,6 @@ using LastVersionUA.Extensions;
 using System.Threading.Tasks;
 using LastVersionUA.Models;
 
-using IxleNo.Models.EventsInitialization;
 using LastVersionUA.Services;
 using LastVersionUA.Views.ContentViews;
 using System.Net.Sockets;

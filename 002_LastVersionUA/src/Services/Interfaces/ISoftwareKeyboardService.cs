@@ -9,4 +9,5 @@ namespace LastVersionUA.Services.Interfaces
         event SoftwareKeyboardEventHandler Show;
     }
     public delegate void SoftwareKeyboardEventHandler(object sender, SoftwareKeyboardEventArgs args);
+    public class SoftwareKeyboardEventArgs : System.EventArgs { }
 }

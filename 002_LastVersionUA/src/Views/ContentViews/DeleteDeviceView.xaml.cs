@@ -84,7 +84,7 @@ namespace LastVersionUA.Views.ContentViews
                 viewModel.Download = false;
                 CustomLogger.Info("Выключение РЕЖИМА ActionMode");
                 viewModel.Activated = false;
-                if (lstatus.FirstOrDefault(x => x.Statuses != Statuses.SuccessDelete) != null)
+                if (lstatus.FirstOrDefault(x => x.Statuses != Status.CloudStatus.SuccessDelete) != null)
                 {
                     CustomLogger.Info($"Окончание добавления количество елементов в ЛОКАЛЬНОМ СПИСКЕ:{DeviceListPage.Current.viewModel.Items.Count()}");
 

@@ -36,7 +36,7 @@ namespace LastVersionUA.Views.ContentViews
             viewModel.Name_entry = Name_entry;
             Name_entry.MainCustomEntry.ReturnType = ReturnType.Next;
             Name_entry.MainCustomEntry.Focused += MainCustomEntry_Focused;
-            Name_entry.FirstImage.ResourceId = "SpeedVentilator.svg".ProvideValue();
+            Name_entry.FirstImage.ResourceId = ImageResourceExtension.ProvideValue("SpeedVentilator.svg");
             Name_entry.FirstImage.ColorLine = (Color)Application.Current.Resources["IconColor"];
             Name_entry.MainCustomEntry.SetBinding(Entry.TextProperty, new Binding() { Source = viewModel, Path = "Name" });
             Name_entry.MainCustomEntry.MaxLength = 32;
@@ -44,7 +44,7 @@ namespace LastVersionUA.Views.ContentViews
 
             viewModel.Id_Entry = Id_Entry;
             Id_Entry.MainCustomEntry.ReturnType = ReturnType.Next;
-            Id_Entry.FirstImage.ResourceId = "ID.svg".ProvideValue();
+            Id_Entry.FirstImage.ResourceId = ImageResourceExtension.ProvideValue("ID.svg");
             Id_Entry.MainCustomEntry.MaxLength = 16;
             Id_Entry.MainCustomEntry.TextChanged += MainCustomEntry_TextChanged1;
             Id_Entry.MainCustomEntry.IsEnabled = false;
@@ -58,7 +58,7 @@ namespace LastVersionUA.Views.ContentViews
             viewModel.Password_Entry.MainCustomEntry.TextChanged += MainCustomEntry_TextChanged;
             viewModel.Password_Entry.MainCustomEntry.Focused += MainCustomEntry_Focused1;
             Password_Entry.MainCustomEntry.ReturnCommand = viewModel.RetCommand;
-            Password_Entry.FirstImage.ResourceId = "BlockLogo.svg".ProvideValue();
+            Password_Entry.FirstImage.ResourceId = ImageResourceExtension.ProvideValue("BlockLogo.svg");
             Password_Entry.PasswordStacLayout.IsVisible = true;
             Password_Entry.PasswordStacLayout.IsEnabled = true;
             Password_Entry.MainCustomEntry.IsPassword = true;
