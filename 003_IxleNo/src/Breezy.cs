@@ -331,7 +331,7 @@ namespace IxleNo
 			{
 				switch (param)
 				{
-					case Parametr.IP_IntCO2_CTRL:
+					case BGCP.P_IntCO2_CTRL:
 						// Byte i is the parameter id position, so the value always starts at i +
 						// 1.
 						breezy.P_IntCO2_CTRL = str_receive_wi_fi[i + 1];
@@ -340,17 +340,17 @@ namespace IxleNo
 							ventilator.RemoveNotWorkedParametrs(param);
 						break;
 
-					case Parametr.IP_IntVOC_CTRL:
+					case BGCP.P_IntVOC_CTRL:
 						breezy.P_IntVOC_CTRL = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_SetCO2:
+					case BGCP.P_SetCO2:
 						// Two-byte values arrive little-endian: low byte at i + 1, high byte at i
 						// + 2. Bytes 0xE8, 0x03 give 1000.
 						breezy.P_SetCO2 = (ushort)(str_receive_wi_fi[i + 2] << 8 | str_receive_wi_fi[i + 1]);
 						break;
 
-					case Parametr.IP_CurTEMP_SuAirIn:
+					case BGCP.P_CurTEMP_SuAirIn:
 						// Signed tenths of a degree: 0xFB, 0x00 is 251, giving 25.1. Readings at
 						// or beyond ±127.0 mark the sensor as not working, but the value is still
 						// stored.
@@ -360,7 +360,7 @@ namespace IxleNo
 							ventilator.AddNotWorkedParametrs(param);
 						break;
 
-					case Parametr.IP_CurTEMP_SuAirOut:
+					case BGCP.P_CurTEMP_SuAirOut:
 						short res1 = (short)(str_receive_wi_fi[i + 2] << 8 | str_receive_wi_fi[i + 1]);
 						if (res1 <= -1270 || res1 >= 1270)
 						{
@@ -370,7 +370,7 @@ namespace IxleNo
 						breezy.P_CurTEMP_SuAirOut = (double)res1 / 10;
 						break;
 
-					case Parametr.IP_CurTEMP_ExAirIn:
+					case BGCP.P_CurTEMP_ExAirIn:
 						short res2 = (short)(str_receive_wi_fi[i + 2] << 8 | str_receive_wi_fi[i + 1]);
 						if (res2 <= -1270 || res2 >= 1270)
 						{
@@ -380,7 +380,7 @@ namespace IxleNo
 						breezy.P_CurTEMP_ExAirIn = (double)res2 / 10;
 						break;
 
-					case Parametr.IP_CurTEMP_ExAirOut:
+					case BGCP.P_CurTEMP_ExAirOut:
 						short res3 = (short)(str_receive_wi_fi[i + 2] << 8 | str_receive_wi_fi[i + 1]);
 						if (res3 <= -1270 || res3 >= 1270)
 						{
@@ -390,27 +390,27 @@ namespace IxleNo
                         breezy.P_CurTEMP_ExAirOut = (double)res3 / 10;
                         break;
 
-					case Parametr.IP_CurCO2_Int:
+					case BGCP.P_CurCO2_Int:
 						if (ventilator.NotWorkedParametrs.Contains(param))
 							ventilator.RemoveNotWorkedParametrs(param);
 						breezy.P_CurCO2_Int = (ushort)(str_receive_wi_fi[i + 2] << 8 | str_receive_wi_fi[i + 1]);
 						break;
 
-					case Parametr.IP_CurVOC_Int:
+					case BGCP.P_CurVOC_Int:
 						breezy.P_CurVOC_Int = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_TEMP_CTRL:
+					case BGCP.P_TEMP_CTRL:
 						if (ventilator.NotWorkedParametrs.Contains(param))
 							ventilator.RemoveNotWorkedParametrs(param);
 						breezy.P_TEMP_CTRL = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_StatusHEATER:
+					case BGCP.P_StatusHEATER:
 						breezy.P_StatusHEATER = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_StatusAirQUALITY:
+					case BGCP.P_StatusAirQUALITY:
 						// Byte i + 4 is skipped, so P_StatusAirQUALITY_VOC is not set from this
 						// reply.
 						breezy.P_StatusAirQUALITY_RH = str_receive_wi_fi[i + 1];
@@ -419,11 +419,11 @@ namespace IxleNo
 						breezy.P_StatusAirQUALITY_AQI = str_receive_wi_fi[i + 5];
 						break;
 
-					case Parametr.IP_WIFI_AVAIL:
+					case BGCP.P_WIFI_AVAIL:
 						breezy.P_WIFI_AVAIL = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_WIFI_PWD_FirstHALF:
+					case BGCP.P_WIFI_PWD_FirstHALF:
 						string resD = "";
 						// Reads at most param_size characters and stops at the end of the buffer,
 						// so a short reply gives a shorter string instead of an exception.
@@ -432,21 +432,21 @@ namespace IxleNo
 						breezy.P_WIFI_PWD_FirstHALF = resD;
 						break;
 
-					case Parametr.IP_KPD_Recup:
+					case BGCP.P_KPD_Recup:
 						breezy.P_KPD_Recup = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_ENABLE_AQI:
+					case BGCP.P_ENABLE_AQI:
 						breezy.P_ENABLE_AQI = str_receive_wi_fi[i + 1];
 						if (ventilator.NotWorkedParametrs.Contains(param))
 							ventilator.RemoveNotWorkedParametrs(param);
 						break;
 
-					case Parametr.IP_VALUE_AQI:
+					case BGCP.P_VALUE_AQI:
 						breezy.P_VALUE_AQI = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_CURRENT_AQI:
+					case BGCP.P_CURRENT_AQI:
 						// While a click is being handled, the incoming AQI value is ignored so
 						// that the reply does not overwrite the value being set.
 						if (!breezy.CurrentDevice.Flag_check_Click)
@@ -455,65 +455,65 @@ namespace IxleNo
 							ventilator.RemoveNotWorkedParametrs(param);
 						break;
 
-					case Parametr.IP_BRIGHTNESS_SETUP:
+					case BGCP.P_BRIGHTNESS_SETUP:
 						breezy.P_BRIGHTNESS_SETUP = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_DefStatus:
+					case BGCP.P_DefStatus:
 						breezy.P_DefStatus = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_BRIGHTNESS_MODE:
+					case BGCP.P_BRIGHTNESS_MODE:
 						breezy.P_BRIGHTNESS_MODE = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_DisplayTempSensor:
+					case BGCP.P_DisplayTempSensor:
 						breezy.P_DisplayTempSensor = str_receive_wi_fi[i + 1];
 						if (ventilator.NotWorkedParametrs.Contains(param))
 							ventilator.RemoveNotWorkedParametrs(param);
 						break;
 
-					case Parametr.IP_DisplayTimeSensors:
+					case BGCP.P_DisplayTimeSensors:
 						breezy.P_DisplayTimeSensors = str_receive_wi_fi[i + 1];
 						if (ventilator.NotWorkedParametrs.Contains(param))
 							ventilator.RemoveNotWorkedParametrs(param);
 						break;
 
-					case Parametr.IP_DisplayVocCO2Sensor:
+					case BGCP.P_DisplayVocCO2Sensor:
 						breezy.P_DisplayVocCO2Sensor = str_receive_wi_fi[i + 1];
 						if (ventilator.NotWorkedParametrs.Contains(param))
 							ventilator.RemoveNotWorkedParametrs(param);
 						break;
 
-					case Parametr.IP_AirQualityHistory:
+					case BGCP.P_AirQualityHistory:
 						UpdateChartList(breezy, str_receive_wi_fi, i, param_size);
 						break;
 
-					case Parametr.IP_BEEPER_EN:
+					case BGCP.P_BEEPER_EN:
 						breezy.P_BEEPER_EN = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_DisplayTimeInStandby:
+					case BGCP.P_DisplayTimeInStandby:
 						breezy.P_DisplayTimeInStandby = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_DisplayOnOff:
+					case BGCP.P_DisplayOnOff:
 						breezy.P_DisplayOnOff = str_receive_wi_fi[i + 1];
 						break;
 
-					case Parametr.IP_DisplayOffFrom:
+					case BGCP.P_DisplayOffFrom:
 						// Hour is at i + 2 and minute at i + 1; hours above 24 or minutes above 60
 						// become 0. A value of 24 hours is kept as a one-day TimeSpan.
 						breezy.P_DisplayOffFrom = new TimeSpan((str_receive_wi_fi[i + 2] > 24) ? 0 : str_receive_wi_fi[i + 2],
 							(str_receive_wi_fi[i + 1] > 60) ? 0 : str_receive_wi_fi[i + 1], 0);
 						break;
 
-					case Parametr.IP_DisplayOffTo:
+					case BGCP.P_DisplayOffTo:
 						breezy.P_DisplayOffTo = new TimeSpan((str_receive_wi_fi[i + 2] > 24) ? 0 : str_receive_wi_fi[i + 2],
 							(str_receive_wi_fi[i + 1] > 60) ? 0 : str_receive_wi_fi[i + 1], 0);
 						break;
 
-                    case Parametr.IP_CurALARMS:
+                    case BGCP.P_CurALARMS:
 						// Alarm decoding is shared with the Micra model.
 						Micra.P_CurALARMSSet(ventilator, param, str_receive_wi_fi, i, param_size);
 						break;

@@ -33,7 +33,17 @@ namespace IxleNo
         IP_IntVOC_CTRL,
         IP_IntCO2_CTRL,
         IP_CurCO2_Int,
-        IP_CurVOC_Int
+        IP_CurVOC_Int,
+        IP_BPS_ROTOR_MODE,
+        IP_MainHeaterMODE,
+        IP_RS485_ADDR,
+        IP_SetBpsRotorMANUAL,
+        IP_SetCO2,
+        IP_SetCoolerMANUAL,
+        IP_SetMainHeaterMANUAL,
+        IP_SetMinSuAirOutTEMP,
+        IP_SetPM2_5,
+        IP_SetVOC
     {
         #region P_
 

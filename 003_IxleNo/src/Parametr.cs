@@ -29,6 +29,18 @@ namespace IxleNo
             if (actualValue != null) ActualValue = actualValue;
             
         }
+        /// <summary>
+        /// Form used by ParametrList with named delegates; valueChecker reads the device's actual
+        /// value. An int code keeps the short form new Parametr(name, code) on the first constructor.
+        /// </summary>
+        public Parametr(string name, int constValue, Func<object, object, object> valueSeter = null, Func<IParametr, string> sendValueCreater = null, TypeValue typeVal = TypeValue.Byte, Func<IParametr, object> valueChecker = null)
+            : this(name, (ushort)constValue, valueSeter, null, 0, sendValueCreater, valueChecker)
+        {
+            TypeVal = typeVal;
+        }
+        /// <summary>Size of the value on the unit.</summary>
+        public enum TypeValue { Byte, Short }
+        public TypeValue TypeVal { get; set; }
         public string Name { get; set; }
         public ushort ConstValue { get; set; }
         public object Value { get; set; }
