@@ -13,7 +13,7 @@ namespace IxleNo
         public string P_ENGINEER_PWD { get; set; } = "npwd";
         public AHU()
         {
-            CurrentDevice = new AHU();
+            CurrentDevice = new Device();
             P_AlarmsHistory = new P_AlarmsHistoryLIST();
             // The alarm controller is given this instance, and case 284 relies on that to page
             // through the alarm history.

@@ -87,7 +87,7 @@ namespace IxleNo
 
         public static Device BroadCastDevice = new Device() { 
             Name = "BroadCast Device",
-            Ip = "255.255.255.255",
+            Ip = Environment.GetEnvironmentVariable("IXLENO_BROADCAST_IP") ?? "255.255.255.255",
             Id = "DEFAULT_DEVICEID",
             DevicePWD = "1111",
             ProtocolType = 2,
@@ -95,7 +95,7 @@ namespace IxleNo
         public static Device StandartDevice = new Device()
         {
             Name = "Standart Device",
-            Ip = "192.168.4.1",
+            Ip = Environment.GetEnvironmentVariable("IXLENO_SETUP_DEVICE_IP") ?? "192.168.4.1",
             Id = "DEFAULT_DEVICEID",
             DevicePWD = "1111",
             ProtocolType = 2,
@@ -426,7 +426,7 @@ namespace IxleNo
                                 {
                                     break;
                                 }
-                                int typeCode = str_receive_wi_fi[sum_BC + 1] | (str_receive_wi_fi[sum_BC + 2] >> 8);
+                                int typeCode = str_receive_wi_fi[sum_BC + 1] | (str_receive_wi_fi[sum_BC + 2] << 8);
                                 device.DeviceType = (TypeDevice)typeCode;
                                 device.Group = AddedDevice.CheckGroup(device.DeviceType);
                                 break;

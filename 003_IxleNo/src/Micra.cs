@@ -13,7 +13,7 @@ namespace IxleNo
     {
         public Micra() :base()
         {
-            CurrentDevice = new Micra();
+            CurrentDevice = new Device();
         }
         public Micra(IDevice device) : base(device)
         {

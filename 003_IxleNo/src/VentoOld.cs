@@ -16,7 +16,7 @@ namespace IxleNo
     {
         public VentoOld()
         {
-            CurrentDevice = new VentoOld();
+            CurrentDevice = new Device();
         }
 
         public VentoOld(IDevice device)
@@ -357,7 +357,7 @@ namespace IxleNo
             Name = "BroadCast VentoOld",
             Group = AddedDevice.Groups.VentoOldGroup,
             DeviceType = Device.TypeDevice.VentoOld,
-            Ip = "255.255.255.255",
+            Ip = Environment.GetEnvironmentVariable("IXLENO_VENTOOLD_BROADCAST_IP") ?? "255.255.255.255",
             ProtocolType = ((byte)IxleNo.ProtocolType.BGCPold),
         };
 
@@ -366,7 +366,7 @@ namespace IxleNo
             Name = "Standart VentoOld",
             Group = AddedDevice.Groups.VentoOldGroup,
             DeviceType = Device.TypeDevice.VentoOld,
-            Ip = "192.168.1.4",
+            Ip = Environment.GetEnvironmentVariable("IXLENO_VENTOOLD_DEFAULT_IP") ?? "192.168.1.4",
             ProtocolType = ((byte)IxleNo.ProtocolType.BGCPold),
         };
     }
