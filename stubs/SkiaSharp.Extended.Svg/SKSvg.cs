@@ -1,5 +1,5 @@
 // Stands in for SkiaSharp.Extended.Svg.SKSvg: reads the SVG's size (viewBox, else width and height)
-// and gives an empty picture of that size; it draws none of the SVG's shapes.
+// and gives an empty picture; it draws none of the SVG's shapes.
 using System;
 using System.Globalization;
 using System.IO;
