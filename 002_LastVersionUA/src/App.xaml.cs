@@ -481,12 +481,12 @@ namespace LastVersionUA
         {
             try
             {
-                if (Application.Current.Properties.TryGetValue(Settings.LanguageKey, out _))
+                if (Application.Current.Properties.TryGetValue(Helpers.Settings.LanguageKey, out _))
                 {
 
                     // "def" is the stored marker for "follow the device language". Any other
                     // stored value is used as a culture name.
-                    if (Settings.SelectedCultureInfo == "def")
+                    if (Helpers.Settings.SelectedCultureInfo == "def")
                     {
                         Resource.Culture = DependencyService.Get<ILocalize>().GetCurrentCultureInfo();
                         CultureInfo = Resource.Culture.Name;
@@ -498,9 +498,9 @@ namespace LastVersionUA
                         // The CultureInfo property of this class hides the type name, so the type
                         // is written out in full. An unknown name throws CultureNotFoundException.
                         // That is caught below, and the language then stays at its previous value.
-                        Resource.Culture = new System.Globalization.CultureInfo(Settings.SelectedCultureInfo);
-                        CultureInfo = Settings.SelectedCultureInfo;
-                        CurrentLanguage = Settings.SelectedCultureInfo;
+                        Resource.Culture = new System.Globalization.CultureInfo(Helpers.Settings.SelectedCultureInfo);
+                        CultureInfo = Helpers.Settings.SelectedCultureInfo;
+                        CurrentLanguage = Helpers.Settings.SelectedCultureInfo;
                         CustomLogger.Info("Установка языка приложения: СОХРАНЕННЫЙ - " + CurrentLanguage);
                     }
                 }

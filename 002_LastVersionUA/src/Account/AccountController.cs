@@ -495,7 +495,9 @@ namespace LastVersionUA.Account
             NoAccount = 8,
             Duplicate_Login = 1062,
             ServerError = 9,
-            NoIdVentoOld = 10
+            NoIdVentoOld = 10,
+            SuccessDelete = Success,
+            UnknownStatus = No_Determinate
         }
     }
 }

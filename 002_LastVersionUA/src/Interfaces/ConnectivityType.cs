@@ -16,6 +16,8 @@ namespace LastVersionUA.Interfaces
         Dummy,
         Ethernet,
         Internet,
-        Vpn = 17
+        Vpn = 17,
+        WiFi = Wifi,
+        Unknown = -1
     }
 }

@@ -20,6 +20,8 @@ namespace LastVersionUA.Interfaces
         WPA,
         WPA2,
         WPA3,
-        None
+        None,
+        Open = None,
+        Wlan2 = WPA2
     }
 }

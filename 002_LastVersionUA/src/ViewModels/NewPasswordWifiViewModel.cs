@@ -19,7 +19,7 @@ namespace LastVersionUA.ViewModels
 
         public WiFiNetworkViewModel CurrentNetwork { get; set; }
 
-        public enum SsidIsFindedStatus { SsidIsNotFinded = 0, SsidIsFinded = 1, SsidIsNotTrue = 2}
+        public enum SsidIsFindedStatus { SsidIsNotFinded = 0, SsidIsFinded = 1, SsidIsNotTrue = 2, SsidFailed = SsidIsNotTrue}
 
         public SsidIsFindedStatus SsidIsFinded { get; set; }
 

@@ -8,5 +8,6 @@ namespace LastVersionUA.Services.Interfaces
     public interface ILocationManagerService
     {
         Task<bool> GetLocationRequest();
+        bool IsLocationEnabled();
     }
 }

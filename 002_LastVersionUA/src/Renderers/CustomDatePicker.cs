@@ -1,0 +1,42 @@
+using System.Windows.Input;
+using Xamarin.Forms;
+
+namespace LastVersionUA.Renderers
+{
+    /// <summary>
+    /// DatePicker that runs FocusCommand and UnFocusCommand with FocusParametr when it gains and
+    /// loses focus, so polling leaves the edited parameter alone meanwhile.
+    /// </summary>
+    public class CustomDatePicker : DatePicker
+    {
+        public CustomDatePicker()
+        {
+            Focused += (sender, e) => FocusCommand?.Execute(FocusParametr);
+            Unfocused += (sender, e) => UnFocusCommand?.Execute(FocusParametr);
+        }
+
+        public static readonly BindableProperty FocusCommandProperty =
+            BindableProperty.Create(nameof(FocusCommand), typeof(ICommand), typeof(CustomDatePicker));
+        public ICommand FocusCommand
+        {
+            get { return (ICommand)GetValue(FocusCommandProperty); }
+            set { SetValue(FocusCommandProperty, value); }
+        }
+
+        public static readonly BindableProperty UnFocusCommandProperty =
+            BindableProperty.Create(nameof(UnFocusCommand), typeof(ICommand), typeof(CustomDatePicker));
+        public ICommand UnFocusCommand
+        {
+            get { return (ICommand)GetValue(UnFocusCommandProperty); }
+            set { SetValue(UnFocusCommandProperty, value); }
+        }
+
+        public static readonly BindableProperty FocusParametrProperty =
+            BindableProperty.Create(nameof(FocusParametr), typeof(object), typeof(CustomDatePicker), null, BindingMode.OneWay);
+        public object FocusParametr
+        {
+            get { return GetValue(FocusParametrProperty); }
+            set { SetValue(FocusParametrProperty, value); }
+        }
+    }
+}
