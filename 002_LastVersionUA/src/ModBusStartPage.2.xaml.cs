@@ -3,8 +3,6 @@ using IxleNo;
 using System.ComponentModel;
 
 using Modbus.Device;
-using Modbus.Data;
-using Modbus.Extensions.Enron;
 
 using Xamarin.Essentials;
 using System.Net.Sockets;

@@ -5,6 +5,7 @@ using LastVersionUA.ViewModels;
 using NLog;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
+using SkiaSharp.Extended.Svg;
 using System;
 using System.Net;
 using System.Net.Sockets;
