@@ -426,7 +426,7 @@ namespace IxleNo
                                 {
                                     break;
                                 }
-                                int typeCode = str_receive_wi_fi[sum_BC + 1] | (str_receive_wi_fi[sum_BC + 2] << 8);
+                                int typeCode = str_receive_wi_fi[sum_BC + 1] | (str_receive_wi_fi[sum_BC + 2] >> 8);
                                 device.DeviceType = (TypeDevice)typeCode;
                                 device.Group = AddedDevice.CheckGroup(device.DeviceType);
                                 break;

@@ -1282,19 +1282,17 @@ namespace IxleNo
             // on IAHU is -12, sent as 0xF4 then 0xFF.
             var lowByte = (byte)speedValue;
             var highByte = (byte)(speedValue >> 8);
-            // The fixed tail from CheckParametrsTemperatur is appended to the payload handed to
-            // GetLongParametr, after the two value bytes.
-            return BGCP.SetPage(BGCP.GetPage(parametr.ConstValue)) + Device.GetLongParametr(parametr.ConstValue, "" + (char)lowByte + (char)highByte + CheckParametrsTemperatur());
+            // The fixed tail from CheckParametrsTemperatur follows the two-byte value.
+            return BGCP.SetPage(BGCP.GetPage(parametr.ConstValue)) + Device.GetLongParametr(parametr.ConstValue, "" + (char)lowByte + (char)highByte) + CheckParametrsTemperatur();
         }
 
         /// <summary>
-        /// A constant tail appended to every correction frame. It has no inputs, so every
-        /// correction register gets the same suffix. The 255 is concatenated as the decimal text
-        /// "255", not as a single character.
+        /// A constant tail appended to every correction frame: function read (FC 01), page 1
+        /// (FF 01) and the correction registers, so the unit answers with the values it applied.
         /// </summary>
         private static string CheckParametrsTemperatur()
         {
-            return "ü\u0001" + 255 + "\u0001ĆćĈĉĊċĆ";
+            return "ü\u0001" + (char)255 + "\u0001ĆćĈĉĊċĆ";
         }
 
         /// <summary>

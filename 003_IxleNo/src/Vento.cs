@@ -238,7 +238,7 @@ namespace IxleNo
                 {
                     if (j + 2 >= str_receive_wi_fi.Length)
                         break;
-                    BufferTypeDevice = (TypeDevice)(str_receive_wi_fi[j + 1] | (str_receive_wi_fi[j + 2] << 8));
+                    BufferTypeDevice = (TypeDevice)(str_receive_wi_fi[j + 1] | (str_receive_wi_fi[j + 2] >> 8));
                     ventilator.DeviceType = BufferTypeDevice;
                     ventilator.Group = AddedDevice.CheckGroup(BufferTypeDevice);
                     LastCheckedType = BufferTypeDevice;

@@ -151,8 +151,9 @@ namespace IxleNo
                 device.DeviceType = Device.TypeDevice.VentoOld;
             }
 
-            // Reads one id/value pair per step. A trailing id that has no value byte is dropped.
-            while (i + 1 < size)
+            // Reads one id/value pair per step, up to the closing CR LF. A trailing id that has no
+            // value byte is dropped.
+            while (i + 1 < size - 2)
             {
                 switch (str_receive_wi_fi[i])
                 {

@@ -486,7 +486,7 @@ namespace IxleNo
                         if (param == 185)
                         {
                             if (!HasBytes(str_receive_wi_fi, i, 2)) break;
-                            type = (TypeDevice)(str_receive_wi_fi[i + 1] | (str_receive_wi_fi[i + 2] << 8));
+                            type = (TypeDevice)(str_receive_wi_fi[i + 1] | (str_receive_wi_fi[i + 2] >> 8));
 
                             device.DeviceType = type;
                             device.Group = AddedDevice.CheckGroup(type);
