@@ -1,4 +1,4 @@
-using System;
+using IxleNo.ParametrInterfaces;
 
 namespace IxleNo
 {
@@ -6,10 +6,8 @@ namespace IxleNo
     /// Contract for a unit on the old protocol: the Vento parameters plus the two values only the
     /// old protocol reports.
     /// </summary>
-    public interface IVentoOld : IVento
+    public interface IVentoOld : IVento, ParametrInterfaceCreator.ICurrent_Humidity, ParametrInterfaceCreator.ISetting_Timer_after_reacting_any_sensor
     {
-        byte Current_Humidity { get; set; }
-        TimeSpan Setting_Timer_after_reacting_any_sensor { get; set; }
     }
 
     /// <summary>
