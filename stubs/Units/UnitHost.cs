@@ -1,0 +1,134 @@
+// Stand-in for the physical ventilation units: starts the played units (see Units.cs) on their
+// loopback sockets, in this process (tests) or as a program (command line).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace Units
+{
+    /// <summary>
+    /// Settings: unit specs family[:type][:id][:password][@address[:port]] (family: vento, breezy,
+    /// micra, ahu, fan, ventoold) as arguments, else from UNITS (specs split by space or ';'), else
+    /// one unit of each family; UNITS_ADDRESS (127.0.0.1), UNITS_PORT (4000), UNITS_PASSWORD (1111),
+    /// UNITS_MODBUS_PORT (502, 0 = none) give the defaults.
+    /// </summary>
+    public sealed class UnitHost : IDisposable
+    {
+        public IReadOnlyList<Unit> Units { get; }
+        public int ModbusPort { get; }
+        readonly List<IDisposable> sockets = new List<IDisposable>();
+        volatile bool stopped;
+
+        public UnitHost(params string[] specs)
+        {
+            string Env(string name, string def) => Environment.GetEnvironmentVariable(name) is string v && v != "" ? v : def;
+            if (specs == null || specs.Length == 0)
+                specs = Env("UNITS", "vento breezy micra ahu fan ventoold").Split(new[] { ' ', ';' }, StringSplitOptions.RemoveEmptyEntries);
+            ModbusPort = int.Parse(Env("UNITS_MODBUS_PORT", "502"));
+            Units = specs.Select((s, i) => new Unit(s, i + 1, Env("UNITS_ADDRESS", "127.0.0.1"), int.Parse(Env("UNITS_PORT", "4000")), Env("UNITS_PASSWORD", "1111"))).ToList();
+        }
+
+        /// <summary>Every reply the units give to one datagram (a frame for no unit gets none).</summary>
+        public List<byte[]> Answer(byte[] request, IEnumerable<Unit> units = null) =>
+            (units ?? Units).Select(u => u.IsOld ? u.AnswerOld(request) : u.Answer(request)).Where(r => r != null).ToList();
+
+        /// <summary>Opens one UDP socket per address and port and one Modbus listener per address.</summary>
+        public UnitHost Start()
+        {
+            foreach (var g in Units.GroupBy(u => (u.Address, u.Port)))
+            {
+                var udp = new UdpClient(new IPEndPoint(IPAddress.Parse(g.Key.Address), g.Key.Port));
+                sockets.Add(udp);
+                var units = g.ToList();
+                Run(() =>
+                {
+                    var from = new IPEndPoint(IPAddress.Any, 0);
+                    var q = udp.Receive(ref from);
+                    foreach (var r in Answer(q, units)) udp.Send(r, r.Length, from);
+                });
+            }
+            if (ModbusPort > 0)
+                foreach (var u in Units.GroupBy(x => x.Address).Select(x => x.First()))
+                {
+                    var tcp = new TcpListener(IPAddress.Parse(u.Address), ModbusPort);
+                    try { tcp.Start(); }
+                    catch (SocketException e) { Console.Error.WriteLine($"Modbus {u.Address}:{ModbusPort}: {e.Message}"); continue; }
+                    sockets.Add(new Stop(tcp.Stop));
+                    Run(() =>
+                    {
+                        var client = tcp.AcceptTcpClient();
+                        sockets.Add(client);
+                        new Thread(() => Serve(u, client)) { IsBackground = true }.Start();
+                    });
+                }
+            return this;
+        }
+
+        void Serve(Unit u, TcpClient client)
+        {
+            using (client)
+            using (var s = client.GetStream())
+                try
+                {
+                    var head = new byte[7];
+                    while (!stopped && Fill(s, head, 0, 7))
+                    {
+                        var q = new byte[6 + (head[4] << 8 | head[5])];
+                        Array.Copy(head, q, 7);
+                        if (!Fill(s, q, 7, q.Length - 7)) break;
+                        byte[] r;
+                        lock (u) r = u.AnswerModbus(q);
+                        s.Write(r, 0, r.Length);
+                    }
+                }
+                catch (Exception) when (stopped) { }
+                catch (System.IO.IOException) { }
+        }
+
+        static bool Fill(System.IO.Stream s, byte[] b, int at, int n)
+        {
+            for (int k; n > 0; at += k, n -= k)
+                if ((k = s.Read(b, at, n)) == 0) return false;
+            return true;
+        }
+
+        void Run(Action step) => new Thread(() =>
+        {
+            while (!stopped)
+                try { step(); }
+                catch (Exception e) when (!stopped) { if (!(e is SocketException)) Console.Error.WriteLine(e.Message); }
+                catch (Exception) { }
+        }) { IsBackground = true }.Start();
+
+        public void Dispose()
+        {
+            stopped = true;
+            foreach (var s in sockets.ToList()) s.Dispose();
+        }
+
+        sealed class Stop : IDisposable
+        {
+            readonly Action stop;
+            public Stop(Action stop) => this.stop = stop;
+            public void Dispose() => stop();
+        }
+
+        public static int Main(string[] args)
+        {
+            using (var host = new UnitHost(args).Start())
+            {
+                foreach (var u in host.Units)
+                    Console.WriteLine($"{u.Family} type {u.Type} id {u.Id} password {u.Password} on {u.Address}:{u.Port}");
+                if (host.ModbusPort > 0) Console.WriteLine($"Modbus TCP on port {host.ModbusPort}");
+                var done = new ManualResetEventSlim();
+                Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };
+                AppDomain.CurrentDomain.ProcessExit += (s, e) => done.Set();
+                done.Wait();
+            }
+            return 0;
+        }
+    }
+}
