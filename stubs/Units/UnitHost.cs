@@ -19,6 +19,9 @@ namespace Units
     {
         public IReadOnlyList<Unit> Units { get; }
         public int ModbusPort { get; }
+        readonly string homeAddress;
+        readonly int homePort;
+        readonly Dictionary<(string, int), List<Unit>> endpoints = new Dictionary<(string, int), List<Unit>>();
         readonly List<IDisposable> sockets = new List<IDisposable>();
         volatile bool stopped;
 
@@ -28,27 +31,29 @@ namespace Units
             if (specs == null || specs.Length == 0)
                 specs = Env("UNITS", "vento breezy micra ahu fan ventoold").Split(new[] { ' ', ';' }, StringSplitOptions.RemoveEmptyEntries);
             ModbusPort = int.Parse(Env("UNITS_MODBUS_PORT", "502"));
-            Units = specs.Select((s, i) => new Unit(s, i + 1, Env("UNITS_ADDRESS", "127.0.0.1"), int.Parse(Env("UNITS_PORT", "4000")), Env("UNITS_PASSWORD", "1111"))).ToList();
+            homeAddress = Env("UNITS_ADDRESS", "127.0.0.1");
+            homePort = int.Parse(Env("UNITS_PORT", "4000"));
+            Units = specs.Select((s, i) => new Unit(s, i + 1, homeAddress, homePort, Env("UNITS_PASSWORD", "1111"))).ToList();
         }
 
         /// <summary>Every reply the units give to one datagram (a frame for no unit gets none).</summary>
-        public List<byte[]> Answer(byte[] request, IEnumerable<Unit> units = null) =>
-            (units ?? Units).Select(u => u.IsOld ? u.AnswerOld(request) : u.Answer(request)).Where(r => r != null).ToList();
+        public List<byte[]> Answer(byte[] request, IEnumerable<Unit> units = null)
+        {
+            var replies = new List<byte[]>();
+            foreach (var u in (units ?? Units).ToList())
+                lock (u)
+                    if ((u.IsOld ? u.AnswerOld(request) : u.Answer(request)) is byte[] r) replies.Add(r);
+            return replies;
+        }
 
-        /// <summary>Opens one UDP socket per address and port and one Modbus listener per address.</summary>
+        /// <summary>Opens one UDP socket per address and port and one Modbus listener per address;
+        /// a unit given the home Wi-Fi from its setup address then also answers at the home one.</summary>
         public UnitHost Start()
         {
-            foreach (var g in Units.GroupBy(u => (u.Address, u.Port)))
+            foreach (var u in Units)
             {
-                var udp = new UdpClient(new IPEndPoint(IPAddress.Parse(g.Key.Address), g.Key.Port));
-                sockets.Add(udp);
-                var units = g.ToList();
-                Run(() =>
-                {
-                    var from = new IPEndPoint(IPAddress.Any, 0);
-                    var q = udp.Receive(ref from);
-                    foreach (var r in Answer(q, units)) udp.Send(r, r.Length, from);
-                });
+                u.OnJoin = x => Join(x, homeAddress, homePort);
+                Join(u, u.Address, u.Port);
             }
             if (ModbusPort > 0)
                 foreach (var u in Units.GroupBy(x => x.Address).Select(x => x.First()))
@@ -56,15 +61,43 @@ namespace Units
                     var tcp = new TcpListener(IPAddress.Parse(u.Address), ModbusPort);
                     try { tcp.Start(); }
                     catch (SocketException e) { Console.Error.WriteLine($"Modbus {u.Address}:{ModbusPort}: {e.Message}"); continue; }
-                    sockets.Add(new Stop(tcp.Stop));
+                    Keep(new Stop(tcp.Stop));
                     Run(() =>
                     {
                         var client = tcp.AcceptTcpClient();
-                        sockets.Add(client);
+                        Keep(client);
                         new Thread(() => Serve(u, client)) { IsBackground = true }.Start();
                     });
                 }
             return this;
+        }
+
+        void Join(Unit u, string address, int port)
+        {
+            lock (endpoints)
+            {
+                if (!endpoints.TryGetValue((address, port), out var units))
+                {
+                    var udp = new UdpClient(new IPEndPoint(IPAddress.Parse(address), port));
+                    Keep(udp);
+                    endpoints[(address, port)] = units = new List<Unit>();
+                    Run(() =>
+                    {
+                        var from = new IPEndPoint(IPAddress.Any, 0);
+                        var q = udp.Receive(ref from);
+                        List<Unit> now;
+                        lock (units) now = units.ToList();
+                        foreach (var r in Answer(q, now)) udp.Send(r, r.Length, from);
+                    });
+                }
+                lock (units)
+                    if (!units.Contains(u)) units.Add(u);
+            }
+        }
+
+        void Keep(IDisposable d)
+        {
+            lock (sockets) sockets.Add(d);
         }
 
         void Serve(Unit u, TcpClient client)
@@ -106,7 +139,7 @@ namespace Units
         public void Dispose()
         {
             stopped = true;
-            foreach (var s in sockets.ToList()) s.Dispose();
+            lock (sockets) foreach (var s in sockets) s.Dispose();
         }
 
         sealed class Stop : IDisposable

@@ -49,6 +49,8 @@ namespace Units
         public Dictionary<ushort, ushort> Input { get; } = new Dictionary<ushort, ushort>();
         readonly Dictionary<int, byte[]> week = new Dictionary<int, byte[]>();
         TimeSpan clockShift;
+        /// <summary>Called when the unit, in client mode, is given the home Wi-Fi (SSID or apply).</summary>
+        public Action<Unit> OnJoin { get; set; }
 
         /// <summary>spec: family[:type][:id][:password][@address[:port]]</summary>
         public Unit(string spec, int index, string address, int port, string password)
@@ -64,6 +66,8 @@ namespace Units
             Address = ep.Length > 0 && ep[0] != "" ? ep[0] : address;
             Port = ep.Length > 1 ? int.Parse(ep[1]) : port;
             Reset();
+            // A unit away from the home address plays one in setup mode: its own access point.
+            if (Address != address && Table.ContainsKey(0x94)) Table[0x94] = new byte[] { 2 };
         }
 
         /// <summary>Factory values: the family's table and the Modbus registers.</summary>
@@ -146,7 +150,7 @@ namespace Units
             var now = Clock;
             if (Family == "fan" && code == 0x21 && value.Length >= 3)
                 clockShift += TimeSpan.FromSeconds(value[0] | value[1] << 8 | value[2] << 16) - now.TimeOfDay;
-            else if (Family == "fan") { Table[code] = value; return true; }
+            else if (Family == "fan") Table[code] = value;
             else if (code == 0x6F && value.Length >= 3) clockShift += new TimeSpan(value[2], value[1], value[0]) - now.TimeOfDay;
             else if (code == 0x70 && value.Length >= 4) clockShift += new DateTime(2000 + value[3], Math.Max((byte)1, value[2]), Math.Max((byte)1, value[0])) - now.Date;
             else if (code == 0x77 && value.Length >= 6) week[value[0] << 8 | value[1]] = value;
@@ -162,6 +166,7 @@ namespace Units
                 if (packet == 0xFFFF) Table[0x86][1]++;
             }
             else Table[code] = value;
+            if ((code == 0x95 || code == 0xA0) && Table.TryGetValue(0x94, out var mode) && mode[0] == 1) OnJoin?.Invoke(this);
             return true;
         }
 
@@ -185,7 +190,7 @@ namespace Units
             {
                 r.Add(7);
                 Put(r, ref rpage, 0xB9, Read(0xB9));
-                return Frame(q[2], r);
+                return Frame(q[2], pwd, r);
             }
             r.Add(6);
             byte f = q[p++];
@@ -216,7 +221,7 @@ namespace Units
                 Put(r, ref rpage, code, Read(code, f == 1 ? arg : null));
             }
             if (r.Count == 1) Put(r, ref rpage, 0xB9, Read(0xB9));
-            return Frame(q[2], r);
+            return Frame(q[2], pwd, r);
         }
 
         static void Put(List<byte> r, ref int rpage, ushort code, byte[] v)
@@ -228,12 +233,12 @@ namespace Units
             r.AddRange(v);
         }
 
-        byte[] Frame(byte type, List<byte> data)
+        byte[] Frame(byte type, string pwd, List<byte> data)
         {
             var f = new List<byte> { 0xFD, 0xFD, type, (byte)Id.Length };
             f.AddRange(Encoding.ASCII.GetBytes(Id));
-            f.Add((byte)Password.Length);
-            f.AddRange(Encoding.ASCII.GetBytes(Password));
+            f.Add((byte)pwd.Length);
+            f.AddRange(Encoding.ASCII.GetBytes(pwd));
             f.AddRange(data);
             int sum = f.Skip(2).Sum(x => x);
             f.Add((byte)sum);
