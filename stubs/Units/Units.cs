@@ -2,7 +2,7 @@
 // that the app finds and controls over Wi-Fi. It answers on a loopback address: the unit protocol
 // over UDP (port 4000 by default), the old Vento text protocol on the same port, and Modbus TCP
 // holding/input registers. Each unit keeps a parameter table, answers reads from it and stores
-// writes. Written from the app's request builders and parsers; see ReadMe of the solution.
+// writes. Written from the app's request builders and parsers; settings: see UnitHost.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,11 +16,11 @@ namespace Units
         public const string DefaultId = "DEFAULT_DEVICEID";
         // Start values per family, "code=value" with hex codes; a value is bytes (decimal, comma
         // separated), wN for a 16-bit little-endian number, or 'text'.
-        const string Common = "01=1 02=1 06=0 07=0 0B=0,0,0 0F=1 14=1 16=0 19=60 24=w3000 25=48 2D=0 32=0 3A=30 3B=30 3C=60 3D=60 3E=100 3F=100 44=50 4A=w1200 4B=w1150 " +
+        const string Common = "01=1 02=1 06=0 07=0 0B=0,0,0 0F=1 14=1 16=0 19=60 24=w3000 25=48 2D=0 32=0 36=20 37=100 3A=30 3B=30 3C=60 3D=60 3E=100 3F=100 40=80 41=80 42=100 43=100 44=50 46=100 47=100 4A=w1200 4B=w1150 " +
             "63=w90 64=0,12,85 65=0 66=10 6F=0 70=0 72=0 77=0 7E=30,5,120,0 7F=0 80=0 83=0 85=1 86=1,3,15,6,w2024 87=0 88=0 93=1 94=1 95='HomeWiFi' 96='12345678' 99=51 9A=6 9B=1 " +
             "9C=127,0,0,1 9D=255,255,255,0 9E=127,0,0,1 9F=127,0,0,1 A0=0 A1=1 A2=0 A3=127,0,0,1 B7=1 B8=50 112=1,1,1,1,w2024 12A=0 302=0,8 303=0,4 304=0 305=0 32A=0 32B=0";
         const string Vento = "3A=80 3B=80 3C=160 3D=160 3E=255 3F=255 44=128";
-        const string Micra = "08=0 09=30 0A=2 0D=0 18=22 1E=w215 1F=w50 20=w190 21=w220 22=w80 33=0 36=20 37=100 40=80 41=80 42=100 43=100 46=100 47=100 67=5 68=1 6A=w180 " +
+        const string Micra = "08=0 09=30 0A=2 0D=0 18=22 1E=w215 1F=w50 20=w190 21=w220 22=w80 33=0 67=5 68=1 6A=w180 " +
             "7F=0,0 81=0 B6=0 BA=0 BB=0 F0=0 106=w0 107=w0 108=w0 109=w0 10A=w0 10B=w0 400=60 401=1";
         const string Breezy = "11=1 13=1 1A=w800 1F=w50 20=w190 21=w220 22=w80 27=w650 2B=30 68=1 7F=0,0 81=0 84=1,1,1,1,1 97='1234' 128=0 129=85 30B=0 315=1 31F=50 320=w42 " +
             "400=60 401=1 402=1 403=1 404=1 405=10 406=5 407=0 408=0,22 409=0,7";
