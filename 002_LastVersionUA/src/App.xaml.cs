@@ -2,7 +2,6 @@ using LastVersionUA.Account;
 using LastVersionUA.Enums;
 using LastVersionUA.OEMClientsConfigs;
 using LastVersionUA.Resources;
-using LastVersionUA.Resources.Reference;
 using LastVersionUA.Services;
 using LastVersionUA.Services.Interfaces;
 using LastVersionUA.ViewModels;

@@ -186,15 +186,15 @@ namespace LastVersionUA.ViewModels
                                                                     this.DeviceViewModel.DeviceType);
                         }
                         await DeviceListPage.Current.viewModel.UpdateItemAsync(Name_entry.MainCustomEntry.Text, newId,
-                                                ip: $"{Ip1}.{Ip2}.{Ip3}.{Ip4}",
+                                                pwd: $"{Ip1}.{Ip2}.{Ip3}.{Ip4}",
                                                    TypeUpdates.Edit);
                     }
                     else
                     {
                         // Non-TCP units keep their existing ID, and the password entry text is
-                        // passed in the ip argument.
+                        // passed as pwd.
                         await DeviceListPage.Current.viewModel.UpdateItemAsync(Name_entry.MainCustomEntry.Text, DeviceViewModel.Id,
-                                                ip: Password_Entry.MainCustomEntry.Text,
+                                                pwd: Password_Entry.MainCustomEntry.Text,
                                                    TypeUpdates.Edit);
                     }
                     CustomLogger.Info($"Завершено обновления РЕДАКТИРУЕМОГО УСТРЙОСТВА: {DeviceViewModel.Name}, {DeviceViewModel.Id}");
