@@ -14,6 +14,10 @@ namespace IxleNo
         public enum Groups
         {
             NoValue = 0,
+            // The app's names: Add also stands for all groups and "keep the group", the OEM brand
+            // entries name the groups in lower case
+            ALL = Add, All = Add, Empty = Add, Unknown = NoValue, NoCheck = NoValue, VentoExpert = SmartGroup,
+            ahu = AHUGroup, freshbox = FreshboxGroup, vento = VentoGroup, breezy = BreezyGroup,
             AHUGroup = 1,
             FreshboxGroup = 2,
             VentoGroup = 3,
