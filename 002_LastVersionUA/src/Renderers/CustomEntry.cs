@@ -7,5 +7,7 @@ namespace LastVersionUA.Renderers
     /// </summary>
     public class CustomEntry : Entry
     {
+        /// <summary>Set on password entries for the platform renderer.</summary>
+        public bool IsPasswordNative { get; set; }
     }
 }
