@@ -73,7 +73,7 @@ namespace PriraVel
             await Task.Delay(900);
 
             // The wait only runs while Power is true, so callers must set it before each call.
-            while ((!CheckWiFi || timer == 50) && Power)
+            while ((!CheckWiFi && timer < 50) && Power)
             {
                 timer++;
                 await Task.Delay(100);
