@@ -186,15 +186,15 @@ namespace Android.OS
     public class Bundle : Java.Lang.Object { }
     public class PersistableBundle : Java.Lang.Object { }
 
-    public enum BuildVersionCodes { P = 28, Q = 29, R = 30 }
+    public enum BuildVersionCodes { P = 28, Q = 29, R = 30, S = 31 }
 
     public static class Build
     {
         public static class VERSION
         {
-            /// <summary>The phone's API level: ANDROID_SDK_INT, else 30 (Android 11).</summary>
+            /// <summary>The phone's API level: ANDROID_SDK_INT, else 31 (Android 12).</summary>
             public static BuildVersionCodes SdkInt =>
-                (BuildVersionCodes)int.Parse(System.Environment.GetEnvironmentVariable("ANDROID_SDK_INT") ?? "30");
+                (BuildVersionCodes)int.Parse(System.Environment.GetEnvironmentVariable("ANDROID_SDK_INT") ?? "31");
         }
     }
 

@@ -2,6 +2,7 @@
 // (Wifi.cs). The Wi-Fi network the phone is on is the only network; a request with a Wi-Fi
 // specifier joins that network if it is in range and the passphrase fits (OnAvailable), else fails
 // (OnUnavailable); releasing the request returns the phone to the network it was on.
+// The phone is Android 12 (API 31) unless ANDROID_SDK_INT says otherwise.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,6 +48,7 @@ namespace Android.Net
 
         private readonly object gate = new object();
         private readonly HashSet<NetworkCallback> callbacks = new HashSet<NetworkCallback>();
+        private readonly HashSet<NetworkCallback> released = new HashSet<NetworkCallback>();
         /// <summary>Callbacks whose request was fulfilled, with the network the phone left (to return to on release).</summary>
         private readonly Dictionary<NetworkCallback, string> joined = new Dictionary<NetworkCallback, string>();
         private Network wifiNetwork;
@@ -111,7 +113,16 @@ namespace Android.Net
             lock (gate)
             {
                 if (!callbacks.Remove(networkCallback))
-                    throw new Java.Lang.IllegalArgumentException("NetworkCallback was not registered");
+                {
+                    // Releasing a callback twice throws before Android 12 and is only logged from then on.
+                    if (!released.Contains(networkCallback))
+                        throw new Java.Lang.IllegalArgumentException("NetworkCallback was not registered");
+                    if ((int)Android.OS.Build.VERSION.SdkInt < 31)
+                        throw new Java.Lang.IllegalArgumentException("NetworkCallback was already unregistered");
+                    Android.Util.Log.Debug("ConnectivityManager", "NetworkCallback was already unregistered");
+                    return;
+                }
+                released.Add(networkCallback);
                 wasJoined = joined.TryGetValue(networkCallback, out previous);
                 joined.Remove(networkCallback);
             }

@@ -158,10 +158,31 @@ namespace Xamarin.Forms.Platform.Android
             this.application = application;
             Current = this;
             Looper.MainLooper.AddIdleHandler(() => { ShowCurrent(); return Current == this; });
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (sender, args) =>
+            {
+                DialogShown?.Invoke($"{args.Title}: {args.Message} [{args.Accept} | {args.Cancel}]");
+                args.SetResult(AlertAnswer(args));
+            });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (sender, args) =>
+            {
+                DialogShown?.Invoke($"{args.Title}: [{string.Join(" | ", args.Buttons)}] [{args.Destruction} | {args.Cancel}]");
+                args.SetResult(ActionSheetAnswer(args));
+            });
+            MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (sender, args) =>
+            {
+                DialogShown?.Invoke($"{args.Title}: {args.Message} [{args.Accept} | {args.Cancel}]");
+                args.SetResult(PromptAnswer(args));
+            });
         }
 
         public static HeadlessNavigation Current { get; private set; }
         public static event Action<Page> PageShown;
+        /// <summary>An alert, action sheet or prompt opened; its text.</summary>
+        public static event Action<string> DialogShown;
+        /// <summary>The user's answers to dialogs; by default the dialog is dismissed (false, Cancel, null).</summary>
+        public static Func<AlertArguments, bool> AlertAnswer { get; set; } = args => false;
+        public static Func<ActionSheetArguments, string> ActionSheetAnswer { get; set; } = args => args.Cancel;
+        public static Func<PromptArguments, string> PromptAnswer { get; set; } = args => null;
 
         public IReadOnlyList<Page> ModalStack => modals.ToList();
         public IReadOnlyList<Page> NavigationStack => new List<Page>();
