@@ -1,4 +1,4 @@
-// Stand-in for Android.App, Android.Content, Android.Content.PM, Android.OS, Android.Util,
+// Stand-in for Android.App, Android.Content, Android.Content.PM, Android.OS, Android.Locations, Android.Util,
 // Android.Runtime, Android.Provider and AndroidX.AppCompat.App: the members the head calls, and the
 // entry points (Looper, Instrumentation) through which the launcher plays Android's part.
 using System;
@@ -24,6 +24,7 @@ namespace Android.Content
     {
         public const string WifiService = "wifi";
         public const string ConnectivityService = "connectivity";
+        public const string LocationService = "location";
 
         private static readonly List<KeyValuePair<BroadcastReceiver, IntentFilter>> receivers = new List<KeyValuePair<BroadcastReceiver, IntentFilter>>();
 
@@ -33,6 +34,7 @@ namespace Android.Content
             {
                 case WifiService: return Android.Net.Wifi.WifiManager.Instance;
                 case ConnectivityService: return Android.Net.ConnectivityManager.Instance;
+                case LocationService: return Android.Locations.LocationManager.Instance;
                 default: return null;
             }
         }
@@ -273,6 +275,16 @@ namespace Android.OS
             }
             public override SynchronizationContext CreateCopy() => this;
         }
+    }
+}
+
+namespace Android.Locations
+{
+    /// <summary>The phone's location switch: on unless ANDROID_LOCATION is "off".</summary>
+    public class LocationManager : Java.Lang.Object
+    {
+        internal static readonly LocationManager Instance = new LocationManager();
+        public bool IsLocationEnabled => System.Environment.GetEnvironmentVariable("ANDROID_LOCATION") != "off";
     }
 }
 
