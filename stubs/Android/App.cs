@@ -120,7 +120,6 @@ namespace Android.App
     public class Activity : Context
     {
         public Window Window { get; } = new Window();
-        public bool IsFinishing { get; private set; }
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual void OnCreate(Bundle savedInstanceState, PersistableBundle persistentState) { }
@@ -132,11 +131,7 @@ namespace Android.App
         public virtual void OnBackPressed() => Finish();
         public virtual void OverridePendingTransition(int enterAnim, int exitAnim) { }
 
-        public virtual void Finish()
-        {
-            IsFinishing = true;
-            Instrumentation.Finished?.Invoke(this);
-        }
+        public virtual void Finish() => Instrumentation.Finished?.Invoke(this);
 
         public void FinishAffinity() => Finish();
 

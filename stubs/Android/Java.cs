@@ -5,9 +5,8 @@ using System.Collections.Generic;
 namespace Java.Lang
 {
     /// <summary>Base of every Java-side object.</summary>
-    public class Object : IDisposable
+    public class Object
     {
-        public void Dispose() { }
     }
 
     public class Exception : System.Exception
@@ -47,7 +46,6 @@ namespace Java.Util
     {
         private readonly HashSet<int> bits = new HashSet<int>();
         public void Set(int bitIndex) => bits.Add(bitIndex);
-        public bool Get(int bitIndex) => bits.Contains(bitIndex);
     }
 }
 
