@@ -37,7 +37,7 @@ namespace Launcher
                         Looper.PrepareMainLooper();
                         Instrumentation.StartActivityHandler = (who, intent) => Looper.MainLooper.Post(() => Launch(intent));
                         Instrumentation.Finished = activity => Looper.MainLooper.Post(() => Finish(activity));
-                        Launch(new Intent(Application.Context, MainLauncherActivity()));
+                        Looper.MainLooper.Post(() => Launch(new Intent(Application.Context, MainLauncherActivity())));
                         Looper.Loop();
                     }) { Name = "main", IsBackground = true };
                     MainThread.Start();
@@ -46,6 +46,7 @@ namespace Launcher
             var deadline = DateTime.UtcNow + timeout;
             while (Xamarin.Forms.Application.Current?.MainPage == null)
             {
+                if (!MainThread.IsAlive) throw new InvalidOperationException("The program ended before it showed a page.");
                 if (DateTime.UtcNow > deadline) throw new TimeoutException("The program showed no main page.");
                 Thread.Sleep(20);
             }
@@ -56,6 +57,7 @@ namespace Launcher
         private static Type MainLauncherActivity() =>
             Assembly.Load("PriraVel").GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 
+        /// <summary>Starts the activity the intent names; one that fails to start ends the program, as on Android.</summary>
         private static void Launch(Intent intent)
         {
             if (intent.Component == null)
@@ -67,9 +69,18 @@ namespace Launcher
             var previous = activities.LastOrDefault();
             if (previous != null) Instrumentation.CallActivityOnPause(previous);
             activities.Add(activity);
-            Instrumentation.CallActivityOnCreate(activity, null);
-            Instrumentation.CallActivityOnStart(activity);
-            Instrumentation.CallActivityOnResume(activity);
+            try
+            {
+                Instrumentation.CallActivityOnCreate(activity, null);
+                Instrumentation.CallActivityOnStart(activity);
+                Instrumentation.CallActivityOnResume(activity);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("FATAL EXCEPTION: main\nUnable to start activity " + intent.Component.FullName + ": " + e);
+                Looper.MainLooper.Quit();
+                return;
+            }
             if (previous == null) return;
             Instrumentation.CallActivityOnStop(previous);
             if (previous.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
