@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using IxleNo;
+using LastVersionUA.ViewModels;
 using LastVersionUA.Views;
 using Xamarin.Forms.Xaml;
 using Xunit;
@@ -33,6 +34,7 @@ namespace Tests.App
                 var ctor = type.GetConstructors().OrderBy(c => c.GetParameters().Length).First();
                 var args = ctor.GetParameters().Select(p =>
                     p.ParameterType == typeof(DeviceType) ? new DeviceType("Vento", AddedDevice.Groups.VentoGroup) :
+                    p.ParameterType == typeof(DeviceViewModel) ? new DeviceViewModel() :
                     p.HasDefaultValue ? p.DefaultValue :
                     p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
                 Xamarin.Forms.Device.InvokeOnMainThreadAsync(() =>
