@@ -9,6 +9,8 @@ namespace LastVersionUA.Views.AHU.Views
 {
     public partial class TemperatureIsVisibleViewCheck : ContentView
     {
+        private RadioButtonView Radio_0, Radio_1, Radio_2, Radio_3, Radio_4, Radio_5;
+
         /// <summary>
         /// Builds the pop-up in code: a dimmed full-screen overlay whose tap goes to
         /// TapGestureRecognizer_Tapped, and a 300-wide card centred in the middle cell of a 3x3

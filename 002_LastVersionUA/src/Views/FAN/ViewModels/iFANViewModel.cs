@@ -34,6 +34,8 @@ namespace LastVersionUA.Views.FAN.ViewModels
         /// </summary>
         public System.Drawing.Color selectedColor;
 
+        public LastVersionUA.Models.iFANModel CurrentDevice { get; set; }
+
         /// <summary>
         /// The device model is created here, before any property is read; every P_ getter would
         /// fail on a null CurrentDevice without it.

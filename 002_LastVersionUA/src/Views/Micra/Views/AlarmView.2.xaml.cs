@@ -6,6 +6,9 @@ namespace LastVersionUA.Views.Micra.Views {
     
     
     public partial class AlarmView : global::Xamarin.Forms.ContentView, global::LastVersionUA.Views.Vento.Views.IVentoView {
+        private Button AccentPoint_Button, Client_Button, getMasterAddedButton, getMasterAddedButton1;
+        private ListView ALARMs_listView;
+
         /// <summary>
         /// Tab bar shows only for AHUGroup; the no-alarms notice shows when ClientEnabled and
         /// ALARMs.Count both pass.

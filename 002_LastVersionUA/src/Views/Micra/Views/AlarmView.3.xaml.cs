@@ -11,7 +11,6 @@ using LastVersionUA.Views.Vento.Views;
 
 namespace LastVersionUA.Views.Micra.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AlarmView : ContentView, IVentoView
     {
         /// <summary>

@@ -13,35 +13,13 @@ using LastVersionUA.Renderers;
 
 namespace LastVersionUA.Views.Micra.Views
 {
-    [XamlCompilationAttribute(XamlCompilationOptions.Compile)]
     public partial class AlarmView : ContentView, IVentoView
     {
-        public AlarmView()
+        private sealed partial class AlarmItemTemplateLoader
         {
-            #region Events
-            //Eventos de Modelo-Vista
-            ViewModel<Parameter>.Instance.PropertyUpdated += (Parameter parameter, dynamic value) => {
-                // Both the alarms-temperature and alarm-type settings drive the same create or
-                // destroy step.
-                if (parameter.Reference == (ushort)LastVersionUA.Resources.References.References.PantallaTemperatura.AlarmsTemp
-                || parameter.Reference == (ushort)LastVersionUA.Resources.References.References.PantallaTemperatura.AlarmType) {
-                    // Only boolean values switch the temperature alarm objects; any other value
-                    // type for these two references is ignored.
-                    if (value is bool) {
-                        if ((bool)value)
-                            AlarmsTemp.CreateObjects();
-                        else
-                            AlarmsTemp.DestroyObjects();
-                    }
-                }
-            };
+            internal AlarmView root;
+            internal object[] parentValues;
 
-            #endregion Events
-            InitializeComponent();
-        }
-
-        private sealed partial class hh
-        {
             internal object LoadDataTemplate()
             {
                 var codeLabel = new Label {

@@ -10,7 +10,6 @@ using LastVersionUA.Views.Micra.AppLogic;
 
 namespace LastVersionUA.Views.Micra.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AlarmView : ContentView, IVentoView
     {
         #region Делегаты

@@ -12,15 +12,8 @@ namespace LastVersionUA.Views.Vento.Views
     /// <summary>
     /// Экран "Потребление энергии".
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConsumptionView : ContentView, IVentoView
     {
-        /// <summary>
-        /// InitializeComponent loads the XAML-compiled layout; named elements from the markup are
-        /// null until it has run, so any setup touching them must come after.
-        /// </summary>
-        public ConsumptionView() => InitializeComponent();
-
         /// <summary>
         ///Делегат на void(page)
         /// </summary>

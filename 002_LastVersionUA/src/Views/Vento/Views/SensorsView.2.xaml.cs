@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LastVersionUA.Views.Vento.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SensorsView : ContentView, IVentoView
     {
         /// <summary>

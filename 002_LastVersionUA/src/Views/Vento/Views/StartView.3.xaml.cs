@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LastVersionUA.Views.Vento.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StartView : ContentView,IStandartContentView
     {
         /// <summary>

@@ -8,9 +8,13 @@ using Xamarin.Forms.Xaml;
 
 namespace LastVersionUA.Views.VentoOld.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SettingsView : ContentView, Vento.Views.IVentoView
     {
+        private CustomTimePicker StandartTimerPicker, NightTimerPicker, PartyTimerPicker;
+        private NewSwitch P_IntRH_CTRL_CheckBox, P_10V_SENSOR_CTRL_CheckBox;
+        private NewSlider RH_Slider;
+        private NewCheckBox cloudControl_CheckBox;
+
         /// <summary>
         /// Builds the whole view in code: a 7-column grid whose star-sized gutter columns (0, 2, 4,
         /// 6) frame the icon, text and Auto-width control columns. Timers occupy rows 1–3, and each
