@@ -69,8 +69,8 @@ namespace IxleNo
         /// Separate from P_CLOUD_CTRL, which carries the status reported by the device.
         /// </summary>
         bool CloudNotSupport { get; set; }
-        (byte Rev, byte Ver, DateTime Time) P_VerMAIN_FMW { get; set; }
-        (byte Rev, byte Ver, DateTime Time) P_VerPanel_FMW { get; set; }
+        (byte Version1, byte Version2, DateTime Date) P_VerMAIN_FMW { get; set; }
+        (byte Version1, byte Version2, DateTime Date) P_VerPanel_FMW { get; set; }
         /// <summary>
         /// A single byte here, while IAHU adds a full alarm history and controller.
         /// </summary>

@@ -24,5 +24,20 @@ namespace LastVersionUA.Views.Device.Views
         /// </summary>
         static Logger CustomLogger = LogManager.GetCurrentClassLogger();
         #endregion
+
+        public BaseDevicePage CallPage { get; set; }
+
+        public WiFiSettingsView()
+        {
+            BindingContext = new Vento.ViewModels.WiFiViewModel();
+            InitializeComponent();
+        }
+
+        public System.Threading.Tasks.Task InitializeAsync() => System.Threading.Tasks.Task.CompletedTask;
+
+        /// <summary>
+        /// The four bytes of a dotted IPv4 address ("192.168.4.1" gives 192, 168, 4, 1).
+        /// </summary>
+        public static byte[] GetIp(string ip) => System.Net.IPAddress.Parse(ip).GetAddressBytes();
     }
 }
