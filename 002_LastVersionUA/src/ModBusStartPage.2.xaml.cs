@@ -3,8 +3,6 @@ using IxleNo;
 using System.ComponentModel;
 
 using Modbus.Device;
-using Modbus.Data;
-using Modbus.Extensions.Enron;
 
 using Xamarin.Essentials;
 using System.Net.Sockets;
@@ -12,7 +10,6 @@ using System.Threading;
 using Xamarin.Forms;
 using LastVersionUA.ViewModels;
 using Xamarin.Forms.Xaml;
-using LastVersionUA.Converter;
 
 namespace LastVersionUA
 {

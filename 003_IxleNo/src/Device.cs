@@ -41,13 +41,53 @@ namespace IxleNo
             TwinFresh_Atmo = 26,
             TwinFresh_Atmo_100 = 27,
             TwinFresh_Atmo_160 = 28,
+            Smart = 29,
+            iV_800C = 30,
+            fantester = 31,
+            iFAN_S = 32,
+            iFAN04 = 33,
+            iFAN06 = 34,
+            VM3 = 35,
+            N1Dv2 = 36,
+            NanoDv2 = 37,
+            VentsBreezywithControl = 38,
+            VentsBreezywithoutControl = 39,
+            VentsBreezy2withControl = 40,
+            VentsBreezy2withoutControl = 41,
+            ZventBreezyProKitchen = 42,
+            ZventBreezeProWithReCarbonate = 43,
+            ZventEcoEl = 44,
+            ZventEcoElHydro = 45,
+            VentoGlancePlus = 46,
+            DD_120 = 47,
+            DD_120_v3 = 48,
+            ECO24A = 49,
+            ECO35A = 50,
+            MODEL_DECO_WPH = 51,
+            MODEL_DECO_2_0 = 52,
+            MODEL_SMART_WPH = 53,
+            MODEL_SMART_2_0 = 54,
+            GVU = 55,
+            GVU_2023 = 56,
+            KIV250 = 57,
+            VT400 = 58,
+            HRW_T_1K = 59,
+            MX_A_W = 60,
+            Wol = 61,
+            WallBoksV_15 = 62,
+            TOP = 63,
+            TAXO = 64,
+            Sage = 65,
+            Fresh = 66,
+            ChinaPlastic = 67,
+            KITCHENDEVICE = 68,
         }
 
         public AddedDevice.Groups Group { get; set; }
 
         public static Device BroadCastDevice = new Device() { 
             Name = "BroadCast Device",
-            Ip = "255.255.255.255",
+            Ip = Environment.GetEnvironmentVariable("IXLENO_BROADCAST_IP") ?? "255.255.255.255",
             Id = "DEFAULT_DEVICEID",
             DevicePWD = "1111",
             ProtocolType = 2,
@@ -55,7 +95,7 @@ namespace IxleNo
         public static Device StandartDevice = new Device()
         {
             Name = "Standart Device",
-            Ip = "192.168.4.1",
+            Ip = Environment.GetEnvironmentVariable("IXLENO_SETUP_DEVICE_IP") ?? "192.168.4.1",
             Id = "DEFAULT_DEVICEID",
             DevicePWD = "1111",
             ProtocolType = 2,
@@ -69,6 +109,9 @@ namespace IxleNo
             Remove = 2,
             Update = 3,
             Added = 4,
+            AddLocal = 5,
+            Edit = 6,
+            Global = 7,
         }
         public Device()
         {
@@ -383,7 +426,7 @@ namespace IxleNo
                                 {
                                     break;
                                 }
-                                int typeCode = str_receive_wi_fi[sum_BC + 1] | (str_receive_wi_fi[sum_BC + 2] >> 8);
+                                int typeCode = str_receive_wi_fi[sum_BC + 1] | (str_receive_wi_fi[sum_BC + 2] << 8);
                                 device.DeviceType = (TypeDevice)typeCode;
                                 device.Group = AddedDevice.CheckGroup(device.DeviceType);
                                 break;

@@ -16,7 +16,7 @@ namespace IxleNo
     {
         public VentoOld()
         {
-            CurrentDevice = new VentoOld();
+            CurrentDevice = new Device();
         }
 
         public VentoOld(IDevice device)
@@ -283,12 +283,12 @@ namespace IxleNo
         /// </summary>
         public static void ReceiveParametrs(byte[] data, IVentoOld ventilator)
         {
-            if (ventilator.ProtocolType == (byte)ProtocolType.BGCPold)
+            if (ventilator.ProtocolType == (byte)IxleNo.ProtocolType.BGCPold)
             {
-                if (ventilator.CheckStartProtocol(data, ventilator, ((byte)ProtocolType.BGCPold)))
+                if (ventilator.CheckStartProtocol(data, ventilator, ((byte)IxleNo.ProtocolType.BGCPold)))
                     Data_processing(data, ventilator); 
             }
-            else if (ventilator.ProtocolType == (byte)ProtocolType.BGCPold_Cloud)
+            else if (ventilator.ProtocolType == (byte)IxleNo.ProtocolType.BGCPold_Cloud)
             {
                 if (data == null || data.Length < 17)
                     return;
@@ -357,8 +357,8 @@ namespace IxleNo
             Name = "BroadCast VentoOld",
             Group = AddedDevice.Groups.VentoOldGroup,
             DeviceType = Device.TypeDevice.VentoOld,
-            Ip = "255.255.255.255",
-            ProtocolType = ((byte)ProtocolType.BGCPold),
+            Ip = Environment.GetEnvironmentVariable("IXLENO_VENTOOLD_BROADCAST_IP") ?? "255.255.255.255",
+            ProtocolType = ((byte)IxleNo.ProtocolType.BGCPold),
         };
 
         public static VentoOld StandartVentoOld = new VentoOld(new Device())
@@ -366,8 +366,8 @@ namespace IxleNo
             Name = "Standart VentoOld",
             Group = AddedDevice.Groups.VentoOldGroup,
             DeviceType = Device.TypeDevice.VentoOld,
-            Ip = "192.168.1.4",
-            ProtocolType = ((byte)ProtocolType.BGCPold),
+            Ip = Environment.GetEnvironmentVariable("IXLENO_VENTOOLD_DEFAULT_IP") ?? "192.168.1.4",
+            ProtocolType = ((byte)IxleNo.ProtocolType.BGCPold),
         };
     }
 }

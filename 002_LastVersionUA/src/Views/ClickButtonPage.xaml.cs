@@ -12,8 +12,8 @@ using LastVersionUA.Services.Interfaces;
 using LastVersionUA.ViewModels;
 
 using NLog;
-using IxleNo.AddedDevice;
-using IxleNo.Device;
+using static IxleNo.AddedDevice;
+using static IxleNo.Device;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -319,7 +319,7 @@ namespace LastVersionUA.Views
 
 				// Only Android gets an explicit disconnect from the setup network before the
 				// manual route; AndroidWiFiManager may be null, in which case the step is skipped.
-				if (Device.RuntimePlatform == Device.Android)
+				if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.Android)
                 {
                     App.WiFiManager.AndroidWiFiManager?.DisconectWhithNetwork(this.SetupModeNetwork);
 				}
