@@ -5,7 +5,6 @@ using LastVersionUA.Views.AHU.ViewModels;
 using LastVersionUA.Views.AHU.Views;
 using LastVersionUA.Views.Device.ViewModels;
 using LastVersionUA.Views.Device.Views;
-using LastVersionUA.Views.DeviceDemo;
 using LastVersionUA.Views.FAN.ViewModels;
 using LastVersionUA.Views.Micra.ViewModels;
 using LastVersionUA.Views.Vento.ViewModels;

@@ -6,12 +6,11 @@ using LastVersionUA.Interfaces;
 using NLog;
 using Xamarin.Forms;
 using IxleNo;
-using IxleNo.Interfaces;
-using IxleNo.Device;
+using static IxleNo.Device;
 using LastVersionUA.Models;
 using LastVersionUA.Views.Vento.ViewModels;
 using System.Net.Sockets;
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 using LastVersionUA.Views;
 using System.Windows.Input;
 

@@ -193,7 +193,7 @@ namespace LastVersionUA.Views.Vento
 
         #region INTERFACE METHODS
 
-        public virtual bool CheckGroupContains(Device.TypeDevice type)
+        public virtual bool CheckGroupContains(IxleNo.Device.TypeDevice type)
         {
             return CurrentDevice.CheckGroupContains(type);
         }

@@ -1,18 +1,8 @@
 using LastVersionUA.Models;
-using LastVersionUA.Models.WiFiSettings;
-using LastVersionUA.Views.Micra.ControlItems.Filters;
-using LastVersionUA.Views.Micra.ControlItems.MainHeater;
-using LastVersionUA.Views.Micra.ControlItems.Other;
-using LastVersionUA.Views.Micra.ControlItems.Rotor;
-using LastVersionUA.Views.Micra.ControlItems.Sensors;
-using LastVersionUA.Views.Micra.ControlItems.SpeedSection;
-using LastVersionUA.Views.Micra.ControlItems.Temperature;
 using LastVersionUA.Views.Micra.ViewModels;
 using System.ComponentModel;
 using IxleNo;
-using IxleNo.Parametrs;
 using IxleNo.ParametrInterfaces;
-using IxleNo.Parametrs.Commands;
 
 namespace LastVersionUA.Views.AHU.ViewModels
 {

@@ -2,9 +2,8 @@ using Xamarin.Forms;
 using LastVersionUA.Renderers;
 using LastVersionUA.ViewModels;
 using IxleNo;
-using IxleNo.Networks;
 using IxleNo.ParametrInterfaces;
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 
 namespace LastVersionUA.Views.AHU.ViewModels
 {

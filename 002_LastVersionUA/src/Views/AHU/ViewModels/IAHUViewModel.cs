@@ -13,11 +13,9 @@ using LastVersionUA.Views.AHU.Views;
 using LastVersionUA.Services.Interfaces;
 using LastVersionUA.Renderers;
 using Xamarin.Essentials;
-using Xamarin.Forms.Extensions;
 using LastVersionUA.Models;
 using LastVersionUA.Enums;
 using LastVersionUA.Views.Micra.ViewModels;
-using LastVersionUA.DisplayMatrix;
 using LastVersionUA.Views.Vento.ViewModels;
 using LastVersionUA.Settings;
 

@@ -4,7 +4,7 @@ using LastVersionUA.ViewModels;
 using IxleNo;
 using LastVersionUA.Views.AHU.Views;
 using IxleNo.ParametrInterfaces;
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 
 namespace LastVersionUA.Views.AHU.ViewModels
 {

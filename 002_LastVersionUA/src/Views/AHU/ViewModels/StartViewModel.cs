@@ -4,7 +4,7 @@ using System;
 using System.ComponentModel;
 using IxleNo;
 using IxleNo.ParametrInterfaces;
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -10,7 +10,7 @@ using System.ComponentModel;
 using System.Text;
 using IxleNo;
 using IxleNo.ParametrInterfaces;
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Device = Xamarin.Forms.Device;

@@ -2,10 +2,9 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LastVersionUA.Models.Vento.VentDevice;
 using LastVersionUA.Views;
 using LastVersionUA.Views.AHU.ViewModels;
-using VentDevice = LastVersionUA.Views.AHU.ViewModels.VentDevice;
+using VentDevice = IxleNo.AHU;
 
 namespace LastVersionUA.Views.AHU.Views
 {

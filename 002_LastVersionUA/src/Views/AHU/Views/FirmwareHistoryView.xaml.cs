@@ -4,7 +4,7 @@ using LastVersionUA.Views.Vento.Views;
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using IxleNo.Device;
+using static IxleNo.Device;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

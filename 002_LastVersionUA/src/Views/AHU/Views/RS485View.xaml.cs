@@ -7,14 +7,8 @@ using Xamarin.Forms;
 using Microcharts;
 using ColorPicker;
 using LastVersionUA.Views.AHU.ViewModels;
-using static LastVersionUA.Models.BaseModel;
-using LastVersionUA.Views.Admin.Views;
 using LastVersionUA.ViewModels;
-using LastVersionUA.Views.Ventilator.ViewModels;
-using LastVersionUA.Helpers;
-using static LastVersionUA.Models.Ventilator;
 using LastVersionUA.Views.Vento.Views;
-using LastVersionUA.Views.Admin.ViewModels;
 
 namespace LastVersionUA.Views.AHU.Views
 {

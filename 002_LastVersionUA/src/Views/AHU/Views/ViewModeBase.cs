@@ -1,4 +1,3 @@
-using LastVersionUA.Views.AHU.ViewsModels;
 using NLog;
 
 namespace LastVersionUA.Views.AHU.Views

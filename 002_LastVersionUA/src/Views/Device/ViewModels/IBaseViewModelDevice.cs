@@ -1,6 +1,5 @@
 using LastVersionUA.Others;
 using IxleNo;
-using IxleNo.ModbusWork;
 using Xamarin.Forms;
 using LastVersionUA.Account;
 using LastVersionUA.ViewModels;

@@ -1,4 +1,3 @@
-using LastVersionUA.Providers;
 using LastVersionUA.Resources;
 using LastVersionUA.ViewModels;
 using LastVersionUA.Views.ContentViews;

@@ -6,7 +6,6 @@ using LastVersionUA.Views.Device.ViewModels;
 using LastVersionUA.Views.Vento.ViewModels;
 using Xamarin.Forms;
 using IxleNo;
-using LastVersionUA.Databases;
 using Command = Xamarin.Forms.Command;
 using Xamarin.Essentials;
 

@@ -77,6 +77,8 @@ namespace LastVersionUA.Views.FAN.ViewModels
             }
         }
 
+        public string CreatePowerCommand() => CurrentDevice.CreatePowerCommand();
+
         public byte P_POWER
         { get => CurrentDevice.P_POWER; set { if (CurrentDevice.P_POWER != value) { CurrentDevice.P_POWER = value; OnPropertyChanged(nameof(P_POWER)); } } }
 

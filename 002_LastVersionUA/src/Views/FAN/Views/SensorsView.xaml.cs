@@ -1,5 +1,4 @@
 using ColorPicker;
-using LastVersionUA.Views.Bypass.Views;
 using LastVersionUA.Views.FAN.ViewModels;
 using LastVersionUA.Views.Vento.Views;
 using System;

@@ -2,9 +2,8 @@ using LastVersionUA.Services;
 using LastVersionUA.Views.Device.ViewModels;
 using LastVersionUA.Views.FAN.ViewModels;
 using LastVersionUA.Views.Micra.Views;
-using LastVersionUA.Views.MV.ViewModels;
 using System;
-using IxleNo.Device;
+using static IxleNo.Device;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -3,7 +3,6 @@ using LastVersionUA.Views.FAN.ViewModels;
 using LastVersionUA.Views.Vento.Views;
 using System;
 using System.Threading.Tasks;
-using IxleNo.Modules.Devices;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

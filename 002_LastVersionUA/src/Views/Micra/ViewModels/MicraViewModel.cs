@@ -1,7 +1,5 @@
 using System;
 using System.Net.Sockets;
-using LastVersionUA.GlobalCommands;
-using LastVersionUA.Languages;
 using LastVersionUA.Models;
 using LastVersionUA.Views.Vento;
 using Newtonsoft.Json;

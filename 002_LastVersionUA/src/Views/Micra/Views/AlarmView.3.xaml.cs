@@ -4,8 +4,6 @@ using Xamarin.Forms.Xaml;
 using System.Runtime.CompilerServices;
 using Microcharts;
 using SkiaSharp;
-using LastVersionUA.Core;
-using LastVersionUA.Views.Micra.DataTemplates.HelperViews;
 using LastVersionUA.Resources;
 using LastVersionUA.Views.Vento.Views;
 

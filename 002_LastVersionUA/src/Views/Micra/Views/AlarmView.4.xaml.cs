@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using LastVersionUA.ViewModels;
 using LastVersionUA.Views.Micra;
 using LastVersionUA.Views.Vento.Views;
-using ColorPicker.Extensions;
 using LastVersionUA.Extensions;
 using LastVersionUA.Renderers;
 

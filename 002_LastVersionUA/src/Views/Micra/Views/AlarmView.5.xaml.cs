@@ -3,10 +3,8 @@ using Xamarin.Forms.Xaml;
 
 using IxleNo;
 using LastVersionUA.Views.Vento.Views;
-using LastVersionUA.Views.Modbus.Views.Components;
 using NLog;
 using LastVersionUA.Views.Micra.ViewModels;
-using LastVersionUA.Views.Micra.AppLogic;
 
 namespace LastVersionUA.Views.Micra.Views
 {

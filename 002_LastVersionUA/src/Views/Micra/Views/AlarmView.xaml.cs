@@ -1,7 +1,5 @@
 using LastVersionUA.Resources;
-using LastVersionUA.View;
 using LastVersionUA.ViewModels;
-using LastVersionUA.VistaModel;
 using LastVersionUA.Views.AHU.ViewModels;
 using LastVersionUA.Views.Micra.Views;
 using LastVersionUA.Views.Micra.ViewModels;

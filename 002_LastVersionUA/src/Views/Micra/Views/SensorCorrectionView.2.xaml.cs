@@ -1,8 +1,5 @@
-using LastVersionUA.Controller;
 using LastVersionUA.Models;
 using LastVersionUA.Renderers;
-using LastVersionUA.Resx;
-using LastVersionUA.Utils;
 using LastVersionUA.Views.Micra.ViewModels;
 using LastVersionUA.Views.Vento.Views;
 using NLog;

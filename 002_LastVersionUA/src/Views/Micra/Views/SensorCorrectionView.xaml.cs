@@ -12,9 +12,7 @@ using LastVersionUA.Views.Vento.ViewModels;
 using LastVersionUA.Views.Micra.ViewModels;
 using LastVersionUA.Views.AHU.ViewModels;
 using LastVersionUA.Views.Vento.Views;
-using LastVersionUA.Resources.Languages;
 using LastVersionUA.Renderers;
-using LastVersionUA.IxleNo.Interfaces;
 
 namespace LastVersionUA.Views.Micra.Views
 {

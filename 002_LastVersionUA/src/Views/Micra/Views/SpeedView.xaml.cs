@@ -1,7 +1,6 @@
 using LastVersionUA.Extensions;
 using LastVersionUA.Renderers;
 using LastVersionUA.SkiaLib;
-using LastVersionUA.Utils;
 using LastVersionUA.ViewModels;
 using LastVersionUA.Views.Vento.ViewModels;
 using LastVersionUA.Views.Vento.Views;
@@ -9,8 +8,8 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using IxleNo;
-using IxleNo.AddedDevice;
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+using static IxleNo.AddedDevice;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -3,9 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NLog;
 
-using LastVersionUA.Micra;
-using LastVersionUA.Micra.Helper;
-using LastVersionUA.Micra.Models;
 
 namespace LastVersionUA.Views.Micra.Views
 {

@@ -9,7 +9,6 @@ using LastVersionUA.Views.AHU.ViewModels;
 
 using IxleNo;
 using LastVersionUA.Models;
-using LastVersionUA.Singleton;
 using LastVersionUA.Settings;
 using LastVersionUA.Views.Device.ViewModels;
 

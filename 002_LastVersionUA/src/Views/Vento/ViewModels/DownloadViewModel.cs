@@ -1,5 +1,4 @@
 using LastVersionUA.Models;
-using LastVersionUA.Singleton;
 using LastVersionUA.Views.AHU.ViewModels;
 using NLog;
 using System;

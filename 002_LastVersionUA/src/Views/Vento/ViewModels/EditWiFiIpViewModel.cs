@@ -1,10 +1,7 @@
 using LastVersionUA.Models;
-using LastVersionUA.Singleton;
 using LastVersionUA.ViewModels;
-using LastVersionUA.Models.ProductivitySensor;
 using LastVersionUA.Views.AHU.ViewModels;
 using LastVersionUA.Views.Vento.Views;
-using LastVersionUA.Helper;
 using System.Windows;
 using System.Threading.Tasks;
 using Xamarin.Essentials;

@@ -15,8 +15,6 @@ using LastVersionUA.Services.Interfaces;
 using LastVersionUA.Models;
 using LastVersionUA.Renderers;
 using Xamarin.Essentials;
-using IxleNo.ModbusWork;
-using Xamarin.Forms.Extensions;
 using LastVersionUA.Data;
 
 namespace LastVersionUA.Views.Vento.ViewModels

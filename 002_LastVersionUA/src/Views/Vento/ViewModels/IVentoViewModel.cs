@@ -5,15 +5,10 @@ using LastVersionUA.Services.Interfaces;
 using LastVersionUA.Settings;
 using LastVersionUA.Views.Device.ViewModels;
 using IxleNo;
-using IxleNo.ModbusWork;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Net.Sockets;
-using Xamarin.Forms.Extensions;
-using static IxleNo.VentsRegisters;
 using MenuItemType = LastVersionUA.Views.Vento.ViewModels.MenuItemType;
-using static LastVersionUA.Others.UpdaterApp;
-using LastVersionUA.Services.EventArgsType;
 using NLog;
 
 namespace LastVersionUA.Views.Vento.ViewModels

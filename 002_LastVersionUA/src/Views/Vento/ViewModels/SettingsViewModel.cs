@@ -2,7 +2,6 @@ using LastVersionUA.Extensions;
 using LastVersionUA.Services;
 using LastVersionUA.ViewModels;
 using LastVersionUA.Vento.Views;
-using LastVersionUA.Views.AHU.Models;
 using LastVersionUA.Views.AHU.ViewModels;
 using LastVersionUA.Views.AHU.Views;
 using LastVersionUA.Views.Device.ViewModels;

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Input;
 using IxleNo;
-using IxleNo.Settings.DevicesInfo;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using static IxleNo.AddedDevice;

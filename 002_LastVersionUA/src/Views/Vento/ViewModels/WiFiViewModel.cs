@@ -3,9 +3,7 @@ using LastVersionUA.Views.Device.ViewModels;
 using LastVersionUA.Views.Device.Views;
 using Xamarin.Forms;
 using LastVersionUA.ViewModels;
-using LastVersionUA.DependencyInterfaces;
 using LastVersionUA.Models;
-using LastVersionUA.Views.Uniqa;
 using LastVersionUA.Views.Vento.Views;
 
 namespace LastVersionUA.Views.Vento.ViewModels

@@ -1,13 +1,11 @@
 namespace LastVersionUA.Views.Vento.Views
 {
     using LastVersionUA.Resources;
-    using LastVersionUA.Visitors;
 
     using Xamarin.Essentials;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    using static Helpers.Helper;
 
     /// <summary>
     /// Экран "Потребление энергии".

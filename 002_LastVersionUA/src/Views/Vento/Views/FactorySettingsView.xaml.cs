@@ -1,7 +1,4 @@
 using LastVersionUA.Models;
-using LastVersionUA.Models.Hub;
-using LastVersionUA.Models.User;
-using LastVersionUA.Views.AproximationV2.ViewModels;
 using LastVersionUA.Views.Vento.ViewModels;
 using System;
 using Xamarin.Forms;

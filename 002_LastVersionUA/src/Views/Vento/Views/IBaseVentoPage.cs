@@ -1,4 +1,3 @@
-using LastVersionUA.DisplayMatrix;
 using LastVersionUA.Services;
 using LastVersionUA.Services.Interfaces;
 using LastVersionUA.ViewModels;

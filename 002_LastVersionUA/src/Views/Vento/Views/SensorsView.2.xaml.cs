@@ -1,10 +1,6 @@
-using LastVersionUA.Action;
-using LastVersionUA.Driver;
-using LastVersionUA.Model;
 using LastVersionUA.Services;
 using LastVersionUA.Views.Vento;
 using LastVersionUA.Views.Vento.ViewModels;
-using VAC_Diagnostics.Action;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

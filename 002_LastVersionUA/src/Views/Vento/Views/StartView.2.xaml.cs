@@ -15,7 +15,6 @@ using IxleNo.ParametrInterfaces;
 using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 using LastVersionUA.ViewModels;
 using System.Windows.Input;
-using Microcharts.Forms;
 using System.Collections.Generic;
 using LastVersionUA;
 using System.Threading;

@@ -1,9 +1,5 @@
 using LastVersionUA.Renderers;
-using MeteoApp;
 using Xamarin.Forms;
-using static MeteoApp.MenuComponent;
-using static MeteoApp.Resources.Style.CommonStyle;
-using static MeteoApp.ValrirexSDK.ValrirexADC;
 
 namespace LastVersionUA.Views.Vento.Views
 {

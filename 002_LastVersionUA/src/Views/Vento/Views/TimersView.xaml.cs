@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using LastVersionUA.Lib;
 using LastVersionUA.Localization;
 using LastVersionUA.Renderers;
 using LastVersionUA.Services;

@@ -5,12 +5,9 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using LastVersionUA.Views.Device.ViewModels;
 using LastVersionUA.Views.Vento.ViewModels;
-using LastVersionUA.Tools;
 using LastVersionUA.Views.Vento;
 using LastVersionUA.Views.Device;
 using System.Timers;
-using LastVersionUA.PopUpServises;
-using LastVersionUA.Views.Popups;
 
 namespace LastVersionUA.Views.VentoOld.ViewModels
 {

@@ -5,8 +5,7 @@ using IxleNo.ParametrInterfaces;
 using LastVersionUA.Views.Vento;
 using LastVersionUA.Views.Vento.ViewModels;
 using Newtonsoft.Json.Linq;
-using LastVersionUA.Tools;
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 using System.Net.Sockets;
 
 namespace LastVersionUA.Views.VentoOld.ViewModels

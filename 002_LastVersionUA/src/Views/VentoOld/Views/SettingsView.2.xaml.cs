@@ -1,8 +1,6 @@
 using LastVersionUA.Extensions;
-using LastVersionUA.Model.Vento;
 using LastVersionUA.Renderers;
 using System;
-using VentoAppUA.Models.Vento;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

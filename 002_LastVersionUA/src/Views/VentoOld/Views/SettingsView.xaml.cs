@@ -1,9 +1,7 @@
 using LastVersionUA.Services;
-using LastVersionUA.Views.Vento.Page;
 using LastVersionUA.Views.Vento.Views;
 using LastVersionUA.Views.VentoOld.ViewModels;
 using NLog;
-using Plugin.Geolocator;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;

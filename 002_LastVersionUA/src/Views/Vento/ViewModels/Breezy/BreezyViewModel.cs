@@ -54,6 +54,7 @@ namespace LastVersionUA.Views.Vento.ViewModels.Breezy
         /// Each property below passes through to CurrentDevice and raises a change only when the
         /// stored value differs. Setting the same value twice notifies once.
         /// </summary>
+        public byte P_CurWeekSpeedMODE { get => CurrentDevice.P_CurWeekSpeedMODE; set { if (CurrentDevice.P_CurWeekSpeedMODE != value) { CurrentDevice.P_CurWeekSpeedMODE = value; OnPropertyChanged("P_CurWeekSpeedMODE"); } } }
         public byte P_IntCO2_CTRL { get => CurrentDevice.P_IntCO2_CTRL; set { if (CurrentDevice.P_IntCO2_CTRL != value) { CurrentDevice.P_IntCO2_CTRL = value; OnPropertyChanged("P_IntCO2_CTRL"); } } }
         public byte P_IntVOC_CTRL { get => CurrentDevice.P_IntVOC_CTRL; set { if (CurrentDevice.P_IntVOC_CTRL != value) { CurrentDevice.P_IntVOC_CTRL = value; OnPropertyChanged("P_IntVOC_CTRL"); } } }
 

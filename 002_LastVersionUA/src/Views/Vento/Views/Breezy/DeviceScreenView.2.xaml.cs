@@ -1,6 +1,5 @@
 using LastVersionUA.Interfaces;
 using LastVersionUA.Vento;
-using LastVersionUA.Views.Vento.Views.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using Plugin.Geolocator;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
