@@ -37,6 +37,14 @@ namespace IxleNo
             Twin_Fresh,
             SUPPLY,
             CO2,
+            // The app's code names the six families so (its XAML uses the names above)
+            AHU = AHUGroup,
+            Micra = FreshboxGroup, FreshBox = FreshboxGroup, HomeFreshboxGroup = FreshboxGroup, MICRA = FreshboxGroup,
+            Vento = VentoGroup,
+            FAN = SmartGroup,
+            VentoOld = VentoOldGroup,
+            Breezy = BreezyGroup, BREEZY = BreezyGroup,
+            Not_defined = NoValue,
         }
 
         public enum TypeConnection

@@ -881,7 +881,7 @@ namespace LastVersionUA.ViewModels
                 case AddedDevice.Groups.Vento:
                 case AddedDevice.Groups.VentoOld:
                 case AddedDevice.Groups.Breezy:
-                    CurrentContent = new Vento()
+                    CurrentContent = new LastVersionUA.Views.Vento.Views.StartView()
                     {
                         CallPage = CallPage,
                     };
@@ -1564,7 +1564,7 @@ namespace LastVersionUA.ViewModels
                                             {
                                                 IPEndPoint ip = new IPEndPoint((await Dns.GetHostEntryAsync(host)).AddressList[0], port);
 
-                                                TcpClient.Client = new Socket(ip.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+                                                TcpClient.Client = new Socket(ip.AddressFamily, SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
                                                 TcpClient.Connect(ip);
                                                 if (TcpClient.Connected)
                                                 {

@@ -593,7 +593,7 @@ namespace LastVersionUA.ViewModels
         {
             try
             {
-                if (Device.RuntimePlatform == Device.iOS)
+                if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS)
                 {
                     DeviceListPage.Current.DeleteDeviceView.viewModel.Activated = true;
 
@@ -623,7 +623,7 @@ namespace LastVersionUA.ViewModels
         {
             try
             {
-                if (Device.RuntimePlatform == Device.iOS)
+                if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS)
                 {
                     if (App.ClickControl)
                     {

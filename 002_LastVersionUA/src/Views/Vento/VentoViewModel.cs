@@ -36,7 +36,7 @@ namespace LastVersionUA.Views.Vento
         // rather than through the model's own type.
         public override void GetStandartDevice(IDevice device)
         {
-            ((Device)CurrentDevice).GetStandartDevice(device);
+            ((IxleNo.Device)CurrentDevice).GetStandartDevice(device);
         }
 
         #region PROPERTYES
@@ -349,7 +349,7 @@ namespace LastVersionUA.Views.Vento
         // entirely from the model.
         public override bool CheckStartProtocol(byte[] data, IDevice ventilator, byte protocolType)
         {
-            return ((Device)CurrentDevice).CheckStartProtocol(data, ventilator, protocolType);
+            return ((IxleNo.Device)CurrentDevice).CheckStartProtocol(data, ventilator, protocolType);
         }
         #endregion
         #endregion

@@ -87,7 +87,7 @@ namespace LastVersionUA.Views.AHU.ViewModels
         /// The cast requires CurrentDevice to derive from Vento; if it does not, an
         /// InvalidCastException is thrown at call time.
         /// </summary>
-        public override bool CheckGroupContains(IxleNo.Device.TypeDevice type) => ((Vento)CurrentDevice).CheckGroupContains(type);
+        public override bool CheckGroupContains(IxleNo.Device.TypeDevice type) => ((IxleNo.Vento)CurrentDevice).CheckGroupContains(type);
 
         /// <summary>
         /// Incoming parameter data is applied to the model, not to this view model, so the UI is
@@ -95,7 +95,7 @@ namespace LastVersionUA.Views.AHU.ViewModels
         /// </summary>
         public override void ChangeParametrsValue(IDevice ventilator, ushort param, byte[] str_receive_wi_fi, int i, int param_size)
         {
-            ((Vento)CurrentDevice).ChangeParametrsValue(ventilator, param, str_receive_wi_fi, i, param_size);
+            ((IxleNo.Vento)CurrentDevice).ChangeParametrsValue(ventilator, param, str_receive_wi_fi, i, param_size);
         }
 
         /// <summary>

@@ -122,7 +122,7 @@ namespace LastVersionUA.Views.AHU.Views
                                 case UpdateStatus.TimeOut:
                                     
                                     var resultRepeat = WaitStatus(upd);
-                                    if (resultRepeat == UpdateStatus.Accepted || resultRepeat == UpdateStatus.OK)
+                                    if (resultRepeat == UpdateStatus.IsWrited || resultRepeat == UpdateStatus.CRC_OK)
                                     {
                                         if ((resp.Length - startIndex) < countByte)
                                         {
@@ -130,7 +130,7 @@ namespace LastVersionUA.Views.AHU.Views
                                         }
                                         startIndex += countByte;
                                     }
-                                    else if (resultRepeat == UpdateStatus.CRC_Error)
+                                    else if (resultRepeat == UpdateStatus.CRC_EROR)
                                     {
                                         aHU.UpdateList.Remove(aHU.UpdateList.Last());
                                         startIndex -= countByte;
@@ -141,21 +141,21 @@ namespace LastVersionUA.Views.AHU.Views
                                     break;
                                 case UpdateStatus.Error:
                                     return upd.Status;
-                                case UpdateStatus.Accepted:
-                                case UpdateStatus.OK:
+                                case UpdateStatus.IsWrited:
+                                case UpdateStatus.CRC_OK:
                                     if ((resp.Length - startIndex) < countByte)
                                     {
                                         countByte = resp.Length - startIndex;
                                     }
                                     startIndex += countByte;
                                     break;
-                                case UpdateStatus.Undefine:
+                                case UpdateStatus.Undefined:
                                     return upd.Status;
                                 case UpdateStatus.Revert:
                                 case UpdateStatus.Succes:
-                                case UpdateStatus.WrongPaket :
+                                case UpdateStatus.FalseSize :
                                     return upd.Status;
-                                case UpdateStatus.CRC_Error:
+                                case UpdateStatus.CRC_EROR:
                                     aHU.UpdateList.Remove(upd);
                                     var lastUpd = aHU.UpdateList.LastOrDefault();
                                     if (lastUpd != null)
@@ -196,7 +196,7 @@ namespace LastVersionUA.Views.AHU.Views
                     }
                 }
             }
-            return UpdateStatus.Undefine;
+            return UpdateStatus.Undefined;
         }
 
         private UpdateStatus SendCommandFoeUpdate(IAHU aHU, ushort numberPaket)
@@ -233,7 +233,7 @@ namespace LastVersionUA.Views.AHU.Views
 
         private void DownloadViewFMW_UpdateStats(UpdateStatus obj)
         {
-            if (obj != UpdateStatus.Undefine)
+            if (obj != UpdateStatus.Undefined)
             {
                 waitTicks = 5001;
             }

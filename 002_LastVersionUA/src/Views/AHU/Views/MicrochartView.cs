@@ -64,6 +64,9 @@ namespace LastVersionUA.Views.AHU.Views
             Content = new StackLayout { Children = { header, loading, canvas, ranges } };
         }
 
+        /// <summary>Loads the selected range again (the start page calls it when new history arrives).</summary>
+        public void UpdateChart() => SetTimeCommand?.Execute(SelectedTimePiece);
+
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();

@@ -85,7 +85,7 @@ namespace LastVersionUA.Views.AHU.Views
             var titleLabel = new Label
             {
                 Padding = new Thickness(15, 10, 15, 10),
-                FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label)),
+                FontSize = Xamarin.Forms.Device.GetNamedSize(NamedSize.Large, typeof(Label)),
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalTextAlignment = TextAlignment.Center
             };

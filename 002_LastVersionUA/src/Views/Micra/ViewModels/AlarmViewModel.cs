@@ -38,13 +38,13 @@ namespace LastVersionUA.Views.Micra.ViewModels
 
         async Task ActivateClient()
         {
-            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is ViewModels.BaseDevicePage) { (CallPage as ViewModels.BaseDevicePage).viewModel.Download = true; } });
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is BaseDevicePage) { (CallPage as BaseDevicePage).viewModel.Download = true; } });
             ALARMs.Clear();
             await UpdateAlarmListAsync();
         }
        async Task DeactivateClient()
         {
-            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is ViewModels.BaseDevicePage) { (CallPage as ViewModels.BaseDevicePage).viewModel.Download = true; } });
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is BaseDevicePage) { (CallPage as BaseDevicePage).viewModel.Download = true; } });
             ALARMs.Clear();
             await UpdateALARMsAsync();
         }
@@ -174,7 +174,7 @@ namespace LastVersionUA.Views.Micra.ViewModels
             {
                 if (ClientEnabled)
                 {
-                    Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is ViewModels.BaseDevicePage) { (CallPage as ViewModels.BaseDevicePage).viewModel.Download = true; } });
+                    Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is BaseDevicePage) { (CallPage as BaseDevicePage).viewModel.Download = true; } });
                     if (CurrentVentilator is IAHU)
                     {
                         var AHU = (CurrentVentilator as IAHU);
@@ -192,14 +192,14 @@ namespace LastVersionUA.Views.Micra.ViewModels
                                 {
                                     ALARMs.Add(alarm);
                                 }
-                                if (CallPage is ViewModels.BaseDevicePage) { (CallPage as ViewModels.BaseDevicePage).viewModel.Download = false; };
+                                if (CallPage is BaseDevicePage) { (CallPage as BaseDevicePage).viewModel.Download = false; };
                             });
 
                         }
                     }
                 }
             }
-            catch { Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is ViewModels.BaseDevicePage) { (CallPage as ViewModels.BaseDevicePage).viewModel.Download = false; } }); }
+            catch { Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is BaseDevicePage) { (CallPage as BaseDevicePage).viewModel.Download = false; } }); }
         }
 
         private async Task UpdateALARMsAsync()
@@ -208,7 +208,7 @@ namespace LastVersionUA.Views.Micra.ViewModels
             {
                 if (!ClientEnabled)
                 {
-                    Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is ViewModels.BaseDevicePage) { (CallPage as ViewModels.BaseDevicePage).viewModel.Download = true; } });
+                    Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is BaseDevicePage) { (CallPage as BaseDevicePage).viewModel.Download = true; } });
                     {
                         List<ALARMViewModel> alarms = new List<ALARMViewModel>();
                         
@@ -224,14 +224,14 @@ namespace LastVersionUA.Views.Micra.ViewModels
                                                                {
                                                                    ALARMs.Add(alarm);
                                                                }
-                                                               ResetButtonIsEnabled = ALARMs.Any(x=>x.Type==IALARM.AlarmType.y); 
-                                                               if (CallPage is ViewModels.BaseDevicePage) { (CallPage as ViewModels.BaseDevicePage).viewModel.Download = false; };
+                                                               ResetButtonIsEnabled = ALARMs.Any(x=>x.Type==IALARM.AlarmType.Alarm); 
+                                                               if (CallPage is BaseDevicePage) { (CallPage as BaseDevicePage).viewModel.Download = false; };
                                                  });
 
                     }
                 }
             }
-            catch { Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is ViewModels.BaseDevicePage) { (CallPage as ViewModels.BaseDevicePage).viewModel.Download = false; } }); }
+            catch { Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { if (CallPage is BaseDevicePage) { (CallPage as BaseDevicePage).viewModel.Download = false; } }); }
         }
     }
 }

@@ -515,7 +515,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
 
                     Micra.Views.AlarmView alarmView = new Micra.Views.AlarmView();
                     var window = new BaseDevicePage(alarmView, nameof(Micra.Views.AlarmView));
-                    window.viewModel.CurentNameView = IxleNo.Settings.DevicesInfo.DevicePageNames.ResetAlarmGuardEvents;
+                    window.viewModel.CurentNameView = (int)MenuItemType.Allarms;
                     alarmView.CallPage = window;
                     await Shell.Current.Navigation.PushAsync(window);
 

@@ -45,7 +45,7 @@ namespace LastVersionUA.Views.Vento.Views
 				// Must run before the Android branch, which writes into firstCheckBox and
 				// secondCheckBox created here.
 				InitializeComponent();
-				if(Device.RuntimePlatform == Device.Android)
+				if(Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.Android)
                 {
 					RadioButton1 = new RadioButton();
 					firstCheckBox.Content = RadioButton1;
@@ -72,23 +72,23 @@ namespace LastVersionUA.Views.Vento.Views
         {
             switch (BaseModelDevice.currentVentilator.Group)
             {
-                case Groups.ВЕНТС_ВУТ:
+                case Groups.AHU:
 					RadioButton1.IsChecked = !(BaseAHUViewModel.currentVentilator.P_SPEED_MODE == 255);
 					RadioButton2.IsChecked = BaseAHUViewModel.currentVentilator.P_SPEED_MODE == 255;
 					break;
-				case Groups.ВЕНТС_МИКРА:
+				case Groups.Micra:
 					RadioButton1.IsChecked = !(BaseViewModelMicra.currentVentilator.P_SPEED_MODE == 255);
 					RadioButton2.IsChecked = BaseViewModelMicra.currentVentilator.P_SPEED_MODE == 255;
 					break;
-				case Groups.ВЕНТС_ВЕНТО:
+				case Groups.Vento:
 					RadioButton1.IsChecked = !(BaseViewModelVento.currentVentilator.P_SPEED_MODE == 255);
 					RadioButton2.IsChecked = BaseViewModelVento.currentVentilator.P_SPEED_MODE == 255;
 					break;
-				case Groups.ВЕНТС_ВЕНТО_Эксперт:
+				case Groups.VentoOld:
 					RadioButton1.IsChecked = !(BaseVentoOldViewModel.currentVentilator.P_SPEED_MODE == 255);
 					RadioButton2.IsChecked = BaseVentoOldViewModel.currentVentilator.P_SPEED_MODE == 255;
 					break;
-				case Groups.ВЕНТС_ВЕНТО_Экспресс:
+				case Groups.Breezy:
 					RadioButton1.IsChecked = !(BaseViewModelBreezy.currentVentilator.P_SPEED_MODE == 255);
 					RadioButton2.IsChecked = BaseViewModelBreezy.currentVentilator.P_SPEED_MODE == 255;
 					break;
@@ -107,7 +107,7 @@ namespace LastVersionUA.Views.Vento.Views
                 {
 					try
 					{
-                        if (Device.RuntimePlatform == Device.Android)
+                        if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.Android)
 						{
 							ChangeValues();
 						}
