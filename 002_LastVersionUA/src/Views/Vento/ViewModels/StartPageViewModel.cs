@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Timers;
+using static IxleNo.Settings.DevicesInfo;
 using System.Windows.Input;
 using IxleNo;
 using Xamarin.Essentials;
@@ -515,7 +516,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
 
                     Micra.Views.AlarmView alarmView = new Micra.Views.AlarmView();
                     var window = new BaseDevicePage(alarmView, nameof(Micra.Views.AlarmView));
-                    window.viewModel.CurentNameView = (int)MenuItemType.Allarms;
+                    window.viewModel.CurentNameView = IxleNo.Settings.DevicesInfo.DevicePageNames.ResetAlarmGuardEvents;
                     alarmView.CallPage = window;
                     await Shell.Current.Navigation.PushAsync(window);
 
