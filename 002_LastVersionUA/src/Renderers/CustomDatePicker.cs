@@ -38,5 +38,22 @@ namespace LastVersionUA.Renderers
             get { return GetValue(FocusParametrProperty); }
             set { SetValue(FocusParametrProperty, value); }
         }
+
+        // Text placement the device pages give the picker (drawn by the platform renderer)
+        public static readonly BindableProperty HorizontalTextAlignmentProperty =
+            BindableProperty.Create(nameof(HorizontalTextAlignment), typeof(TextAlignment), typeof(CustomDatePicker), TextAlignment.Start);
+        public TextAlignment HorizontalTextAlignment
+        {
+            get { return (TextAlignment)GetValue(HorizontalTextAlignmentProperty); }
+            set { SetValue(HorizontalTextAlignmentProperty, value); }
+        }
+
+        public static readonly BindableProperty VerticalTextAlignmentProperty =
+            BindableProperty.Create(nameof(VerticalTextAlignment), typeof(TextAlignment), typeof(CustomDatePicker), TextAlignment.Center);
+        public TextAlignment VerticalTextAlignment
+        {
+            get { return (TextAlignment)GetValue(VerticalTextAlignmentProperty); }
+            set { SetValue(VerticalTextAlignmentProperty, value); }
+        }
     }
 }

@@ -21,5 +21,14 @@ namespace LastVersionUA.Renderers
             get => (string)GetValue(ResourceIdProperty);
             set => SetValue(ResourceIdProperty, value);
         }
+
+        /// <summary>The parameter a touch on the icon works on (sensor correction buttons).</summary>
+        public static readonly BindableProperty CommandParametrProperty =
+            BindableProperty.Create(nameof(CommandParametr), typeof(object), typeof(Icon));
+        public object CommandParametr
+        {
+            get => GetValue(CommandParametrProperty);
+            set => SetValue(CommandParametrProperty, value);
+        }
     }
 }
