@@ -5,13 +5,13 @@ using Xamarin.Forms;
 namespace LastVersionUA.Converters
 {
     /// <summary>
-    /// Inverts a bool both ways, e.g. to show a view while a flag is off.
+    /// Inverts a bool (or a count, 0 being false) both ways, e.g. to show a view while a flag is off.
     /// </summary>
     public class WrapChange : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return !(bool)value;
+            return !System.Convert.ToBoolean(value);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -9,7 +9,9 @@ namespace LastVersionUA.Renderers
     /// </summary>
     public class Icon : WiFiIcon
     {
-        public static readonly BindableProperty ResourceIdProperty = IconFilePathProperty;
+        // Its own name, as XAML looks a property up by it; a value goes on to IconFilePath
+        public static readonly BindableProperty ResourceIdProperty = BindableProperty.Create(nameof(ResourceId), typeof(string), typeof(Icon), null,
+            propertyChanged: (bindable, oldValue, newValue) => ((Icon)bindable).IconFilePath = (string)newValue);
 
         [Obsolete]
         public Icon()
