@@ -9,7 +9,9 @@ namespace LastVersionUA.Renderers
     /// </summary>
     public class Icon : WiFiIcon
     {
-        public static readonly BindableProperty ResourceIdProperty = IconFilePathProperty;
+        // Its own name, as XAML looks a property up by it; a value goes on to IconFilePath
+        public static readonly BindableProperty ResourceIdProperty = BindableProperty.Create(nameof(ResourceId), typeof(string), typeof(Icon), null,
+            propertyChanged: (bindable, oldValue, newValue) => ((Icon)bindable).IconFilePath = (string)newValue);
 
         [Obsolete]
         public Icon()
@@ -20,6 +22,15 @@ namespace LastVersionUA.Renderers
         {
             get => (string)GetValue(ResourceIdProperty);
             set => SetValue(ResourceIdProperty, value);
+        }
+
+        /// <summary>The parameter a touch on the icon works on (sensor correction buttons).</summary>
+        public static readonly BindableProperty CommandParametrProperty =
+            BindableProperty.Create(nameof(CommandParametr), typeof(object), typeof(Icon));
+        public object CommandParametr
+        {
+            get => GetValue(CommandParametrProperty);
+            set => SetValue(CommandParametrProperty, value);
         }
     }
 }

@@ -6,12 +6,11 @@ using LastVersionUA.Interfaces;
 using NLog;
 using Xamarin.Forms;
 using IxleNo;
-using IxleNo.Interfaces;
-using IxleNo.Device;
+using static IxleNo.Device;
 using LastVersionUA.Models;
 using LastVersionUA.Views.Vento.ViewModels;
 using System.Net.Sockets;
-using IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
+using static IxleNo.ParametrInterfaces.ParametrInterfaceCreator;
 using LastVersionUA.Views;
 using System.Windows.Input;
 
@@ -594,7 +593,7 @@ namespace LastVersionUA.ViewModels
         {
             try
             {
-                if (Device.RuntimePlatform == Device.iOS)
+                if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS)
                 {
                     DeviceListPage.Current.DeleteDeviceView.viewModel.Activated = true;
 
@@ -624,7 +623,7 @@ namespace LastVersionUA.ViewModels
         {
             try
             {
-                if (Device.RuntimePlatform == Device.iOS)
+                if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS)
                 {
                     if (App.ClickControl)
                     {

@@ -34,6 +34,8 @@ namespace LastVersionUA.Views.FAN.ViewModels
         /// </summary>
         public System.Drawing.Color selectedColor;
 
+        public LastVersionUA.Models.iFANModel CurrentDevice { get; set; }
+
         /// <summary>
         /// The device model is created here, before any property is read; every P_ getter would
         /// fail on a null CurrentDevice without it.
@@ -74,6 +76,8 @@ namespace LastVersionUA.Views.FAN.ViewModels
                 return "0 ";
             }
         }
+
+        public string CreatePowerCommand() => CurrentDevice.CreatePowerCommand();
 
         public byte P_POWER
         { get => CurrentDevice.P_POWER; set { if (CurrentDevice.P_POWER != value) { CurrentDevice.P_POWER = value; OnPropertyChanged(nameof(P_POWER)); } } }

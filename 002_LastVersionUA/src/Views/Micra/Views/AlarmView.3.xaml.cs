@@ -4,14 +4,11 @@ using Xamarin.Forms.Xaml;
 using System.Runtime.CompilerServices;
 using Microcharts;
 using SkiaSharp;
-using LastVersionUA.Core;
-using LastVersionUA.Views.Micra.DataTemplates.HelperViews;
 using LastVersionUA.Resources;
 using LastVersionUA.Views.Vento.Views;
 
 namespace LastVersionUA.Views.Micra.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AlarmView : ContentView, IVentoView
     {
         /// <summary>

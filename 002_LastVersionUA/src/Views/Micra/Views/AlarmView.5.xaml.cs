@@ -3,14 +3,11 @@ using Xamarin.Forms.Xaml;
 
 using IxleNo;
 using LastVersionUA.Views.Vento.Views;
-using LastVersionUA.Views.Modbus.Views.Components;
 using NLog;
 using LastVersionUA.Views.Micra.ViewModels;
-using LastVersionUA.Views.Micra.AppLogic;
 
 namespace LastVersionUA.Views.Micra.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AlarmView : ContentView, IVentoView
     {
         #region Делегаты
