@@ -11,6 +11,7 @@ using Xunit;
 
 namespace Tests.App
 {
+    [Collection("Program")]
     public class CorePagesTests
     {
         /// <summary>

@@ -15,6 +15,7 @@ using VentoOld = LastVersionUA.Views.VentoOld.Views;
 
 namespace Tests.App
 {
+    [Collection("Program")]
     public class DeviceScreensTests
     {
         /// <summary>

@@ -15,7 +15,7 @@ namespace LastVersionUA.Services
         #region Http setup
 
         public static int _TimeoutSec = 10; //Таймаут отправки установка
-        static public string ServerLink = "https://cloud.example/BL_Universal/"; //Линк сервера
+        static public string ServerLink = Environment.GetEnvironmentVariable("CLOUD_SERVER_LINK") ?? "https://cloud.example/BL_Universal/"; //Линк сервера
         public static string _ContentType = "application/x-www-form-urlencoded";//Тип передачи данных
         public static string _UserAgent = "d-fens HttpClient"; //User-Agent в HTTP заголовок
         public static HttpClient HttpClient;

@@ -59,8 +59,8 @@ namespace LastVersionUA.ViewModels
 
         static TcpClient TcpClient { get; set; }
         static NetworkStream Stream;
-        private const string host = "device-cloud.example";
-        private const int port = 1336;
+        private static readonly string host = Environment.GetEnvironmentVariable("CLOUD_RELAY_HOST") ?? "device-cloud.example";
+        private static readonly int port = int.TryParse(Environment.GetEnvironmentVariable("CLOUD_RELAY_PORT"), out var relayPort) ? relayPort : 1336;
 
         static bool isParameterReceivedByUDP = false;
         #endregion

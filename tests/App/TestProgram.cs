@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Xunit;
+
+namespace Tests.App
+{
+    /// <summary>
+    /// The program as the job tests run it: the unit and cloud stand-ins on this machine, then the
+    /// program from its launcher, each started once per test run. Job tests that start it belong
+    /// to the "Program" collection, so they run one after another.
+    /// </summary>
+    public static class TestProgram
+    {
+        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "embedded-tests-" + Environment.ProcessId);
+
+        [ModuleInitializer]
+        internal static void Settings()
+        {
+            void Set(string name, string value) => Environment.SetEnvironmentVariable(name, value);
+            Set("CLOUD_HTTP_PORT", "18480");
+            Set("CLOUD_RELAY_PORT", "11336");
+            Set("CLOUD_SERVER_LINK", "http://127.0.0.1:18480/BL_Universal/");
+            Set("CLOUD_RELAY_HOST", "127.0.0.1");
+            Set("UNITS_MODBUS_PORT", "15020");
+            Set("ESSENTIALS_PREFERENCES_FILE", Path.Combine(Folder, "preferences.json"));
+            Set("ESSENTIALS_SECURE_STORAGE_FILE", Path.Combine(Folder, "secure_storage.json"));
+            Set("ANDROID_FILES_DIR", Path.Combine(Folder, "files"));
+            Set("ANDROID_EXTERNAL_STORAGE", Path.Combine(Folder, "external"));
+            Set("ANDROID_WIFI_NETWORKS", "Home:homepass1;Setup mode:");
+            Set("ANDROID_WIFI_CURRENT", "Home");
+        }
+
+        static readonly Lazy<(global::Units.UnitHost Units, global::Cloud.CloudServer Cloud, global::Cloud.CloudRelay Relay)> standIns = new(() =>
+        {
+            var units = new global::Units.UnitHost("vento", "breezy", "micra", "ahu", "fan", "ventoold").Start();
+            var (cloud, relay) = global::Cloud.CloudStandIn.StartFromSettings();
+            return (units, cloud, relay);
+        }, LazyThreadSafetyMode.ExecutionAndPublication);
+
+        /// <summary>One unit of each family on 127.0.0.1:4000 (vento, breezy, micra, ahu, fan, ventoold).</summary>
+        public static global::Units.UnitHost Units => standIns.Value.Units;
+        public static global::Cloud.CloudServer Cloud => standIns.Value.Cloud;
+
+        /// <summary>Starts the stand-ins and the program (once) and returns the program's application.</summary>
+        public static Xamarin.Forms.Application Start()
+        {
+            _ = standIns.Value;
+            return Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
+        }
+
+        /// <summary>Runs code on the program's main thread and waits for it.</summary>
+        public static T OnMain<T>(Func<T> func) => Xamarin.Forms.Device.InvokeOnMainThreadAsync(func).GetAwaiter().GetResult();
+        public static void OnMain(Action action) => Xamarin.Forms.Device.InvokeOnMainThreadAsync(action).GetAwaiter().GetResult();
+
+        /// <summary>Waits until a condition holds, or fails the test after the timeout.</summary>
+        public static void WaitFor(Func<bool> condition, int seconds = 15, string what = "condition")
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > deadline) throw new TimeoutException("Timed out waiting for " + what);
+                Thread.Sleep(50);
+            }
+        }
+    }
+
+    [CollectionDefinition("Program", DisableParallelization = true)]
+    public class ProgramCollection { }
+}
