@@ -141,7 +141,7 @@ namespace LastVersionUA
                                 // With no selected device, or one whose group is Unknown, the head
                                 // page has nothing to show, so back from the list asks to exit
                                 // rather than going there.
-                                if (DeviceListPage.Current.viewModel.SelectedDevice == null || DeviceListPage.Current.viewModel.SelectedDevice?.Group == AddedDevice.Groups.Unknown)
+                                if (DeviceListPage.Current.viewModel.SelectedDevice == null || DeviceListPage.Current.viewModel.SelectedDevice?.Group == AddedDevice.Groups.NoValue)
                                 {
                                     CloseApp();
                                 }
@@ -152,7 +152,7 @@ namespace LastVersionUA
                             }
                             else
                             {
-                                if (DeviceListPage.Current.viewModel.SelectedDevice == null || DeviceListPage.Current.viewModel.SelectedDevice?.Group == AddedDevice.Groups.Unknown)
+                                if (DeviceListPage.Current.viewModel.SelectedDevice == null || DeviceListPage.Current.viewModel.SelectedDevice?.Group == AddedDevice.Groups.NoValue)
                                 {
                                     GoToDeviceListPage();
                                 }
@@ -309,7 +309,7 @@ namespace LastVersionUA
                 // redirect and the title rebinding are skipped on that first pass and the start
                 // page chosen in the constructor is kept.
                 if (args.Target.Location.OriginalString == "//headpage" &&
-                    (BaseModelDevice.currentVentilator?.Group == AddedDevice.Groups.Unknown &&
+                    (BaseModelDevice.currentVentilator?.Group == AddedDevice.Groups.NoValue &&
                     firstIn == true))
                 {
                     // Cancelling before the await matters: after the first await the navigation

@@ -73,7 +73,7 @@ namespace LastVersionUA
         /// </summary>
         public List<DeviceType> DeviceNameList { get; set; } = new List<DeviceType>()
         {
-            new DeviceType("No Check Device", AddedDevice.Groups.NoCheck,Device.TypeDevice.NoCheck),
+            new DeviceType("No Check Device", AddedDevice.Groups.NoValue,Device.TypeDevice.NoCheckDevice),
         };
 
         /// <summary>
@@ -124,47 +124,47 @@ namespace LastVersionUA
             // an entry.
             if (AHUGroupname != "")
             {
-                DeviceNameList.Add(new DeviceType(AHUGroupname, AddedDevice.Groups.ahu, Device.TypeDevice.ahu, AHUGroupname_DE));
+                DeviceNameList.Add(new DeviceType(AHUGroupname, AddedDevice.Groups.AHUGroup, Device.TypeDevice.NoCheckDevice, AHUGroupname_DE));
             }
 
             if (FreshboxGroupname != "")
             {
-                DeviceNameList.Add(new DeviceType(FreshboxGroupname, AddedDevice.Groups.freshbox, Device.TypeDevice.freshbox, ""));
+                DeviceNameList.Add(new DeviceType(FreshboxGroupname, AddedDevice.Groups.FreshboxGroup, Device.TypeDevice.NoCheckDevice, ""));
             }
 
             if (VentoGroupname != "")
             {
-                DeviceNameList.Add(new DeviceType(VentoGroupname, AddedDevice.Groups.vento, Device.TypeDevice.vento, VentoGroupname_DE));
+                DeviceNameList.Add(new DeviceType(VentoGroupname, AddedDevice.Groups.VentoGroup, Device.TypeDevice.Vento, VentoGroupname_DE));
             }
 
             // This check uses IsNullOrEmpty, so a null Breezy name is also skipped.
             if (!string.IsNullOrEmpty(Breezy))
             {
-                DeviceNameList.Add(new DeviceType(Breezy, AddedDevice.Groups.breezy, Device.TypeDevice.breeasy));
+                DeviceNameList.Add(new DeviceType(Breezy, AddedDevice.Groups.BreezyGroup, Device.TypeDevice.NoCheckDevice));
             }
 
             if (VentoOldGroupname != "")
             {
-                DeviceNameList.Add(new DeviceType(VentoOldGroupname, AddedDevice.Groups.VentoOld, Device.TypeDevice.VentoOld));
+                DeviceNameList.Add(new DeviceType(VentoOldGroupname, AddedDevice.Groups.VentoOldGroup, Device.TypeDevice.VentoOld));
             }
           
             // Smart, Cabrio and BODO all share the VentoExpert group but have separate device
             // types.
             if (SmartGroupname != "")
             {
-                DeviceNameList.Add(new DeviceType(SmartGroupname, AddedDevice.Groups.VentoExpert, Device.TypeDevice.VentoSmart));
+                DeviceNameList.Add(new DeviceType(SmartGroupname, AddedDevice.Groups.SmartGroup, Device.TypeDevice.Smart));
             }
 
 
             if (CabrioGroupname != "")
             {
-                DeviceNameList.Add(new DeviceType(CabrioGroupname, AddedDevice.Groups.VentoExpert, Device.TypeDevice.Cabrio));
+                DeviceNameList.Add(new DeviceType(CabrioGroupname, AddedDevice.Groups.SmartGroup, Device.TypeDevice.NoCheckDevice));
             }
 
 
             if (BODOGroupname != "")
             {
-                DeviceNameList.Add(new DeviceType(BODOGroupname, AddedDevice.Groups.VentoExpert, Device.TypeDevice.Bodo));
+                DeviceNameList.Add(new DeviceType(BODOGroupname, AddedDevice.Groups.SmartGroup, Device.TypeDevice.BODO));
             }
 
             PathPolcies = pathPolcies;

@@ -14,10 +14,6 @@ namespace IxleNo
         public enum Groups
         {
             NoValue = 0,
-            // The app's names: Add also stands for all groups and "keep the group", the OEM brand
-            // entries name the groups in lower case
-            ALL = Add, All = Add, Empty = Add, Unknown = NoValue, NoCheck = NoValue, VentoExpert = SmartGroup,
-            ahu = AHUGroup, freshbox = FreshboxGroup, vento = VentoGroup, breezy = BreezyGroup,
             AHUGroup = 1,
             FreshboxGroup = 2,
             VentoGroup = 3,
@@ -41,14 +37,6 @@ namespace IxleNo
             Twin_Fresh,
             SUPPLY,
             CO2,
-            // The app's code names the six families so (its XAML uses the names above)
-            AHU = AHUGroup,
-            Micra = FreshboxGroup, FreshBox = FreshboxGroup, HomeFreshboxGroup = FreshboxGroup, MICRA = FreshboxGroup,
-            Vento = VentoGroup,
-            FAN = SmartGroup,
-            VentoOld = VentoOldGroup,
-            Breezy = BreezyGroup, BREEZY = BreezyGroup,
-            Not_defined = NoValue,
         }
 
         public enum TypeConnection

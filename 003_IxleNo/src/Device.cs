@@ -81,12 +81,6 @@ namespace IxleNo
             Fresh = 66,
             ChinaPlastic = 67,
             KITCHENDEVICE = 68,
-            // Names the app gives a type it does not know yet (the first of the group is taken
-            // for None), the OEM brand entries, and the app's "keep the type" argument.
-            None = NoCheckDevice, Unknown = NoCheckDevice, MainDevice = NoCheckDevice, Device = NoCheckDevice,
-            VENTS = NoCheckDevice, NoCheck = NoCheckDevice, ahu = NoCheckDevice, freshbox = NoCheckDevice,
-            breeasy = NoCheckDevice, Cabrio = NoCheckDevice, vento = Vento, VentoSmart = Smart, Bodo = BODO,
-            Default = -1, BF = Default, Empty = Default,
         }
 
         public AddedDevice.Groups Group { get; set; }
@@ -118,12 +112,6 @@ namespace IxleNo
             AddLocal = 5,
             Edit = 6,
             Global = 7,
-            // States the app keeps in its saved device files
-            Default = 8,
-            New = 9,
-            Add = 10,
-            None = 11,
-            RemovedUpdate = 12,
         }
         public Device()
         {

@@ -28,20 +28,20 @@ namespace Tests.App
             Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
             var screens = new (AddedDevice.Groups Group, TypeDevice Type, Func<View>[] Views)[]
             {
-                (AddedDevice.Groups.Vento, TypeDevice.Vento, new Func<View>[] { () => new Vento.StartView(), () => new Vento.ConsumptionView(),
+                (AddedDevice.Groups.VentoGroup, TypeDevice.Vento, new Func<View>[] { () => new Vento.StartView(), () => new Vento.ConsumptionView(),
                     () => new Vento.TimersView(), () => new Vento.TimetableView(), () => new Vento.SensorsView(), () => new Vento.FilterView(),
                     () => new Vento.FactorySettingsView(), () => new Vento.EditWiFiIpView(), () => new DeviceViews.DateTimeView(),
                     () => new DeviceViews.FirmwareView(), () => new DeviceViews.WiFiSettingsView(), () => new DeviceViews.SettingsView(false) }),
-                (AddedDevice.Groups.Breezy, TypeDevice.Breezy_160, new Func<View>[] { () => new Vento.StartView(),
+                (AddedDevice.Groups.BreezyGroup, TypeDevice.Breezy_160, new Func<View>[] { () => new Vento.StartView(),
                     () => new Vento.Breezy.DeviceScreenView(), () => new Vento.Breezy.HeadBarView() }),
-                (AddedDevice.Groups.Micra, TypeDevice.Micra, new Func<View>[] { () => new Micra.SensorsView(), () => new Micra.AlarmView(),
+                (AddedDevice.Groups.FreshboxGroup, TypeDevice.Micra, new Func<View>[] { () => new Micra.SensorsView(), () => new Micra.AlarmView(),
                     () => new Micra.OthersView(), () => new Micra.SensorCorrectionView(), () => new Micra.StartView() }),
-                (AddedDevice.Groups.AHU, TypeDevice.SkyNetLarge, new Func<View>[] { () => new AHU.SensorsView(), () => new AHU.RS485View(),
+                (AddedDevice.Groups.AHUGroup, TypeDevice.SkyNetLarge, new Func<View>[] { () => new AHU.SensorsView(), () => new AHU.RS485View(),
                     () => new AHU.EthernetView(), () => new AHU.AIR_QualityView(), () => new AHU.PIDRegulatorView(), () => new AHU.TemperaturView(),
                     () => new AHU.IngenerPasswordView(), () => new AHU.FirmwareHistoryView() }),
-                (AddedDevice.Groups.FAN, TypeDevice.iFan, new Func<View>[] { () => new FAN.StartView(), () => new FAN.TimersView(),
+                (AddedDevice.Groups.SmartGroup, TypeDevice.iFan, new Func<View>[] { () => new FAN.StartView(), () => new FAN.TimersView(),
                     () => new FAN.SensorsView(), () => new FAN.WorkModeView(), () => new FAN.LEDView() }),
-                (AddedDevice.Groups.VentoOld, TypeDevice.VentoOld, new Func<View>[] { () => new VentoOld.SettingsView() }),
+                (AddedDevice.Groups.VentoOldGroup, TypeDevice.VentoOld, new Func<View>[] { () => new VentoOld.SettingsView() }),
             };
             var failures = new List<string>();
             foreach (var family in screens)

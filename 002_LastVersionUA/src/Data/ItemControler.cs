@@ -83,10 +83,10 @@ namespace LastVersionUA.Data
 
                     // Empty means "keep the current value" for group and device type, and a null
                     // ip keeps the current address.
-                    if (groups != AddedDevice.Groups.Empty)
+                    if (groups != AddedDevice.Groups.Add)
                         device.Group = groups;
 
-                    if (deviceType != Device.TypeDevice.Empty)
+                    if (deviceType != Device.TypeDevice.NoCheckDevice)
                         device.DeviceType = deviceType;
 
                     if (ip != null)

@@ -69,7 +69,7 @@ namespace LastVersionUA.Services
                 foreach (var item in App.DeviceControler.Items.ToList())
                     await Files.SaveTextAsync(item.Id + ".ini", ToIni(item, item.UpdateType));
                 foreach (var item in App.DeviceControler.RemoveItems.ToList())
-                    await Files.SaveTextAsync(item.Id + ".remove.ini", ToIni(item, TypeUpdates.RemovedUpdate));
+                    await Files.SaveTextAsync(item.Id + ".remove.ini", ToIni(item, TypeUpdates.Remove));
             }
             catch (Exception ex)
             {

@@ -341,17 +341,17 @@ namespace LastVersionUA.ViewModels
             {
                 switch (currentVentilator.Group)
                 {
-                    case AddedDevice.Groups.AHU:
+                    case AddedDevice.Groups.AHUGroup:
                         return BaseAHUViewModel.currentVentilator;
-                    case AddedDevice.Groups.Micra:
+                    case AddedDevice.Groups.FreshboxGroup:
                         return BaseViewModelMicra.currentVentilator;
-                    case AddedDevice.Groups.FAN:
+                    case AddedDevice.Groups.SmartGroup:
                         return BaseViewModeliFAN.currentVentilator;
-                    case AddedDevice.Groups.Vento:
+                    case AddedDevice.Groups.VentoGroup:
                         return BaseViewModelVento.currentVentilator;
-                    case AddedDevice.Groups.VentoOld:
+                    case AddedDevice.Groups.VentoOldGroup:
                         return BaseVentoOldViewModel.currentVentilator;
-                    case AddedDevice.Groups.Breezy:
+                    case AddedDevice.Groups.BreezyGroup:
                         return BaseViewModelBreezy.currentVentilator;
                     default:
                         return currentVentilator;
@@ -555,22 +555,22 @@ namespace LastVersionUA.ViewModels
             {
                 switch (currentVentilator.Group)
                 {
-                    case AddedDevice.Groups.AHU:
+                    case AddedDevice.Groups.AHUGroup:
                         IxleNo.Vento.ReceiveParametrs(data, BaseAHUViewModel.currentVentilator);
                         break;
-                    case AddedDevice.Groups.Micra:
+                    case AddedDevice.Groups.FreshboxGroup:
                         IxleNo.Vento.ReceiveParametrs(data, BaseViewModelMicra.currentVentilator);
                         break;
-                    case AddedDevice.Groups.Vento:
+                    case AddedDevice.Groups.VentoGroup:
                         IxleNo.Vento.ReceiveParametrs(data, BaseViewModelVento.currentVentilator);
                         break;
-                    case AddedDevice.Groups.FAN:
+                    case AddedDevice.Groups.SmartGroup:
                         iFAN.ReceiveParametrs(data, BaseViewModeliFAN.currentVentilator);
                         break;
-                    case AddedDevice.Groups.VentoOld:
+                    case AddedDevice.Groups.VentoOldGroup:
                         VentoOld.ReceiveParametrs(data, BaseVentoOldViewModel.currentVentilator);
                         break;
-                    case AddedDevice.Groups.Breezy:
+                    case AddedDevice.Groups.BreezyGroup:
                         IxleNo.Vento.ReceiveParametrs(data, BaseViewModelBreezy.currentVentilator);
                         break;
                     default:
@@ -765,7 +765,7 @@ namespace LastVersionUA.ViewModels
                         break;
                     case "ConsumptionView":
                         ListParametrsPage = "¹67:;<=>?@ABCFG";
-                        if (currentVentilator.Group == AddedDevice.Groups.AHU)
+                        if (currentVentilator.Group == AddedDevice.Groups.AHUGroup)
                             ListParametrsPage += "HI98";
                         break;
                     case "TimersView":
@@ -805,7 +805,7 @@ namespace LastVersionUA.ViewModels
                         ListParametrsPage = "";
                         break;
                     case "AlarmView":
-                        if (currentVentilator.Group == AddedDevice.Groups.AHU)
+                        if (currentVentilator.Group == AddedDevice.Groups.AHUGroup)
                             ListParametrsPage = "";
                         else
                             ListParametrsPage = "¹\u007F";
@@ -876,17 +876,17 @@ namespace LastVersionUA.ViewModels
 
             switch (groups)
             {
-                case AddedDevice.Groups.AHU:
-                case AddedDevice.Groups.Micra:
-                case AddedDevice.Groups.Vento:
-                case AddedDevice.Groups.VentoOld:
-                case AddedDevice.Groups.Breezy:
+                case AddedDevice.Groups.AHUGroup:
+                case AddedDevice.Groups.FreshboxGroup:
+                case AddedDevice.Groups.VentoGroup:
+                case AddedDevice.Groups.VentoOldGroup:
+                case AddedDevice.Groups.BreezyGroup:
                     CurrentContent = new LastVersionUA.Views.Vento.Views.StartView()
                     {
                         CallPage = CallPage,
                     };
                     break;
-                case AddedDevice.Groups.FAN:
+                case AddedDevice.Groups.SmartGroup:
                     CurrentContent = new FAN()
                     {
                         CallPage = CallPage,
@@ -993,7 +993,7 @@ namespace LastVersionUA.ViewModels
         public static bool IsPassiveVentModeAvailable()
         {
             return currentVentilator.NotWorkedParametrs.Any(value => value == 811) == false
-                && currentVentilator.Group == AddedDevice.Groups.Vento;
+                && currentVentilator.Group == AddedDevice.Groups.VentoGroup;
         }
 
         async void GetSelectedDevice()
@@ -1044,7 +1044,7 @@ namespace LastVersionUA.ViewModels
         {
             switch (currentVentilator.Group)
             {
-                case AddedDevice.Groups.VentoOld:
+                case AddedDevice.Groups.VentoOldGroup:
                     return new LastVersionUA.Views.VentoOld.Views.SettingsView();
                 default:
                     return new LastVersionUA.Views.Device.Views.SettingsView(false);
@@ -1428,10 +1428,10 @@ namespace LastVersionUA.ViewModels
         {
             switch (group)
             {
-                case AddedDevice.Groups.VentoOld:
+                case AddedDevice.Groups.VentoOldGroup:
                     return "\u0002\u0001";
                 case AddedDevice.Groups.Demo:
-                case AddedDevice.Groups.AHU:
+                case AddedDevice.Groups.AHUGroup:
                     return "" + BGCP.SetPage(BGCP.GetPage(298)) + "Ī";
                 default:
                     return "¹c:" + BGCP.SetPage(BGCP.GetPage(298)) + "Ī";
@@ -1441,7 +1441,7 @@ namespace LastVersionUA.ViewModels
         {
             switch (currentVentilator.Group)
             {
-                case AddedDevice.Groups.FAN:
+                case AddedDevice.Groups.SmartGroup:
                     if (currentVentilator.DeviceType != Device.TypeDevice.Smart)
                         return "¹!";
                     else
@@ -1454,14 +1454,14 @@ namespace LastVersionUA.ViewModels
         {
             switch (group)
             {
-                case AddedDevice.Groups.AHU:
+                case AddedDevice.Groups.AHUGroup:
                     return "¹\n\tfg\r\u0008ÿ\u0003̂";
-                case AddedDevice.Groups.Micra:
+                case AddedDevice.Groups.FreshboxGroup:
                     return "¹fg\n\u0008\t\rÿ\u0003̂̃";
-                case AddedDevice.Groups.Vento:
-                case AddedDevice.Groups.Breezy:
+                case AddedDevice.Groups.VentoGroup:
+                case AddedDevice.Groups.BreezyGroup:
                     return "¹fÿ\u0003̂̃";
-                case AddedDevice.Groups.FAN:
+                case AddedDevice.Groups.SmartGroup:
                     if (deviceType != Device.TypeDevice.Smart)
                         return "¹$#";
                     else
@@ -1474,18 +1474,18 @@ namespace LastVersionUA.ViewModels
         {
             switch (group)
             {
-                case AddedDevice.Groups.AHU:
+                case AddedDevice.Groups.AHUGroup:
                     return "¹xyz{\u000F\u0011\u0012\u0013&(*,%')+\u0014\u0017\u0016-\u0015ÞJK$234º»Ö×ØÙÚÛÜÝ²³\u0083";
-                case AddedDevice.Groups.Micra:
+                case AddedDevice.Groups.FreshboxGroup:
                     return "¹\u001F !\"3»º2j";
-                case AddedDevice.Groups.Vento:
+                case AddedDevice.Groups.VentoGroup:
                     return "";
-                case AddedDevice.Groups.FAN:
+                case AddedDevice.Groups.SmartGroup:
                     if (deviceType != Device.TypeDevice.Smart)
                         return "";
                     else
                         return "¹\u000F\u0019ÿ\u0003̛̟̜̠̎̓̔̚̕";
-                case AddedDevice.Groups.Breezy:
+                case AddedDevice.Groups.BreezyGroup:
                     return "";
                 default:
                     return "¹";
@@ -1495,20 +1495,20 @@ namespace LastVersionUA.ViewModels
         {
             switch (groups)
             {
-                case AddedDevice.Groups.AHU:
+                case AddedDevice.Groups.AHUGroup:
                     return "";
-                case AddedDevice.Groups.Micra:
+                case AddedDevice.Groups.FreshboxGroup:
                     return "";
-                case AddedDevice.Groups.Vento:
+                case AddedDevice.Groups.VentoGroup:
                     return "" + BGCP.SetPage(BGCP.GetPage(298)) + "Īcÿ\u0003̪̫̄̅";
-                case AddedDevice.Groups.FAN:
+                case AddedDevice.Groups.SmartGroup:
                     if (deviceType != Device.TypeDevice.Smart)
                         return "";
                     else
                         return "¹\u0083K\u0006\u000B\u0007%!fÿ\u0003̠̒̑̐̏̄̎̍";
-                case AddedDevice.Groups.VentoOld:
+                case AddedDevice.Groups.VentoOldGroup:
                     return "\u0001\u0001";
-                case AddedDevice.Groups.Breezy:
+                case AddedDevice.Groups.BreezyGroup:
                     if (CurDevNow is IBreezy breezy)
                     {
                         var history = (ParametrInterfaceCreator.IP_AirQualityHistory)breezy;
@@ -1732,7 +1732,7 @@ namespace LastVersionUA.ViewModels
                                 CurDevNow.UdpConnection = true;
                                 CurDevNow.PingUDP = 0;
                             }
-                            else if ((CurDevNow.PingUDP < 10 && currentVentilator.Ip != "") || currentVentilator.Group == AddedDevice.Groups.VentoOld)
+                            else if ((CurDevNow.PingUDP < 10 && currentVentilator.Ip != "") || currentVentilator.Group == AddedDevice.Groups.VentoOldGroup)
                             {
                                 CurDevNow.UdpConnection = isParameterReceivedByUDP;
 
@@ -2065,7 +2065,7 @@ namespace LastVersionUA.ViewModels
                                     }
                                     else if (VentoOld.CheckStartProtocolBGCPoldLocal(data))
                                     {
-                                        CurDevNow.Group = AddedDevice.Groups.VentoOld;
+                                        CurDevNow.Group = AddedDevice.Groups.VentoOldGroup;
                                         CurDevNow.DeviceType = Device.TypeDevice.VentoGlancePlus;
 
                                         CurDevNow.Ip = remoteIp.Address.ToString();
@@ -2222,7 +2222,7 @@ namespace LastVersionUA.ViewModels
 
                                         Array.Resize(ref data, bytes);
                                         string compares = "";
-                                        string startString = (currentVentilator.Group != AddedDevice.Groups.VentoOld
+                                        string startString = (currentVentilator.Group != AddedDevice.Groups.VentoOldGroup
 
                                             ? BGCP.StartForTCPReceive : BGCPold.StartForTCP + "SN=");
 

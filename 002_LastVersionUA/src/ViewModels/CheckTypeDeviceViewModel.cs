@@ -150,7 +150,7 @@ namespace LastVersionUA.ViewModels
             List<DeviceType> _devices = new List<DeviceType>();
             foreach (DeviceType item in devices)
             {
-                if (item.DeviceTypeNumber != Groups.ALL)
+                if (item.DeviceTypeNumber != Groups.Add)
                 {
                     item.CheckThisTypeCommand = CheckDeviceTypeCommand;
                     _devices.Add(item);

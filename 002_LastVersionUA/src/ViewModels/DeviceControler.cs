@@ -83,7 +83,7 @@ namespace LastVersionUA.ViewModels
                     DeviceViewModel existDevice = Items.FirstOrDefault(x => x.Id == device.Id);
                     if (existDevice == null)
                     {
-                        if (device.UpdateType == TypeUpdates.RemovedUpdate) //Если устройство хочет быть удаленным
+                        if (device.UpdateType == TypeUpdates.Remove) //Если устройство хочет быть удаленным
                         {
                             DeviceViewModel existDeviceRemove = RemoveItems.FirstOrDefault(x => x.Id == device.Id);
                             if (existDeviceRemove != null) //Если в списке на удаление есть устройство с таким Id, то добавить его повторно
@@ -139,7 +139,7 @@ namespace LastVersionUA.ViewModels
         /// <param name="pwd">Пароль устройства</param>
         /// <param name="isUpdate">Тип обновления</param>
         /// <returns>Статус обновления</returns>
-        public async Task<bool> UpdateItemAsync(string name, string id, string pwd, TypeUpdates isUpdate, Groups groups = Groups.ALL, TypeDevice typeDevice = TypeDevice.BF, string ip = "")
+        public async Task<bool> UpdateItemAsync(string name, string id, string pwd, TypeUpdates isUpdate, Groups groups = Groups.Add, TypeDevice typeDevice = TypeDevice.NoCheckDevice, string ip = "")
         {
             try
             {
@@ -149,11 +149,11 @@ namespace LastVersionUA.ViewModels
                     exist.Name = name;
                     exist.DevicePWD = pwd;
                     exist.UpdateType = isUpdate;
-                    if (groups != Groups.ALL)
+                    if (groups != Groups.Add)
                     {
                         exist.Group = groups;
                     }
-                    if (typeDevice != TypeDevice.BF)
+                    if (typeDevice != TypeDevice.NoCheckDevice)
                     {
                         exist.DeviceType = typeDevice;
                     }

@@ -482,16 +482,16 @@ namespace LastVersionUA.ViewModels
                         // synced.
                         if (deviceInLocal == null)
                         {
-                            status = await App.DeviceControler.AddItemAsync(new DeviceViewModel(item) { InAccountAdded = true, UpdateType = TypeUpdates.Default });
+                            status = await App.DeviceControler.AddItemAsync(new DeviceViewModel(item) { InAccountAdded = true, UpdateType = TypeUpdates.NoChecked });
                         }
-                        else if (deviceInLocal.UpdateType == TypeUpdates.Default)
+                        else if (deviceInLocal.UpdateType == TypeUpdates.NoChecked)
                         {
                             // deviceinCloud is always found here, because deviceInLocal matched an
                             // item of the same list; the branch really compares names.
                             var deviceinCloud = list.FirstOrDefault(x => x.Id == deviceInLocal.Id);
                             if (deviceinCloud is Device devcl && deviceInLocal.Name != devcl.Name)
                             {
-                                await App.DeviceControler.UpdateItemAsync(devcl.Name, deviceInLocal.Id, deviceInLocal.DevicePWD, TypeUpdates.Default, Groups.Add, TypeDevice.Default, deviceInLocal.Ip);
+                                await App.DeviceControler.UpdateItemAsync(devcl.Name, deviceInLocal.Id, deviceInLocal.DevicePWD, TypeUpdates.NoChecked, Groups.Add, TypeDevice.NoCheckDevice, deviceInLocal.Ip);
                             }
                             else
                                 updateItems -= 1;
@@ -505,7 +505,7 @@ namespace LastVersionUA.ViewModels
                             status = result.Statuses == CloudStatus.Success ? true : false;
                             if (status)
                             {
-                                await App.DeviceControler.UpdateItemAsync(deviceInLocal.Name, deviceInLocal.Id, deviceInLocal.DevicePWD, TypeUpdates.Default, Groups.Add, TypeDevice.Default, deviceInLocal.Ip);
+                                await App.DeviceControler.UpdateItemAsync(deviceInLocal.Name, deviceInLocal.Id, deviceInLocal.DevicePWD, TypeUpdates.NoChecked, Groups.Add, TypeDevice.NoCheckDevice, deviceInLocal.Ip);
                             }
                         }
                         else if (deviceInLocal.UpdateType == TypeUpdates.Remove)
@@ -533,15 +533,15 @@ namespace LastVersionUA.ViewModels
                                 status = result.Statuses == CloudStatus.Success ? true : false;
                                 if (status)
                                 {
-                                    await App.DeviceControler.UpdateItemAsync(item.Name, item.Id, item.DevicePWD, TypeUpdates.Default);
+                                    await App.DeviceControler.UpdateItemAsync(item.Name, item.Id, item.DevicePWD, TypeUpdates.NoChecked);
                                 }
                             }
                             else
                             {
-                                await App.DeviceControler.UpdateItemAsync(item.Name, item.Id, item.DevicePWD, TypeUpdates.Default);
+                                await App.DeviceControler.UpdateItemAsync(item.Name, item.Id, item.DevicePWD, TypeUpdates.NoChecked);
                             }
                         }
-                        else if (deviceInLocal.UpdateType == TypeUpdates.New)
+                        else if (deviceInLocal.UpdateType == TypeUpdates.Added)
                         {
                             // Marked New locally but already present in the cloud: Duplicate falls
                             // back to an update, and any other failure leaves the device as Update
@@ -550,7 +550,7 @@ namespace LastVersionUA.ViewModels
                             Status response1 = result;
                             if(response1.Statuses == CloudStatus.Success)
                             {
-                                item.UpdateType = TypeUpdates.Default;
+                                item.UpdateType = TypeUpdates.NoChecked;
                             }
                             else
                             {
@@ -560,7 +560,7 @@ namespace LastVersionUA.ViewModels
                                     status = result.Statuses == CloudStatus.Success ? true : false;
                                     if(result.Statuses == CloudStatus.Success)
                                     {
-                                        item.UpdateType = TypeUpdates.Default;
+                                        item.UpdateType = TypeUpdates.NoChecked;
                                     }
                                 }
                                 else
@@ -603,7 +603,7 @@ namespace LastVersionUA.ViewModels
                 foreach (var item in list)
                 {
                     var result = item.UpdateType;
-                    if (result == TypeUpdates.Default || result == TypeUpdates.Remove)
+                    if (result == TypeUpdates.NoChecked || result == TypeUpdates.Remove)
                     {
                         removeList.Add(item);
                     }
@@ -615,7 +615,7 @@ namespace LastVersionUA.ViewModels
                         Status response1 = result1;
                         if (response1.Statuses == CloudStatus.Success)
                         {
-                            item.UpdateType = TypeUpdates.Default;
+                            item.UpdateType = TypeUpdates.NoChecked;
                         }
                         else
                         {
@@ -624,7 +624,7 @@ namespace LastVersionUA.ViewModels
                                 result1 = await UpdateItemAsync(item.Name, item.Id, item.DevicePWD, item.UpdateType);
                                 if(result1.Statuses == CloudStatus.Success)
                                 {
-                                    item.UpdateType = TypeUpdates.Default;
+                                    item.UpdateType = TypeUpdates.NoChecked;
                                 }
                             }else
                                 item.UpdateType = TypeUpdates.Update;
@@ -662,7 +662,7 @@ namespace LastVersionUA.ViewModels
 
                 try
                 {
-                    StandartItem.DeviceType = TypeDevice.Default;
+                    StandartItem.DeviceType = TypeDevice.NoCheckDevice;
                     StandartItem.Group = Groups.Add;
                     StandartItem.IsDemo = false;
                     currentVentilator.IsDemo = false;
@@ -674,7 +674,7 @@ namespace LastVersionUA.ViewModels
                         // does not repeat the search and sign-in.
                         firsIn = false;
                         if (App.DeviceControler.Items.Where(x => x.IsSelected == true).Count() == 0)
-                            await CallPage.SearchTypeDeviceAsync(Groups.Add, false, TypeDevice.Default);
+                            await CallPage.SearchTypeDeviceAsync(Groups.Add, false, TypeDevice.NoCheckDevice);
                         await App.AccountController.LoginingAsync();
                     }
 
@@ -815,7 +815,7 @@ namespace LastVersionUA.ViewModels
             Status response = status;
             if (response.Statuses == CloudStatus.Success)
             {
-                device.UpdateType = TypeUpdates.Default;
+                device.UpdateType = TypeUpdates.NoChecked;
             }
             else
             {
@@ -824,12 +824,12 @@ namespace LastVersionUA.ViewModels
                     status = await UpdateItemAsync(device.Name, device.Id, device.DevicePWD, device.UpdateType, device.Group, device.DeviceType);
                     if(status.Statuses == CloudStatus.Success)
                     {
-                        device.UpdateType = TypeUpdates.Default;
+                        device.UpdateType = TypeUpdates.NoChecked;
                     }
                 }
                 else
                 {
-                    device.UpdateType = TypeUpdates.New;
+                    device.UpdateType = TypeUpdates.Added;
                 }
             }
             await App.DeviceControler.AddItemAsyncAndSelectThis(device);
@@ -845,14 +845,14 @@ namespace LastVersionUA.ViewModels
         /// The device becomes Default locally only when the cloud update succeeds; otherwise the
         /// passed isUpdate state is kept.
         /// </summary>
-        public async Task<Status> UpdateItemAsync(string name, string id, string pwd, TypeUpdates isUpdate, Groups groups = Groups.Add, TypeDevice typeDevice = TypeDevice.Default, string ip = "")
+        public async Task<Status> UpdateItemAsync(string name, string id, string pwd, TypeUpdates isUpdate, Groups groups = Groups.Add, TypeDevice typeDevice = TypeDevice.NoCheckDevice, string ip = "")
         {
             TypeUpdates type = isUpdate;
             var statusInInternetAdded = await DeviceInAccountUpdate(name, id, pwd);
             Status response = statusInInternetAdded;
             if (response.Statuses == CloudStatus.Success)
             {
-                type = TypeUpdates.Default;
+                type = TypeUpdates.NoChecked;
             }
             await App.DeviceControler.UpdateItemAsync(name, id, pwd, type, groups, typeDevice, ip);
             UpdateItemAction?.Invoke(id);

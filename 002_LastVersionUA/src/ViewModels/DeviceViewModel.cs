@@ -209,7 +209,7 @@ namespace LastVersionUA.ViewModels
             {
                 DevicePWD = StandartDevice.DevicePWD,
                 DeviceType = StandartDevice.DeviceType,
-                Group = IxleNo.AddedDevice.Groups.Not_defined,
+                Group = IxleNo.AddedDevice.Groups.NoValue,
                 Id = StandartDevice.Id,
                 Name = StandartDevice.Id,
                 Ip = StandartDevice.Ip,

@@ -63,7 +63,7 @@ namespace LastVersionUA.ViewModels
             }
         }
         NLog.Logger CustomLogger = LogManager.GetCurrentClassLogger();
-        public HandEnterPageViewModel(Groups groupDevice, HandEnterPage callPage, TypeDevice typeDevice = TypeDevice.VENTS)
+        public HandEnterPageViewModel(Groups groupDevice, HandEnterPage callPage, TypeDevice typeDevice = TypeDevice.NoCheckDevice)
         {
             CallPage = callPage;
             GroupDevice = groupDevice;
@@ -75,7 +75,7 @@ namespace LastVersionUA.ViewModels
             };
             // VENTS is the default, so the device type is set only when another type was
             // requested.
-            if (typeDevice != TypeDevice.VENTS)
+            if (typeDevice != TypeDevice.NoCheckDevice)
             {
                 Device.DeviceType = typeDevice;
             }

@@ -878,7 +878,7 @@ namespace LastVersionUA.ViewModels
                 // Pop before searching, so the search runs on the device list page and its busy
                 // flag is visible there.
                 await CallPage.Navigation.PopToRootAsync();
-                await DeviceListPage.Current.SearchTypeDeviceAsync(CurrentVentoViewModel.Group, false, TypeDevice.None);
+                await DeviceListPage.Current.SearchTypeDeviceAsync(CurrentVentoViewModel.Group, false, TypeDevice.NoCheckDevice);
                 DeviceListPage.Current.viewModel.Download = false;
                 Download = false;
 

@@ -165,7 +165,7 @@ namespace LastVersionUA.ViewModels
                         if (await SendParamets())
                         {
                             App.WiFiManager.AndroidWiFiManager?.AddWiFi(WiFiNetwork);
-                            await CallPage.Navigation.PushAsync(new InHomeNetworkPagePage(AddedDevice.TypeConnection.WiFiRouter, CurrentDevice.Group, Device.TypeDevice.None));
+                            await CallPage.Navigation.PushAsync(new InHomeNetworkPagePage(AddedDevice.TypeConnection.WiFiRouter, CurrentDevice.Group, Device.TypeDevice.NoCheckDevice));
                         }
                         else
                         {
@@ -193,7 +193,7 @@ namespace LastVersionUA.ViewModels
         private async Task GetToHeadPage()
         {
             await CallPage.Navigation.PopToRootAsync();
-            await DeviceListPage.Current.SearchTypeDeviceAsync(AddedDevice.Groups.NoValue, false, Device.TypeDevice.None);
+            await DeviceListPage.Current.SearchTypeDeviceAsync(AddedDevice.Groups.NoValue, false, Device.TypeDevice.NoCheckDevice);
         }
 
         private async Task DisplayAlertAsync(string st, string st1, string st2)

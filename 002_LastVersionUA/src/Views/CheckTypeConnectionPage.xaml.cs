@@ -34,7 +34,7 @@ namespace LastVersionUA.Views
         public Groups Group { get; set; }
         public TypeDevice TypeDevice { get; set; }
 
-        public CheckTypeConnectionPage(Groups groups, TypeDevice typeDevice = TypeDevice.None)
+        public CheckTypeConnectionPage(Groups groups, TypeDevice typeDevice = TypeDevice.NoCheckDevice)
         {
             CustomLogger.Info(string.Format("Старт страницы: CheckTypeConnectionPage"));
             Group = groups;
@@ -117,7 +117,7 @@ namespace LastVersionUA.Views
                     // When no device type was passed in, the type is derived from the group.
                     // StandartItem is filled in before SearchTypeDeviceAsync and PopToRootAsync
                     // run.
-                    DeviceListPage.Current.viewModel.StandartItem.DeviceType = TypeDevice == TypeDevice.None ? AddedDevice.CheckAnyDevice(Group) : TypeDevice;                    await DeviceListPage.Current.SearchTypeDeviceAsync(Group, true, TypeDevice);
+                    DeviceListPage.Current.viewModel.StandartItem.DeviceType = TypeDevice == TypeDevice.NoCheckDevice ? AddedDevice.CheckAnyDevice(Group) : TypeDevice;                    await DeviceListPage.Current.SearchTypeDeviceAsync(Group, true, TypeDevice);
                     await Navigation.PopToRootAsync();
                     viewModel.Download = false;
                     App.ClickControl = true;

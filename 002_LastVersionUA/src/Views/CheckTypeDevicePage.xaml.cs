@@ -99,7 +99,7 @@ namespace LastVersionUA.Views
 
                     CustomLogger.Info("Переход на страницу: InHomeNetworkPagePage, с типом подключения ПОИСК В ДОМАШНЕЙ СЕТИ");
 
-                    var page = new InHomeNetworkPagePage(TypeConnection.SearchInHomeNetwork, Groups.All, TypeDevice.Unknown);
+                    var page = new InHomeNetworkPagePage(TypeConnection.SearchInHomeNetwork, Groups.Add, TypeDevice.NoCheckDevice);
                     await Navigation.PushAsync(page);
 
                     // чтоб в OnAppearing не зашел лишний раз

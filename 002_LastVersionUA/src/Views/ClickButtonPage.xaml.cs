@@ -59,7 +59,7 @@ namespace LastVersionUA.Views
         #endregion
 
         #region -----Constructor-----
-        public ClickButtonPage(TypeConnection typeConnection, Groups groupDevice, TypeDevice typeDevice = TypeDevice.Unknown) 
+        public ClickButtonPage(TypeConnection typeConnection, Groups groupDevice, TypeDevice typeDevice = TypeDevice.NoCheckDevice) 
         {
             try
             {
@@ -149,7 +149,7 @@ namespace LastVersionUA.Views
         /// Variant that carries the home network chosen earlier; the home-network configuration
         /// step needs it.
         /// </summary>
-        public ClickButtonPage(TypeConnection typeConnection, WiFiNetworkViewModel currentNetwork, Groups groupDevice, TypeDevice typeDevice = TypeDevice.Unknown)
+        public ClickButtonPage(TypeConnection typeConnection, WiFiNetworkViewModel currentNetwork, Groups groupDevice, TypeDevice typeDevice = TypeDevice.NoCheckDevice)
         {
             try
             {

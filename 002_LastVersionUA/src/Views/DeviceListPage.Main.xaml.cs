@@ -73,7 +73,7 @@ namespace LastVersionUA.Views
         /// address and the group and type it answers with are taken; when none answers, the list
         /// stays.
         /// </summary>
-        public async Task SearchTypeDeviceAsync(AddedDevice.Groups group, bool isDemo = true, IxleNo.Device.TypeDevice typeDevice = IxleNo.Device.TypeDevice.None)
+        public async Task SearchTypeDeviceAsync(AddedDevice.Groups group, bool isDemo = true, IxleNo.Device.TypeDevice typeDevice = IxleNo.Device.TypeDevice.NoCheckDevice)
         {
             try
             {
@@ -81,7 +81,7 @@ namespace LastVersionUA.Views
                 var item = viewModel.StandartItem;
                 item.IsDemo = isDemo;
                 item.Group = group;
-                item.DeviceType = typeDevice == IxleNo.Device.TypeDevice.None ? AddedDevice.CheckAnyDevice(group) : typeDevice;
+                item.DeviceType = typeDevice == IxleNo.Device.TypeDevice.NoCheckDevice ? AddedDevice.CheckAnyDevice(group) : typeDevice;
                 if (!isDemo)
                 {
                     var found = new DeviceViewModel();
@@ -112,7 +112,7 @@ namespace LastVersionUA.Views
         public async Task GetDefaultDevicAsync()
         {
             viewModel.StandartItem.Group = AddedDevice.Groups.Add;
-            viewModel.StandartItem.DeviceType = IxleNo.Device.TypeDevice.Default;
+            viewModel.StandartItem.DeviceType = IxleNo.Device.TypeDevice.NoCheckDevice;
             await App.DeviceControler.UpdateSelectedItemAsync(viewModel.StandartItem);
             BaseModelDevice.Items_UpdateSelectedItem(viewModel.StandartItem);
         }
@@ -155,7 +155,7 @@ namespace LastVersionUA.Views
             if (App.ClickControl)
             {
                 App.ClickControl = false;
-                await SearchTypeDeviceAsync(AddedDevice.Groups.NoValue, false, IxleNo.Device.TypeDevice.None);
+                await SearchTypeDeviceAsync(AddedDevice.Groups.NoValue, false, IxleNo.Device.TypeDevice.NoCheckDevice);
                 App.ClickControl = true;
             }
         }

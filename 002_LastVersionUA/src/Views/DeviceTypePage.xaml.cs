@@ -75,7 +75,7 @@ namespace LastVersionUA.Views
         public ICommand CheckThisTypeCommand  {get; set; }
         readonly Logger CustomLogger = LogManager.GetCurrentClassLogger();
         public DeviceType() { }
-        public DeviceType(string name, AddedDevice.Groups deviceTypeNumber, IxleNo.Device.TypeDevice realtypeDevice=IxleNo.Device.TypeDevice.Unknown, string name_DE="")
+        public DeviceType(string name, AddedDevice.Groups deviceTypeNumber, IxleNo.Device.TypeDevice realtypeDevice=IxleNo.Device.TypeDevice.NoCheckDevice, string name_DE="")
 
         {
             Name = name;

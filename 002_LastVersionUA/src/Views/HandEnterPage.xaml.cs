@@ -19,7 +19,7 @@ namespace LastVersionUA.Views
         public MainEntryView IDView { get; set; }
 
         public ViewModels.HandEnterPageViewModel viewModel { get; set; }
-        public HandEnterPage(Groups groupDevice, IxleNo.Device.TypeDevice typeDevice = IxleNo.Device.TypeDevice.MainDevice)
+        public HandEnterPage(Groups groupDevice, IxleNo.Device.TypeDevice typeDevice = IxleNo.Device.TypeDevice.NoCheckDevice)
         {
             // The page is passed in before InitializeComponent runs, so its x:Name fields are
             // still null at this point.

@@ -19,7 +19,7 @@ namespace LastVersionUA.Views
         static Services.WiFiManager WiFiManager { get { return App.WiFiManager; } }
         bool firstOpen;
 
-        public InHomeNetworkPagePage(IxleNo.AddedDevice.TypeConnection typeConnection, IxleNo.AddedDevice.Groups deviceGroup, IxleNo.Device.TypeDevice typeDevice = IxleNo.Device.TypeDevice.Device)
+        public InHomeNetworkPagePage(IxleNo.AddedDevice.TypeConnection typeConnection, IxleNo.AddedDevice.Groups deviceGroup, IxleNo.Device.TypeDevice typeDevice = IxleNo.Device.TypeDevice.NoCheckDevice)
         {
             CustomLogger.Info("Старт страницы: InHomeNetworkPagePage");
             DeviceGroup = deviceGroup;
@@ -58,7 +58,7 @@ namespace LastVersionUA.Views
         /// Used when a check-network view model already exists; it is passed to both the form view
         /// and this page's view model, and DeviceGroup is left unset.
         /// </summary>
-        public InHomeNetworkPagePage(IxleNo.AddedDevice.TypeConnection typeConnection, ICheckWifiNetwork newPasswordWifiViewModel, IxleNo.Device.TypeDevice typeDevice = IxleNo.Device.TypeDevice.Device)
+        public InHomeNetworkPagePage(IxleNo.AddedDevice.TypeConnection typeConnection, ICheckWifiNetwork newPasswordWifiViewModel, IxleNo.Device.TypeDevice typeDevice = IxleNo.Device.TypeDevice.NoCheckDevice)
         {
             TypeDevice = typeDevice;
             CustomLogger.Info("Старт страницы: InHomeNetworkPagePage");

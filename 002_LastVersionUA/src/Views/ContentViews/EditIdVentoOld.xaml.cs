@@ -68,13 +68,13 @@ namespace LastVersionUA.Views.ContentViews
                     // other status clears it to None.
                     if (AddStatus.Statuses == Account.Status.CloudStatus.UnknownStatus)
                     {
-                        Device.UpdateType = IxleNo.Device.TypeUpdates.Add;
+                        Device.UpdateType = IxleNo.Device.TypeUpdates.Added;
                     }
                     else
                     {
                         if (AddStatus.Statuses != Account.Status.CloudStatus.Duplicate)
                         {
-                            Device.UpdateType = IxleNo.Device.TypeUpdates.None;
+                            Device.UpdateType = IxleNo.Device.TypeUpdates.NoChecked;
                         }
                     }
                     IsVisible = false;

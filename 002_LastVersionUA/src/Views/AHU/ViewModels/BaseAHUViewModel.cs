@@ -45,7 +45,7 @@ namespace LastVersionUA.Views.AHU.ViewModels
         /// </summary>
         private void BaseModelVento_UpdateDevice(LastVersionUA.ViewModels.DeviceViewModel sender)
         {
-            if (sender.Group == AddedDevice.Groups.AHU)
+            if (sender.Group == AddedDevice.Groups.AHUGroup)
             {
                 currentVentilator.P_POWER = 0;
                 currentVentilator.P_MaxSPEED_MODE = 0;

@@ -19,7 +19,7 @@ namespace LastVersionUA.Views.AHU.ViewModels
         {
             BaseModelVithVentilator = new BaseAHUViewModel();
             // Only AHU units get the speed-limit handler.
-            if (CurrentVentilator.Group == AddedDevice.Groups.AHU)
+            if (CurrentVentilator.Group == AddedDevice.Groups.AHUGroup)
             {
                 InitializationAHUGroup();
             }

@@ -241,7 +241,7 @@ namespace LastVersionUA.Views.FAN.ViewModels
         {
             // Only updates to devices in the FAN group reset the readings; other groups leave them
             // untouched.
-            if(sender.Group == AddedDevice.Groups.FAN)
+            if(sender.Group == AddedDevice.Groups.SmartGroup)
             {
                 // Сброс настроек
 

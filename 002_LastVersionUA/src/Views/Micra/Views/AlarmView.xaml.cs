@@ -41,10 +41,10 @@ namespace LastVersionUA.Views.Micra.Views
 
         public AlarmView()
         {
-            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHU)
+            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHUGroup)
                 viewModel = new AlarmViewModel(new BaseAHUViewModel());
 
-            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Breezy)
+            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.BreezyGroup)
                 viewModel = new AlarmViewModel(new BaseViewModelBreezy());
 
             else

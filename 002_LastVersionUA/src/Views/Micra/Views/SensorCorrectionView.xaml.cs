@@ -36,9 +36,9 @@ namespace LastVersionUA.Views.Micra.Views
         {
             this.SpeedSenderer = new Thread(SendnewSped);
             this.SpeedSenderer.Start();
-            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra)
+            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
                 viewModel = new SensorCorrectionViewModel(new BaseViewModelMicra());
-            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHU)
+            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHUGroup)
                 viewModel = new SensorCorrectionViewModel(new BaseAHUViewModel());
 
             BindingContext = viewModel;
@@ -178,7 +178,7 @@ namespace LastVersionUA.Views.Micra.Views
         {
             get
             {
-                if (viewModel.CurrentVentilator.Group == AddedDevice.Groups.AHU)
+                if (viewModel.CurrentVentilator.Group == AddedDevice.Groups.AHUGroup)
                     return 0.1;
                 else
                     return 0.5;

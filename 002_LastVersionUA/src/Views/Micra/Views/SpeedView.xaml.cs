@@ -164,7 +164,7 @@ namespace LastVersionUA.Views.Micra.Views
                         {
                             // Freshbox devices are unfocused with the byte 5; all other devices
                             // use P_ManualSPEED.
-                            if (deviceViewModel.Group == AddedDevice.Groups.HomeFreshboxGroup)
+                            if (deviceViewModel.Group == AddedDevice.Groups.FreshboxGroup)
                             {
                                 deviceViewModel.UnFocusElementCommand?.Execute((byte)5);
                             }
@@ -229,7 +229,7 @@ namespace LastVersionUA.Views.Micra.Views
                         MovedIsActive = false;
                         if (BaseModelDevice.CurDevNow is DeviceViewModel deviceViewModel)
                         {
-                            if (deviceViewModel.Group == AddedDevice.Groups.HomeFreshboxGroup)
+                            if (deviceViewModel.Group == AddedDevice.Groups.FreshboxGroup)
                             {
                                 deviceViewModel.UnFocusElementCommand?.Execute((byte)5);
                             }

@@ -91,7 +91,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
 
             // Only AHU units get the sensor and network flags below; for other groups the fields
             // keep their default of true.
-            if (CurrentVentilator.Group == AddedDevice.Groups.AHU)
+            if (CurrentVentilator.Group == AddedDevice.Groups.AHUGroup)
             {
 
                 if (BaseModelDevice.CurDevNow is AHUViewModel ahuViewModel)
@@ -213,19 +213,19 @@ namespace LastVersionUA.Views.Vento.ViewModels
                     // A group not listed here leaves the current menu unchanged.
                     switch (currentVentilator.Group)
                     {
-                        case AddedDevice.Groups.AHU:
+                        case AddedDevice.Groups.AHUGroup:
                             CreateAHUGroup();
                             break;
-                        case AddedDevice.Groups.FreshBox:
+                        case AddedDevice.Groups.FreshboxGroup:
                             CreateFreshBoxMenuItemsList();
                             break;
-                        case AddedDevice.Groups.Vento:
+                        case AddedDevice.Groups.VentoGroup:
                             CreateVentoGroupMenuItems();
                             break;
-                        case AddedDevice.Groups.FAN:
+                        case AddedDevice.Groups.SmartGroup:
                             CreateSmartGroupMenuItemsList();
                             break;
-                        case AddedDevice.Groups.Breezy:
+                        case AddedDevice.Groups.BreezyGroup:
                             CreateBreezyGroupMenuItems();
                             break;
                     }
@@ -677,14 +677,14 @@ namespace LastVersionUA.Views.Vento.ViewModels
                                 // Timers uses the FAN view for FAN units and the Vento view for
                                 // Vento, FreshBox, AHU and Breezy units. For any other group
                                 // nothing is pushed.
-                                if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.FAN)
+                                if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.SmartGroup)
                                 {
                                     await GetNextPage(new LastVersionUA.Views.FAN.Views.TimersView());
                                 }
-                                else if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.Vento
-                                    || BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.FreshBox
-                                    || BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.AHU
-                                    || BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.Breezy)
+                                else if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.VentoGroup
+                                    || BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.FreshboxGroup
+                                    || BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.AHUGroup
+                                    || BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.BreezyGroup)
                                 {
                                     await GetNextPage(new LastVersionUA.Views.Vento.Views.TimersView());
                                 }
@@ -702,7 +702,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
                             await GetNextPage(new DateTimeView());
                             break;
                         case MenuItemType.Sensors:
-                            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FAN)
+                            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.SmartGroup)
                             {
                                 var page = await GetNextPage(new LastVersionUA.Views.FAN.Views.SensorsView());
                                 // For DD_120_v3 the back button is turned on again when the
@@ -715,11 +715,11 @@ namespace LastVersionUA.Views.Vento.ViewModels
                                     };
                                 }
                             }
-                            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshBox)
+                            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
                             {
                                 await GetNextPage(new LastVersionUA.Views.Micra.Views.SensorsView());
                             }
-                            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHU)
+                            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHUGroup)
                             {
                                 await GetNextPage(new LastVersionUA.Views.AHU.Views.SensorsView());
                             }

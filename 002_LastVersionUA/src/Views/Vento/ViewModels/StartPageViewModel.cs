@@ -493,7 +493,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
         {
             try
             {
-                if (CurrentVentilator.Group == Groups.Micra || CurrentVentilator.Group == Groups.Micra2
+                if (CurrentVentilator.Group == Groups.FreshboxGroup || CurrentVentilator.Group == Groups.Micra2
                     || (string)obj == "1")
                 {
 
@@ -941,7 +941,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
                                 LastActualRecuperationOrVentilation = BaseModelVithVentilator.CurrentVentoViewModel.P_DIRECTION_MODE;
                             }
 
-                            if (CurrentVentilator.Group == Groups.Micra)
+                            if (CurrentVentilator.Group == Groups.FreshboxGroup)
                             {
                                 MainThread.BeginInvokeOnMainThread(() => PassiveVentModeUpdate()); // requird for singular device update
                             }
@@ -1156,7 +1156,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
         public void UpdatePassiveVentModeIconAfterLaunch()
         {
             if (!isPassiveModeWasChecked)
-                if(CurrentVentilator?.Group == Groups.Micra)
+                if(CurrentVentilator?.Group == Groups.FreshboxGroup)
                 {
                     isPassiveModeWasChecked = true;
                     if (!BaseModelVithVentilator.CurrentVentoViewModel.NotWorkedParametrs.Any(value => value == 811))

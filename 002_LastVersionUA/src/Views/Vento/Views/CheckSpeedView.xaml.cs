@@ -72,23 +72,23 @@ namespace LastVersionUA.Views.Vento.Views
         {
             switch (BaseModelDevice.currentVentilator.Group)
             {
-                case Groups.AHU:
+                case Groups.AHUGroup:
 					RadioButton1.IsChecked = !(BaseAHUViewModel.currentVentilator.P_SPEED_MODE == 255);
 					RadioButton2.IsChecked = BaseAHUViewModel.currentVentilator.P_SPEED_MODE == 255;
 					break;
-				case Groups.Micra:
+				case Groups.FreshboxGroup:
 					RadioButton1.IsChecked = !(BaseViewModelMicra.currentVentilator.P_SPEED_MODE == 255);
 					RadioButton2.IsChecked = BaseViewModelMicra.currentVentilator.P_SPEED_MODE == 255;
 					break;
-				case Groups.Vento:
+				case Groups.VentoGroup:
 					RadioButton1.IsChecked = !(BaseViewModelVento.currentVentilator.P_SPEED_MODE == 255);
 					RadioButton2.IsChecked = BaseViewModelVento.currentVentilator.P_SPEED_MODE == 255;
 					break;
-				case Groups.VentoOld:
+				case Groups.VentoOldGroup:
 					RadioButton1.IsChecked = !(BaseVentoOldViewModel.currentVentilator.P_SPEED_MODE == 255);
 					RadioButton2.IsChecked = BaseVentoOldViewModel.currentVentilator.P_SPEED_MODE == 255;
 					break;
-				case Groups.Breezy:
+				case Groups.BreezyGroup:
 					RadioButton1.IsChecked = !(BaseViewModelBreezy.currentVentilator.P_SPEED_MODE == 255);
 					RadioButton2.IsChecked = BaseViewModelBreezy.currentVentilator.P_SPEED_MODE == 255;
 					break;

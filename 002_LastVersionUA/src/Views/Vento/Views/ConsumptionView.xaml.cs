@@ -48,12 +48,12 @@ namespace LastVersionUA.Views.Vento.Views
                 {
                     viewModel = new BaseViewModelMicra();
                 }
-                else if ((AddedDevice.Groups)BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHU)
+                else if ((AddedDevice.Groups)BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHUGroup)
                 {
                     viewModel = new BaseAHUViewModel();
                 }
                 else if ((AddedDevice.Groups)BaseModelDevice.currentVentilator.Group ==
-                         AddedDevice.Groups.Breezy)
+                         AddedDevice.Groups.BreezyGroup)
                 {
                     viewModel = new BaseViewModelBreezy();
                 }

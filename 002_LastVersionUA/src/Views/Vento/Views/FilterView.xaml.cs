@@ -38,11 +38,11 @@ namespace LastVersionUA.Views.Vento.Views
         {
             // Picks the view model from the current unit's group once, at construction. Vento is
             // used for any group not listed.
-            if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.MICRA)
+            if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.FreshboxGroup)
                 viewModel = new BaseViewModelMicra();
-            else if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.AHU)
+            else if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.AHUGroup)
                 viewModel = new BaseAHUViewModel();
-            else if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.BREEZY)
+            else if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.BreezyGroup)
                 viewModel = new BaseViewModelBreezy();
             else
                 viewModel = new BaseViewModelVento();

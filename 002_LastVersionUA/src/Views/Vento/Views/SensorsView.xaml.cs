@@ -35,10 +35,10 @@ namespace LastVersionUA.Views.Vento.Views
         {
             // The two group checks are complementary, so exactly one view model is assigned. It
             // must be set before InitializeComponent so the XAML bindings resolve against it.
-            if (BaseModelDevice.currentVentilator.Group != IxleNo.AddedDevice.Groups.Breezy)
+            if (BaseModelDevice.currentVentilator.Group != IxleNo.AddedDevice.Groups.BreezyGroup)
                 BindingContext = new BaseViewModelVento();
 
-            if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.Breezy)
+            if (BaseModelDevice.currentVentilator.Group == IxleNo.AddedDevice.Groups.BreezyGroup)
                 BindingContext = new BaseViewModelBreezy();
 
             InitializeComponent();

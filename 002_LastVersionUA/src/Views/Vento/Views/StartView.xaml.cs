@@ -64,20 +64,20 @@ namespace LastVersionUA.Views.Vento.Views
                 StartPageViewModel.StartCallPage = this;
                 // The view model type depends on the device group. Vento and unknown groups get
                 // swipe disabled, so only the speed panel is reachable.
-                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra)
+                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
                 {
                     viewModel = new LastVersionUA.Views.Micra.ViewModels.StartViewModel();
                 }
-                else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHU)
+                else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHUGroup)
                 {
                     viewModel = new LastVersionUA.Views.AHU.ViewModels.StartViewModel();
                 }
-                else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Vento)
+                else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.VentoGroup)
                 {
                     viewModel = new LastVersionUA.Views.VentoOld.ViewModels.StartViewModel();
                     viewModel.IsSwipeEnable = false;
                 }
-                else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Breezy)
+                else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.BreezyGroup)
                 {
                     viewModel = new LastVersionUA.Views.Vento.ViewModels.Breezy.StartViewModel();
                 }
@@ -97,11 +97,11 @@ namespace LastVersionUA.Views.Vento.Views
                     viewModel.CaroselViewList.Add(viewModel.SpeedView);
                 });
 
-                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra ||
-                    BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHU ||
-                    BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Breezy)
+                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup ||
+                    BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHUGroup ||
+                    BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.BreezyGroup)
                 {
-                    if (BaseModelDevice.currentVentilator.Group != AddedDevice.Groups.Breezy)
+                    if (BaseModelDevice.currentVentilator.Group != AddedDevice.Groups.BreezyGroup)
                     {
                         CustomLogger.Info("Додавання TemperatureView");
 
@@ -157,7 +157,7 @@ namespace LastVersionUA.Views.Vento.Views
                     }
                 }
 
-                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Vento)
+                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.VentoGroup)
                 {
                     if (viewModel is VentoOld.ViewModels.StartViewModel startViewModel && startViewModel != null)
                     {

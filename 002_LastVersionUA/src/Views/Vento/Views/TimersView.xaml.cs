@@ -53,15 +53,15 @@ namespace LastVersionUA.Views.Vento.Views
             // The view model is picked from the device group before InitializeComponent so that
             // XAML bindings resolve against the right type; any group not listed falls back to
             // Vento.
-            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra)
+            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
             {
                 viewModel = new BaseViewModelMicra();
             }
-            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHU)
+            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHUGroup)
             {
                 viewModel = new BaseAHUViewModel();
             }
-            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Breezy)
+            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.BreezyGroup)
             {
                 viewModel = new BaseViewModelBreezy();
             }
@@ -73,13 +73,13 @@ namespace LastVersionUA.Views.Vento.Views
             InitializeComponent();
             Temperature_Picker.ItemsSource = TempList;
             CallPageUpdate += TimersView_CallPageUpdate;
-            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHU)
+            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHUGroup)
             {
                 // AHU devices get the speed list without its last two entries.
                 Speed_Picker.Items.Remove(Speed_Picker.Items.Last());
                 Speed_Picker.Items.Remove(Speed_Picker.Items.Last());
             }
-            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHU || BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra)
+            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHUGroup || BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
             {
                 UpdateTemperature_Picker();
             }

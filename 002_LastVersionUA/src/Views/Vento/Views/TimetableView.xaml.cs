@@ -58,7 +58,7 @@ namespace LastVersionUA.Views.Vento.Views
         #region Constructors
         public TimetableView()
         {
-            if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra))
+            if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup))
             {
                 viewModel = new BaseViewModelMicra();
             }
@@ -66,7 +66,7 @@ namespace LastVersionUA.Views.Vento.Views
             {
                 viewModel = new BaseAHUViewModel();
             }
-            else if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Breezy))
+            else if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.BreezyGroup))
             {
                 viewModel = new BaseViewModelBreezy();
             }
@@ -80,7 +80,7 @@ namespace LastVersionUA.Views.Vento.Views
             // Only Micra and Huum_P_N_U units have temperature pickers. On other groups the
             // temperature pickers stay unset, and their SelectedIndex of -1 goes through
             // GetTemperatur when writing.
-            if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
+            if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
             {
                 UpdateTemperature_Picker();
                 Temperature_Picker.ItemsSource = TempList;
@@ -149,7 +149,7 @@ namespace LastVersionUA.Views.Vento.Views
             try
             {
                 End1_Picker.SelectedIndex = 0;
-                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra)
+                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
                 {
                     // On Micra, speed picker index 0 is "Off" and indices 1..5 are speeds. The
                     // index itself is sent as the speed byte.
@@ -157,19 +157,19 @@ namespace LastVersionUA.Views.Vento.Views
                     Temperature_Picker.SelectedIndex = 0;
                 }
                 End2_Picker.SelectedIndex = 0;
-                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra)
+                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
                 {
                     End2_Picker.ItemsSource = new List<object> { "Off", 1, 2, 3, 4, 5 };
                     Temperatur_Picker_1.SelectedIndex = 0;
                 }
                 End3_Picker.SelectedIndex = 0;
-                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra)
+                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
                 {
                     End3_Picker.ItemsSource = new List<object> { "Off", 1, 2, 3, 4, 5 };
                     Temperatur_Picker_2.SelectedIndex = 0;
                 }
                 End4_Picker.SelectedIndex = 0;
-                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra)
+                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
                 {
                     End4_Picker.ItemsSource = new List<object> { "Off", 1, 2, 3, 4, 5 };
                     Temperatur_Picker_3.SelectedIndex = 0;
@@ -303,7 +303,7 @@ namespace LastVersionUA.Views.Vento.Views
                     End1_TimePicker.Time = list[0].End;
                     End1_Picker.SelectedIndex = list[0].Speed;
 
-                    if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
+                    if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
                     {
                         Temperature_Picker.SelectedIndex = list[0].Temperature;
 
@@ -313,7 +313,7 @@ namespace LastVersionUA.Views.Vento.Views
                         End2_TimePicker.Time = list[1].End;
                         End2_Picker.SelectedIndex = list[1].Speed;
 
-                        if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
+                        if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
                         {
                             Temperatur_Picker_1.SelectedIndex = list[1].Temperature;
                         }
@@ -324,7 +324,7 @@ namespace LastVersionUA.Views.Vento.Views
                         End3_TimePicker.Time = list[2].End;
                         End3_Picker.SelectedIndex = list[2].Speed;
 
-                        if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
+                        if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
                         {
                             Temperatur_Picker_2.SelectedIndex = list[2].Temperature;
                         }
@@ -336,7 +336,7 @@ namespace LastVersionUA.Views.Vento.Views
                         // this screen.
                         End4_Picker.SelectedIndex = list[3].Speed;
 
-                        if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Micra) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
+                        if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
                         {
                             Temperatur_Picker_3.SelectedIndex = list[3].Temperature;
                         }

@@ -26,7 +26,7 @@ namespace LastVersionUA.Views.VentoOld.ViewModels
         #region IVentoViewModel
         private void BaseModelVento_UpdateDevice(DeviceViewModel obj)
         {
-            if (obj.Group == AddedDevice.Groups.VentoOld)
+            if (obj.Group == AddedDevice.Groups.VentoOldGroup)
             {
                 VentoOldViewModel.P_ALARM = 0;
                 VentoOldViewModel.P_POWER = 0;

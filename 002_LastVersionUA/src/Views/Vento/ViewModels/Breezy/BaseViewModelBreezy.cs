@@ -88,7 +88,7 @@ namespace LastVersionUA.Views.Vento.ViewModels.Breezy
             // Only a Breezy update resets the chart. Clearing the elements and both step counters
             // together makes the history download start again from step 0 instead of appending to
             // stale points.
-            if (sender.Group == IxleNo.AddedDevice.Groups.Breezy)
+            if (sender.Group == IxleNo.AddedDevice.Groups.BreezyGroup)
             {
                 currentVentilator.ChartList.Elements.Clear();
                 currentVentilator.ChartList.ChartDownloadedFull = false;
