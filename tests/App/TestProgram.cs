@@ -14,6 +14,8 @@ namespace Tests.App
     public static class TestProgram
     {
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "embedded-tests-" + Environment.ProcessId);
+        public const string SavedDeviceId = "0123456789ABCDEF";
+        public const string SavedDeviceName = "Kitchen";
 
         [ModuleInitializer]
         internal static void Settings()
@@ -28,8 +30,13 @@ namespace Tests.App
             Set("ESSENTIALS_SECURE_STORAGE_FILE", Path.Combine(Folder, "secure_storage.json"));
             Set("ANDROID_FILES_DIR", Path.Combine(Folder, "files"));
             Set("ANDROID_EXTERNAL_STORAGE", Path.Combine(Folder, "external"));
-            Set("ANDROID_WIFI_NETWORKS", "Home:homepass1;Setup mode:");
+            Set("ANDROID_WIFI_NETWORKS", "Home:homepass1;Setup mode:11111111");
             Set("ANDROID_WIFI_CURRENT", "Home");
+            // The phone holds one saved device when the program starts.
+            Directory.CreateDirectory(Path.Combine(Folder, "files"));
+            File.WriteAllText(Path.Combine(Folder, "files", SavedDeviceId + ".ini"),
+                $"Name={SavedDeviceName}\nId={SavedDeviceId}\nDevicePWD=1111\nIp=127.0.0.1\nGroup=VentoGroup\n" +
+                "DeviceType=Vento\nUpdateType=AddLocal\nInAccountAdded=False\nIsSelected=False\n");
         }
 
         static readonly Lazy<(global::Units.UnitHost Units, global::Cloud.CloudServer Cloud, global::Cloud.CloudRelay Relay)> standIns = new(() =>

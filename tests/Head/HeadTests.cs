@@ -41,7 +41,7 @@ namespace Tests.Head
         public async Task SavedDeviceIsInTheDeviceList()
         {
             Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
-            Assert.True(await Until(() => DeviceListPage.Current.viewModel.Items.Any(d => d.Id == Phone.SavedDeviceId && d.Name == Phone.SavedDeviceName)));
+            Assert.True(await Until(() => DeviceListPage.Current.viewModel.Items.Any(d => d.Id == Tests.App.TestProgram.SavedDeviceId && d.Name == Tests.App.TestProgram.SavedDeviceName)));
         }
     }
 
