@@ -30,11 +30,12 @@ namespace Units
             "D6=0 D7=0 D8=20 D9=20 DA=0 DB=0 DC=0 DD=0 DE=0 E3=w10 E4=w5 E5=w1 E6=60 E7=w10 E8=w5 E9=w1 EA=0 EB=0 EC=0 ED=0 EE=2 EF=2 F1='1111' F2=0 " +
             "101=0 103=3 104=3 105=2 10E=0 10F=2 110=0 115=35 116=45 117=15 118=25 119=7 11A=20 11C=0 11D=0 128=1";
         const string Fan = "01=1 02=2 03=0 04=w1500 05=0 06=0,0,0 07=0 08=0 09=0 0A=0 0B=0 0C=0 0D=0 0E=0 0F=1 10=0 11=0 12=0 13=0 14=60 15=0 16=25 17=0 18=2 19=w100 1A=2 1B=1 1C=1 " +
-            "1D=0 1E=0 1F=96,53,1 20=112,98,0 21=0 22=3 23=2 24=1 25=0 26=0 27=w42 2E=55 2F=0 30=0 31=w225 32=0,120,255 44=50 83=0 86=1,3,15,6,w2024 " +
+            "1D=0 1E=0 1F=96,53,1 20=112,98,0 21=0 22=3 23=2 24=1 25=0 26=0 27=w42 2E=55 2F=0 30=0 31=22 32=0,120,255 44=50 83=0 86=1,3,15,6,w2024 " +
             "94=1 95='HomeWiFi' 96='12345678' 99=51 9A=6 9B=1 9C=127,0,0,1 9D=255,255,255,0 9E=127,0,0,1 A0=0 A3=127,0,0,1";
         // Old Vento: codes 0E to 11 carry three bytes (seconds, big-endian).
         const string Old = "03=1 04=1 05=128 06=1 08=45 09=0 0A=50 0B=60 0C=0 0D=0 0E=0,0,0 0F=0,112,128 10=0,56,64 11=0,7,8 12=0 13=0 14=0 15=1 16=0 17=0 19=50 1A=0 1F=1 25=0";
         static readonly byte[] OldControl = { 3, 4, 5, 6, 8, 9, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x12, 0x13, 0x14, 0x15, 0x16, 0x17, 0x19, 0x1A, 0x1F, 0x25 };
+        static readonly ushort[] FanSwitches = { 0x01, 0x03, 0x05, 0x10, 0x11, 0x12, 0x13, 0x1D, 0x1E, 0x26 };
         static readonly byte[] OldSettings = { 0x0B, 0x0F, 0x10, 0x11, 0x15, 0x16, 0x17, 0x19, 0x1F };
 
         public string Family { get; }
@@ -150,7 +151,8 @@ namespace Units
             var now = Clock;
             if (Family == "fan" && code == 0x21 && value.Length >= 3)
                 clockShift += TimeSpan.FromSeconds(value[0] | value[1] << 8 | value[2] << 16) - now.TimeOfDay;
-            else if (Family == "fan") Table[code] = value;
+            // A fan's on/off value given 2 switches over (the FAN screens' switches send 2).
+            else if (Family == "fan") Table[code] = value.Length == 1 && value[0] == 2 && FanSwitches.Contains(code) ? new[] { (byte)(Table[code][0] == 0 ? 1 : 0) } : value;
             else if (code == 0x6F && value.Length >= 3) clockShift += new TimeSpan(value[2], value[1], value[0]) - now.TimeOfDay;
             else if (code == 0x70 && value.Length >= 4) clockShift += new DateTime(2000 + value[3], Math.Max((byte)1, value[2]), Math.Max((byte)1, value[0])) - now.Date;
             else if (code == 0x77 && value.Length >= 6) week[value[0] << 8 | value[1]] = value;
@@ -220,7 +222,9 @@ namespace Units
                     Table[code] = new[] { (byte)Math.Max(0, Math.Min(255, v[0] + (f == 4 ? 1 : -1))) };
                 Put(r, ref rpage, code, Read(code, f == 1 ? arg : null));
             }
-            if (r.Count == 1) Put(r, ref rpage, 0xB9, Read(0xB9));
+            // Asked for no codes, a unit gives its type; a fan (the app's FAN screens poll so) its whole table too.
+            if (r.Count == 1) foreach (var c in new ushort[] { 0xB9 }.Concat(Family == "fan" ? Table.Keys.OrderBy(x => x) : new ushort[0]).ToList())
+                    Put(r, ref rpage, c, Read(c));
             return Frame(q[2], pwd, r);
         }
 

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using IxleNo;
+using LastVersionUA.Models;
+using Device = IxleNo.Device;
+using MenuItemType = LastVersionUA.Views.Vento.ViewModels.MenuItemType;
+using LastVersionUA.ViewModels;
+using LastVersionUA.Views;
+using LastVersionUA.Views.FAN.ViewModels;
+using LastVersionUA.Views.Vento.ViewModels;
+using Xamarin.Forms;
+using Xunit;
+using static Tests.App.TestProgram;
+using FAN = LastVersionUA.Views.FAN.Views;
+using MenuItem = LastVersionUA.Views.Vento.ViewModels.MenuItem;
+
+namespace Tests.App
+{
+    /// <summary>
+    /// The FAN screens, the old Vento screens and the Modbus page, each from the program's start
+    /// against the unit stand-in's units.
+    /// </summary>
+    [Collection("Program")]
+    public class FanVentoOldModbusTests
+    {
+        static iFANViewModel Fan => BaseViewModeliFAN.currentVentilator;
+        static global::Units.Unit Unit(string family) => TestProgram.Units.Units.First(u => u.Family == family);
+        static byte[] Table(string family, int code) { lock (Unit(family)) return Unit(family).Table[(ushort)code]; }
+
+        /// <summary>Opens the unit as the device list's row does; the head page shows it.</summary>
+        static BaseDevicePage Open(string family, AddedDevice.Groups group, Device.TypeDevice type, string ip = "127.0.0.1")
+        {
+            Start();
+            var u = Unit(family);
+            u.Reset();
+            var device = new DeviceViewModel(new DeviceModel { Group = group, DeviceType = type, Id = u.Id, DevicePWD = u.Password, Name = family, Ip = ip });
+            // Right after the start the shell may still be moving to the device list: open again until the head page shows the unit.
+            bool shown() => OnMain(() => Shell.Current.CurrentPage) is BaseDevicePage && BaseModelDevice.currentVentilator.Id == u.Id && BaseModelDevice.currentVentilator.Group == group;
+            for (var until = DateTime.Now.AddSeconds(20); !(shown() && Pause(700) && shown());)
+            {
+                if (DateTime.Now > until) throw new TimeoutException("head page of " + family);
+                if (!shown()) OnMain(() => DeviceListPage.Current.GetInHeadPageAsync(device)).Wait();
+                Pause(300);
+            }
+            return OnMain(() => (BaseDevicePage)Shell.Current.CurrentPage);
+        }
+
+        static bool Pause(int ms) { System.Threading.Thread.Sleep(ms); return true; }
+
+        /// <summary>From the head page's settings button, the settings menu's entry opens its page; its content.</summary>
+        static T Menu<T>(BaseDevicePage head, MenuItemType entry) where T : View
+        {
+            OnMain(() => head.viewModel.GetSettingsCommand.Execute(null));
+            WaitFor(() => OnMain(() => Shell.Current.Navigation.NavigationStack.LastOrDefault()) is BaseDevicePage p && p != head, 10, "settings");
+            var settings = (LastVersionUA.Views.Device.Views.SettingsView)OnMain(() => ((BaseDevicePage)Shell.Current.Navigation.NavigationStack.Last()).viewModel.CurrentContent);
+            WaitFor(() => settings.viewModel.MenuItems?.Any() == true, 10, "menu");
+            var item = settings.viewModel.MenuItems.FirstOrDefault(x => x.Id == entry) ?? new MenuItem(entry);
+            OnMain(() => { settings.viewModel.MenuItemSelected.Execute(item); settings.viewModel.NextPageCommand.Execute(item); });
+            WaitFor(() => OnMain(() => (Shell.Current.Navigation.NavigationStack.Last() as BaseDevicePage)?.viewModel.CurrentContent) is T, 10, typeof(T).Name);
+            return OnMain(() => (T)(object)((BaseDevicePage)Shell.Current.Navigation.NavigationStack.Last()).viewModel.CurrentContent);
+        }
+
+        /// <summary>Back to the device list, where the program stood.</summary>
+        static void Back() => OnMain(async () => { await Shell.Current.Navigation.PopToRootAsync(false); await Shell.Current.GoToAsync("//devicelist"); }).Wait();
+
+        static T Find<T>(View view, Func<T, bool> which = null) where T : Element => OnMain(() => All(view).OfType<T>().First(which ?? (x => true)));
+
+        static void Tap(View label) => OnMain(() => ((TapGestureRecognizer)label.GestureRecognizers[0]).SendTapped(label));
+
+        /// <summary>A slider dragged to a value, as a finger does.</summary>
+        static void Drag(Slider slider, double value) => OnMain(() => { ((ISliderController)slider).SendDragStarted(); slider.Value = value; ((ISliderController)slider).SendDragCompleted(); });
+
+        /// <summary>A picker or time picker opened, changed and closed; its alert answered yes.</summary>
+        static void Pick(VisualElement picker, Action change)
+        {
+            Xamarin.Forms.Platform.Android.HeadlessNavigation.AlertAnswer = a => true;
+            OnMain(() => { picker.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true); change(); picker.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false); });
+        }
+
+        static IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
+
+        [Fact]
+        public void FanStartScreenShowsTheUnitAndSwitchesBoost()
+        {
+            var head = Open("fan", AddedDevice.Groups.SmartGroup, Device.TypeDevice.iFan);
+            try
+            {
+                WaitFor(() => Fan.P_RPM == 1500 && Fan.P_CURRENT_HUMIDITY == 55, 10, "fan values");
+                var start = Assert.IsType<FAN.StartView>(OnMain(() => head.viewModel.CurrentContent));
+                OnMain(() => start.viewModel.BoostClickCommand.Execute(null));
+                WaitFor(() => Table("fan", 5)[0] == 1 && Fan.P_BOOST_MODE == 1, 10, "boost on");
+                OnMain(() => start.viewModel.BoostClickCommand.Execute(null));
+                WaitFor(() => Table("fan", 5)[0] == 0 && Fan.P_BOOST_MODE == 0, 10, "boost off");
+            }
+            finally { Back(); }
+
+        }
+
+        [Fact]
+        public void FanWorkModesSetSpeedsSilentHoursAnd24HourAndIntervalModes()
+        {
+            var view = Menu<FAN.WorkModeView>(Open("fan", AddedDevice.Groups.SmartGroup, Device.TypeDevice.iFan), MenuItemType.WorkMode);
+            try
+            {
+                // Each switch is a label tapped once: the unit switches it over and the screen reads it back.
+                foreach (var (name, code) in new[] { ("P_24_HOURS_MODE", 3), ("P_ENABLE_INTERVAL_MODE", 0x1D), ("P_ENABLE_SILENT_MODE", 0x1E) })
+                {
+                    var label = Find<Label>(view, l => l.Text.StartsWith(name + ":"));
+                    Tap(label);
+                    WaitFor(() => Table("fan", code)[0] == 1 && OnMain(() => label.Text) == name + ": 1", 10, name);
+                }
+                Drag(Find<Slider>(view), 4);
+                WaitFor(() => Table("fan", 0x18)[0] == 4 && Fan.P_BOOST_SPEED == 4, 10, "boost speed");
+                // Silent mode from 23:30: seconds of the day in three bytes.
+                var from = Find<TimePicker>(view);
+                Pick(from, () => from.Time = new TimeSpan(23, 30, 0));
+                WaitFor(() => Table("fan", 0x1F).SequenceEqual(new byte[] { 0x78, 0x4A, 0x01 }) && Fan.P_FROM_SILENT_MODE == new TimeSpan(23, 30, 0), 10, "silent from");
+                var interval = Find<Picker>(view);
+                Pick(interval, () => interval.SelectedIndex = 3);
+                WaitFor(() => Table("fan", 0x1B)[0] == 3 && Fan.P_INTERVAL_SPEED == 3, 10, "interval speed");
+            }
+            finally { Back(); }
+        }
+
+        [Fact]
+        public void FanTimersSetTheOnAndOffDelays()
+        {
+            var view = Menu<FAN.TimersView>(Open("fan", AddedDevice.Groups.SmartGroup, Device.TypeDevice.iFan), MenuItemType.Timers);
+            try
+            {
+                var radio = Find<RadioButton>(view, r => Equals(r.Value, "4"));
+                Tap(Find<View>(view, v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => g.CommandParameter == radio)));
+                WaitFor(() => Table("fan", 0x23)[0] == 4 && Fan.P_TURN_OFF_DELAY_TIMER == TimeSpan.FromMinutes(30), 10, "off delay");
+                Tap(Find<View>(view, v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => Equals(g.CommandParameter, "2"))));
+                WaitFor(() => Table("fan", 0x24)[0] == 2 && Fan.P_TURN_ON_DELAY_TIMER == TimeSpan.FromMinutes(5), 10, "on delay");
+            }
+            finally { Back(); }
+        }
+
+        [Fact]
+        public void FanSensorsSwitchAndSetThresholds()
+        {
+            var view = Menu<FAN.SensorsView>(Open("fan", AddedDevice.Groups.SmartGroup, Device.TypeDevice.iFan), MenuItemType.Sensors);
+            try
+            {
+                foreach (var (name, code) in new[] { ("P_ENABLE_TEMPERATURE", 0x11), ("P_ENABLE_MOTION", 0x12) })
+                {
+                    Tap(Find<Label>(view, l => l.Text.StartsWith(name + ":")));
+                    WaitFor(() => Table("fan", code)[0] == 1, 10, name);
+                }
+                Drag(Find<Slider>(view, s => s.Maximum == 100 && s.Minimum == 0), 70);
+                WaitFor(() => Table("fan", 0x14)[0] == 70 && Fan.P_VALUE_HUMIDITY == 70, 10, "humidity threshold");
+            }
+            finally { Back(); }
+        }
+
+        [Fact]
+        public void FanLedColourIsSentFromTheColourPicker()
+        {
+            // The menu offers LED to DD-120 fans; the same entry opens it here.
+            var view = Menu<FAN.LEDView>(Open("fan", AddedDevice.Groups.SmartGroup, Device.TypeDevice.iFan), MenuItemType.LED);
+            try
+            {
+                var triangle = Find<ColorPicker.ColorTriangle>(view);
+                Assert.Equal(Color.FromRgb(0, 120, 255), OnMain(() => triangle.SelectedColor));
+                OnMain(() => triangle.SelectedColor = Color.FromRgb(255, 0, 0));
+                WaitFor(() => Table("fan", 0x32).SequenceEqual(new byte[] { 255, 0, 0 }) && Fan.P_RGB_COLOR.R == 255, 10, "colour");
+            }
+            finally { Back(); }
+        }
+    }
+}
