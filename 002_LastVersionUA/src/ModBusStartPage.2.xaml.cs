@@ -228,9 +228,9 @@ namespace LastVersionUA
 
         }
       /// <summary>
-      /// Standard Modbus TCP port.
+      /// Standard Modbus TCP port; the MODBUS_PORT setting can name another.
       /// </summary>
-      static  int port = 502;
+      static  int port = int.TryParse(Environment.GetEnvironmentVariable("MODBUS_PORT"), out var modbusPort) ? modbusPort : 502;
 
         public class ModBusDevice : IxleNo.Device
         {

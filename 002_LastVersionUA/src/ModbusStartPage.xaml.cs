@@ -179,14 +179,8 @@ namespace LastVersionUA
                     // skipped until the next pass one second later.
                     try
                     {
-                        // The lookup matches on StartAddress only, and FirstOrDefault returns the
-                        // earliest entry in the list. EcoInstance and CurrentTemperatur share
-                        // address 1, and ComfortSpeed and CurentUST share address 18. For the
-                        // later item of each pair, the earlier item's ReadRegister is invoked,
-                        // with the later item as the target.
                         foreach (var item in ListParametrsPage)
-                            ListParametrsPage.FirstOrDefault((x) => (x.StartAddress == item.StartAddress))
-                                .ReadRegister?.Invoke(master, item);
+                            item.ReadRegister?.Invoke(master, item);
                     }
                     catch (Exception) { }
                     Thread.Sleep(1000);

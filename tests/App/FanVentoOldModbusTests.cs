@@ -62,7 +62,11 @@ namespace Tests.App
         }
 
         /// <summary>Back to the device list, where the program stood.</summary>
-        static void Back() => OnMain(async () => { await Shell.Current.Navigation.PopToRootAsync(false); await Shell.Current.GoToAsync("//devicelist"); }).Wait();
+        static void Back() => OnMain(async () =>
+        {
+            foreach (var section in Shell.Current.Items.SelectMany(i => i.Items).Where(s => s.Stack.Count > 1)) await section.Navigation.PopToRootAsync(false);
+            await Shell.Current.GoToAsync("//devicelist");
+        }).Wait();
 
         static T Find<T>(View view, Func<T, bool> which = null) where T : Element => OnMain(() => All(view).OfType<T>().First(which ?? (x => true)));
 
@@ -168,6 +172,55 @@ namespace Tests.App
                 WaitFor(() => Table("fan", 0x32).SequenceEqual(new byte[] { 255, 0, 0 }) && Fan.P_RGB_COLOR.R == 255, 10, "colour");
             }
             finally { Back(); }
+        }
+    
+        /// <summary>The Modbus page from About (its handler; the About layout wires no element to it) with the address typed in.</summary>
+        static Page Modbus(string address)
+        {
+            Start();
+            OnMain(() => Shell.Current.GoToAsync("//about")).Wait();
+            WaitFor(() => OnMain(() => Shell.Current.CurrentPage) is AboutPage, 10, "About");
+            var about = OnMain(() => Shell.Current.CurrentPage);
+            OnMain(() => about.GetType().GetMethod("Button_Clicked_6", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(about, new object[] { null, EventArgs.Empty }));
+            WaitFor(() => OnMain(() => Shell.Current.CurrentPage) is LastVersionUA.ModBusPage, 10, "ModBus page");
+            var page = OnMain(() => Shell.Current.CurrentPage);
+            OnMain(() => { All(page).OfType<Entry>().First().Text = address; ((IButtonController)All(page).OfType<Button>().Single()).SendClicked(); });
+            return page;
+        }
+
+        [Fact]
+        public void ModbusPageReadsRegistersAndChangesModeAndSetpoint()
+        {
+            var unit = TestProgram.Units.Units[0];
+            try
+            {
+                Modbus("127.0.0.1");
+                WaitFor(() => OnMain(() => Shell.Current.CurrentPage) is LastVersionUA.ModbusStartPage, 10, "Modbus start page");
+                var page = OnMain(() => (LastVersionUA.ModbusStartPage)Shell.Current.CurrentPage);
+                WaitFor(() => page.CurrentTemperatur.Value?[0] == 215 && page.WorkMode.Value?[0] == 1, 10, "registers read");
+                OnMain(() => page.FindByName<Picker>("workModePicker").SelectedIndex = 3);
+                WaitFor(() => { lock (unit) return unit.Holding[82] == 3; }, 10, "mode written");
+                // The wheel's 2.5 goes to the mode's setpoint register at ten times its size; the page reads it back.
+                OnMain(() => page.FindByName<Slider>("cutWhell").Value = 2.5);
+                WaitFor(() => { lock (unit) return unit.Holding[18] == 25; }, 10, "setpoint written");
+                WaitFor(() => page.CurentUST.Value?[0] == 25, 10, "setpoint read");
+            }
+            finally { lock (unit) unit.Reset(); Back(); }
+        }
+
+        [Fact]
+        public void RefusedModbusConnectionIsShownAndThePageStays()
+        {
+            var dialogs = new List<string>();
+            Action<string> shown = d => { lock (dialogs) dialogs.Add(d); };
+            Xamarin.Forms.Platform.Android.HeadlessNavigation.DialogShown += shown;
+            try
+            {
+                var page = Modbus("127.0.0.2");
+                WaitFor(() => { lock (dialogs) return dialogs.Any(d => d.StartsWith("ModBus:")); }, 10, "alert");
+                Assert.Same(page, OnMain(() => Shell.Current.CurrentPage));
+            }
+            finally { Xamarin.Forms.Platform.Android.HeadlessNavigation.DialogShown -= shown; Back(); }
         }
     }
 }

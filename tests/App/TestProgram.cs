@@ -26,6 +26,7 @@ namespace Tests.App
             Set("CLOUD_SERVER_LINK", "http://127.0.0.1:18480/BL_Universal/");
             Set("CLOUD_RELAY_HOST", "127.0.0.1");
             Set("UNITS_MODBUS_PORT", "15020");
+            Set("MODBUS_PORT", "15020");
             Set("ESSENTIALS_PREFERENCES_FILE", Path.Combine(Folder, "preferences.json"));
             Set("ESSENTIALS_SECURE_STORAGE_FILE", Path.Combine(Folder, "secure_storage.json"));
             Set("ANDROID_FILES_DIR", Path.Combine(Folder, "files"));
