@@ -9,6 +9,7 @@ using LastVersionUA.ViewModels;
 using LastVersionUA.Views;
 using LastVersionUA.Views.FAN.ViewModels;
 using LastVersionUA.Views.Vento.ViewModels;
+using LastVersionUA.Views.VentoOld.ViewModels;
 using Xamarin.Forms;
 using Xunit;
 using static Tests.App.TestProgram;
@@ -29,14 +30,13 @@ namespace Tests.App
         static byte[] Table(string family, int code) { lock (Unit(family)) return Unit(family).Table[(ushort)code]; }
 
         /// <summary>Opens the unit as the device list's row does; the head page shows it.</summary>
-        static BaseDevicePage Open(string family, AddedDevice.Groups group, Device.TypeDevice type, string ip = "127.0.0.1")
+        static BaseDevicePage Open(string family, AddedDevice.Groups group, Device.TypeDevice type, string id = null)
         {
             Start();
             var u = Unit(family);
-            u.Reset();
-            var device = new DeviceViewModel(new DeviceModel { Group = group, DeviceType = type, Id = u.Id, DevicePWD = u.Password, Name = family, Ip = ip });
+            var device = new DeviceViewModel(new DeviceModel { Group = group, DeviceType = type, Id = id ?? u.Id, DevicePWD = u.Password, Name = family, Ip = "127.0.0.1" });
             // Right after the start the shell may still be moving to the device list: open again until the head page shows the unit.
-            bool shown() => OnMain(() => Shell.Current.CurrentPage) is BaseDevicePage && BaseModelDevice.currentVentilator.Id == u.Id && BaseModelDevice.currentVentilator.Group == group;
+            bool shown() => OnMain(() => Shell.Current.CurrentPage) is BaseDevicePage && BaseModelDevice.currentVentilator.Id == device.Id && BaseModelDevice.currentVentilator.Group == group;
             for (var until = DateTime.Now.AddSeconds(20); !(shown() && Pause(700) && shown());)
             {
                 if (DateTime.Now > until) throw new TimeoutException("head page of " + family);
@@ -64,6 +64,7 @@ namespace Tests.App
         /// <summary>Back to the device list, where the program stood.</summary>
         static void Back() => OnMain(async () =>
         {
+            foreach (var u in TestProgram.Units.Units.Where(x => x.Family == "fan" || x.Family == "ventoold")) lock (u) u.Reset();
             foreach (var section in Shell.Current.Items.SelectMany(i => i.Items).Where(s => s.Stack.Count > 1)) await section.Navigation.PopToRootAsync(false);
             await Shell.Current.GoToAsync("//devicelist");
         }).Wait();
@@ -90,7 +91,7 @@ namespace Tests.App
             var head = Open("fan", AddedDevice.Groups.SmartGroup, Device.TypeDevice.iFan);
             try
             {
-                WaitFor(() => Fan.P_RPM == 1500 && Fan.P_CURRENT_HUMIDITY == 55, 10, "fan values");
+                WaitFor(() => Fan.P_RPM == 1500 && Fan.P_CURRENT_HUMIDITY == 55 && !OnMain(() => head.viewModel.NoConnectionActivated), 10, "fan values");
                 var start = Assert.IsType<FAN.StartView>(OnMain(() => head.viewModel.CurrentContent));
                 OnMain(() => start.viewModel.BoostClickCommand.Execute(null));
                 WaitFor(() => Table("fan", 5)[0] == 1 && Fan.P_BOOST_MODE == 1, 10, "boost on");
@@ -221,6 +222,64 @@ namespace Tests.App
                 Assert.Same(page, OnMain(() => Shell.Current.CurrentPage));
             }
             finally { Xamarin.Forms.Platform.Android.HeadlessNavigation.DialogShown -= shown; Back(); }
+        }
+    
+        [Fact]
+        public void OldVentoStartScreenSwitchesPowerAndSpeed()
+        {
+            var head = Open("ventoold", AddedDevice.Groups.VentoOldGroup, Device.TypeDevice.VentoOld);
+            try
+            {
+                var vm = OnMain(() => ((LastVersionUA.Views.Vento.Views.StartView)head.viewModel.CurrentContent).viewModel);
+                var old = Assert.IsType<LastVersionUA.Views.VentoOld.ViewModels.StartViewModel>(vm);
+                WaitFor(() => BaseVentoOldViewModel.currentVentilator.P_POWER == 1 && BaseVentoOldViewModel.currentVentilator.P_SPEED_MODE == 1, 10, "old Vento read");
+                Tap(Find<View>(vm.SpeedView, v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => g.Command == vm.Power_Command)));
+                WaitFor(() => Table("ventoold", 3)[0] == 0 && BaseVentoOldViewModel.currentVentilator.P_POWER == 0, 10, "power off");
+                OnMain(() => vm.SpeedUp_Command.Execute(vm.CurrentVentilator));
+                WaitFor(() => Table("ventoold", 4)[0] == 2 && BaseVentoOldViewModel.currentVentilator.P_SPEED_MODE == 2, 10, "speed 2");
+            }
+            finally { Back(); }
+        }
+    
+        [Fact]
+        public void OldVentoSettingsSetTimerSensorsAndCloud()
+        {
+            var head = Open("ventoold", AddedDevice.Groups.VentoOldGroup, Device.TypeDevice.VentoOld);
+            try
+            {
+                OnMain(() => head.viewModel.GetSettingsCommand.Execute(null));
+                WaitFor(() => OnMain(() => (Shell.Current.CurrentPage as BaseDevicePage)?.viewModel.CurrentContent) is LastVersionUA.Views.VentoOld.Views.SettingsView, 10, "old Vento settings");
+                var view = OnMain(() => ((BaseDevicePage)Shell.Current.CurrentPage).viewModel.CurrentContent);
+                var old = BaseVentoOldViewModel.currentVentilator;
+                WaitFor(() => old.P_10V_SENSOR_CTRL == 0 && old.P_SetRH == 60, 10, "settings read");
+                // The night timer: two hours in three bytes, most significant first.
+                var night = OnMain(() => All(view).OfType<TimePicker>().ElementAt(1));
+                Pick(night, () => night.Time = TimeSpan.FromHours(2));
+                WaitFor(() => Table("ventoold", 0x0F).SequenceEqual(new byte[] { 0, 0x1C, 0x20 }), 10, "night timer");
+                var sensor10V = OnMain(() => All(view).OfType<Switch>().ElementAt(1));
+                OnMain(() => sensor10V.IsToggled = true);
+                WaitFor(() => Table("ventoold", 0x17)[0] == 1 && old.P_10V_SENSOR_CTRL == 1, 10, "10 V sensor");
+                var rh = OnMain(() => All(view).OfType<Slider>().First());
+                Drag(rh, 70);
+                WaitFor(() => Table("ventoold", 0x0B)[0] == 70 && old.P_SetRH == 70, 10, "humidity threshold");
+                var cloud = OnMain(() => All(view).OfType<CheckBox>().First());
+                OnMain(() => cloud.IsChecked = !cloud.IsChecked);
+                WaitFor(() => Table("ventoold", 0x1F)[0] == 0 && old.P_CLOUD_CTRL == 0, 10, "cloud off");
+            }
+            finally { Back(); }
+        }
+    
+        [Fact]
+        public void FanThatDoesNotAnswerShowsNoConnection()
+        {
+            var head = Open("fan", AddedDevice.Groups.SmartGroup, Device.TypeDevice.iFan, "FFFFFFFFFFFFFFFF");
+            try
+            {
+                // Three polls go unanswered: the no-connection sign stays and nothing is read.
+                Pause(3000);
+                Assert.True(OnMain(() => head.viewModel.NoConnectionActivated) && !Fan.Connection && Fan.P_RPM == 0);
+            }
+            finally { Back(); }
         }
     }
 }

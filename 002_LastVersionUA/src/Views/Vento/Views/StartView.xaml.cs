@@ -72,7 +72,7 @@ namespace LastVersionUA.Views.Vento.Views
                 {
                     viewModel = new LastVersionUA.Views.AHU.ViewModels.StartViewModel();
                 }
-                else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.VentoGroup)
+                else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.VentoOldGroup)
                 {
                     viewModel = new LastVersionUA.Views.VentoOld.ViewModels.StartViewModel();
                     viewModel.IsSwipeEnable = false;

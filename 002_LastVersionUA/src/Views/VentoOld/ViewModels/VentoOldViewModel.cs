@@ -64,12 +64,16 @@ namespace LastVersionUA.Views.VentoOld.ViewModels
         #endregion IVentOld
 
         #region IDevice
+        // The old protocol's commands are built from the values the unit last reported, which
+        // this view model holds.
         public override string CreatePowerCommand()
         {
+            CurrentDevice.P_POWER = P_POWER;
             return CurrentDevice.CreatePowerCommand();
         }
         public override string CreateSpeedModeCommand(byte nextSpeedMode)
         {
+            CurrentDevice.P_ManualSPEED = P_ManualSPEED;
             return CurrentDevice.CreateSpeedModeCommand(nextSpeedMode);
         }
         public override void SetDeviceForCommands(IxleNo.IParametr param)
