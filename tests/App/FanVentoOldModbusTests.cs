@@ -79,8 +79,10 @@ namespace Tests.App
         /// <summary>A picker or time picker opened, changed and closed; its alert answered yes.</summary>
         static void Pick(VisualElement picker, Action change)
         {
+            var answer = Xamarin.Forms.Platform.Android.HeadlessNavigation.AlertAnswer;
             Xamarin.Forms.Platform.Android.HeadlessNavigation.AlertAnswer = a => true;
-            OnMain(() => { picker.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true); change(); picker.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false); });
+            try { OnMain(() => { picker.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true); change(); picker.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false); }); }
+            finally { Xamarin.Forms.Platform.Android.HeadlessNavigation.AlertAnswer = answer; }
         }
 
         static IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
