@@ -2,7 +2,8 @@
 // come from ANDROID_WIFI_NETWORKS ("SSID:password;SSID2:password2", an empty password is an open
 // network, an optional third field is the signal in dBm, default -50); the phone starts connected to
 // ANDROID_WIFI_CURRENT, else to the first of them. Scans return the networks in range; a connection
-// succeeds only to a network in range with its password, and the current network follows.
+// succeeds only to a network in range with its password (an open one: with none), and the current
+// network follows.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -191,7 +192,7 @@ namespace Android.Net.Wifi
                 if (config == null) return false;
                 var network = air.FirstOrDefault(n => "\"" + n.Ssid + "\"" == config.Ssid);
                 var key = config.PreSharedKey ?? config.WepKeys[config.WepTxKeyIndex];
-                if (network != null && attemptConnect && (network.Password == "" || key == "\"" + network.Password + "\""))
+                if (network != null && attemptConnect && (network.Password == "" ? key == null : key == "\"" + network.Password + "\""))
                     current = network;
                 return true;
             }
@@ -212,8 +213,8 @@ namespace Android.Net.Wifi
         }
 
         /// <summary>
-        /// Joins the network in range with this name when the password fits (any password for an
-        /// open one); returns the network the phone was on before, or null when it failed.
+        /// Joins the network in range with this name when the password is its password ("" for an
+        /// open one); gives the network the phone was on before.
         /// </summary>
         internal bool TryJoin(string ssid, string password, out string previous)
         {
@@ -221,7 +222,7 @@ namespace Android.Net.Wifi
             {
                 previous = current?.Ssid;
                 var network = air.FirstOrDefault(n => n.Ssid == ssid);
-                if (WifiState != WifiState.Enabled || network == null || (network.Password != "" && network.Password != password)) return false;
+                if (WifiState != WifiState.Enabled || network == null || network.Password != password) return false;
                 current = network;
                 return true;
             }

@@ -28,7 +28,7 @@ namespace Tests.App
             Set("ESSENTIALS_SECURE_STORAGE_FILE", Path.Combine(Folder, "secure_storage.json"));
             Set("ANDROID_FILES_DIR", Path.Combine(Folder, "files"));
             Set("ANDROID_EXTERNAL_STORAGE", Path.Combine(Folder, "external"));
-            Set("ANDROID_WIFI_NETWORKS", "Home:homepass1;Setup mode:");
+            Set("ANDROID_WIFI_NETWORKS", "Home:homepass1;Setup mode:11111111");
             Set("ANDROID_WIFI_CURRENT", "Home");
         }
 

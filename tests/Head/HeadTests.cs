@@ -1,10 +1,12 @@
-using System;
+using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using LastVersionUA;
 using LastVersionUA.Interfaces;
 using LastVersionUA.Models;
 using LastVersionUA.Views;
+using Tests.App;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -14,34 +16,34 @@ namespace Tests.Head
     [Collection("Program")]
     public class StartTests
     {
-        /// <summary>Waits up to 10 s for the condition, read on the main thread.</summary>
-        internal static async Task<bool> Until(Func<bool> condition)
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                if (await Device.InvokeOnMainThreadAsync(condition)) return true;
-                await Task.Delay(100);
-            }
-            return false;
-        }
+        private static Page firstShown;
 
-        /// <summary>The launcher starts the splash, which starts MainActivity: the shell shows the device list (no device chosen yet).</summary>
+        [ModuleInitializer]
+        internal static void WatchTheScreen() => HeadlessNavigation.PageShown += page => firstShown ??= page;
+
+        /// <summary>The launcher starts the splash, which starts MainActivity: the shell shows the device list first (no device chosen yet).</summary>
         [Fact]
-        public async Task ProgramStartsOnTheShellWithItsFivePages()
+        public void ProgramStartsOnTheShellWithItsFivePages()
         {
-            var app = Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
-            var shell = Assert.IsType<MainShellPage>(app.MainPage);
-            var pages = await Device.InvokeOnMainThreadAsync(() =>
+            var shell = Assert.IsType<MainShellPage>(TestProgram.Start().MainPage);
+            var pages = TestProgram.OnMain(() =>
                 shell.Items.Select(item => ((IShellContentController)item.CurrentItem.CurrentItem).Page.GetType()).ToList());
             Assert.Equal(new[] { typeof(BaseDevicePage), typeof(DeviceListPage), typeof(AccountPage), typeof(LanguagePage), typeof(AboutPage) }, pages);
-            Assert.True(await Until(() => HeadlessNavigation.Current.ShownPage is DeviceListPage));
+            TestProgram.WaitFor(() => firstShown != null, what: "a page to show");
+            Assert.IsType<DeviceListPage>(firstShown);
         }
 
+        /// <summary>A device file saved in the app's folder is read by the app's start-up loading into the device list.</summary>
         [Fact]
-        public async Task SavedDeviceIsInTheDeviceList()
+        public void SavedDeviceIsInTheDeviceList()
         {
-            Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
-            Assert.True(await Until(() => DeviceListPage.Current.viewModel.Items.Any(d => d.Id == Phone.SavedDeviceId && d.Name == Phone.SavedDeviceName)));
+            var app = (global::LastVersionUA.App)TestProgram.Start();
+            File.WriteAllText(Path.Combine(System.Environment.GetEnvironmentVariable("ANDROID_FILES_DIR"), "0123456789ABCDEF.ini"),
+                "Name=Kitchen\nId=0123456789ABCDEF\nDevicePWD=1111\nIp=127.0.0.1\nGroup=VentoGroup\n" +
+                "DeviceType=Vento\nUpdateType=AddLocal\nInAccountAdded=False\nIsSelected=False\n");
+            TestProgram.OnMain(() => app.StartedUpdateDevices());
+            TestProgram.WaitFor(() => TestProgram.OnMain(() =>
+                DeviceListPage.Current.viewModel.Items.Any(d => d.Id == "0123456789ABCDEF" && d.Name == "Kitchen")), what: "the saved device");
         }
     }
 
@@ -57,7 +59,7 @@ namespace Tests.Head
         [Fact]
         public async Task ScanListsTheNetworksInRange()
         {
-            Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
+            TestProgram.Start();
             var networks = await WiFi.GetWiFiNetworksAsync();
             Assert.Equal(new[] { "Home", "Setup mode" }, networks.Select(n => n.Ssid).OrderBy(s => s));
             Assert.All(networks, n => Assert.Equal(TypeAuthentification.WPA2, n.TypeAuthentification));
@@ -66,7 +68,7 @@ namespace Tests.Head
         [Fact]
         public async Task WrongPasswordFailsAndThePhoneStaysOnItsNetwork()
         {
-            Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
+            TestProgram.Start();
             Assert.False(await WiFi.ConnectToNetworkAsync(SetupMode("22222222")));
             Assert.Equal("Home", WiFi.GetCurrentNetwork().Ssid);
         }
@@ -74,13 +76,13 @@ namespace Tests.Head
         [Fact]
         public async Task RightPasswordJoinsAndLeavingReturnsHome()
         {
-            Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
+            TestProgram.Start();
             Assert.True(await WiFi.ConnectToNetworkAsync(SetupMode("11111111")));
             Assert.Equal("Setup mode", WiFi.GetCurrentNetwork().Ssid);
             Assert.True(WiFi.DisconectWhithCurrentNetwork("Setup mode"));
             Assert.Equal("Home", WiFi.GetCurrentNetwork().Ssid);
             // The connector's watch notices the network is gone and lets go of it.
-            Assert.True(await StartTests.Until(() => PriraVel.WiFiConnector.CancelActivated));
+            TestProgram.WaitFor(() => PriraVel.WiFiConnector.CancelActivated, what: "the connector to let go");
         }
     }
 }
