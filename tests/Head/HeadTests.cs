@@ -33,17 +33,21 @@ namespace Tests.Head
             Assert.IsType<DeviceListPage>(firstShown);
         }
 
-        /// <summary>A device file saved in the app's folder is read by the app's start-up loading into the device list.</summary>
+        /// <summary>
+        /// A device file saved in the app's folder is read by the app's start-up loading into the
+        /// device list. The loading runs again here: the sign-in check after the start may have
+        /// cleared the list already (see the report on the account check).
+        /// </summary>
         [Fact]
         public void SavedDeviceIsInTheDeviceList()
         {
             var app = (global::LastVersionUA.App)TestProgram.Start();
-            File.WriteAllText(Path.Combine(System.Environment.GetEnvironmentVariable("ANDROID_FILES_DIR"), "0123456789ABCDEF.ini"),
-                "Name=Kitchen\nId=0123456789ABCDEF\nDevicePWD=1111\nIp=127.0.0.1\nGroup=VentoGroup\n" +
+            File.WriteAllText(Path.Combine(TestProgram.Folder, "files", TestProgram.SavedDeviceId + ".ini"),
+                $"Name={TestProgram.SavedDeviceName}\nId={TestProgram.SavedDeviceId}\nDevicePWD=1111\nIp=127.0.0.1\nGroup=VentoGroup\n" +
                 "DeviceType=Vento\nUpdateType=AddLocal\nInAccountAdded=False\nIsSelected=False\n");
             TestProgram.OnMain(() => app.StartedUpdateDevices());
             TestProgram.WaitFor(() => TestProgram.OnMain(() =>
-                DeviceListPage.Current.viewModel.Items.Any(d => d.Id == "0123456789ABCDEF" && d.Name == "Kitchen")), what: "the saved device");
+                DeviceListPage.Current.viewModel.Items.Any(d => d.Id == TestProgram.SavedDeviceId && d.Name == TestProgram.SavedDeviceName)), what: "the saved device");
         }
     }
 
