@@ -35,8 +35,8 @@ namespace Tests.Head
 
         /// <summary>
         /// A device file saved in the app's folder is read by the app's start-up loading into the
-        /// device list. The loading runs again here: the sign-in check after the start may have
-        /// cleared the list already (see the report on the account check).
+        /// device list. The loading runs again here: the sign-in check after the start clears the
+        /// list when the cloud answers that nobody is signed in.
         /// </summary>
         [Fact]
         public void SavedDeviceIsInTheDeviceList()
