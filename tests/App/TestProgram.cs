@@ -51,11 +51,19 @@ namespace Tests.App
         public static global::Units.UnitHost Units => standIns.Value.Units;
         public static global::Cloud.CloudServer Cloud => standIns.Value.Cloud;
 
-        /// <summary>Starts the stand-ins and the program (once) and returns the program's application.</summary>
+        /// <summary>The first page the program showed.</summary>
+        public static Xamarin.Forms.Page FirstShown { get; private set; }
+
+        [ModuleInitializer]
+        internal static void WatchTheScreen() => Xamarin.Forms.Platform.Android.HeadlessNavigation.PageShown += page => FirstShown ??= page;
+
+        /// <summary>Starts the stand-ins and the program (once) and returns the program's application once it shows a page.</summary>
         public static Xamarin.Forms.Application Start()
         {
             _ = standIns.Value;
-            return Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
+            var app = Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
+            WaitFor(() => FirstShown != null, 60, "the first page");
+            return app;
         }
 
         /// <summary>Runs code on the program's main thread and waits for it.</summary>

@@ -16,11 +16,6 @@ namespace Tests.Head
     [Collection("Program")]
     public class StartTests
     {
-        private static Page firstShown;
-
-        [ModuleInitializer]
-        internal static void WatchTheScreen() => HeadlessNavigation.PageShown += page => firstShown ??= page;
-
         /// <summary>The launcher starts the splash, which starts MainActivity: the shell shows the device list first (no device chosen yet).</summary>
         [Fact]
         public void ProgramStartsOnTheShellWithItsFivePages()
@@ -29,14 +24,13 @@ namespace Tests.Head
             var pages = TestProgram.OnMain(() =>
                 shell.Items.Select(item => ((IShellContentController)item.CurrentItem.CurrentItem).Page.GetType()).ToList());
             Assert.Equal(new[] { typeof(BaseDevicePage), typeof(DeviceListPage), typeof(AccountPage), typeof(LanguagePage), typeof(AboutPage) }, pages);
-            TestProgram.WaitFor(() => firstShown != null, what: "a page to show");
-            Assert.IsType<DeviceListPage>(firstShown);
+            Assert.IsType<DeviceListPage>(TestProgram.FirstShown);
         }
 
         /// <summary>
         /// A device file saved in the app's folder is read by the app's start-up loading into the
-        /// device list. The loading runs again here: the sign-in check after the start clears the
-        /// list when the cloud answers that nobody is signed in.
+        /// device list. The file is written and loaded again here, as other tests may have deleted
+        /// the device since the start.
         /// </summary>
         [Fact]
         public void SavedDeviceIsInTheDeviceList()

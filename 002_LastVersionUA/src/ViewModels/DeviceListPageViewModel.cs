@@ -163,8 +163,9 @@ namespace LastVersionUA.ViewModels
         private async void AccountController_UpdateAccountStatusAction(bool obj)
         {
             // Signing out removes every local device through the controller.
+            bool signedOut = AccountStatus && !obj;
             AccountStatus = obj;
-            if (!obj)
+            if (signedOut)
             {
                 await App.DeviceControler.RemoveItemsAsync(Items);
             }
