@@ -49,6 +49,11 @@ namespace Units
         public Dictionary<ushort, ushort> Input { get; } = new Dictionary<ushort, ushort>();
         readonly Dictionary<int, byte[]> week = new Dictionary<int, byte[]>();
         TimeSpan clockShift;
+        readonly SortedDictionary<int, byte[]> image = new SortedDictionary<int, byte[]>();
+        /// <summary>A firmware packet number that arrives damaged once (answered with a CRC error); -1: none.</summary>
+        public int DamagedPacket { get; set; } = -1;
+        /// <summary>Switched off or out of range: the unit answers nothing.</summary>
+        public bool Silent { get; set; }
         /// <summary>Called when the unit, in client mode, is given the home Wi-Fi (SSID or apply).</summary>
         public Action<Unit> OnJoin { get; set; }
 
@@ -160,20 +165,44 @@ namespace Units
             else if (code == 0x01 && value.Length > 0 && value[0] == 2) Table[1] = new[] { (byte)(Table[1][0] == 1 ? 0 : 1) };
             else if (code == 0x101 && value.Length >= 2)
             {
-                // Firmware packets: number (2 bytes) then data; 0xFFFF ends, 0xFFFE confirms.
+                // Firmware packets: number (2 bytes) then data, answered 4 (CRC OK), or 5 (CRC
+                // error) for a packet that arrives damaged (DamagedPacket, once); 0xFFFF ends and
+                // is answered 1 (success) when the image's CRC-32 trailer matches, else 5;
+                // 0xFFFE confirms (1).
                 int packet = value[0] | value[1] << 8;
-                Table[code] = new[] { (byte)(packet >= 0xFFFE ? 1 : 4) };
-                if (packet == 0xFFFF) Table[0x86][1]++;
+                if (packet < 0xFFFE) image[packet] = value.Skip(2).ToArray();
+                bool damaged = packet == DamagedPacket;
+                if (damaged) DamagedPacket = -1;
+                bool good = packet != 0xFFFF || ImageCrcMatches();
+                Table[code] = new[] { (byte)(damaged || !good ? 5 : packet >= 0xFFFE ? 1 : 4) };
+                if (packet == 0xFFFF && good) Table[0x86][1]++;
+                if (packet == 0xFFFF) image.Clear();
             }
             else Table[code] = value;
             if ((code == 0x95 || code == 0xA0) && Table.TryGetValue(0x94, out var mode) && mode[0] == 1) OnJoin?.Invoke(this);
             return true;
         }
 
+        /// <summary>The received image (packets in number order) ends in the CRC-32 of the words before it
+        /// (polynomial 04C11DB7, start FFFFFFFF, one little-endian word at a time), little-endian.</summary>
+        bool ImageCrcMatches()
+        {
+            var all = image.Values.SelectMany(x => x).ToArray();
+            if (all.Length < 8 || all.Length % 4 != 0) return false;
+            uint crc = 0xFFFFFFFF;
+            for (int i = 0; i < all.Length - 4; i += 4)
+            {
+                crc ^= BitConverter.ToUInt32(all, i);
+                for (int bit = 0; bit < 32; bit++)
+                    crc = (crc & 0x80000000) != 0 ? crc << 1 ^ 0x04C11DB7 : crc << 1;
+            }
+            return crc == BitConverter.ToUInt32(all, all.Length - 4);
+        }
+
         /// <summary>Answers one unit-protocol frame; null when it is not for this unit.</summary>
         public byte[] Answer(byte[] q)
         {
-            if (IsOld || q.Length < 8 || q[0] != 0xFD || q[1] != 0xFD) return null;
+            if (IsOld || Silent || q.Length < 8 || q[0] != 0xFD || q[1] != 0xFD) return null;
             int sum = 0, end = q.Length - 2;
             for (int i = 2; i < end; i++) sum += q[i];
             if ((ushort)sum != (q[end] | q[end + 1] << 8)) return null;

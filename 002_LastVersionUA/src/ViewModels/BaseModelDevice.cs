@@ -806,9 +806,12 @@ namespace LastVersionUA.ViewModels
                         break;
                     case "AlarmView":
                         if (currentVentilator.Group == AddedDevice.Groups.AHUGroup)
-                            ListParametrsPage = "";
+                            ListParametrsPage = "¹\u007Fÿ\u0001þ\u0002\u001C\u0000\u000F";
                         else
                             ListParametrsPage = "¹\u007F";
+                        break;
+                    case "EthernetView":
+                        ListParametrsPage = "¹\u008A\u008B\u008C\u008D";
                         break;
                     case "RS485View":
                         ListParametrsPage = "¹¤¥¦§";
@@ -1432,7 +1435,7 @@ namespace LastVersionUA.ViewModels
                     return "\u0002\u0001";
                 case AddedDevice.Groups.Demo:
                 case AddedDevice.Groups.AHUGroup:
-                    return "" + BGCP.SetPage(BGCP.GetPage(298)) + "Ī";
+                    return "¹c:\u0010\u0011\u0012\u0013xyz{\u0089\u0093ñ" + BGCP.SetPage(BGCP.GetPage(298)) + "Ī";
                 default:
                     return "¹c:" + BGCP.SetPage(BGCP.GetPage(298)) + "Ī";
             }

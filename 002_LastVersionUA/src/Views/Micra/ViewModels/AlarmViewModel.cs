@@ -138,8 +138,8 @@ namespace LastVersionUA.Views.Micra.ViewModels
                 if(c.CountReadedAlarms <= c.CountALARMs)
                 {
                     c.CountReadedAlarms += 15;
-                    BaseModelDevice.SentReadCommand("" + (char)c.CountReadedAlarms + '\x0F');
-                    BaseModelDevice.ListParametrsPage = "" + (char)(byte)(c.CountReadedAlarms + 1) + '\x0F';
+                    BaseModelDevice.SentReadCommand("ÿ\u0001þ\u0002\u001C" + (char)c.CountReadedAlarms + '\x0F');
+                    BaseModelDevice.ListParametrsPage = "ÿ\u0001þ\u0002\u001C" + (char)(byte)(c.CountReadedAlarms + 1) + '\x0F';
                 }
                 else
                 {
@@ -153,7 +153,7 @@ namespace LastVersionUA.Views.Micra.ViewModels
                         currentVento.P_AlarmsHistory.LastActualString = currentVento.P_AlarmsHistory.ToString() ;
                     }
                     c.CountReadedAlarms = 0;
-                    BaseModelDevice.ListParametrsPage = "" + (char)c.CountReadedAlarms + '\x0F';
+                    BaseModelDevice.ListParametrsPage = "ÿ\u0001þ\u0002\u001C" + (char)c.CountReadedAlarms + '\x0F';
                 }
                 
             }

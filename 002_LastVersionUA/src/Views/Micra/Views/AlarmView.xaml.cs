@@ -68,7 +68,7 @@ namespace LastVersionUA.Views.Micra.Views
                 if (await BaseModelDevice.CallPage.DisplayAlert(viewModel.Resources["Attention_Allert"], viewModel.Resources["ResetAlarm"], viewModel.Resources["Yes"], viewModel.Resources["No"]))
                 {
                     //Resetting Alarms
-                    BaseModelDevice.SentWriteCommand("");
+                    BaseModelDevice.SentWriteCommand("" + (char)0x80 + (char)0x01);
                 }
             }
             catch (Exception ex){ CustomLogger.Error($"{ex}"); }

@@ -1,0 +1,229 @@
+using System;
+using System.Linq;
+using IxleNo;
+using LastVersionUA.ViewModels;
+using LastVersionUA.Views;
+using LastVersionUA.Views.Vento.ViewModels;
+using LastVersionUA.SkiaLib;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using static Tests.App.TestProgram;
+using Unit = Units.Unit;
+using TypeDevice = IxleNo.Device.TypeDevice;
+using Device = IxleNo.Device;
+
+namespace Tests.App
+{
+    /// <summary>Micra and AHU screens and the AHU firmware update, each from the program's start.</summary>
+    [Collection("Program")]
+    public class MicraAhuTests
+    {
+        static Unit unit;
+
+        /// <summary>Opens the family's unit from the device list as a saved device and waits for its replies.</summary>
+        static void Open(string family)
+        {
+            Start();
+            unit = TestProgram.Units.Units.First(x => x.Family == family);
+            var micra = family == "micra";
+            var d = new DeviceViewModel { Id = unit.Id, DevicePWD = unit.Password, Ip = "127.0.0.1", Name = family, UpdateType = Device.TypeUpdates.AddLocal,
+                Group = micra ? AddedDevice.Groups.FreshboxGroup : AddedDevice.Groups.AHUGroup, DeviceType = micra ? TypeDevice.Micra : TypeDevice.SkyNetLarge };
+            OnMain(() => LastVersionUA.App.DeviceControler.AddItemAsync(d)).Wait();
+            bool Shown() => BaseModelDevice.currentVentilator.Id == unit.Id && BaseModelDevice.CurDevNow.Connection && Top?.viewModel.CurrentContent != null;
+            // The program's own start may still choose a device just after; the unit must stay chosen.
+            for (int i = 0; i < 6 && !Shown(); i++)
+            {
+                OnMain(() => DeviceListPage.Current.GetInHeadPageAsync(d)).Wait();
+                try { WaitFor(Shown, 5); } catch (TimeoutException) { }
+                System.Threading.Thread.Sleep(1500);
+            }
+            Assert.True(Shown(), family + " stays open");
+        }
+
+        /// <summary>Back to the device list, the device removed.</summary>
+        static void Close()
+        {
+            OnMain(() => Shell.Current.Navigation.PopToRootAsync(false)).Wait();
+            var d = LastVersionUA.App.DeviceControler.Items.FirstOrDefault(x => x.Id == unit.Id);
+            if (d != null) OnMain(() => LastVersionUA.App.DeviceControler.RemoveItemAsync(d)).Wait();
+            OnMain(() => Shell.Current.GoToAsync("//devicelist")).Wait();
+        }
+
+        static BaseDevicePage Top => Shell.Current?.CurrentPage as BaseDevicePage;
+
+        /// <summary>The settings menu of the shown page, then one of its items; returns the item's view.</summary>
+        static T Setting<T>(MenuItemType item) where T : View
+        {
+            var before = Top;
+            OnMain(() => before.viewModel.GetSettingsCommand.Execute(null));
+            WaitFor(() => Top is BaseDevicePage t && t != before && t.viewModel.CurrentContent is LastVersionUA.Views.Device.Views.SettingsView, 10, "settings");
+            return Item<T>(item);
+        }
+
+        static T Item<T>(MenuItemType item) where T : View
+        {
+            var settings = (LastVersionUA.Views.Device.Views.SettingsView)Top.viewModel.CurrentContent;
+            OnMain(() => { settings.viewModel.MenuItemSelected.Execute(new LastVersionUA.Views.Vento.ViewModels.MenuItem(item)); settings.viewModel.NextPageCommand.Execute(null); });
+            WaitFor(() => Top?.viewModel.CurrentContent is T, 10, typeof(T).Name);
+            System.Threading.Thread.Sleep(300); // the page's first read goes out as it appears
+            return (T)(object)Top.viewModel.CurrentContent;
+        }
+
+        /// <summary>A control's send: the parameter takes the value and the control's command sends it.</summary>
+        static void Send(Command command, string parametr, object value) => OnMain(() =>
+        {
+            var p = (IParametr)Application.Current.Resources[parametr];
+            p.Value = value;
+            command.Execute(p);
+        });
+
+        static byte[] Value(ushort code) { lock (unit) return unit.Table[code].ToArray(); }
+
+        static dynamic Model => BaseModelDevice.CurDevNow;
+        static dynamic Context(View view) => OnMain(() => view.BindingContext);
+        static void Back() => OnMain(() => Shell.Current.Navigation.PopAsync(false)).Wait();
+
+        /// <summary>A finger on the wheel from its start to the given share of its sweep.</summary>
+        static void Turn(View wheel, double share) => OnMain(() =>
+        {
+            var canvas = ((ContentView)wheel).Content;
+            wheel.Layout(new Rectangle(0, 0, 300, 300));
+            canvas.Layout(new Rectangle(0, 0, 300, 300));
+            var touch = (TouchEffect)canvas.Effects[0];
+            foreach (var (type, at) in new[] { (TouchActionType.Pressed, 0.0), (TouchActionType.Moved, share), (TouchActionType.Released, share) })
+            {
+                var a = (150 + 240 * at) * Math.PI / 180;
+                touch.OnTouchAction(canvas, new TouchActionEventArgs(0, type, new Point(150 + 130 * Math.Cos(a), 150 + 130 * Math.Sin(a)), true));
+            }
+        });
+
+        static LastVersionUA.Views.Vento.Views.StartView Head => (LastVersionUA.Views.Vento.Views.StartView)Top.viewModel.CurrentContent;
+
+        static void Click(Element view, string name) => OnMain(() => ((IButtonController)view.FindByName<Button>(name)).SendClicked());
+
+        static Element Find(Element root, Func<Element, bool> match) => match(root) ? root
+            : ((IElementController)root).LogicalChildren.Select(c => Find(c, match)).FirstOrDefault(x => x != null);
+
+        static readonly System.Collections.Generic.List<string> dialogs = new System.Collections.Generic.List<string>();
+        static MicraAhuTests() => HeadlessNavigation.DialogShown += d => { lock (dialogs) dialogs.Add(d); };
+        static bool Dialog(string text) { lock (dialogs) return dialogs.Any(d => d.Contains(text)); }
+
+        [Fact]
+        public void MicraSpeedIsSetOnTheWheel()
+        {
+            Open("micra");
+            try
+            {
+                Turn(Head.viewModel.SpeedView.CutWhellView, 1);
+                WaitFor(() => Value(0x02)[0] == 5, 10, "speed 5 of 5");
+                Assert.Equal(5, (int)Model.P_SPEED_MODE);
+            }
+            finally { Close(); }
+        }
+
+        [Fact]
+        public void MicraSetTemperatureIsSetOnTheTemperatureWheel()
+        {
+            Open("micra");
+            try
+            {
+                var view = OnMain(() => Head.viewModel.CaroselViewList.OfType<LastVersionUA.Views.Micra.Views.TemperatureView>().First());
+                Turn(view.FindByName<View>("cutWhell"), 1);
+                WaitFor(() => Value(0x18)[0] != 22, 10, "set temperature");
+                Assert.Equal((int)Value(0x18)[0], (int)Model.P_SetTEMP);
+            }
+            finally { Close(); }
+        }
+
+        [Fact]
+        public void MicraHomeTemperatureShowsTheRoomAndOpensTheChooser()
+        {
+            Open("micra");
+            try
+            {
+                var home = Head.viewModel.HomeTemperaturView;
+                OnMain(() => home.SendCommand.Execute(home.CommandParametr));
+                Assert.True(Head.viewModel.ActiveTemperatureCheck);
+            }
+            finally { Close(); }
+        }
+
+        [Fact]
+        public void MicraSensorsAreRead()
+        {
+            Open("micra");
+            try
+            {
+                Setting<LastVersionUA.Views.Micra.Views.SensorsView>(MenuItemType.Sensors);
+                WaitFor(() => Model.P_CurTEMP_SuAirIn == 5.0 && Model.P_CurTEMP_ExAirOut == 8.0, 10, "sensor temperatures");
+            }
+            finally { Close(); }
+        }
+
+        [Fact]
+        public void MicraSensorCorrectionIsWritten()
+        {
+            Open("micra");
+            try
+            {
+                var view = Setting<LastVersionUA.Views.Micra.Views.SensorCorrectionView>(MenuItemType.Sensor_correction);
+                Send(Context(view).CurrentVentilator.SliderCommand, "P_CorrTEMP_SuAirIn", 3.0);
+                WaitFor(() => BitConverter.ToInt16(Value(0x106), 0) == 30 && Model.P_CorrTEMP_SuAirIn == 3.0, 10, "correction");
+                Send(Context(view).CurrentVentilator.SliderCommand, "P_CorrTEMP_SuAirIn", 0.0);
+                WaitFor(() => BitConverter.ToInt16(Value(0x106), 0) == 0, 10, "correction back");
+            }
+            finally { Close(); }
+        }
+
+        [Fact]
+        public void MicraOthersSetBrightnessAndBeeper()
+        {
+            Open("micra");
+            try
+            {
+                var view = Setting<LastVersionUA.Views.Micra.Views.OthersView>(MenuItemType.Others);
+                Turn(view.FindByName<View>("cutWhell"), 0.625);
+                WaitFor(() => Value(0x400)[0] == 50, 10, "brightness");
+                Assert.Equal(70, (int)Model.P_BRIGHTNESS_SETUP);
+                Send(Context(view).CurrentVentilator.SwitchCommand, "P_BEEPER_EN", false);
+                WaitFor(() => Value(0x401)[0] == 0 && Model.P_BEEPER_EN == 0, 10, "beeper off");
+                Send(Context(view).CurrentVentilator.SwitchCommand, "P_BEEPER_EN", true);
+                WaitFor(() => Value(0x401)[0] == 1, 10, "beeper on");
+            }
+            finally { Close(); }
+        }
+
+        [Fact]
+        public void MicraAlarmsAreShownAndReset()
+        {
+            Open("micra");
+            lock (unit) unit.Table[0x7F] = new byte[] { 5, 1, 7, 2 };
+            HeadlessNavigation.AlertAnswer = a => true;
+            try
+            {
+                var view = Setting<LastVersionUA.Views.Micra.Views.AlarmView>(MenuItemType.Allarms);
+                var alarms = (LastVersionUA.Views.Micra.ViewModels.AlarmViewModel)Context(view);
+                WaitFor(() => alarms.ALARMs.Count == 2 && alarms.ResetButtonIsEnabled, 10, "two alarms");
+                Click(view, "getMasterAddedButton1");
+                WaitFor(() => Value(0x7F).All(b => b == 0), 10, "alarms reset");
+            }
+            finally { HeadlessNavigation.AlertAnswer = a => false; Close(); }
+        }
+
+        [Fact]
+        public void AhuAlarmHistoryIsReadPageByPage()
+        {
+            Open("ahu");
+            try
+            {
+                var view = Setting<LastVersionUA.Views.Micra.Views.AlarmView>(MenuItemType.Allarms);
+                var alarms = (LastVersionUA.Views.Micra.ViewModels.AlarmViewModel)Context(view);
+                Click(view, "Client_Button");
+                WaitFor(() => alarms.ALARMs.Count == 3, 10, "three alarms of the history");
+                Assert.Equal(new byte[] { 5, 12, 3 }, alarms.ALARMs.Select(a => a.Code));
+            }
+            finally { Close(); }
+        }
+    }
+}
