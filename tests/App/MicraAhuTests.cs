@@ -107,7 +107,8 @@ namespace Tests.App
 
         static readonly System.Collections.Generic.List<string> dialogs = new System.Collections.Generic.List<string>();
         static MicraAhuTests() => HeadlessNavigation.DialogShown += d => { lock (dialogs) dialogs.Add(d); };
-        static bool Dialog(string text) { lock (dialogs) return dialogs.Any(d => d.Contains(text)); }
+        static int Dialogs { get { lock (dialogs) return dialogs.Count; } }
+        static string LastDialog { get { lock (dialogs) return dialogs.LastOrDefault(); } }
 
         [Fact]
         public void MicraSpeedIsSetOnTheWheel()
@@ -224,6 +225,153 @@ namespace Tests.App
                 Assert.Equal(new byte[] { 5, 12, 3 }, alarms.ALARMs.Select(a => a.Code));
             }
             finally { Close(); }
+        }
+        [Fact]
+        public void AhuOperatingModeIsChosenFromTheHomeTemperature()
+        {
+            Open("ahu");
+            try
+            {
+                OnMain(() => Head.viewModel.HomeTemperaturView.SendCommand.Execute(null));
+                Send((Command)Head.viewModel.ChangeControlModeCommand, "P_OPERATION_MODE", 2.0);
+                WaitFor(() => Value(0x0E)[0] == 2 && Model.P_OPERATION_MODE == 2 && !Head.viewModel.ActiveTemperatureCheck, 10, "mode 2");
+                Send((Command)Head.viewModel.ChangeControlModeCommand, "P_OPERATION_MODE", 0.0);
+                WaitFor(() => Value(0x0E)[0] == 0, 10, "mode back");
+            }
+            finally { Close(); }
+        }
+
+        [Fact]
+        public void AhuTemperatureSettingsAreReadAndWritten()
+        {
+            Open("ahu");
+            try
+            {
+                var view = Setting<LastVersionUA.Views.AHU.Views.TemperaturView>(MenuItemType.Temperature);
+                WaitFor(() => Model.P_MainHeaterMODE == 1, 10, "heater mode read");
+                Send(Context(view).CurrentVentilator.SliderCommand, "P_MainHeaterMODE", 2.0);
+                WaitFor(() => Value(0xEE)[0] == 3, 10, "heater mode written");
+            }
+            finally { Close(); }
+        }
+
+        [Fact]
+        public void AhuSensorsAirQualityRs485AndEthernet()
+        {
+            Open("ahu");
+            try
+            {
+                var sensors = Setting<LastVersionUA.Views.AHU.Views.SensorsView>(MenuItemType.Sensors);
+                WaitFor(() => Model.P_MaxCO2_Int == 2000, 10, "CO2 sensor range read");
+                Back();
+                var air = Item<LastVersionUA.Views.AHU.Views.AIR_QualityView>(MenuItemType.AIR_Quality);
+                Send(Context(air).CurrentVentilator.SliderCommand, "P_SetCO2", 900.0);
+                WaitFor(() => BitConverter.ToInt16(Value(0x1A), 0) != 800, 10, "CO2 set point written");
+                Back();
+                var rs485 = Item<LastVersionUA.Views.AHU.Views.RS485View>(MenuItemType.RS485Setings);
+                WaitFor(() => Model.P_RS485_ADDR == 0 && Model.P_RS485_BAUD != 0, 10, "RS485 read");
+                Send(Context(rs485).CurrentVentilator.SliderCommand, "P_RS485_ADDR", 4.0);
+                WaitFor(() => Value(0xA5)[0] == 5, 10, "RS485 address written");
+                Back();
+                var ethernet = Item<LastVersionUA.Views.AHU.Views.EthernetView>(MenuItemType.EthernetSetings);
+                WaitFor(() => Model.P_SetETHR_IP == "127.0.0.1" && Model.P_ETHR_SubnetMASK == "255.255.255.0", 10, "Ethernet read");
+            }
+            finally { Close(); }
+        }
+
+        /// <summary>The engineer menu opens with the unit's engineer password only; a wrong one is refused.</summary>
+        [Fact]
+        public void AhuEngineerPasswordGuardsThePidRegulators()
+        {
+            Open("ahu");
+            try
+            {
+                var before = Top;
+                OnMain(() => before.viewModel.GetSettingsCommand.Execute(null));
+                WaitFor(() => Top != before && Top?.viewModel.CurrentContent is LastVersionUA.Views.Device.Views.SettingsView, 10, "settings");
+                WaitFor(() => Model.P_ENGINEER_PWD == "1111", 10, "engineer password read");
+                var settings = Top;
+                var entry = OnMain(() => (LastVersionUA.Views.AHU.Views.IngenerPasswordView)Find(settings, e => e is LastVersionUA.Views.AHU.Views.IngenerPasswordView));
+                Item<LastVersionUA.Views.Device.Views.SettingsView>(MenuItemType.IngenerMenu);
+                Assert.Same(settings, Top);
+                int shown = Dialogs;
+                OnMain(() => entry.MainEntry.Text = "1234");
+                OnMain(() => entry.MainEntry.ReturnCommand.Execute(null));
+                WaitFor(() => Dialogs > shown, 10, "refused");
+                Assert.Same(settings, Top);
+                OnMain(() => entry.MainEntry.Text = "1111");
+                OnMain(() => entry.MainEntry.ReturnCommand.Execute(null));
+                WaitFor(() => Top != settings && Top?.viewModel.CurrentContent is LastVersionUA.Views.Device.Views.SettingsView, 10, "engineer menu");
+                var pid = Item<LastVersionUA.Views.AHU.Views.PIDRegulatorView>(MenuItemType.PIDRegulator);
+                var vm = (LastVersionUA.Views.AHU.ViewModels.PIDRegulatorViewModel)Context(pid);
+                OnMain(() => vm.OnLabelClickCommand.Execute(Application.Current.Resources["P_RH_Kp"]));
+                Assert.True(vm.EditEnable);
+                OnMain(() =>
+                {
+                    vm.editPropertyView.CustomEntry.Text = "25";
+                    ((IButtonController)Find(vm.editPropertyView, e => e is Button b && b.Text == "OK")).SendClicked();
+                });
+                WaitFor(() => BitConverter.ToInt16(Value(0xBE), 0) == 25, 10, "Kp written");
+            }
+            finally { Close(); }
+        }
+        /// <summary>From the firmware page to the cloud's newer image, sent to the unit packet by packet.</summary>
+        static string UpdateFirmware(Action beforeSending)
+        {
+            var firmware = Setting<LastVersionUA.Views.Device.Views.FirmwareView>(MenuItemType.Firmware);
+            WaitFor(() => Model.P_VerMAIN_FMW.Item2 == 3, 10, "unit's firmware version");
+            OnMain(() => ((IButtonController)Find(firmware, e => e is Button)).SendClicked());
+            WaitFor(() => Top?.viewModel.CurrentContent is LastVersionUA.Views.AHU.Views.FirmwareHistoryView, 10, "firmware history");
+            var history = (LastVersionUA.Views.AHU.Views.FirmwareHistoryView)Top.viewModel.CurrentContent;
+            var vm = (LastVersionUA.Views.AHU.ViewModels.FirmwareHistoryViewModel)Context(history);
+            WaitFor(() => vm.UpdateFirmvareIsTrue && OnMain(() => history.FindByName<ListView>("FMWList").ItemsSource.Cast<string>().Count()) == 2, 10, "newer firmware and its history");
+            OnMain(() => ((IButtonController)Find(history, e => e is Button b && b.IsEnabled && b.Text == "Update firmware")).SendClicked());
+            Assert.True(vm.UpdateFMVViewIsVisible);
+            beforeSending();
+            int shown = Dialogs;
+            OnMain(() => ((IButtonController)Find(history.FindByName<View>("updateFMVView"), e => e is Button b && b.Text == "Yes")).SendClicked());
+            Assert.True(vm.DownloadFMW);
+            WaitFor(() => Dialogs > shown, 60, "update result");
+            WaitFor(() => !vm.DownloadFMW, 10, "download view closed");
+            return LastDialog;
+        }
+
+        [Fact]
+        public void AhuFirmwareIsUpdatedThroughTheCloud()
+        {
+            Open("ahu");
+            try
+            {
+                Assert.Contains("The firmware was updated", UpdateFirmware(() => { }));
+                Assert.Equal(4, Value(0x86)[1]);
+            }
+            finally { lock (unit) unit.Table[0x86][1] = 3; Close(); }
+        }
+
+        /// <summary>A packet the unit reports damaged (CRC error) is sent again, with the one before it.</summary>
+        [Fact]
+        public void AhuFirmwarePacketWithCrcErrorIsSentAgain()
+        {
+            Open("ahu");
+            try
+            {
+                Assert.Contains("The firmware was updated", UpdateFirmware(() => unit.DamagedPacket = 5));
+                Assert.Equal(-1, unit.DamagedPacket);
+                Assert.Equal(4, Value(0x86)[1]);
+            }
+            finally { lock (unit) unit.Table[0x86][1] = 3; unit.DamagedPacket = -1; Close(); }
+        }
+
+        [Fact]
+        public void AhuFirmwareUpdateFailsWhenTheUnitStopsAnswering()
+        {
+            Open("ahu");
+            try
+            {
+                Assert.Contains("The update failed", UpdateFirmware(() => unit.Silent = true));
+                Assert.Equal(3, Value(0x86)[1]);
+            }
+            finally { unit.Silent = false; Close(); }
         }
     }
 }
