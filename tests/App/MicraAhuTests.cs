@@ -20,12 +20,14 @@ namespace Tests.App
     public class MicraAhuTests
     {
         static Unit unit;
+        static System.Collections.Generic.Dictionary<ushort, byte[]> table;
 
         /// <summary>Opens the family's unit from the device list as a saved device and waits for its replies.</summary>
         static void Open(string family)
         {
             Start();
             unit = TestProgram.Units.Units.First(x => x.Family == family);
+            lock (unit) table = unit.Table.ToDictionary(x => x.Key, x => x.Value.ToArray());
             var micra = family == "micra";
             var d = new DeviceViewModel { Id = unit.Id, DevicePWD = unit.Password, Ip = "127.0.0.1", Name = family, UpdateType = Device.TypeUpdates.AddLocal,
                 Group = micra ? AddedDevice.Groups.FreshboxGroup : AddedDevice.Groups.AHUGroup, DeviceType = micra ? TypeDevice.Micra : TypeDevice.SkyNetLarge };
@@ -41,9 +43,10 @@ namespace Tests.App
             Assert.True(Shown(), family + " stays open");
         }
 
-        /// <summary>Back to the device list, the device removed.</summary>
+        /// <summary>Back to the device list, the device removed, the unit's values as they were.</summary>
         static void Close()
         {
+            lock (unit) { unit.Table.Clear(); foreach (var x in table) unit.Table[x.Key] = x.Value; }
             OnMain(() => Shell.Current.Navigation.PopToRootAsync(false)).Wait();
             var d = LastVersionUA.App.DeviceControler.Items.FirstOrDefault(x => x.Id == unit.Id);
             if (d != null) OnMain(() => LastVersionUA.App.DeviceControler.RemoveItemAsync(d)).Wait();
@@ -256,25 +259,52 @@ namespace Tests.App
         }
 
         [Fact]
-        public void AhuSensorsAirQualityRs485AndEthernet()
+        public void AhuSensorsAreRead()
         {
             Open("ahu");
             try
             {
-                var sensors = Setting<LastVersionUA.Views.AHU.Views.SensorsView>(MenuItemType.Sensors);
+                Setting<LastVersionUA.Views.AHU.Views.SensorsView>(MenuItemType.Sensors);
                 WaitFor(() => Model.P_MaxCO2_Int == 2000, 10, "CO2 sensor range read");
-                Back();
-                var air = Item<LastVersionUA.Views.AHU.Views.AIR_QualityView>(MenuItemType.AIR_Quality);
+            }
+            finally { Close(); }
+        }
+
+        [Fact]
+        public void AhuAirQualitySetPointIsWritten()
+        {
+            Open("ahu");
+            try
+            {
+                var air = Setting<LastVersionUA.Views.AHU.Views.AIR_QualityView>(MenuItemType.AIR_Quality);
                 Send(Context(air).CurrentVentilator.SliderCommand, "P_SetCO2", 900.0);
-                WaitFor(() => BitConverter.ToInt16(Value(0x1A), 0) != 800, 10, "CO2 set point written");
-                Back();
-                var rs485 = Item<LastVersionUA.Views.AHU.Views.RS485View>(MenuItemType.RS485Setings);
+                WaitFor(() => BitConverter.ToInt16(Value(0x1A), 0) == 900, 10, "CO2 set point written");
+            }
+            finally { Close(); }
+        }
+
+        [Fact]
+        public void AhuRs485IsReadAndWritten()
+        {
+            Open("ahu");
+            try
+            {
+                var rs485 = Setting<LastVersionUA.Views.AHU.Views.RS485View>(MenuItemType.RS485Setings);
                 WaitFor(() => Model.P_RS485_ADDR == 0 && Model.P_RS485_BAUD != 0, 10, "RS485 read");
                 Send(Context(rs485).CurrentVentilator.SliderCommand, "P_RS485_ADDR", 4.0);
                 WaitFor(() => Value(0xA5)[0] == 5, 10, "RS485 address written");
-                Back();
-                var ethernet = Item<LastVersionUA.Views.AHU.Views.EthernetView>(MenuItemType.EthernetSetings);
-                WaitFor(() => Model.P_SetETHR_IP == "127.0.0.1" && Model.P_ETHR_SubnetMASK == "255.255.255.0", 10, "Ethernet read");
+            }
+            finally { Close(); }
+        }
+
+        [Fact]
+        public void AhuEthernetIsRead()
+        {
+            Open("ahu");
+            try
+            {
+                Setting<LastVersionUA.Views.AHU.Views.EthernetView>(MenuItemType.EthernetSetings);
+                WaitFor(() => Model.P_SetETHR_IP == "127.0.0.1" && Model.P_ETHR_SubnetMASK == "255.255.255.0" && Model.P_ETHR_DHCP == 1, 10, "Ethernet read");
             }
             finally { Close(); }
         }
@@ -345,7 +375,7 @@ namespace Tests.App
                 Assert.Contains("The firmware was updated", UpdateFirmware(() => { }));
                 Assert.Equal(4, Value(0x86)[1]);
             }
-            finally { lock (unit) unit.Table[0x86][1] = 3; Close(); }
+            finally { Close(); }
         }
 
         /// <summary>A packet the unit reports damaged (CRC error) is sent again, with the one before it.</summary>
@@ -359,7 +389,7 @@ namespace Tests.App
                 Assert.Equal(-1, unit.DamagedPacket);
                 Assert.Equal(4, Value(0x86)[1]);
             }
-            finally { lock (unit) unit.Table[0x86][1] = 3; unit.DamagedPacket = -1; Close(); }
+            finally { unit.DamagedPacket = -1; Close(); }
         }
 
         [Fact]
