@@ -146,6 +146,8 @@ namespace Tests.App
             Open("micra");
             try
             {
+                lock (unit) unit.Table[0x1F] = BitConverter.GetBytes((short)215);
+                WaitFor(() => Model.P_CurTEMP_SuAirIn == 21.5, 10, "room temperature on the start page");
                 var home = Head.viewModel.HomeTemperaturView;
                 OnMain(() => home.SendCommand.Execute(home.CommandParametr));
                 Assert.True(Head.viewModel.ActiveTemperatureCheck);

@@ -1499,9 +1499,9 @@ namespace LastVersionUA.ViewModels
             switch (groups)
             {
                 case AddedDevice.Groups.AHUGroup:
-                    return "";
+                    return "¹\u0001\u0002D\u0018\u001F !\"\u000E";
                 case AddedDevice.Groups.FreshboxGroup:
-                    return "";
+                    return "¹\u0001\u0002D\u0018\u001F !\"";
                 case AddedDevice.Groups.VentoGroup:
                     return "" + BGCP.SetPage(BGCP.GetPage(298)) + "Īcÿ\u0003̪̫̄̅";
                 case AddedDevice.Groups.SmartGroup:
