@@ -183,12 +183,13 @@ namespace Tests.App
         }
 
         [Fact]
-        public void MicraOthersSetBrightnessAndBeeper()
+        public void MicraOthersReadAndSetBrightnessAndBeeper()
         {
             Open("micra");
             try
             {
                 var view = Setting<LastVersionUA.Views.Micra.Views.OthersView>(MenuItemType.Others);
+                WaitFor(() => Model.P_BRIGHTNESS_SETUP == 80 && Model.P_BEEPER_EN == 1, 10, "brightness and beeper read");
                 Turn(view.FindByName<View>("cutWhell"), 0.625);
                 WaitFor(() => Value(0x400)[0] == 50, 10, "brightness");
                 Assert.Equal(70, (int)Model.P_BRIGHTNESS_SETUP);
@@ -273,12 +274,13 @@ namespace Tests.App
         }
 
         [Fact]
-        public void AhuAirQualitySetPointIsWritten()
+        public void AhuAirQualitySetPointIsReadAndWritten()
         {
             Open("ahu");
             try
             {
                 var air = Setting<LastVersionUA.Views.AHU.Views.AIR_QualityView>(MenuItemType.AIR_Quality);
+                WaitFor(() => Model.P_SetCO2 == 800, 10, "CO2 set point read");
                 Send(Context(air).CurrentVentilator.SliderCommand, "P_SetCO2", 900.0);
                 WaitFor(() => BitConverter.ToInt16(Value(0x1A), 0) == 900, 10, "CO2 set point written");
             }

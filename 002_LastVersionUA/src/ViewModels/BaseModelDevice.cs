@@ -802,7 +802,7 @@ namespace LastVersionUA.ViewModels
                         ListParametrsPage = "¹2";
                         break;
                     case "OthersView":
-                        ListParametrsPage = "";
+                        ListParametrsPage = "¹ÿ\u0004\u0000\u0001";
                         break;
                     case "AlarmView":
                         if (currentVentilator.Group == AddedDevice.Groups.AHUGroup)
@@ -817,7 +817,7 @@ namespace LastVersionUA.ViewModels
                         ListParametrsPage = "¹¤¥¦§";
                         break;
                     case "AIR_QualityView":
-                        ListParametrsPage = "";
+                        ListParametrsPage = "¹\u0019\u001A\u001B\u001C\u0010\u0011\u0012\u0013xyz{";
                         break;
                     case "SensorCorrectionView":
                         ListParametrsPage = "¹\u001F !\"\u0010#3»º2jÿ\u0001ćĈĉĊċĆ";
