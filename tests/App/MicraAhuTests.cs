@@ -206,6 +206,7 @@ namespace Tests.App
         {
             Open("micra");
             lock (unit) unit.Table[0x7F] = new byte[] { 5, 1, 7, 2 };
+            var answer = HeadlessNavigation.AlertAnswer;
             HeadlessNavigation.AlertAnswer = a => true;
             try
             {
@@ -215,7 +216,7 @@ namespace Tests.App
                 Click(view, "getMasterAddedButton1");
                 WaitFor(() => Value(0x7F).All(b => b == 0), 10, "alarms reset");
             }
-            finally { HeadlessNavigation.AlertAnswer = a => false; Close(); }
+            finally { HeadlessNavigation.AlertAnswer = answer; Close(); }
         }
 
         [Fact]
