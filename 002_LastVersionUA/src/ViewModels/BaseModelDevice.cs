@@ -802,19 +802,22 @@ namespace LastVersionUA.ViewModels
                         ListParametrsPage = "¹2";
                         break;
                     case "OthersView":
-                        ListParametrsPage = "";
+                        ListParametrsPage = "¹ÿ\u0004\u0000\u0001";
                         break;
                     case "AlarmView":
                         if (currentVentilator.Group == AddedDevice.Groups.AHUGroup)
-                            ListParametrsPage = "";
+                            ListParametrsPage = "¹\u007Fÿ\u0001þ\u0002\u001C\u0000\u000F";
                         else
                             ListParametrsPage = "¹\u007F";
+                        break;
+                    case "EthernetView":
+                        ListParametrsPage = "¹\u008A\u008B\u008C\u008D";
                         break;
                     case "RS485View":
                         ListParametrsPage = "¹¤¥¦§";
                         break;
                     case "AIR_QualityView":
-                        ListParametrsPage = "";
+                        ListParametrsPage = "¹\u0019\u001A\u001B\u001C\u0010\u0011\u0012\u0013xyz{";
                         break;
                     case "SensorCorrectionView":
                         ListParametrsPage = "¹\u001F !\"\u0010#3»º2jÿ\u0001ćĈĉĊċĆ";
@@ -1432,7 +1435,7 @@ namespace LastVersionUA.ViewModels
                     return "\u0002\u0001";
                 case AddedDevice.Groups.Demo:
                 case AddedDevice.Groups.AHUGroup:
-                    return "" + BGCP.SetPage(BGCP.GetPage(298)) + "Ī";
+                    return "¹c:\u0010\u0011\u0012\u0013xyz{\u0089\u0093ñ" + BGCP.SetPage(BGCP.GetPage(298)) + "Ī";
                 default:
                     return "¹c:" + BGCP.SetPage(BGCP.GetPage(298)) + "Ī";
             }
@@ -1496,9 +1499,9 @@ namespace LastVersionUA.ViewModels
             switch (groups)
             {
                 case AddedDevice.Groups.AHUGroup:
-                    return "";
+                    return "¹\u0001\u0002D\u0018\u001F !\"\u000E";
                 case AddedDevice.Groups.FreshboxGroup:
-                    return "";
+                    return "¹\u0001\u0002D\u0018\u001F !\"";
                 case AddedDevice.Groups.VentoGroup:
                     return "" + BGCP.SetPage(BGCP.GetPage(298)) + "Īcÿ\u0003̪̫̄̅";
                 case AddedDevice.Groups.SmartGroup:
