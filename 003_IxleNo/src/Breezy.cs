@@ -602,7 +602,7 @@ namespace IxleNo
 						int RH = BitConverter.ToInt16(str_receive_wi_fi, j + 8);
 						// A raw value of 455 gives 45.5.
 						float fRH = BitConverter.ToInt16(str_receive_wi_fi, j + 10) / 10f;
-						forAdd.Add(new ChartElement(dateTime, CO2, VOC, RH, fRH));
+						forAdd.Add(new ChartElement(dateTime, rh: RH, cO2: CO2, vOC: VOC, temperature: fRH));
 					}
 
 					// Добавление новых записей в график

@@ -1512,8 +1512,8 @@ namespace LastVersionUA.ViewModels
                     if (CurDevNow is IBreezy breezy)
                     {
                         var history = (ParametrInterfaceCreator.IP_AirQualityHistory)breezy;
-                        return "¹BC" + ((char)(byte)history.NextStepChartListForCheckInPage).ToString()
-                            + ((char)(byte)(history.NextStepChartListForCheckInPage >> 8)).ToString();
+                        return "¹ÿ\u0001þ\u0004\u0128" + ((char)(byte)history.NextStepChartListForCheckInPage).ToString()
+                            + ((char)(byte)(history.NextStepChartListForCheckInPage >> 8)).ToString() + "\x11\x00";
                     }
                     break;
             }

@@ -70,6 +70,8 @@ namespace LastVersionUA.Vento.Views
             try
             {
                 PasswordEntry.MainCustomEntry.TextChanged += MainCustomEntry_TextChanged;
+                // The typed password is the one SendNewPassword writes to the unit.
+                PasswordEntry.MainCustomEntry.SetBinding(Entry.TextProperty, new Binding(nameof(viewModel.Password), BindingMode.OneWayToSource, source: viewModel));
                 PasswordEntry.FirstImage.ResourceId = Extensions.ImageResourceExtension.ProvideValue("BlockLogo.svg");
                 PasswordEntry.PasswordStacLayout.IsVisible = true;
                 PasswordEntry.PasswordStacLayout.IsEnabled = true;

@@ -19,7 +19,9 @@ namespace LastVersionUA.Views.AHU.Views
         public static readonly BindableProperty DayTextProperty = BindableProperty.Create(nameof(DayText), typeof(string), typeof(MicrochartView));
         public static readonly BindableProperty WeekTextProperty = BindableProperty.Create(nameof(WeekText), typeof(string), typeof(MicrochartView));
         public static readonly BindableProperty MonthTextProperty = BindableProperty.Create(nameof(MonthText), typeof(string), typeof(MicrochartView));
-        public static readonly BindableProperty IsDataLoadingProperty = BindableProperty.Create(nameof(IsDataLoading), typeof(bool), typeof(MicrochartView));
+        // A new view loads until its entries are in (CreateChartAsync clears it; the start page
+        // replaces a placeholder that is still loading).
+        public static readonly BindableProperty IsDataLoadingProperty = BindableProperty.Create(nameof(IsDataLoading), typeof(bool), typeof(MicrochartView), true);
 
         public string HeaderText { get => (string)GetValue(HeaderTextProperty); set => SetValue(HeaderTextProperty, value); }
         public string HourText { get => (string)GetValue(HourTextProperty); set => SetValue(HourTextProperty, value); }

@@ -651,9 +651,9 @@ namespace LastVersionUA.Views.Vento.Views
         }
 
         /// <summary>
-        /// Each chart is added only if its current instance is not already in the list. While a
-        /// chart property is still null, the match uses null. The properties are assigned later on
-        /// the main thread, so two quick calls can both see a chart as missing.
+        /// Each chart is added only if its current instance is not already in the list. The
+        /// properties are assigned later on the main thread, so the check is made again there: two
+        /// quick calls that both see a chart as missing add it once.
         /// </summary>
         private void AddBrezzyChartsToCarouselView()
         {
@@ -666,7 +666,7 @@ namespace LastVersionUA.Views.Vento.Views
             {
                 Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    RoomTemperatureMV = AddEmptyChartToCarouselView("Resources[Room_temperature]", "°C");
+                    if (!viewModel.CaroselViewList.Contains(RoomTemperatureMV)) RoomTemperatureMV = AddEmptyChartToCarouselView("Resources[Room_temperature]", "°C");
                 });
             }
 
@@ -674,7 +674,7 @@ namespace LastVersionUA.Views.Vento.Views
             {
                 Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    HumidityMV = AddEmptyChartToCarouselView("Resources[Humidity]", "RH,%");
+                    if (!viewModel.CaroselViewList.Contains(HumidityMV)) HumidityMV = AddEmptyChartToCarouselView("Resources[Humidity]", "RH,%");
                 });
             }
 
@@ -682,7 +682,7 @@ namespace LastVersionUA.Views.Vento.Views
             {
                 Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    CO2MV = AddEmptyChartToCarouselView("Resources[Carbon_dioxide]", "CO2, ppm");
+                    if (!viewModel.CaroselViewList.Contains(CO2MV)) CO2MV = AddEmptyChartToCarouselView("Resources[Carbon_dioxide]", "CO2, ppm");
                 });
             }
 
@@ -690,7 +690,7 @@ namespace LastVersionUA.Views.Vento.Views
             {
                 Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    VOCMV = AddEmptyChartToCarouselView("Resources[Volatile_organic_compounds]", "VOC, index");
+                    if (!viewModel.CaroselViewList.Contains(VOCMV)) VOCMV = AddEmptyChartToCarouselView("Resources[Volatile_organic_compounds]", "VOC, index");
                 });
             }
         }
