@@ -95,6 +95,24 @@ namespace Tests.App
         }
 
         [Fact]
+        public void WrongPasswordShownOnSettingsPageAndWriteRefused()
+        {
+            var unit = Unit("vento");
+            unit.Table[0x64] = new byte[] { 0, 12, 85 };
+            var view = Open<LastVersionUA.Views.Vento.Views.FilterView>("vento", MenuItemType.Filter);
+            var page = (BaseDevicePage)TestProgram.OnMain(() => Shell.Current.Navigation.NavigationStack.Last());
+            unit.Password = "9999";
+            TestProgram.WaitFor(() => page.viewModel.PWDNotTrueView, what: "wrong-password view");
+            Accept();
+            TestProgram.OnMain(() => ((IButtonController)Tree(view).OfType<Button>().First()).SendClicked());
+            System.Threading.Thread.Sleep(1500);
+            Assert.Equal(new byte[] { 0, 12, 85 }, unit.Table[0x64]);
+            unit.Password = "1111";
+            TestProgram.WaitFor(() => !page.viewModel.PWDNotTrueView, what: "wrong-password view gone");
+            Close("vento");
+        }
+
+        [Fact]
         public void FactoryResetRestoresUnitValues()
         {
             var unit = Unit("vento");
@@ -231,7 +249,7 @@ namespace Tests.App
             var panel = Co2();
             TestProgram.OnMain(() => start.viewModel.SetItemWithCarouselCommand.Execute(panel));
             // The last hour's CO2 (930 and 945 ppm in the stand-in's history, not its VOC of 42 and 43) is on the chart.
-            TestProgram.WaitFor(() => Co2().Chart?.Entries.Any(e => e.Value >= 930) == true, what: "CO2 chart entries");
+            TestProgram.WaitFor(() => Co2().Chart?.Entries.Any(e => e.Value >= 930) == true, 30, "CO2 chart entries");
             Close("breezy");
         }
 
