@@ -128,12 +128,12 @@ namespace Units
                         var t = now.AddHours(r.Item3);
                         return new[] { (byte)r.Item1, (byte)r.Item2, (byte)t.Second, (byte)t.Minute, (byte)t.Hour, (byte)t.Day, (byte)t.Month, (byte)(t.Year - 2000) };
                     })).ToArray();
-                case 0x128 when Family == "breezy": // air-quality history: position, count, total, 0, 12-byte hourly entries
+                case 0x128 when Family == "breezy": // air-quality history: position, count, total, 0, 12-byte hourly entries, newest first (position 0 is this hour)
                     int pos = arg?.Length > 1 ? arg[0] | arg[1] << 8 : 0, total = 24, k = Math.Max(0, Math.Min(8, total - pos));
                     var v = new List<byte> { (byte)pos, (byte)(pos >> 8), (byte)k, (byte)total, 0, 0 };
                     for (int i = pos; i < pos + k; i++)
                     {
-                        var t = (int)(now.AddHours(i - total + 1) - new DateTime(1970, 1, 1)).TotalSeconds;
+                        var t = (int)(now.AddHours(-i) - new DateTime(1970, 1, 1)).TotalSeconds;
                         v.AddRange(BitConverter.GetBytes(t));
                         foreach (var x in new[] { 600 + 15 * i, 20 + i, 40 + i % 10, 215 + i % 5 }) v.AddRange(BitConverter.GetBytes((short)x));
                     }

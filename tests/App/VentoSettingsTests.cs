@@ -248,8 +248,8 @@ namespace Tests.App
             TestProgram.WaitFor(() => Co2() != null, what: "CO2 panel");
             var panel = Co2();
             TestProgram.OnMain(() => start.viewModel.SetItemWithCarouselCommand.Execute(panel));
-            // The last hour's CO2 (930 and 945 ppm in the stand-in's history, not its VOC of 42 and 43) is on the chart.
-            TestProgram.WaitFor(() => Co2().Chart?.Entries.Any(e => e.Value >= 930) == true, 30, "CO2 chart entries");
+            // The last hour's CO2 (600 and 615 ppm in the stand-in's history, not its VOC of 20 and 21) is on the chart.
+            TestProgram.WaitFor(() => Co2().Chart?.Entries.Any(e => e.Value >= 600) == true, what: "CO2 chart entries");
             Close("breezy");
         }
 
