@@ -218,6 +218,7 @@ namespace Xamarin.Forms.Platform.Android
             shown?.SendDisappearing();
             shown = page;
             if (page == null) return;
+            page.IsPlatformEnabled = true; // a page on screen shows its alerts
             Layout(page);
             page.SendAppearing();
             PageShown?.Invoke(page);

@@ -119,6 +119,8 @@ namespace LastVersionUA.ViewModels
                                 await CallPage.Navigation.PopToRootAsync();
                                 Download = false;
                                 break;
+                            // The device list's add button opens this page with Default.
+                            case TypeConnection.Default:
                             case TypeConnection.CheckAddType:
                                 Download = true;
                                 await CallPage.Navigation.PushAsync(new CheckTypeSetupPage(di));

@@ -1,0 +1,121 @@
+using System;
+using System.Linq;
+using IxleNo;
+using LastVersionUA.ViewModels;
+using LastVersionUA.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using static Tests.App.TestProgram;
+using ProgramApp = LastVersionUA.App;
+using TypeDevice = IxleNo.Device.TypeDevice;
+
+namespace Tests.App
+{
+    /// <summary>Issue 9's jobs from the program's start: the device list, adding and setting up units, language, about.</summary>
+    [Collection("Program")]
+    public class DevicesTests
+    {
+        static DeviceListPage List => DeviceListPage.Current;
+
+        public DevicesTests()
+        {
+            Start();
+            OnMain(() => Shell.Current.GoToAsync("//devicelist"));
+        }
+
+        /// <summary>Taps the first tap recognizer found on the view or below it.</summary>
+        static void Tap(View view) => OnMain(() => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view));
+
+        /// <summary>Runs an asynchronous step of the program on its main thread and waits for its end.</summary>
+        static void Await(Func<System.Threading.Tasks.Task> step) => OnMain(step).GetAwaiter().GetResult();
+
+        /// <summary>The page on top of the shell's stack (call on the main thread).</summary>
+        static Page Top => Shell.Current.Navigation.NavigationStack.Last() ?? Shell.Current.CurrentPage;
+
+        static DeviceViewModel Unit(int i, string name = "Unit") => new DeviceViewModel
+        {
+            Name = name, Id = TestProgram.Units.Units[i].Id, DevicePWD = TestProgram.Units.Units[i].Password, Ip = "127.0.0.1",
+            Group = AddedDevice.CheckGroup((TypeDevice)TestProgram.Units.Units[i].Type), DeviceType = (TypeDevice)TestProgram.Units.Units[i].Type,
+        };
+
+        /// <summary>Runs the body logged in to a fresh cloud account; then logs out (which empties the list) and puts back the devices there were.</summary>
+        static void LoggedIn(Action body)
+        {
+            var before = OnMain(() => List.viewModel.Items.ToList());
+            TestProgram.Cloud.Accounts["devices@test.io"] = new global::Cloud.CloudServer.Account { Email = "devices@test.io", Password = "secret1" };
+            OnMain(() => { ProgramApp.AccountController.UpdateLogin("devices@test.io"); ProgramApp.AccountController.UpdateToken("secret1"); });
+            Await(() => ProgramApp.AccountController.LoginingAsync());
+            try { body(); }
+            finally
+            {
+                OnMain(() => { while (Shell.Current.Navigation.NavigationStack.Count > 1) Shell.Current.Navigation.RemovePage(Top); });
+                OnMain(() => ProgramApp.AccountController.UnLogining());
+                WaitFor(() => OnMain(() => List.viewModel.Items.Count == 0), 5, "logged out");
+                Await(() => ProgramApp.DeviceControler.AddItemsAsync(before));
+                TestProgram.Cloud.Accounts.Remove("devices@test.io");
+            }
+        }
+
+        static string Alert(Action act)
+        {
+            string text = null;
+            Action<string> seen = t => text = t;
+            HeadlessNavigation.DialogShown += seen;
+            try { act(); WaitFor(() => text != null, 5, "alert"); return text; }
+            finally { HeadlessNavigation.DialogShown -= seen; }
+        }
+
+        /// <summary>Add button, a type, entry by hand: the checks, then the device saved in the list and the cloud.</summary>
+        [Fact]
+        public void AddingADeviceByHand()
+        {
+            LoggedIn(() =>
+            {
+                Assert.True(List.viewModel.AccountStatus);
+                OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
+                var types = (LastVersionUA.ViewModels.CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
+                OnMain(() => types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup).CheckThisTypeCommand
+                    .Execute(types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup)));
+                var setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
+                OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == AddedDevice.TypeConnection.HandEnter)));
+                var hand = OnMain(() => (HandEnterPage)Top);
+                var unit = TestProgram.Units.Units[0];
+                OnMain(() => { hand.NameView.MainCustomEntry.Text = ""; hand.IDView.MainCustomEntry.Text = unit.Id.Substring(1); hand.PasswordView.MainCustomEntry.Text = unit.Password; });
+                var alert = Alert(() => OnMain(() => hand.viewModel.NextPageCommand.Execute(null)));
+                Assert.Contains(hand.viewModel.Resources["ShortID"], alert);
+                Assert.Contains(hand.viewModel.Resources["NameEntryNotField_Alert"], alert);
+                OnMain(() => { hand.NameView.MainCustomEntry.Text = "Hall"; hand.IDView.MainCustomEntry.Text = unit.Id; });
+                OnMain(() => hand.viewModel.NextPageCommand.Execute(null));
+                WaitFor(() => OnMain(() => Shell.Current.Navigation.NavigationStack.Count == 1), 10, "back to the list");
+                var added = OnMain(() => List.viewModel.Items.Single(d => d.Id == unit.Id));
+                Assert.Equal(("Hall", unit.Password, AddedDevice.Groups.VentoGroup), (added.Name, added.DevicePWD, added.Group));
+                Assert.True(added.IsSelected);
+                WaitFor(() => System.IO.File.Exists(System.IO.Path.Combine(Folder, "files", unit.Id + ".ini")), 5, "saved device file");
+                Assert.Contains(TestProgram.Cloud.Accounts["devices@test.io"].Devices, d => d.Id == unit.Id && d.Name == "Hall");
+            });
+        }
+
+        [Fact]
+        public void TappingASavedDeviceSelectsItAndOpensTheHeadPage()
+        {
+            var device = Unit(0);
+            Await(() => List.viewModel.AddItemAsync(device));
+            try
+            {
+                var list = OnMain(() => List.FindByName<ListView>("deviceList"));
+                var cell = OnMain(() => (ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[List.viewModel.Items.IndexOf(device)]);
+                Tap(cell.View);
+                WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 10, "head page");
+                Assert.Same(device, ProgramApp.DeviceControler.SelectedItem);
+                Assert.Equal(device.Id, BaseModelDevice.currentVentilator.Id);
+            }
+            finally
+            {
+                Await(() => List.viewModel.RemoveItemAsync(device));
+            }
+        }
+    }
+
+}
