@@ -232,6 +232,7 @@ namespace Xamarin.Forms.Platform.Android
             mainPage?.SendDisappearing();
             mainPage = page;
             if (page == null) return;
+            page.IsPlatformEnabled = true;
             Layout(page);
             page.SendAppearing();
         }

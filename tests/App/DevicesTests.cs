@@ -97,6 +97,94 @@ namespace Tests.App
             });
         }
 
+        /// <summary>The row the device list's template builds for a saved device.</summary>
+        static View Row(DeviceViewModel device) => OnMain(() =>
+            ((ViewCell)((ITemplatedItemsView<Cell>)List.FindByName<ListView>("deviceList")).TemplatedItems[List.viewModel.Items.IndexOf(device)]).View);
+
+        /// <summary>Calls a page's or view's own event handler, as its control would.</summary>
+        static void Handler(object owner, string name) => OnMain(() =>
+            owner.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(owner, new object[] { null, EventArgs.Empty }));
+
+        /// <summary>Check mode, the rows' checks tapped, the work, then check mode off and the devices gone.</summary>
+        static void Checked(DeviceViewModel[] devices, Action body)
+        {
+            foreach (var d in devices) Await(() => List.viewModel.AddItemAsync(d));
+            try
+            {
+                OnMain(() => List.viewModel.ActionModeCommand.Execute(null));
+                foreach (var d in devices) Tap(Row(d));
+                body();
+            }
+            finally
+            {
+                OnMain(() => List.viewModel.CheckMode = false);
+                Await(() => List.viewModel.RemoveItemsAsync(devices.Where(d => List.viewModel.Items.Contains(d)).ToList()));
+            }
+        }
+
+        [Fact]
+        public void EditingADevice()
+        {
+            var device = Unit(0);
+            Checked(new[] { device }, () =>
+            {
+                OnMain(() => List.viewModel.EditDeviceCommand.Execute(null));
+                var edit = List.EditDeviceView.viewModel;
+                Assert.True(edit.Activated);
+                Assert.Equal((device.Name, device.Id, device.DevicePWD), (edit.Name, edit.Id, edit.Password));
+                OnMain(() => edit.Name_entry.MainCustomEntry.Text = "");
+                Assert.Contains(edit.Resources["NameEntryNotField_Alert"], Alert(() => OnMain(() => edit.RetCommand.Execute(null))));
+                OnMain(() => { edit.Name_entry.MainCustomEntry.Text = "Kitchen"; edit.Password_Entry.MainCustomEntry.Text = "2222"; });
+                OnMain(() => edit.RetCommand.Execute(null));
+                WaitFor(() => !edit.Activated, 5, "edit closed");
+                Assert.Equal(("Kitchen", "2222"), (device.Name, device.DevicePWD));
+            });
+        }
+
+        [Fact]
+        public void DeletingDevices()
+        {
+            var devices = new[] { Unit(0, "One"), Unit(1, "Two") };
+            Checked(devices, () =>
+            {
+                Assert.True(List.viewModel.DeleteButtonEnabled);
+                Assert.False(List.viewModel.EditButtonEnabled);
+                OnMain(() => List.viewModel.DeleteDevicesCommand.Execute(null));
+                Assert.Equal(devices, List.DeleteDeviceView.viewModel.DeviceViewModelList);
+                Handler(List.DeleteDeviceView, "Button_Clicked_1");
+                WaitFor(() => OnMain(() => !List.viewModel.Items.Intersect(devices).Any()), 5, "devices deleted");
+                Assert.False(List.DeleteDeviceView.viewModel.Activated);
+            });
+        }
+
+        /// <summary>An old Vento kept by its address shows a no-ID sign; its tap asks for the ID, which must be 16 hex digits.</summary>
+        [Fact]
+        public void GivingAnOldVentoItsId()
+        {
+            var old = Unit(5, "Old");
+            old.Id = "127.0.0.1";
+            Await(() => List.viewModel.AddItemAsync(old));
+            try
+            {
+                var sign = (View)((Layout<View>)((Layout<View>)Row(old)).Children[0]).Children.Last();
+                Assert.True(sign.IsVisible);
+                Tap(sign);
+                var form = List.FindByName<LastVersionUA.Views.ContentViews.EditIdVentoOld>("editIdVentoOld");
+                Assert.True(OnMain(() => form.IsVisible));
+                OnMain(() => form.IdEntryView.MainCustomEntry.Text = "12345");
+                Assert.Contains(List.viewModel.Resources["ShortID"], Alert(() => Handler(form, "Button_Clicked_1")));
+                OnMain(() => form.IdEntryView.MainCustomEntry.Text = "0000000000000ABC");
+                Handler(form, "Button_Clicked_1");
+                WaitFor(() => OnMain(() => !form.IsVisible), 5, "form closed");
+                Assert.Equal("0000000000000ABC", old.Id);
+                Assert.False(OnMain(() => sign.IsVisible));
+            }
+            finally
+            {
+                Await(() => List.viewModel.RemoveItemAsync(old));
+            }
+        }
+
         [Fact]
         public void TappingASavedDeviceSelectsItAndOpensTheHeadPage()
         {
@@ -104,9 +192,7 @@ namespace Tests.App
             Await(() => List.viewModel.AddItemAsync(device));
             try
             {
-                var list = OnMain(() => List.FindByName<ListView>("deviceList"));
-                var cell = OnMain(() => (ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[List.viewModel.Items.IndexOf(device)]);
-                Tap(cell.View);
+                Tap(Row(device));
                 WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 10, "head page");
                 Assert.Same(device, ProgramApp.DeviceControler.SelectedItem);
                 Assert.Equal(device.Id, BaseModelDevice.currentVentilator.Id);

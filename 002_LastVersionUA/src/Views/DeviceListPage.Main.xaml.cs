@@ -140,11 +140,13 @@ namespace LastVersionUA.Views
         }
 
         /// <summary>
-        /// The alarm sign of a row opens its device, where the alarms show.
+        /// The sign a row shows when its Id is no unit ID (NoIdConverter: an old Vento kept by its
+        /// address) asks for the unit's ID.
         /// </summary>
-        private async void TapGestureRecognizer_Tapped_3(object sender, EventArgs e)
+        private void TapGestureRecognizer_Tapped_3(object sender, EventArgs e)
         {
-            await OpenDeviceAsync((DeviceViewModel)((BindableObject)sender).BindingContext);
+            editIdVentoOld.Device = (DeviceViewModel)((BindableObject)sender).BindingContext;
+            viewModel.EditIdVentoOldIsVisible = true;
         }
 
         /// <summary>
