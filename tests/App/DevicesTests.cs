@@ -185,6 +185,72 @@ namespace Tests.App
             }
         }
 
+        /// <summary>Each listed language (first the device's own): the shell's titles and the pages' texts follow it.</summary>
+        [Fact]
+        public void ChoosingALanguage()
+        {
+            OnMain(() => Shell.Current.GoToAsync("//languages"));
+            var page = WaitForPage<LanguagePage>();
+            var texts = new System.Resources.ResourceManager("LastVersionUA.Resources.Resource", typeof(ProgramApp).Assembly);
+            var about = OnMain(() => ProgramApp.CurrentShell.FindByName<FlyoutItem>("About"));
+            try
+            {
+                foreach (var language in page.viewModel.Languages)
+                {
+                    OnMain(() => page.viewModel.SelectedLanguage = language);
+                    var code = language.Code == "def" ? DependencyService.Get<LastVersionUA.Services.Interfaces.ILocalize>().GetCurrentCultureInfo().Name : language.Code;
+                    var expected = texts.GetString("About", new System.Globalization.CultureInfo(code));
+                    Assert.Equal(code, ProgramApp.CurrentLanguage);
+                    Assert.Equal(language.Code, OnMain(() => Application.Current.Properties["language"]));
+                    Assert.Equal(expected, List.viewModel.Resources["About"]);
+                    WaitFor(() => OnMain(() => about.Title) == expected, 5, "menu title in " + code);
+                }
+            }
+            finally
+            {
+                OnMain(() => page.viewModel.SelectedLanguage = page.viewModel.Languages[0]);
+                OnMain(() => Shell.Current.GoToAsync("//devicelist"));
+            }
+        }
+
+        /// <summary>Version, privacy link, the hidden log page (two double taps on the logo), the Modbus page for the brand the code names.</summary>
+        [Fact]
+        public void AboutPage()
+        {
+            OnMain(() => Shell.Current.GoToAsync("//about"));
+            var page = WaitForPage<AboutPage>();
+            try
+            {
+                Assert.Equal(Xamarin.Essentials.VersionTracking.CurrentVersion, page.viewModel.VesionApp);
+                var console = new System.IO.StringWriter();
+                var stdout = Console.Out;
+                Console.SetOut(console);
+                try { Handler(page, "TapGestureRecognizer_Tapped"); }
+                finally { Console.SetOut(stdout); }
+                Assert.Contains(ProgramApp.OEMConfigApp.PathPolcies, console.ToString());
+                var logo = OnMain(() => ((Grid)((Grid)page.Content).Children[0]).Children[0]);
+                Tap(logo);
+                Assert.Equal(1, OnMain(() => Shell.Current.Navigation.NavigationStack.Count));
+                Tap(logo);
+                Assert.IsType<LogCheckPage>(OnMain(() => Top));
+                OnMain(() => Shell.Current.Navigation.PopAsync());
+                Assert.Equal("Evvizo", ProgramApp.OEMConfigApp.Name);
+                Handler(page, "Button_Clicked_6");
+                Assert.IsType<LastVersionUA.ModBusPage>(OnMain(() => Top));
+                OnMain(() => Shell.Current.Navigation.PopAsync());
+            }
+            finally
+            {
+                OnMain(() => Shell.Current.GoToAsync("//devicelist"));
+            }
+        }
+
+        static T WaitForPage<T>() where T : Page
+        {
+            WaitFor(() => OnMain(() => Shell.Current.CurrentPage is T), 5, typeof(T).Name);
+            return OnMain(() => (T)Shell.Current.CurrentPage);
+        }
+
         [Fact]
         public void TappingASavedDeviceSelectsItAndOpensTheHeadPage()
         {
