@@ -47,7 +47,7 @@ namespace Tests.App
             TestProgram.Cloud.Accounts["devices@test.io"] = new global::Cloud.CloudServer.Account { Email = "devices@test.io", Password = "secret1" };
             OnMain(() => { ProgramApp.AccountController.UpdateLogin("devices@test.io"); ProgramApp.AccountController.UpdateToken("secret1"); });
             Await(() => ProgramApp.AccountController.LoginingAsync());
-            try { body(); }
+            try { body(); } catch (Exception e) { Console.Error.WriteLine("BODY " + e); throw; }
             finally
             {
                 OnMain(() => { while (Shell.Current.Navigation.NavigationStack.Count > 1) Shell.Current.Navigation.RemovePage(Top); });
@@ -94,6 +94,33 @@ namespace Tests.App
                 Assert.True(added.IsSelected);
                 WaitFor(() => System.IO.File.Exists(System.IO.Path.Combine(Folder, "files", unit.Id + ".ini")), 5, "saved device file");
                 Assert.Contains(TestProgram.Cloud.Accounts["devices@test.io"].Devices, d => d.Id == unit.Id && d.Name == "Hall");
+            });
+        }
+
+        /// <summary>The add button's page, then its "search devices": the home Wi-Fi page, the search page's broadcast reaches the units; the chosen ones are added.</summary>
+        [Fact]
+        public void SearchingTheHomeNetwork()
+        {
+            LoggedIn(() =>
+            {
+                OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
+                Handler(OnMain(() => Top), "TapGestureRecognizer_Tapped_1");
+                var wifi = OnMain(() => (InHomeNetworkPagePage)Top);
+                WaitFor(() => wifi.viewModel.ApplyIsEnabled, 10, "Wi-Fi page ready");
+                Assert.Equal("Home", wifi.viewModel.SelectedNetwork.Ssid);
+                OnMain(() => wifi.viewModel.RetCommand.Execute(null));
+                var search = OnMain(() => (SearchAllDeviceInHomeNetworkPage)Top);
+                WaitFor(() => OnMain(() => search.CheckWiFi_View.viewModel.Activated), 5, "search started");
+                WaitFor(() => OnMain(() => !search.CheckWiFi_View.viewModel.Activated), 20, "search done");
+                var units = TestProgram.Units.Units.Where(u => !u.IsOld).ToList();
+                var found = OnMain(() => search.viewModel.Devices.ToList());
+                foreach (var d in found)
+                    Assert.Equal(units.Single(u => u.Id == d.Id).Type, (byte)d.DeviceType);
+                Assert.Contains(found, d => d.Id == units[0].Id);
+                OnMain(() => { foreach (var d in found.Skip(1)) d.AddedDevice = false; });
+                OnMain(() => search.viewModel.DeviceAddedCommand.Execute(null));
+                WaitFor(() => OnMain(() => Shell.Current.Navigation.NavigationStack.Count == 1 && List.viewModel.Items.Any(d => d.Id == found[0].Id)), 10, "added, back to the list");
+                Assert.DoesNotContain(List.viewModel.Items, d => found.Skip(1).Any(f => f.Id == d.Id));
             });
         }
 

@@ -231,31 +231,31 @@ namespace LastVersionUA.ViewModels
             // need Android28.
             SelectedEqualCurrentNetwork = SelectedNetwork.TypeAuthentification != TypeAuthentification.None && SelectedNetwork.Ssid == CurrentNetwork.Ssid;
 
-            if (typeConnection == TypeConnection.VentoDevice && Android28 && SelectedEqualCurrentNetwork)
+            if (typeConnection == TypeConnection.SearchInInternet && Android28 && SelectedEqualCurrentNetwork)
             {
                 CallPage.WiFiFormView.viewModel.PaswordIsVisibleState = false;
             }
-            else if (typeConnection == TypeConnection.VentoDevice && Android28 && !SelectedEqualCurrentNetwork)
+            else if (typeConnection == TypeConnection.SearchInInternet && Android28 && !SelectedEqualCurrentNetwork)
             {
                 CallPage.WiFiFormView.viewModel.PaswordIsVisibleState = true;
             }
-            else if (typeConnection == TypeConnection.VentoDevice && !Android28)
+            else if (typeConnection == TypeConnection.SearchInInternet && !Android28)
             {
                 CallPage.WiFiFormView.viewModel.PaswordIsVisibleState = false;
             }
-            else if (typeConnection == TypeConnection.WiFiDevice) 
+            else if (typeConnection == TypeConnection.AddDevice) 
                 {
                 CallPage.WiFiFormView.viewModel.PaswordIsVisibleState = true;
             }
-            else if (typeConnection == TypeConnection.FanDevice && Android28 && !SelectedEqualCurrentNetwork)
+            else if (typeConnection == TypeConnection.WiFiRouter && Android28 && !SelectedEqualCurrentNetwork)
             {
                 CallPage.WiFiFormView.viewModel.PaswordIsVisibleState = true;
             }
-            else if (typeConnection == TypeConnection.FanDevice && Android28 && SelectedEqualCurrentNetwork)
+            else if (typeConnection == TypeConnection.WiFiRouter && Android28 && SelectedEqualCurrentNetwork)
             {
                 CallPage.WiFiFormView.viewModel.PaswordIsVisibleState = false;
             }
-            else if (typeConnection == TypeConnection.MasterDevice)
+            else if (typeConnection == TypeConnection.Auto_TCP_IP)
             {
                 CallPage.WiFiFormView.viewModel.PaswordIsVisibleState = false;
             }
@@ -281,7 +281,7 @@ namespace LastVersionUA.ViewModels
                     {
                         switch (typeConnection)
                         {
-                            case TypeConnection.WiFiDevice:
+                            case TypeConnection.AddDevice:
 
                                 // Already on the chosen network, so no join is needed and the flow
                                 // goes straight to pairing by button press.
@@ -300,7 +300,7 @@ namespace LastVersionUA.ViewModels
                                     Download = false;
                                 }
                                 break;
-                            case TypeConnection.VentoDevice:
+                            case TypeConnection.SearchInInternet:
                                 if (SelectedNetwork.Ssid == CurrentNetwork.Ssid)
                                 {
                                     await GetSearchAllDeviceInHomeNetworkPageAsync();
@@ -316,7 +316,7 @@ namespace LastVersionUA.ViewModels
 
                                 break;
                            
-                            case TypeConnection.FanDevice:
+                            case TypeConnection.WiFiRouter:
                                 // When Android28 is false, no join is attempted; the phone must
                                 // already be on the unit's own access point, and CheckNetworkFAN
                                 // checks for that.
@@ -331,7 +331,7 @@ namespace LastVersionUA.ViewModels
                                     await CheckNetworkFAN();
                                 }
                                 break;
-                            case TypeConnection.MasterDevice:
+                            case TypeConnection.Auto_TCP_IP:
                                 await CheckNetworkIsTrue();
                                 break;
 
@@ -378,7 +378,7 @@ namespace LastVersionUA.ViewModels
         /// </summary>
         public override async Task BackPage()
         {
-            if (TypeConnection == TypeConnection.MasterDevice)
+            if (TypeConnection == TypeConnection.Auto_TCP_IP)
             {
                 var attention = Resources["Attention_Allert"].ToString();
                 var cancel = Resources["Added_Device_Cancel"].ToString();
@@ -421,7 +421,7 @@ namespace LastVersionUA.ViewModels
                             // they are treated like having no SSID at all.
                             if (network.Ssid != "<unknown ssid>" && network.Ssid != "no determined")
                             {
-                                if (typeConnection == TypeConnection.VentoDevice)
+                                if (typeConnection == TypeConnection.SearchInInternet)
                                 {
                                     await SearchInHomeNetworkAsync(network);
                                 }
@@ -514,7 +514,7 @@ namespace LastVersionUA.ViewModels
                         {
                             await GetClickButtonPageAsync();
                         }
-                        else if (typeConnection == TypeConnection.VentoDevice)
+                        else if (typeConnection == TypeConnection.SearchInInternet)
                         {
                             await GetSearchAllDeviceInHomeNetworkPageAsync();
                         }
@@ -622,7 +622,7 @@ namespace LastVersionUA.ViewModels
                                 // deciding, because the SSID passed in may be stale.
                                 if (Connectivity.ConnectionProfiles.Contains(ConnectionProfile.WiFi))
                                 {
-                                    if (netw.Ssid == SelectedNetwork.Ssid && typeConnection == TypeConnection.VentoDevice)
+                                    if (netw.Ssid == SelectedNetwork.Ssid && typeConnection == TypeConnection.SearchInInternet)
                                     {
                                         await GetSearchAllDeviceInHomeNetworkPageAsync();
                                     }
@@ -697,7 +697,7 @@ namespace LastVersionUA.ViewModels
 
                 switch (typeConnection)
                 {
-                    case TypeConnection.WiFiDevice:
+                    case TypeConnection.AddDevice:
                         if (SelectedNetwork.TypeAuthentification != TypeAuthentification.None)
                         {
                             if (currentnetwork.Ssid != "<unknown ssid>" && currentnetwork.Ssid != "no determined")
@@ -730,7 +730,7 @@ namespace LastVersionUA.ViewModels
                         {
                             return await Task.FromResult(true);
                         }
-                    case TypeConnection.VentoDevice:
+                    case TypeConnection.SearchInInternet:
                         if (SelectedNetwork.TypeAuthentification != TypeAuthentification.None)
                         {
                             if (currentnetwork.Ssid != "<unknown ssid>" && currentnetwork.Ssid != "no determined")
@@ -762,7 +762,7 @@ namespace LastVersionUA.ViewModels
                             return await Task.FromResult(true);
                         }
                         
-                    case TypeConnection.FanDevice:
+                    case TypeConnection.WiFiRouter:
                         if (SelectedNetwork.TypeAuthentification != TypeAuthentification.None)
                         {
                             if (currentnetwork.Ssid != "<unknown ssid>" && currentnetwork.Ssid != "no determined")
@@ -793,7 +793,7 @@ namespace LastVersionUA.ViewModels
                         {
                             return await Task.FromResult(true);
                         }
-                    case TypeConnection.MasterDevice:
+                    case TypeConnection.Auto_TCP_IP:
                         return await Task.FromResult(true);
                 }
             }
@@ -834,15 +834,15 @@ namespace LastVersionUA.ViewModels
                     switch (typeConnection)
                     {
 
-                        case TypeConnection.WiFiDevice:
+                        case TypeConnection.AddDevice:
                             await GetClickButtonPageAsync();
                             break;
 
-                        case TypeConnection.VentoDevice:
+                        case TypeConnection.SearchInInternet:
                             await GetSearchAllDeviceInHomeNetworkPageAsync();
                             break;
 
-                        case TypeConnection.FanDevice:
+                        case TypeConnection.WiFiRouter:
                             await CheckNetworkFAN();
                             break;
                     }

@@ -99,7 +99,7 @@ namespace LastVersionUA.Views
 
                     CustomLogger.Info("Переход на страницу: InHomeNetworkPagePage, с типом подключения ПОИСК В ДОМАШНЕЙ СЕТИ");
 
-                    var page = new InHomeNetworkPagePage(TypeConnection.SearchInHomeNetwork, Groups.Add, TypeDevice.NoCheckDevice);
+                    var page = new InHomeNetworkPagePage(TypeConnection.SearchInInternet, Groups.NoValue, TypeDevice.NoCheckDevice);
                     await Navigation.PushAsync(page);
 
                     // чтоб в OnAppearing не зашел лишний раз

@@ -338,7 +338,7 @@ namespace LastVersionUA.Views
 			// Re-enables clicks before pushing the page, because the caller in Next_Button_Clicked
 			// only resets ClickControl after this whole flow has finished.
 			App.ClickControl = true;
-			await Navigation.PushAsync(new InHomeNetworkPagePage(TypeConnection.wifi_Access_point, this));
+			await Navigation.PushAsync(new InHomeNetworkPagePage(TypeConnection.Auto_TCP_IP, this));
 
 			// The polling runs on a worker thread so the UI thread stays free for the pushed page,
 			// which is where the status gets set.

@@ -45,7 +45,7 @@ namespace LastVersionUA.Views
             CustomLogger.Info("Инициализация страницы: InHomeNetworkPagePage прошла успешно");
             Appearing += InHomeNetworkPagePage_Appearing;
             WiFiFormView.viewModel.PaswordIsVisible += ViewModel_PaswordIsVisible;
-            if(viewModel.TypeConnection == IxleNo.AddedDevice.TypeConnection.Unavailable || viewModel.TypeConnection == IxleNo.AddedDevice.TypeConnection.MasterAddedSsidCheck)
+            if(viewModel.TypeConnection == IxleNo.AddedDevice.TypeConnection.Unavailable || viewModel.TypeConnection == IxleNo.AddedDevice.TypeConnection.Auto_TCP_IP)
             {
                 // For Unavailable and MasterAddedSsidCheck the Wi-Fi name label is rebound to this
                 // page's view model resource, replacing the form view's own binding; RemoveBinding

@@ -23,7 +23,7 @@ namespace LastVersionUA.Views
         public Groups Groups { get; set; }
 
         private Logger CustomLogger = LogManager.GetCurrentClassLogger();
-        public SearchAllDeviceInHomeNetworkPage(Groups groups = Groups.Add)
+        public SearchAllDeviceInHomeNetworkPage(Groups groups = Groups.NoValue)
         {
             CustomLogger.Info("Старт страницы: SearchAllDeviceInHomeNetworkPage");
 
