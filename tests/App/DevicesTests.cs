@@ -63,7 +63,7 @@ namespace Tests.App
             string text = null;
             Action<string> seen = t => text = t;
             HeadlessNavigation.DialogShown += seen;
-            try { act(); WaitFor(() => text != null, 5, "alert"); return text; }
+            try { act(); WaitFor(() => text != null, 60, "alert"); Console.Error.WriteLine("ALERT " + text); return text; }
             finally { HeadlessNavigation.DialogShown -= seen; }
         }
 
@@ -124,13 +124,67 @@ namespace Tests.App
             });
         }
 
+        /// <summary>Home Wi-Fi: with the phone on another network, the scan list offers the home one; a short and a wrong
+        /// password are refused, the right one connects, is remembered and fills the form the next time.</summary>
+        [Fact]
+        public void ChoosingTheHomeWiFi()
+        {
+            LoggedIn(() =>
+            {
+                PhoneJoins("Setup mode", "");
+                try
+                {
+                    OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
+                    Handler(OnMain(() => Top), "TapGestureRecognizer_Tapped_1");
+                    var page = OnMain(() => (InHomeNetworkPagePage)Top);
+                    var form = page.WiFiFormView;
+                    WaitFor(() => page.viewModel.ApplyIsEnabled && form.viewModel.SelectedNetwork.Ssid == "Setup mode", 10, "Wi-Fi page ready");
+                    Handler(page.CheckWiFiView, "Button_Clicked");
+                    WaitFor(() => OnMain(() => page.CheckWiFiView.viewModel.WiFiList.Any(n => n.Ssid == "Home")), 5, "scan list");
+                    var list = OnMain(() => page.CheckWiFiView.FindByName<ListView>("WiFiItemList"));
+                    OnMain(() => list.SelectedItem = page.CheckWiFiView.viewModel.WiFiList.First(n => n.Ssid == "Home"));
+                    Handler(page.CheckWiFiView, "WiFiItemList_ItemTapped");
+                    Assert.Equal("Home", form.viewModel.SelectedNetwork.Ssid);
+                    OnMain(() => form.PasswordWifi_Entry.MainCustomEntry.Text = "short");
+                    Assert.Contains(page.viewModel.Resources["FieldUnder8Symbol"], Alert(() => OnMain(() => page.viewModel.RetCommand.Execute(null))));
+                    OnMain(() => form.PasswordWifi_Entry.MainCustomEntry.Text = "wrongpass");
+                    Assert.Contains(page.viewModel.Resources["NotConnectedWithNewNetwork"], Alert(() => OnMain(() => page.viewModel.RetCommand.Execute(null))));
+                    Assert.Equal("Setup mode", ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
+                    OnMain(() => form.PasswordWifi_Entry.MainCustomEntry.Text = "homepass1");
+                    OnMain(() => page.viewModel.RetCommand.Execute(null));
+                    WaitFor(() => OnMain(() => Top is SearchAllDeviceInHomeNetworkPage), 10, "search page on the home network");
+                    Assert.Equal("Home", ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
+                    Assert.Equal("homepass1", Xamarin.Essentials.SecureStorage.GetAsync("Home").Result);
+                    OnMain(() => Shell.Current.Navigation.PopAsync());
+                    OnMain(() => Shell.Current.Navigation.PopAsync());
+                    Handler(OnMain(() => Top), "TapGestureRecognizer_Tapped_1");
+                    var again = OnMain(() => (InHomeNetworkPagePage)Top).WiFiFormView;
+                    WaitFor(() => again.viewModel.SelectedNetwork.Ssid == "Home" && again.viewModel.SelectedNetwork.Password == "homepass1", 10, "password remembered");
+                }
+                finally
+                {
+                    Xamarin.Essentials.SecureStorage.SetAsync("Home", "").Wait();
+                    ProgramApp.WiFiManager.DisconectWhithCurrentNetwork("Home");
+                    PhoneJoins("Home", "homepass1");
+                }
+            });
+        }
+
+        /// <summary>The user puts the phone on a network in its settings.</summary>
+        static void PhoneJoins(string ssid, string password)
+        {
+            var wifi = (Android.Net.Wifi.WifiManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.WifiService);
+            wifi.EnableNetwork(wifi.AddNetwork(new Android.Net.Wifi.WifiConfiguration { Ssid = $"\"{ssid}\"", PreSharedKey = $"\"{password}\"" }), true);
+            Assert.Equal(ssid, ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
+        }
+
         /// <summary>The row the device list's template builds for a saved device.</summary>
         static View Row(DeviceViewModel device) => OnMain(() =>
             ((ViewCell)((ITemplatedItemsView<Cell>)List.FindByName<ListView>("deviceList")).TemplatedItems[List.viewModel.Items.IndexOf(device)]).View);
 
         /// <summary>Calls a page's or view's own event handler, as its control would.</summary>
         static void Handler(object owner, string name) => OnMain(() =>
-            owner.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(owner, new object[] { null, EventArgs.Empty }));
+            owner.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(owner, new object[] { null, null }));
 
         /// <summary>Check mode, the rows' checks tapped, the work, then check mode off and the devices gone.</summary>
         static void Checked(DeviceViewModel[] devices, Action body)

@@ -11,12 +11,12 @@ namespace Tests.IxleNo
 {
     static class Settings
     {
-        /// <summary>Every fixed address of the library points at this machine.</summary>
+        /// <summary>Every fixed address of the library points at this machine (an address set before is kept).</summary>
         [ModuleInitializer]
         internal static void LocalAddresses()
         {
             foreach (var name in new[] { "IXLENO_BROADCAST_IP", "IXLENO_SETUP_DEVICE_IP", "IXLENO_VENTOOLD_BROADCAST_IP", "IXLENO_VENTOOLD_DEFAULT_IP" })
-                Environment.SetEnvironmentVariable(name, "127.0.0.1");
+                Environment.SetEnvironmentVariable(name, Environment.GetEnvironmentVariable(name) ?? "127.0.0.1"); // the program's tests may choose another
         }
     }
 
