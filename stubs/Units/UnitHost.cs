@@ -21,6 +21,7 @@ namespace Units
         public int ModbusPort { get; }
         readonly string homeAddress;
         readonly int homePort;
+        readonly string password;
         readonly Dictionary<(string, int), List<Unit>> endpoints = new Dictionary<(string, int), List<Unit>>();
         readonly List<IDisposable> sockets = new List<IDisposable>();
         volatile bool stopped;
@@ -33,7 +34,8 @@ namespace Units
             ModbusPort = int.Parse(Env("UNITS_MODBUS_PORT", "502"));
             homeAddress = Env("UNITS_ADDRESS", "127.0.0.1");
             homePort = int.Parse(Env("UNITS_PORT", "4000"));
-            Units = specs.Select((s, i) => new Unit(s, i + 1, homeAddress, homePort, Env("UNITS_PASSWORD", "1111"))).ToList();
+            password = Env("UNITS_PASSWORD", "1111");
+            Units = specs.Select((s, i) => new Unit(s, i + 1, homeAddress, homePort, password)).ToList();
         }
 
         /// <summary>Every reply the units give to one datagram (a frame for no unit gets none).</summary>
@@ -70,6 +72,22 @@ namespace Units
                     });
                 }
             return this;
+        }
+
+        /// <summary>Plays one more unit on the started host (spec as above), e.g. one in setup mode on
+        /// another address; Remove takes it off every address again.</summary>
+        public Unit Add(string spec)
+        {
+            var u = new Unit(spec, Units.Count + 1, homeAddress, homePort, password) { OnJoin = x => Join(x, homeAddress, homePort) };
+            Join(u, u.Address, u.Port);
+            return u;
+        }
+
+        public void Remove(Unit u)
+        {
+            lock (endpoints)
+                foreach (var units in endpoints.Values)
+                    lock (units) units.Remove(u);
         }
 
         void Join(Unit u, string address, int port)

@@ -23,6 +23,8 @@ namespace Tests.App
         {
             Start();
             OnMain(() => Shell.Current.GoToAsync("//devicelist"));
+            // The list's first showing looks for a unit on its own access point; its search shares the searcher's socket.
+            WaitFor(() => OnMain(() => !List.viewModel.Download), 20, "start-up search over");
         }
 
         /// <summary>Taps the first tap recognizer found on the view or below it.</summary>
@@ -168,6 +170,71 @@ namespace Tests.App
                     PhoneJoins("Home", "homepass1");
                 }
             });
+        }
+
+        static string Text(byte[] value) => System.Text.Encoding.ASCII.GetString(value);
+
+        /// <summary>First setup: the wizard for a Vento, the home Wi-Fi, the unit found on "Setup mode", given the home
+        /// network, a device password and the cloud flag; when its access point is gone, it is found at home and added.</summary>
+        [Fact]
+        public void SettingUpAUnitThroughItsAccessPoint()
+        {
+            var unit = TestProgram.Units.Add("vento@127.0.0.2");
+            try
+            {
+                LoggedIn(() =>
+                {
+                    OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
+                    var types = (LastVersionUA.ViewModels.CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
+                    var vento = types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup);
+                    OnMain(() => vento.CheckThisTypeCommand.Execute(vento));
+                    var setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
+                    OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == AddedDevice.TypeConnection.AddDevice)));
+                    var wifi = OnMain(() => (InHomeNetworkPagePage)Top);
+                    WaitFor(() => wifi.viewModel.ApplyIsEnabled, 10, "Wi-Fi page ready");
+                    OnMain(() => wifi.WiFiFormView.PasswordWifi_Entry.MainCustomEntry.Text = "homepass1");
+                    OnMain(() => wifi.viewModel.RetCommand.Execute(null));
+                    Handler(OnMain(() => (ClickButtonPage)Top), "Next_Button_Clicked");
+                    WaitFor(() => OnMain(() => Top is NewPasswordWifiPage), 20, "unit found on its access point");
+                    Assert.Equal("Setup mode", ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
+                    var form = OnMain(() => (NewPasswordWifiPage)Top);
+                    OnMain(() => { form.DeviceName_entry.MainCustomEntry.Text = "Bedroom"; form.DevicePassword_entry.MainCustomEntry.Text = "4321"; form.CloudControl_CheckBox.IsChecked = true; });
+                    OnMain(() => form.viewModel.NextPageCommand.Execute(null));
+                    WaitFor(() => unit.Table[0x94][0] == 1, 10, "unit given the home Wi-Fi");
+                    Assert.Equal(("Home", "homepass1", "4321", 1), (Text(unit.Table[0x95]), Text(unit.Table[0x96]), unit.Password, (int)unit.Table[0x9B][0]));
+                    PhoneJoins("Home", "homepass1"); // the unit's access point is gone: the phone is back on the home network
+                    WaitFor(() => OnMain(() => List.viewModel.Items.Any(d => d.Id == unit.Id) && Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 30, "unit added");
+                    var added = OnMain(() => List.viewModel.Items.Single(d => d.Id == unit.Id));
+                    Assert.Equal(("Bedroom", "4321", AddedDevice.Groups.VentoGroup, true), (added.Name, added.DevicePWD, added.Group, added.IsSelected));
+                });
+            }
+            finally
+            {
+                TestProgram.Units.Remove(unit);
+            }
+        }
+
+        /// <summary>The universal device: no unit answers on its own access point, so the list stays; with one there, its head page opens.</summary>
+        [Fact]
+        public void TheUniversalDevice()
+        {
+            var header = OnMain(() => (View)((Xamarin.Forms.Frame)List.FindByName<ListView>("deviceList").Header).Content);
+            Tap(header);
+            WaitFor(() => OnMain(() => List.viewModel.Download), 5, "search started");
+            WaitFor(() => OnMain(() => !List.viewModel.Download), 20, "search over");
+            Assert.Contains("devicelist", OnMain(() => Shell.Current.CurrentState.Location.OriginalString));
+            var unit = TestProgram.Units.Add("breezy@127.0.0.2");
+            try
+            {
+                Tap(header);
+                WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 20, "head page");
+                Assert.Equal((AddedDevice.Groups.BreezyGroup, (TypeDevice)unit.Type), (BaseModelDevice.currentVentilator.Group, BaseModelDevice.currentVentilator.DeviceType));
+            }
+            finally
+            {
+                TestProgram.Units.Remove(unit);
+                OnMain(() => Shell.Current.GoToAsync("//devicelist"));
+            }
         }
 
         /// <summary>The user puts the phone on a network in its settings.</summary>

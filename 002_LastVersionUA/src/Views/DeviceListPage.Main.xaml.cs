@@ -84,7 +84,8 @@ namespace LastVersionUA.Views
                 item.DeviceType = typeDevice == IxleNo.Device.TypeDevice.NoCheckDevice ? AddedDevice.CheckAnyDevice(group) : typeDevice;
                 if (!isDemo)
                 {
-                    var found = new DeviceViewModel();
+                    // Asked over UDP (frame type 2), as the setup pages ask a unit on its access point.
+                    var found = new DeviceViewModel { ProtocolType = 2 };
                     if (!await DeviceSearcher.SearchDevice(found))
                     {
                         CustomLogger.Info("Устройство в режиме точки доступа не найдено");
