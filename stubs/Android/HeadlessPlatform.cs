@@ -218,6 +218,7 @@ namespace Xamarin.Forms.Platform.Android
             shown?.SendDisappearing();
             shown = page;
             if (page == null) return;
+            page.IsPlatformEnabled = true; // a page on screen shows its alerts
             Layout(page);
             page.SendAppearing();
             PageShown?.Invoke(page);
@@ -231,6 +232,7 @@ namespace Xamarin.Forms.Platform.Android
             mainPage?.SendDisappearing();
             mainPage = page;
             if (page == null) return;
+            page.IsPlatformEnabled = true;
             Layout(page);
             page.SendAppearing();
         }

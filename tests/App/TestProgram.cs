@@ -38,6 +38,9 @@ namespace Tests.App
             File.WriteAllText(Path.Combine(Folder, "files", SavedDeviceId + ".ini"),
                 $"Name={SavedDeviceName}\nId={SavedDeviceId}\nDevicePWD=1111\nIp=127.0.0.1\nGroup=VentoGroup\n" +
                 "DeviceType=Vento\nUpdateType=AddLocal\nInAccountAdded=False\nIsSelected=False\n");
+            foreach (var name in new[] { "IXLENO_BROADCAST_IP", "IXLENO_VENTOOLD_BROADCAST_IP", "IXLENO_VENTOOLD_DEFAULT_IP" })
+                Set(name, "127.0.0.1");
+            Set("IXLENO_SETUP_DEVICE_IP", "127.0.0.2"); // a unit's own access point: no unit there unless a test starts one
         }
 
         static readonly Lazy<(global::Units.UnitHost Units, global::Cloud.CloudServer Cloud, global::Cloud.CloudRelay Relay)> standIns = new(() =>
