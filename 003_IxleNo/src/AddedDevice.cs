@@ -63,7 +63,6 @@ namespace IxleNo
             deviceConfiguredSetupMode,
             fanСAT300Module,
             wifi,
-            access_point,
             fan,
         }
 

@@ -18,13 +18,18 @@ namespace Tests.App
     public class DevicesTests
     {
         static DeviceListPage List => DeviceListPage.Current;
+        static bool settled;
 
         public DevicesTests()
         {
             Start();
-            OnMain(() => Shell.Current.GoToAsync("//devicelist"));
+            Await(() => Shell.Current.GoToAsync("//devicelist"));
             // The list's first showing looks for a unit on its own access point; its search shares the searcher's socket.
-            WaitFor(() => OnMain(() => !List.viewModel.Download), 20, "start-up search over");
+            var started = typeof(DeviceListPageViewModel).GetField("firsIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            WaitFor(() => OnMain(() => !(bool)started.GetValue(List.viewModel) && !List.viewModel.Download), 30, "start-up search over");
+            // ... then it checks the stored login; with none, the cloud's "invalid" logs out, which empties the list.
+            if (!settled) System.Threading.Thread.Sleep(500);
+            settled = true;
         }
 
         /// <summary>Taps the first tap recognizer found on the view or below it.</summary>
@@ -49,7 +54,7 @@ namespace Tests.App
             TestProgram.Cloud.Accounts["devices@test.io"] = new global::Cloud.CloudServer.Account { Email = "devices@test.io", Password = "secret1" };
             OnMain(() => { ProgramApp.AccountController.UpdateLogin("devices@test.io"); ProgramApp.AccountController.UpdateToken("secret1"); });
             Await(() => ProgramApp.AccountController.LoginingAsync());
-            try { body(); } catch (Exception e) { Console.Error.WriteLine("BODY " + e); throw; }
+            try { body(); }
             finally
             {
                 OnMain(() => { while (Shell.Current.Navigation.NavigationStack.Count > 1) Shell.Current.Navigation.RemovePage(Top); });
@@ -65,7 +70,7 @@ namespace Tests.App
             string text = null;
             Action<string> seen = t => text = t;
             HeadlessNavigation.DialogShown += seen;
-            try { act(); WaitFor(() => text != null, 60, "alert"); Console.Error.WriteLine("ALERT " + text); return text; }
+            try { act(); WaitFor(() => text != null, 5, "alert"); return text; }
             finally { HeadlessNavigation.DialogShown -= seen; }
         }
 
@@ -157,8 +162,8 @@ namespace Tests.App
                     WaitFor(() => OnMain(() => Top is SearchAllDeviceInHomeNetworkPage), 10, "search page on the home network");
                     Assert.Equal("Home", ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
                     Assert.Equal("homepass1", Xamarin.Essentials.SecureStorage.GetAsync("Home").Result);
-                    OnMain(() => Shell.Current.Navigation.PopAsync());
-                    OnMain(() => Shell.Current.Navigation.PopAsync());
+                    Await(() => Shell.Current.Navigation.PopAsync());
+                    Await(() => Shell.Current.Navigation.PopAsync());
                     Handler(OnMain(() => Top), "TapGestureRecognizer_Tapped_1");
                     var again = OnMain(() => (InHomeNetworkPagePage)Top).WiFiFormView;
                     WaitFor(() => again.viewModel.SelectedNetwork.Ssid == "Home" && again.viewModel.SelectedNetwork.Password == "homepass1", 10, "password remembered");
@@ -172,6 +177,10 @@ namespace Tests.App
             });
         }
 
+        /// <summary>DeviceSearcher keeps one socket for all searches; a search's listeners close it for a while after the
+        /// search ends, so a search begun at once after another (quicker than a user) can lose its replies.</summary>
+        static void SearcherIdle() => System.Threading.Thread.Sleep(1000);
+
         static string Text(byte[] value) => System.Text.Encoding.ASCII.GetString(value);
 
         /// <summary>First setup: the wizard for a Vento, the home Wi-Fi, the unit found on "Setup mode", given the home
@@ -180,6 +189,7 @@ namespace Tests.App
         public void SettingUpAUnitThroughItsAccessPoint()
         {
             var unit = TestProgram.Units.Add("vento@127.0.0.2");
+            SearcherIdle();
             try
             {
                 LoggedIn(() =>
@@ -198,6 +208,7 @@ namespace Tests.App
                     WaitFor(() => OnMain(() => Top is NewPasswordWifiPage), 20, "unit found on its access point");
                     Assert.Equal("Setup mode", ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
                     var form = OnMain(() => (NewPasswordWifiPage)Top);
+                    SearcherIdle(); // (the user types)
                     OnMain(() => { form.DeviceName_entry.MainCustomEntry.Text = "Bedroom"; form.DevicePassword_entry.MainCustomEntry.Text = "4321"; form.CloudControl_CheckBox.IsChecked = true; });
                     OnMain(() => form.viewModel.NextPageCommand.Execute(null));
                     WaitFor(() => unit.Table[0x94][0] == 1, 10, "unit given the home Wi-Fi");
@@ -206,6 +217,7 @@ namespace Tests.App
                     WaitFor(() => OnMain(() => List.viewModel.Items.Any(d => d.Id == unit.Id) && Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 30, "unit added");
                     var added = OnMain(() => List.viewModel.Items.Single(d => d.Id == unit.Id));
                     Assert.Equal(("Bedroom", "4321", AddedDevice.Groups.VentoGroup, true), (added.Name, added.DevicePWD, added.Group, added.IsSelected));
+                    SearcherIdle();
                 });
             }
             finally
@@ -224,6 +236,7 @@ namespace Tests.App
             WaitFor(() => OnMain(() => !List.viewModel.Download), 20, "search over");
             Assert.Contains("devicelist", OnMain(() => Shell.Current.CurrentState.Location.OriginalString));
             var unit = TestProgram.Units.Add("breezy@127.0.0.2");
+            SearcherIdle();
             try
             {
                 Tap(header);
@@ -233,7 +246,60 @@ namespace Tests.App
             finally
             {
                 TestProgram.Units.Remove(unit);
-                OnMain(() => Shell.Current.GoToAsync("//devicelist"));
+                Await(() => Shell.Current.GoToAsync("//devicelist"));
+            }
+        }
+
+        /// <summary>The connection-way page (no page opens it: CheckTypeDevicePage's Download mode has no caller), pushed on the list.</summary>
+        static CheckTypeConnectionPage ConnectionWays(AddedDevice.Groups group)
+        {
+            var page = OnMain(() => new CheckTypeConnectionPage(group));
+            Await(() => List.Navigation.PushAsync(page));
+            return page;
+        }
+
+        /// <summary>Setup mode: a direct connection to a unit on "Setup mode"; its own access point gets a password
+        /// (an empty one refused), security mode and channel; then the phone is to join that access point.</summary>
+        [Fact]
+        public void SettingUpTheUnitsOwnAccessPoint()
+        {
+            var unit = TestProgram.Units.Add("vento@127.0.0.2");
+            SearcherIdle();
+            try
+            {
+                Handler(ConnectionWays(AddedDevice.Groups.VentoGroup), "TapGestureRecognizer_Tapped_1");
+                Handler(OnMain(() => (ClickButtonPage)Top), "Next_Button_Clicked");
+                WaitFor(() => OnMain(() => Top is SettupModePage), 20, "unit found on its access point");
+                var setup = OnMain(() => ((SettupModePage)Top).ViewModel);
+                Assert.Equal("FAN: " + unit.Id, setup.Ssid);
+                Assert.Contains(setup.Resources["WiFiPasswordEntryNotField_Alert"], Alert(() => OnMain(() => setup.NextPageCommand.Execute(null))));
+                OnMain(() => { setup.WiFiPasword_entry.MainCustomEntry.Text = "appass123"; setup.SecurityMode = 2; setup.WifiChanel = 5; });
+                OnMain(() => setup.NextPageCommand.Execute(null));
+                WaitFor(() => OnMain(() => Top is InHomeNetworkPagePage), 15, "next: the unit's access point");
+                Assert.Equal(("3", 6, "appass123", 1), (Text(unit.Table[0x99]), (int)unit.Table[0x9A][0], Text(unit.Table[0x96]), (int)unit.Table[0xA0][0]));
+            }
+            finally
+            {
+                TestProgram.Units.Remove(unit);
+                Await(() => Shell.Current.Navigation.PopToRootAsync());
+                PhoneJoins("Home", "homepass1");
+            }
+        }
+
+        /// <summary>The demo device: a group's demo opens on the head page without a unit.</summary>
+        [Fact]
+        public void OpeningTheDemoDevice()
+        {
+            try
+            {
+                Handler(ConnectionWays(AddedDevice.Groups.AHUGroup), "TapGestureRecognizer_Tapped_2");
+                WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 10, "head page");
+                Assert.True(BaseModelDevice.currentVentilator.IsDemo);
+                Assert.Equal((AddedDevice.Groups.AHUGroup, TypeDevice.SkyNetLarge), (BaseModelDevice.currentVentilator.Group, BaseModelDevice.currentVentilator.DeviceType));
+            }
+            finally
+            {
+                Await(() => Shell.Current.GoToAsync("//devicelist"));
             }
         }
 
@@ -323,9 +389,8 @@ namespace Tests.App
                 Assert.Contains(List.viewModel.Resources["ShortID"], Alert(() => Handler(form, "Button_Clicked_1")));
                 OnMain(() => form.IdEntryView.MainCustomEntry.Text = "0000000000000ABC");
                 Handler(form, "Button_Clicked_1");
-                WaitFor(() => OnMain(() => !form.IsVisible), 5, "form closed");
+                WaitFor(() => OnMain(() => !form.IsVisible && !sign.IsVisible), 5, "form closed, sign gone");
                 Assert.Equal("0000000000000ABC", old.Id);
-                Assert.False(OnMain(() => sign.IsVisible));
             }
             finally
             {
@@ -337,7 +402,7 @@ namespace Tests.App
         [Fact]
         public void ChoosingALanguage()
         {
-            OnMain(() => Shell.Current.GoToAsync("//languages"));
+            Await(() => Shell.Current.GoToAsync("//languages"));
             var page = WaitForPage<LanguagePage>();
             var texts = new System.Resources.ResourceManager("LastVersionUA.Resources.Resource", typeof(ProgramApp).Assembly);
             var about = OnMain(() => ProgramApp.CurrentShell.FindByName<FlyoutItem>("About"));
@@ -345,19 +410,18 @@ namespace Tests.App
             {
                 foreach (var language in page.viewModel.Languages)
                 {
-                    OnMain(() => page.viewModel.SelectedLanguage = language);
                     var code = language.Code == "def" ? DependencyService.Get<LastVersionUA.Services.Interfaces.ILocalize>().GetCurrentCultureInfo().Name : language.Code;
                     var expected = texts.GetString("About", new System.Globalization.CultureInfo(code));
-                    Assert.Equal(code, ProgramApp.CurrentLanguage);
+                    // (again while the page's own check on showing may still put back the stored choice)
+                    WaitFor(() => OnMain(() => { page.viewModel.SelectedLanguage = language; return about.Title; }) == expected && ProgramApp.CurrentLanguage == code, 5, "menu title in " + code);
                     Assert.Equal(language.Code, OnMain(() => Application.Current.Properties["language"]));
                     Assert.Equal(expected, List.viewModel.Resources["About"]);
-                    WaitFor(() => OnMain(() => about.Title) == expected, 5, "menu title in " + code);
                 }
             }
             finally
             {
                 OnMain(() => page.viewModel.SelectedLanguage = page.viewModel.Languages[0]);
-                OnMain(() => Shell.Current.GoToAsync("//devicelist"));
+                Await(() => Shell.Current.GoToAsync("//devicelist"));
             }
         }
 
@@ -365,7 +429,7 @@ namespace Tests.App
         [Fact]
         public void AboutPage()
         {
-            OnMain(() => Shell.Current.GoToAsync("//about"));
+            Await(() => Shell.Current.GoToAsync("//about"));
             var page = WaitForPage<AboutPage>();
             try
             {
@@ -381,15 +445,15 @@ namespace Tests.App
                 Assert.Equal(1, OnMain(() => Shell.Current.Navigation.NavigationStack.Count));
                 Tap(logo);
                 Assert.IsType<LogCheckPage>(OnMain(() => Top));
-                OnMain(() => Shell.Current.Navigation.PopAsync());
+                Await(() => Shell.Current.Navigation.PopAsync());
                 Assert.Equal("Evvizo", ProgramApp.OEMConfigApp.Name);
                 Handler(page, "Button_Clicked_6");
                 Assert.IsType<LastVersionUA.ModBusPage>(OnMain(() => Top));
-                OnMain(() => Shell.Current.Navigation.PopAsync());
+                Await(() => Shell.Current.Navigation.PopAsync());
             }
             finally
             {
-                OnMain(() => Shell.Current.GoToAsync("//devicelist"));
+                Await(() => Shell.Current.GoToAsync("//devicelist"));
             }
         }
 

@@ -259,7 +259,7 @@ namespace LastVersionUA.ViewModels
                     Password = "";
                 }
 
-                NewParametrs = "" + (char)modeSecuryti + (char)(byte)0x9A + (char)(WifiChanel + 1) + Device.GetLongParametr((ushort)150, BGCP.GetWiFiInfo(PasswordWiFi)) +
+                NewParametrs = "" + (char)(byte)0x99 + (char)modeSecuryti + (char)(byte)0x9A + (char)(WifiChanel + 1) + Device.GetLongParametr((ushort)150, BGCP.GetWiFiInfo(PasswordWiFi)) +
                 "" + (Device.GetLongParametr((ushort)125, Password)) + (char)(byte)160 + (char)(byte)0x01;
 
                 sendMessage = await SendParametrs();

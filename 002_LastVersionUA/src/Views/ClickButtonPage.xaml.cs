@@ -381,7 +381,7 @@ namespace LastVersionUA.Views
 		/// <summary>
 		/// A device whose reported group differs from the group picked in the wizard is rejected
 		/// and the user is sent back. A matching device goes to setup-mode configuration for
-		/// access_point, and to home-network configuration otherwise.
+		/// DirectConnection, and to home-network configuration otherwise.
 		/// </summary>
 		private async Task GetNextPageAsync()
 		{ 
@@ -402,7 +402,7 @@ namespace LastVersionUA.Views
 			}
             else
             {
-				if (TypeConnection == TypeConnection.access_point)
+				if (TypeConnection == TypeConnection.DirectConnection)
 				{
 					await GetSettupModePageAsync();
 				}
