@@ -235,8 +235,12 @@ namespace Xamarin.Forms.Platform.Android
             page.SendAppearing();
         }
 
-        private static void Layout(Page page) =>
+        private static void Layout(Page page)
+        {
+            // A page on screen is platform-enabled, so its alerts show instead of waiting.
+            page.IsPlatformEnabled = true;
             page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
+        }
 
         public Task PushModalAsync(Page modal) => PushModalAsync(modal, true);
 

@@ -1,7 +1,7 @@
 // Stands in for Xamarin.Essentials AppInfo, VersionTracking, DevicePlatform, Browser and
 // ExperimentalFeatures, off a phone. Settings: ESSENTIALS_APP_NAME (default: the entry assembly's
 // name) and ESSENTIALS_APP_VERSION (default: the entry assembly's version).
-// Browser.OpenAsync opens nothing: it prints the request on standard output.
+// Browser.OpenAsync opens nothing: it records the request (Opened) and prints it on standard output.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -36,8 +36,12 @@ namespace Xamarin.Essentials
 
     public static class Browser
     {
+        /// <summary>The addresses asked for, oldest first.</summary>
+        public static List<string> Opened { get; } = new List<string>();
+
         public static Task OpenAsync(string uri)
         {
+            lock (Opened) Opened.Add(uri);
             Console.WriteLine($"Browser.OpenAsync: {uri}");
             return Task.CompletedTask;
         }
