@@ -30,6 +30,9 @@ namespace Tests.App
             Set("ANDROID_EXTERNAL_STORAGE", Path.Combine(Folder, "external"));
             Set("ANDROID_WIFI_NETWORKS", "Home:homepass1;Setup mode:");
             Set("ANDROID_WIFI_CURRENT", "Home");
+            foreach (var name in new[] { "IXLENO_BROADCAST_IP", "IXLENO_VENTOOLD_BROADCAST_IP", "IXLENO_VENTOOLD_DEFAULT_IP" })
+                Set(name, "127.0.0.1");
+            Set("IXLENO_SETUP_DEVICE_IP", "127.0.0.2"); // a unit's own access point: no unit there unless a test starts one
         }
 
         static readonly Lazy<(global::Units.UnitHost Units, global::Cloud.CloudServer Cloud, global::Cloud.CloudRelay Relay)> standIns = new(() =>

@@ -1500,7 +1500,7 @@ namespace LastVersionUA.ViewModels
                 case AddedDevice.Groups.FreshboxGroup:
                     return "";
                 case AddedDevice.Groups.VentoGroup:
-                    return "" + BGCP.SetPage(BGCP.GetPage(298)) + "Īcÿ\u0003̪̫̄̅";
+                    return "c" + BGCP.SetPage(BGCP.GetPage(298)) + "Īÿ\u0003̪̫̄̅";
                 case AddedDevice.Groups.SmartGroup:
                     if (deviceType != Device.TypeDevice.Smart)
                         return "";

@@ -62,7 +62,7 @@ namespace LastVersionUA.Views.Vento.Views
                 _cancellationTokenSource.Cancel();
                 CustomLogger.Info("Запуск контент-страницы: StartView");
                 StartPageViewModel.StartCallPage = this;
-                // The view model type depends on the device group. Vento and unknown groups get
+                // The view model type depends on the device group. Vento, old Vento and unknown groups get
                 // swipe disabled, so only the speed panel is reachable.
                 if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
                 {
@@ -72,7 +72,7 @@ namespace LastVersionUA.Views.Vento.Views
                 {
                     viewModel = new LastVersionUA.Views.AHU.ViewModels.StartViewModel();
                 }
-                else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.VentoGroup)
+                else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.VentoOldGroup)
                 {
                     viewModel = new LastVersionUA.Views.VentoOld.ViewModels.StartViewModel();
                     viewModel.IsSwipeEnable = false;
@@ -157,7 +157,7 @@ namespace LastVersionUA.Views.Vento.Views
                     }
                 }
 
-                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.VentoGroup)
+                if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.VentoOldGroup)
                 {
                     if (viewModel is VentoOld.ViewModels.StartViewModel startViewModel && startViewModel != null)
                     {
