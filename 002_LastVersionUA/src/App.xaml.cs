@@ -96,7 +96,7 @@ namespace LastVersionUA
         /// when that method fails.
         /// </summary>
         public static String CurrentLanguage { get; set; } = "ru";
-        public static int remotePort = 4000;
+        public static int remotePort = int.TryParse(Environment.GetEnvironmentVariable("UNITS_PORT"), out var unitsPort) ? unitsPort : 4000;
         /// <summary>
         /// Переменная, активация меню в Андроид
         /// </summary>

@@ -157,7 +157,7 @@ namespace Units
             else if (code == 0x87 && value.Length > 0 && value[0] != 0) { var pwd = Password; Reset(); Password = pwd; }
             else if (code == 0x65 && value.Length > 0 && value[0] != 0) Table[0x64] = new byte[] { 0, 0, Table[0x63][0] };
             else if (code == 0x80 && value.Length > 0 && value[0] != 0) Table[0x7F] = new byte[Table[0x7F].Length];
-            else if (code == 0x01 && value.Length > 0 && value[0] == 2) Table[1] = new[] { (byte)(Table[1][0] == 1 ? 0 : 1) };
+            else if ((code == 0x01 || code == 0x72) && value.Length > 0 && value[0] == 2) Table[code] = new[] { (byte)(Table[code][0] == 1 ? 0 : 1) };
             else if (code == 0x101 && value.Length >= 2)
             {
                 // Firmware packets: number (2 bytes) then data; 0xFFFF ends, 0xFFFE confirms.

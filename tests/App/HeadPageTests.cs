@@ -10,6 +10,8 @@ using LastVersionUA.Views;
 using LastVersionUA.Views.Vento;
 using LastVersionUA.Views.Vento.ViewModels;
 using Xamarin.Forms;
+using Device = IxleNo.Device;
+using LastVersionUA.Views.Vento.Views;
 using Xunit;
 using StartView = LastVersionUA.Views.Vento.Views.StartView;
 using TypeDevice = IxleNo.Device.TypeDevice;
@@ -25,12 +27,20 @@ namespace Tests.App
     {
         static Units.Unit Unit(string family) => TestProgram.Units.Units.First(u => u.Family == family);
 
+        static int settled;
+
         static BaseDevicePage Head => BaseModelDevice.StartedPage;
 
         /// <summary>Adds the unit to the device list (as the add pages do) and opens it from the list.</summary>
         static DeviceViewModel Open(Units.Unit unit, string password = null, string id = null)
         {
             TestProgram.Start();
+            // The device list's first showing looks for a unit in setup mode and signs in (which
+            // clears the list when signed out); units are added once that is over.
+            var list = DeviceListPage.Current.viewModel;
+            TestProgram.WaitFor(() => !(bool)typeof(DeviceListPageViewModel).GetField("firsIn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list)
+                && !list.Download, 30, "the device list's start");
+            if (settled++ == 0) System.Threading.Thread.Sleep(1000);
             var device = TestProgram.OnMain(() => new DeviceViewModel
             {
                 Name = unit.Family + " unit", Id = id ?? unit.Id, DevicePWD = password ?? unit.Password, Ip = "",
@@ -39,7 +49,7 @@ namespace Tests.App
             TestProgram.OnMain(() => LastVersionUA.App.DeviceControler.AddItemAsync(device)).Wait();
             DeviceListPage.Current.GetInHeadPageAsync(device).Wait();
             TestProgram.WaitFor(() => Head.viewModel.CurrentContent is StartView v && v.viewModel.CurrentVentilator.Id == device.Id
-                && TestProgram.OnMain(() => Shell.Current.CurrentItem.Route) == "headpage", what: "the unit's start screen");
+                && BaseModelDevice.CurDevNow.Connection && TestProgram.OnMain(() => Shell.Current.CurrentItem.Route) == "headpage", what: "the unit's start screen");
             return device;
         }
 
@@ -50,6 +60,11 @@ namespace Tests.App
             TestProgram.OnMain(() => LastVersionUA.App.DeviceControler.RemoveItemsAsync(new List<DeviceViewModel> { device })).Wait();
             TestProgram.OnMain(() => Shell.Current.GoToAsync("//devicelist")).Wait();
             lock (unit) unit.Reset();
+            // Answers still on their way reach the universal device, which takes any unit's; it
+            // goes back to looking at a unit's own access point, as after the start.
+            System.Threading.Thread.Sleep(300);
+            BaseModelDevice.currentVentilator.Ip = Device.StandartDevice.Ip;
+            BaseModelDevice.CurDevNow.PingUDP = 10;
         }
 
         static byte Value(Units.Unit unit, ushort code)
@@ -64,7 +79,7 @@ namespace Tests.App
         {
             TestProgram.WaitFor(() => LastVersionUA.App.ClickControl, what: "the screen to take taps");
             TestProgram.OnMain(() => command.Execute(parameter));
-            TestProgram.WaitFor(() => Value(unit, code) == value, what: $"code {code:X} = {value} at the unit");
+            TestProgram.WaitFor(() => Value(unit, code) == value && !BaseModelDevice.FlagSendParametrs, what: $"code {code:X} = {value} at the unit");
         }
 
         [Fact]
@@ -82,6 +97,42 @@ namespace Tests.App
                 Assert.DoesNotContain((ushort)0x163, vento.NotWorkedParametrs);
                 Assert.False(TestProgram.OnMain(() => Head.viewModel.NoConnectionView.IsVisible));
                 Assert.Equal(device.Name, TestProgram.OnMain(() => Head.Title));
+            }
+            finally { Close(device, unit); }
+        }
+
+        [Fact]
+        public void VentoStartScreenSendsItsCommandsAndShowsTheAnswers()
+        {
+            var unit = Unit("vento");
+            lock (unit) unit.Table[1] = new byte[] { 0 };
+            var device = Open(unit);
+            try
+            {
+                var start = Start;
+                var vento = (VentoViewModel)start.CurrentVentilator;
+                Press(start.Power_Command, vento, unit, 0x01, 1);
+                TestProgram.WaitFor(() => vento.P_POWER == 1, what: "power on shown");
+                // The speed-mode panel: manual speed, then back to the preset speed.
+                var modes = TestProgram.OnMain(() => ((Grid)((StartView)Head.viewModel.CurrentContent).Content).Children.OfType<CheckSpeedView>().Single());
+                void Tap(string handler) => TestProgram.OnMain(() => typeof(CheckSpeedView).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(modes, new object[] { null, EventArgs.Empty }));
+                Tap("TapGestureRecognizer_Tapped_1");
+                TestProgram.WaitFor(() => Value(unit, 0x02) == 255 && !BaseModelDevice.FlagSendParametrs, what: "manual speed mode at the unit");
+                Press(start.ManualSpeedUp_Command, null, unit, 0x44, (byte)(vento.P_ManualSPEED + 2));
+                Tap("TapGestureRecognizer_Tapped");
+                TestProgram.WaitFor(() => Value(unit, 0x02) == 1 && vento.P_SPEED_MODE == 1, what: "preset speed 1");
+                Press(start.SpeedUp_Command, null, unit, 0x02, 2);
+                TestProgram.WaitFor(() => vento.P_SPEED_MODE == 2, what: "speed 2 shown");
+                Press(start.SpeedDown_Command, null, unit, 0x02, 1);
+                Press(start.Forced_Supply_Command, null, unit, 0xB7, 2);
+                Press(start.Ventilation_Command, null, unit, 0xB7, 0);
+                Press(start.WeekMode_Command, null, unit, 0x72, 1);
+                Press(start.NightMode_Command, null, unit, 0x07, 1);
+                TestProgram.WaitFor(() => vento.P_TIMER == 1, what: "night mode shown");
+                Press(start.PartyMode_Command, null, unit, 0x07, 2);
+                TestProgram.WaitFor(() => vento.P_TIMER == 2, what: "party mode shown");
+                Press(start.PartyMode_Command, null, unit, 0x07, 0);
             }
             finally { Close(device, unit); }
         }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using Xunit;
@@ -19,11 +21,21 @@ namespace Tests.App
         internal static void Settings()
         {
             void Set(string name, string value) => Environment.SetEnvironmentVariable(name, value);
-            Set("CLOUD_HTTP_PORT", "18480");
-            Set("CLOUD_RELAY_PORT", "11336");
-            Set("CLOUD_SERVER_LINK", "http://127.0.0.1:18480/BL_Universal/");
+            // Free ports of this machine, so test runs side by side don't take each other's.
+            int Free(bool udp)
+            {
+                using var socket = new Socket(AddressFamily.InterNetwork, udp ? SocketType.Dgram : SocketType.Stream, udp ? ProtocolType.Udp : ProtocolType.Tcp);
+                socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+                return ((IPEndPoint)socket.LocalEndPoint).Port;
+            }
+            string units = Free(true).ToString(), http = Free(false).ToString();
+            Set("UNITS_PORT", units);
+            Set("CLOUD_UNIT", "127.0.0.1:" + units);
+            Set("CLOUD_HTTP_PORT", http);
+            Set("CLOUD_RELAY_PORT", Free(false).ToString());
+            Set("CLOUD_SERVER_LINK", "http://127.0.0.1:" + http + "/BL_Universal/");
             Set("CLOUD_RELAY_HOST", "127.0.0.1");
-            Set("UNITS_MODBUS_PORT", "15020");
+            Set("UNITS_MODBUS_PORT", Free(false).ToString());
             Set("ESSENTIALS_PREFERENCES_FILE", Path.Combine(Folder, "preferences.json"));
             Set("ESSENTIALS_SECURE_STORAGE_FILE", Path.Combine(Folder, "secure_storage.json"));
             Set("ANDROID_FILES_DIR", Path.Combine(Folder, "files"));
@@ -42,7 +54,7 @@ namespace Tests.App
             return (units, cloud, relay);
         }, LazyThreadSafetyMode.ExecutionAndPublication);
 
-        /// <summary>One unit of each family on 127.0.0.1:4000 (vento, breezy, micra, ahu, fan, ventoold).</summary>
+        /// <summary>One unit of each family on 127.0.0.1:UNITS_PORT (vento, breezy, micra, ahu, fan, ventoold).</summary>
         public static global::Units.UnitHost Units => standIns.Value.Units;
         public static global::Cloud.CloudServer Cloud => standIns.Value.Cloud;
 

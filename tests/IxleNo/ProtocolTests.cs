@@ -16,7 +16,8 @@ namespace Tests.IxleNo
         internal static void LocalAddresses()
         {
             foreach (var name in new[] { "IXLENO_BROADCAST_IP", "IXLENO_SETUP_DEVICE_IP", "IXLENO_VENTOOLD_BROADCAST_IP", "IXLENO_VENTOOLD_DEFAULT_IP" })
-                Environment.SetEnvironmentVariable(name, "127.0.0.1");
+                if (Environment.GetEnvironmentVariable(name) == null) // the program's tests may have set their own
+                    Environment.SetEnvironmentVariable(name, "127.0.0.1");
         }
     }
 

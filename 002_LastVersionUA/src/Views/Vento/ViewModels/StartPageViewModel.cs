@@ -798,7 +798,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
                                 if (CurVent.Group != Groups.BreezyWithControlLifeGuard ||
                                             (CurVent.Group == Groups.BreezyWithControlLifeGuard && CurVent.P_POWER == 1))
                                 {
-                                    LastVersionUA.ViewModels.BaseModelDevice.SentReadWriteCommand("f\0");
+                                    LastVersionUA.ViewModels.BaseModelDevice.SentReadWriteCommand("" + (char)7 + (char)1);
                                     if (CurrentVentilator.IsDemo)
                                     {
                                         BaseModelVithVentilator.CurrentVentoViewModel.P_TIMER = 1;
@@ -891,7 +891,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
                             {
                                 if (BaseViewModelVento.currentVentilator.P_TIMER != 2)
                                 {
-                                    LastVersionUA.ViewModels.BaseModelDevice.SentReadWriteCommand("\x0f\0");
+                                    LastVersionUA.ViewModels.BaseModelDevice.SentReadWriteCommand("" + (char)7 + (char)2);
                                     if (CurrentVentilator.IsDemo)
                                     {
                                         BaseModelVithVentilator.CurrentVentoViewModel.P_TIMER = 2;
