@@ -32,7 +32,7 @@ namespace Tests.App
         static BaseDevicePage Head => BaseModelDevice.StartedPage;
 
         /// <summary>Adds the unit to the device list (as the add pages do) and opens it from the list.</summary>
-        static DeviceViewModel Open(Units.Unit unit, string password = null, string id = null)
+        static DeviceViewModel Open(Units.Unit unit, string password = null, string id = null, bool answers = true)
         {
             TestProgram.Start();
             // The device list's first showing looks for a unit in setup mode and signs in (which
@@ -49,7 +49,7 @@ namespace Tests.App
             TestProgram.OnMain(() => LastVersionUA.App.DeviceControler.AddItemAsync(device)).Wait();
             DeviceListPage.Current.GetInHeadPageAsync(device).Wait();
             TestProgram.WaitFor(() => Head.viewModel.CurrentContent is StartView v && v.viewModel.CurrentVentilator.Id == device.Id
-                && BaseModelDevice.CurDevNow.Connection && TestProgram.OnMain(() => Shell.Current.CurrentItem.Route) == "headpage", what: "the unit's start screen");
+                && (BaseModelDevice.CurDevNow.Connection || !answers) && TestProgram.OnMain(() => Shell.Current.CurrentItem.Route) == "headpage", what: "the unit's start screen");
             return device;
         }
 
@@ -133,6 +133,28 @@ namespace Tests.App
                 Press(start.PartyMode_Command, null, unit, 0x07, 2);
                 TestProgram.WaitFor(() => vento.P_TIMER == 2, what: "party mode shown");
                 Press(start.PartyMode_Command, null, unit, 0x07, 0);
+            }
+            finally { Close(device, unit); }
+        }
+
+        /// <summary>A unit that does not answer shows the no-connection view; a wrong password (function 07) the password view.</summary>
+        [Fact]
+        public void HeadPageShowsNoConnectionAndWrongPasswordViews()
+        {
+            var unit = Unit("vento");
+            var device = Open(unit, id: "03FFFFFFFFFFFFFF", answers: false);
+            try
+            {
+                System.Threading.Thread.Sleep(1500);
+                Assert.True(TestProgram.OnMain(() => Head.viewModel.NoConnectionView.IsVisible) && !BaseModelDevice.CurDevNow.Connection);
+            }
+            finally { Close(device, unit); }
+            device = Open(unit, password: "9999");
+            try
+            {
+                TestProgram.WaitFor(() => TestProgram.OnMain(() => Head.viewModel.IngenerPasswordView.IsVisible), what: "the password view");
+                Assert.True(Head.viewModel.PWDNotTrueView && BaseModelDevice.CurDevNow.PWD_NOT_TRUE);
+                Assert.False(TestProgram.OnMain(() => Head.viewModel.NoConnectionView.IsVisible));
             }
             finally { Close(device, unit); }
         }
