@@ -9,6 +9,7 @@ using LastVersionUA.ViewModels;
 using LastVersionUA.Views;
 using LastVersionUA.Views.Vento;
 using LastVersionUA.Views.Vento.ViewModels;
+using MenuItemType = LastVersionUA.Views.Vento.ViewModels.MenuItemType;
 using Xamarin.Forms;
 using Device = IxleNo.Device;
 using LastVersionUA.Views.Vento.Views;
@@ -155,6 +156,42 @@ namespace Tests.App
                 TestProgram.WaitFor(() => TestProgram.OnMain(() => Head.viewModel.IngenerPasswordView.IsVisible), what: "the password view");
                 Assert.True(Head.viewModel.PWDNotTrueView && BaseModelDevice.CurDevNow.PWD_NOT_TRUE);
                 Assert.False(TestProgram.OnMain(() => Head.viewModel.NoConnectionView.IsVisible));
+            }
+            finally { Close(device, unit); }
+        }
+
+        static Page Top => TestProgram.OnMain(() => Shell.Current.Navigation.NavigationStack.LastOrDefault());
+
+        /// <summary>The settings button opens the family's menu; each entry opens its page on the stack.</summary>
+        [Fact]
+        public void SettingsMenuListsTheFamilysPagesAndOpensEach()
+        {
+            var unit = Unit("vento");
+            var device = Open(unit);
+            try
+            {
+                TestProgram.WaitFor(() => LastVersionUA.App.ClickControl, what: "the screen to take taps");
+                TestProgram.OnMain(() => Head.viewModel.GetSettingsCommand.Execute(null));
+                TestProgram.WaitFor(() => (Top as BaseDevicePage)?.viewModel.CurrentContent is LastVersionUA.Views.Device.Views.SettingsView, what: "the settings page");
+                var settings = (BaseDevicePage)Top;
+                var menu = (LastVersionUA.Views.Device.Views.SettingsView)settings.viewModel.CurrentContent;
+                TestProgram.WaitFor(() => menu.viewModel.MenuItems.Count > 0, what: "the menu");
+                var items = menu.viewModel.MenuItems.ToList();
+                Assert.Equal(new[] { MenuItemType.Consumption, MenuItemType.Timers, MenuItemType.Timetable, MenuItemType.DateTime, MenuItemType.Sensors,
+                    MenuItemType.Filter, MenuItemType.FactorySettings, MenuItemType.WiFiSetings, MenuItemType.Firmware, MenuItemType.NewPasswordDevice },
+                    items.Select(i => i.Id));
+                var opened = new List<string>();
+                foreach (var item in items)
+                {
+                    TestProgram.WaitFor(() => LastVersionUA.App.ClickControl, what: "the menu to take taps");
+                    TestProgram.OnMain(() => typeof(LastVersionUA.Views.Device.Views.SettingsView).GetMethod("TestList_ItemTapped", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(menu, new object[] { null, new ItemTappedEventArgs(null, item, 0) }));
+                    TestProgram.WaitFor(() => Top != settings && LastVersionUA.App.ClickControl, what: item.Id + " to open");
+                    opened.Add(((Top as BaseDevicePage)?.viewModel.CurrentContent ?? (object)Top).GetType().Name);
+                    TestProgram.OnMain(() => Shell.Current.Navigation.PopAsync()).Wait();
+                }
+                Assert.Equal(new[] { "ConsumptionView", "TimersView", "TimetableView", "DateTimeView", "SensorsView", "FilterView", "FactorySettingsView",
+                    "WiFiSettingsView", "FirmwareView", "NewPasswordDeviceView" }, opened);
             }
             finally { Close(device, unit); }
         }
