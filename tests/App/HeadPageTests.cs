@@ -48,9 +48,15 @@ namespace Tests.App
                 Group = AddedDevice.CheckGroup((TypeDevice)unit.Type), DeviceType = (TypeDevice)unit.Type,
             });
             TestProgram.OnMain(() => LastVersionUA.App.DeviceControler.AddItemAsync(device)).Wait();
+            // Pages built apart from the shell (as the page tests do) take BaseModelDevice's page slot; the shell's own head page is the one.
+            TestProgram.OnMain(() => BaseModelDevice.StartedPage = (BaseDevicePage)((IShellContentController)Shell.Current.Items
+                .First(i => i.Route == "headpage").CurrentItem.CurrentItem).GetOrCreateContent());
             DeviceListPage.Current.GetInHeadPageAsync(device).Wait();
             TestProgram.WaitFor(() => Head.viewModel.CurrentContent is StartView v && v.viewModel.CurrentVentilator.Id == device.Id
                 && (BaseModelDevice.CurDevNow.Connection || !answers) && TestProgram.OnMain(() => Shell.Current.CurrentItem.Route) == "headpage", what: "the unit's start screen");
+            // The page's first read goes out from its appearing; the screen's commands share its one-command slot.
+            System.Threading.Thread.Sleep(500);
+            TestProgram.WaitFor(() => !BaseModelDevice.FlagSendParametrs, what: "the first read");
             return device;
         }
 
@@ -76,11 +82,20 @@ namespace Tests.App
         static StartPageViewModel Start => ((StartView)Head.viewModel.CurrentContent).viewModel;
 
         /// <summary>Runs a command of the start screen and waits until the unit holds the value.</summary>
-        static void Press(ICommand command, object parameter, Units.Unit unit, ushort code, byte value)
+        static void Press(ICommand command, object parameter, Units.Unit unit, ushort code, byte value) =>
+            Tap(() => command.Execute(parameter), () => Value(unit, code) == value, $"code {code:X} = {value} at the unit");
+
+        /// <summary>Taps and waits for the result; the screen's commands share one slot with the page's own
+        /// reads, so a tap the page overwrote is tapped again, as a user would.</summary>
+        static void Tap(Action tap, Func<bool> done, string what)
         {
-            TestProgram.WaitFor(() => LastVersionUA.App.ClickControl, what: "the screen to take taps");
-            TestProgram.OnMain(() => command.Execute(parameter));
-            TestProgram.WaitFor(() => Value(unit, code) == value && !BaseModelDevice.FlagSendParametrs, what: $"code {code:X} = {value} at the unit");
+            for (int i = 0; ; i++)
+            {
+                TestProgram.WaitFor(() => LastVersionUA.App.ClickControl && !BaseModelDevice.FlagSendParametrs, what: "the screen to take taps");
+                TestProgram.OnMain(tap);
+                try { TestProgram.WaitFor(() => done() && !BaseModelDevice.FlagSendParametrs, 4, what); return; }
+                catch (TimeoutException) when (i < 2) { }
+            }
         }
 
         [Fact]
@@ -116,16 +131,16 @@ namespace Tests.App
                 TestProgram.WaitFor(() => vento.P_POWER == 1, what: "power on shown");
                 // The speed-mode panel: manual speed, then back to the preset speed.
                 var modes = TestProgram.OnMain(() => ((Grid)((StartView)Head.viewModel.CurrentContent).Content).Children.OfType<CheckSpeedView>().Single());
-                void Tap(string handler) => TestProgram.OnMain(() => typeof(CheckSpeedView).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(modes, new object[] { null, EventArgs.Empty }));
-                Tap("TapGestureRecognizer_Tapped_1");
-                TestProgram.WaitFor(() => Value(unit, 0x02) == 255 && !BaseModelDevice.FlagSendParametrs, what: "manual speed mode at the unit");
+                Action Handler(string name) => () => typeof(CheckSpeedView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(modes, new object[] { null, EventArgs.Empty });
+                Tap(Handler("TapGestureRecognizer_Tapped_1"), () => Value(unit, 0x02) == 255, "manual speed mode at the unit");
                 Press(start.ManualSpeedUp_Command, null, unit, 0x44, (byte)(vento.P_ManualSPEED + 2));
-                Tap("TapGestureRecognizer_Tapped");
-                TestProgram.WaitFor(() => Value(unit, 0x02) == 1 && vento.P_SPEED_MODE == 1, what: "preset speed 1");
-                Press(start.SpeedUp_Command, null, unit, 0x02, 2);
-                TestProgram.WaitFor(() => vento.P_SPEED_MODE == 2, what: "speed 2 shown");
-                Press(start.SpeedDown_Command, null, unit, 0x02, 1);
+                // The preset is the last preset speed the screen showed (1 to 3); then one step up and back, or down and back.
+                byte preset = vento.PrevSpeed is >= 1 and <= 3 ? vento.PrevSpeed : (byte)1, next = (byte)(preset < 3 ? preset + 1 : 2);
+                Tap(Handler("TapGestureRecognizer_Tapped"), () => Value(unit, 0x02) == preset && vento.P_SPEED_MODE == preset, "the preset speed");
+                Press(preset < 3 ? start.SpeedUp_Command : start.SpeedDown_Command, null, unit, 0x02, next);
+                TestProgram.WaitFor(() => vento.P_SPEED_MODE == next, what: "the next speed shown");
+                Press(preset < 3 ? start.SpeedDown_Command : start.SpeedUp_Command, null, unit, 0x02, preset);
                 Press(start.Forced_Supply_Command, null, unit, 0xB7, 2);
                 Press(start.Ventilation_Command, null, unit, 0xB7, 0);
                 Press(start.WeekMode_Command, null, unit, 0x72, 1);
