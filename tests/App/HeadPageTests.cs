@@ -42,12 +42,7 @@ namespace Tests.App
             TestProgram.WaitFor(() => !(bool)typeof(DeviceListPageViewModel).GetField("firsIn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list)
                 && !list.Download, 30, "the device list's start");
             if (settled++ == 0) System.Threading.Thread.Sleep(1000);
-            var device = TestProgram.OnMain(() => new DeviceViewModel
-            {
-                Name = unit.Family + " unit", Id = id ?? unit.Id, DevicePWD = password ?? unit.Password, Ip = "",
-                Group = AddedDevice.CheckGroup((TypeDevice)unit.Type), DeviceType = (TypeDevice)unit.Type,
-            });
-            TestProgram.OnMain(() => LastVersionUA.App.DeviceControler.AddItemAsync(device)).Wait();
+            var device = Add(unit, password, id);
             // Pages built apart from the shell (as the page tests do) take BaseModelDevice's page slot; the shell's own head page is the one.
             TestProgram.OnMain(() => BaseModelDevice.StartedPage = (BaseDevicePage)((IShellContentController)Shell.Current.Items
                 .First(i => i.Route == "headpage").CurrentItem.CurrentItem).GetOrCreateContent());
@@ -57,6 +52,17 @@ namespace Tests.App
             // The page's first read goes out from its appearing; the screen's commands share its one-command slot.
             System.Threading.Thread.Sleep(500);
             TestProgram.WaitFor(() => !BaseModelDevice.FlagSendParametrs, what: "the first read");
+            return device;
+        }
+
+        static DeviceViewModel Add(Units.Unit unit, string password = null, string id = null)
+        {
+            var device = TestProgram.OnMain(() => new DeviceViewModel
+            {
+                Name = unit.Family + " unit", Id = id ?? unit.Id, DevicePWD = password ?? unit.Password, Ip = "",
+                Group = AddedDevice.CheckGroup((TypeDevice)unit.Type), DeviceType = (TypeDevice)unit.Type,
+            });
+            TestProgram.OnMain(() => LastVersionUA.App.DeviceControler.AddItemAsync(device)).Wait();
             return device;
         }
 
@@ -209,6 +215,31 @@ namespace Tests.App
                     "WiFiSettingsView", "FirmwareView", "NewPasswordDeviceView" }, opened);
             }
             finally { Close(device, unit); }
+        }
+
+        /// <summary>The device picker lists the units; a tap switches the head page to the Breezy's start screen, whose power reaches the unit.</summary>
+        [Fact]
+        public void DevicePickerSwitchesToAnotherUnit()
+        {
+            var (vento, breezy) = (Unit("vento"), Unit("breezy"));
+            var first = Open(vento);
+            var second = Add(breezy);
+            lock (breezy) breezy.Table[1] = new byte[] { 0 };
+            try
+            {
+                TestProgram.WaitFor(() => LastVersionUA.App.ClickControl, what: "the screen to take taps");
+                TestProgram.OnMain(() => Head.viewModel.GetSelectedDeviceCommand.Execute(null));
+                Assert.True(Head.viewModel.SelectedDeviceIsActive);
+                var picker = TestProgram.OnMain(() => ((Grid)Head.Content).Children.OfType<LastVersionUA.Views.ContentViews.ListDeviceView>().Single());
+                Assert.True(TestProgram.OnMain(() => picker.IsVisible));
+                TestProgram.OnMain(() => typeof(LastVersionUA.Views.ContentViews.ListDeviceView).GetMethod("TapGestureRecognizer_Tapped_1", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(picker, new object[] { new StackLayout { BindingContext = second }, EventArgs.Empty }));
+                TestProgram.WaitFor(() => Head.viewModel.CurrentContent is StartView v && v.viewModel is LastVersionUA.Views.Vento.ViewModels.Breezy.StartViewModel
+                    && v.viewModel.CurrentVentilator.Id == second.Id && !Head.viewModel.SelectedDeviceIsActive && BaseModelDevice.CurDevNow.Connection, what: "the Breezy's start screen");
+                Press(Start.Power_Command, Start.CurrentVentilator, breezy, 0x01, 1);
+                TestProgram.WaitFor(() => ((VentoViewModel)Start.CurrentVentilator).P_POWER == 1, what: "power on shown");
+            }
+            finally { Close(second, breezy); Close(first, vento); }
         }
     }
 }
