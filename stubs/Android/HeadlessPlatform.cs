@@ -218,6 +218,7 @@ namespace Xamarin.Forms.Platform.Android
             shown?.SendDisappearing();
             shown = page;
             if (page == null) return;
+            page.IsPlatformEnabled = true; // a page on screen shows its alerts
             Layout(page);
             page.SendAppearing();
             PageShown?.Invoke(page);
@@ -231,12 +232,17 @@ namespace Xamarin.Forms.Platform.Android
             mainPage?.SendDisappearing();
             mainPage = page;
             if (page == null) return;
+            page.IsPlatformEnabled = true;
             Layout(page);
             page.SendAppearing();
         }
 
-        private static void Layout(Page page) =>
+        private static void Layout(Page page)
+        {
+            // A page on screen is platform-enabled, so its alerts show instead of waiting.
+            page.IsPlatformEnabled = true;
             page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
+        }
 
         public Task PushModalAsync(Page modal) => PushModalAsync(modal, true);
 

@@ -16,6 +16,8 @@ namespace Tests.App
     public static class TestProgram
     {
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "embedded-tests-" + Environment.ProcessId);
+        public const string SavedDeviceId = "0123456789ABCDEF";
+        public const string SavedDeviceName = "Kitchen";
 
         [ModuleInitializer]
         internal static void Settings()
@@ -35,13 +37,20 @@ namespace Tests.App
             Set("CLOUD_RELAY_PORT", Free(false).ToString());
             Set("CLOUD_SERVER_LINK", "http://127.0.0.1:" + http + "/BL_Universal/");
             Set("CLOUD_RELAY_HOST", "127.0.0.1");
-            Set("UNITS_MODBUS_PORT", Free(false).ToString());
+            var modbus = Free(false).ToString();
+            Set("UNITS_MODBUS_PORT", modbus);
+            Set("MODBUS_PORT", modbus);
             Set("ESSENTIALS_PREFERENCES_FILE", Path.Combine(Folder, "preferences.json"));
             Set("ESSENTIALS_SECURE_STORAGE_FILE", Path.Combine(Folder, "secure_storage.json"));
             Set("ANDROID_FILES_DIR", Path.Combine(Folder, "files"));
             Set("ANDROID_EXTERNAL_STORAGE", Path.Combine(Folder, "external"));
-            Set("ANDROID_WIFI_NETWORKS", "Home:homepass1;Setup mode:");
+            Set("ANDROID_WIFI_NETWORKS", "Home:homepass1;Setup mode:11111111");
             Set("ANDROID_WIFI_CURRENT", "Home");
+            // The phone holds one saved device when the program starts.
+            Directory.CreateDirectory(Path.Combine(Folder, "files"));
+            File.WriteAllText(Path.Combine(Folder, "files", SavedDeviceId + ".ini"),
+                $"Name={SavedDeviceName}\nId={SavedDeviceId}\nDevicePWD=1111\nIp=127.0.0.1\nGroup=VentoGroup\n" +
+                "DeviceType=Vento\nUpdateType=AddLocal\nInAccountAdded=False\nIsSelected=False\n");
             foreach (var name in new[] { "IXLENO_BROADCAST_IP", "IXLENO_VENTOOLD_BROADCAST_IP", "IXLENO_VENTOOLD_DEFAULT_IP" })
                 Set(name, "127.0.0.1");
             Set("IXLENO_SETUP_DEVICE_IP", "127.0.0.2"); // a unit's own access point: no unit there unless a test starts one
@@ -58,11 +67,19 @@ namespace Tests.App
         public static global::Units.UnitHost Units => standIns.Value.Units;
         public static global::Cloud.CloudServer Cloud => standIns.Value.Cloud;
 
-        /// <summary>Starts the stand-ins and the program (once) and returns the program's application.</summary>
+        /// <summary>The first page the program showed.</summary>
+        public static Xamarin.Forms.Page FirstShown { get; private set; }
+
+        [ModuleInitializer]
+        internal static void WatchTheScreen() => Xamarin.Forms.Platform.Android.HeadlessNavigation.PageShown += page => FirstShown ??= page;
+
+        /// <summary>Starts the stand-ins and the program (once) and returns the program's application once it shows a page.</summary>
         public static Xamarin.Forms.Application Start()
         {
             _ = standIns.Value;
-            return Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
+            var app = Launcher.AndroidLauncher.Start(TimeSpan.FromSeconds(60));
+            WaitFor(() => FirstShown != null, 60, "the first page");
+            return app;
         }
 
         /// <summary>Runs code on the program's main thread and waits for it.</summary>

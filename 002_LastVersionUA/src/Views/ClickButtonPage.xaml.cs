@@ -338,7 +338,7 @@ namespace LastVersionUA.Views
 			// Re-enables clicks before pushing the page, because the caller in Next_Button_Clicked
 			// only resets ClickControl after this whole flow has finished.
 			App.ClickControl = true;
-			await Navigation.PushAsync(new InHomeNetworkPagePage(TypeConnection.wifi_Access_point, this));
+			await Navigation.PushAsync(new InHomeNetworkPagePage(TypeConnection.Auto_TCP_IP, this));
 
 			// The polling runs on a worker thread so the UI thread stays free for the pushed page,
 			// which is where the status gets set.
@@ -381,7 +381,7 @@ namespace LastVersionUA.Views
 		/// <summary>
 		/// A device whose reported group differs from the group picked in the wizard is rejected
 		/// and the user is sent back. A matching device goes to setup-mode configuration for
-		/// access_point, and to home-network configuration otherwise.
+		/// DirectConnection, and to home-network configuration otherwise.
 		/// </summary>
 		private async Task GetNextPageAsync()
 		{ 
@@ -402,7 +402,7 @@ namespace LastVersionUA.Views
 			}
             else
             {
-				if (TypeConnection == TypeConnection.access_point)
+				if (TypeConnection == TypeConnection.DirectConnection)
 				{
 					await GetSettupModePageAsync();
 				}

@@ -84,7 +84,8 @@ namespace LastVersionUA.Views
                 item.DeviceType = typeDevice == IxleNo.Device.TypeDevice.NoCheckDevice ? AddedDevice.CheckAnyDevice(group) : typeDevice;
                 if (!isDemo)
                 {
-                    var found = new DeviceViewModel();
+                    // Asked over UDP (frame type 2), as the setup pages ask a unit on its access point.
+                    var found = new DeviceViewModel { ProtocolType = 2 };
                     if (!await DeviceSearcher.SearchDevice(found))
                     {
                         CustomLogger.Info("Устройство в режиме точки доступа не найдено");
@@ -140,11 +141,13 @@ namespace LastVersionUA.Views
         }
 
         /// <summary>
-        /// The alarm sign of a row opens its device, where the alarms show.
+        /// The sign a row shows when its Id is no unit ID (NoIdConverter: an old Vento kept by its
+        /// address) asks for the unit's ID.
         /// </summary>
-        private async void TapGestureRecognizer_Tapped_3(object sender, EventArgs e)
+        private void TapGestureRecognizer_Tapped_3(object sender, EventArgs e)
         {
-            await OpenDeviceAsync((DeviceViewModel)((BindableObject)sender).BindingContext);
+            editIdVentoOld.Device = (DeviceViewModel)((BindableObject)sender).BindingContext;
+            viewModel.EditIdVentoOldIsVisible = true;
         }
 
         /// <summary>

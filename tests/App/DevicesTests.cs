@@ -1,0 +1,485 @@
+using System;
+using System.Linq;
+using IxleNo;
+using LastVersionUA.ViewModels;
+using LastVersionUA.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using static Tests.App.TestProgram;
+using ProgramApp = LastVersionUA.App;
+using TypeDevice = IxleNo.Device.TypeDevice;
+
+namespace Tests.App
+{
+    /// <summary>Issue 9's jobs from the program's start: the device list, adding and setting up units, language, about.</summary>
+    [Collection("Program")]
+    public class DevicesTests
+    {
+        static DeviceListPage List => DeviceListPage.Current;
+        static bool settled;
+
+        public DevicesTests()
+        {
+            Start();
+            Await(() => Shell.Current.GoToAsync("//devicelist"));
+            // The list's first showing looks for a unit on its own access point; its search shares the searcher's socket.
+            var started = typeof(DeviceListPageViewModel).GetField("firsIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            WaitFor(() => OnMain(() => !(bool)started.GetValue(List.viewModel) && !List.viewModel.Download), 30, "start-up search over");
+            // ... then it checks the stored login; with none, the cloud's "invalid" logs out, which empties the list.
+            if (!settled) System.Threading.Thread.Sleep(500);
+            settled = true;
+        }
+
+        /// <summary>Taps the first tap recognizer found on the view or below it.</summary>
+        static void Tap(View view) => OnMain(() => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view));
+
+        /// <summary>Runs an asynchronous step of the program on its main thread and waits for its end.</summary>
+        static void Await(Func<System.Threading.Tasks.Task> step) => OnMain(step).GetAwaiter().GetResult();
+
+        /// <summary>The page on top of the shell's stack (call on the main thread).</summary>
+        static Page Top => Shell.Current.Navigation.NavigationStack.Last() ?? Shell.Current.CurrentPage;
+
+        static DeviceViewModel Unit(int i, string name = "Unit") => new DeviceViewModel
+        {
+            Name = name, Id = TestProgram.Units.Units[i].Id, DevicePWD = TestProgram.Units.Units[i].Password, Ip = "127.0.0.1",
+            Group = AddedDevice.CheckGroup((TypeDevice)TestProgram.Units.Units[i].Type), DeviceType = (TypeDevice)TestProgram.Units.Units[i].Type,
+        };
+
+        /// <summary>Runs the body logged in to a fresh cloud account; then logs out (which empties the list) and puts back the devices there were.</summary>
+        static void LoggedIn(Action body)
+        {
+            var before = OnMain(() => List.viewModel.Items.ToList());
+            TestProgram.Cloud.Accounts["devices@test.io"] = new global::Cloud.CloudServer.Account { Email = "devices@test.io", Password = "secret1" };
+            OnMain(() => { ProgramApp.AccountController.UpdateLogin("devices@test.io"); ProgramApp.AccountController.UpdateToken("secret1"); });
+            Await(() => ProgramApp.AccountController.LoginingAsync());
+            try { body(); }
+            finally
+            {
+                OnMain(() => { while (Shell.Current.Navigation.NavigationStack.Count > 1) Shell.Current.Navigation.RemovePage(Top); });
+                OnMain(() => ProgramApp.AccountController.UnLogining());
+                WaitFor(() => OnMain(() => List.viewModel.Items.Count == 0), 5, "logged out");
+                Await(() => ProgramApp.DeviceControler.AddItemsAsync(before));
+                TestProgram.Cloud.Accounts.Remove("devices@test.io");
+            }
+        }
+
+        static string Alert(Action act)
+        {
+            string text = null;
+            Action<string> seen = t => text = t;
+            HeadlessNavigation.DialogShown += seen;
+            try { act(); WaitFor(() => text != null, 5, "alert"); return text; }
+            finally { HeadlessNavigation.DialogShown -= seen; }
+        }
+
+        /// <summary>Add button, a type, entry by hand: the checks, then the device saved in the list and the cloud.</summary>
+        [Fact]
+        public void AddingADeviceByHand()
+        {
+            LoggedIn(() =>
+            {
+                Assert.True(List.viewModel.AccountStatus);
+                OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
+                var types = (LastVersionUA.ViewModels.CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
+                OnMain(() => types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup).CheckThisTypeCommand
+                    .Execute(types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup)));
+                var setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
+                OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == AddedDevice.TypeConnection.HandEnter)));
+                var hand = OnMain(() => (HandEnterPage)Top);
+                var unit = TestProgram.Units.Units[0];
+                OnMain(() => { hand.NameView.MainCustomEntry.Text = ""; hand.IDView.MainCustomEntry.Text = unit.Id.Substring(1); hand.PasswordView.MainCustomEntry.Text = unit.Password; });
+                var alert = Alert(() => OnMain(() => hand.viewModel.NextPageCommand.Execute(null)));
+                Assert.Contains(hand.viewModel.Resources["ShortID"], alert);
+                Assert.Contains(hand.viewModel.Resources["NameEntryNotField_Alert"], alert);
+                OnMain(() => { hand.NameView.MainCustomEntry.Text = "Hall"; hand.IDView.MainCustomEntry.Text = unit.Id; });
+                OnMain(() => hand.viewModel.NextPageCommand.Execute(null));
+                WaitFor(() => OnMain(() => Shell.Current.Navigation.NavigationStack.Count == 1), 10, "back to the list");
+                var added = OnMain(() => List.viewModel.Items.Single(d => d.Id == unit.Id));
+                Assert.Equal(("Hall", unit.Password, AddedDevice.Groups.VentoGroup), (added.Name, added.DevicePWD, added.Group));
+                Assert.True(added.IsSelected);
+                WaitFor(() => System.IO.File.Exists(System.IO.Path.Combine(Folder, "files", unit.Id + ".ini")), 5, "saved device file");
+                Assert.Contains(TestProgram.Cloud.Accounts["devices@test.io"].Devices, d => d.Id == unit.Id && d.Name == "Hall");
+            });
+        }
+
+        /// <summary>The add button's page, then its "search devices": the home Wi-Fi page, the search page's broadcast reaches the units; the chosen ones are added.</summary>
+        [Fact]
+        public void SearchingTheHomeNetwork()
+        {
+            LoggedIn(() =>
+            {
+                OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
+                Handler(OnMain(() => Top), "TapGestureRecognizer_Tapped_1");
+                var wifi = OnMain(() => (InHomeNetworkPagePage)Top);
+                WaitFor(() => wifi.viewModel.ApplyIsEnabled, 10, "Wi-Fi page ready");
+                Assert.Equal("Home", wifi.viewModel.SelectedNetwork.Ssid);
+                OnMain(() => wifi.viewModel.RetCommand.Execute(null));
+                var search = OnMain(() => (SearchAllDeviceInHomeNetworkPage)Top);
+                WaitFor(() => OnMain(() => search.CheckWiFi_View.viewModel.Activated), 5, "search started");
+                WaitFor(() => OnMain(() => !search.CheckWiFi_View.viewModel.Activated), 20, "search done");
+                var units = TestProgram.Units.Units.Where(u => !u.IsOld).ToList();
+                var found = OnMain(() => search.viewModel.Devices.ToList());
+                foreach (var d in found)
+                    Assert.Equal(units.Single(u => u.Id == d.Id).Type, (byte)d.DeviceType);
+                Assert.Contains(found, d => d.Id == units[0].Id);
+                OnMain(() => { foreach (var d in found.Skip(1)) d.AddedDevice = false; });
+                OnMain(() => search.viewModel.DeviceAddedCommand.Execute(null));
+                WaitFor(() => OnMain(() => Shell.Current.Navigation.NavigationStack.Count == 1 && List.viewModel.Items.Any(d => d.Id == found[0].Id)), 10, "added, back to the list");
+                Assert.DoesNotContain(List.viewModel.Items, d => found.Skip(1).Any(f => f.Id == d.Id));
+            });
+        }
+
+        /// <summary>Home Wi-Fi: with the phone on another network, the scan list offers the home one; a short and a wrong
+        /// password are refused, the right one connects, is remembered and fills the form the next time.</summary>
+        [Fact]
+        public void ChoosingTheHomeWiFi()
+        {
+            LoggedIn(() =>
+            {
+                PhoneJoins("Setup mode", "");
+                try
+                {
+                    OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
+                    Handler(OnMain(() => Top), "TapGestureRecognizer_Tapped_1");
+                    var page = OnMain(() => (InHomeNetworkPagePage)Top);
+                    var form = page.WiFiFormView;
+                    WaitFor(() => page.viewModel.ApplyIsEnabled && form.viewModel.SelectedNetwork.Ssid == "Setup mode", 10, "Wi-Fi page ready");
+                    Handler(page.CheckWiFiView, "Button_Clicked");
+                    WaitFor(() => OnMain(() => page.CheckWiFiView.viewModel.WiFiList.Any(n => n.Ssid == "Home")), 5, "scan list");
+                    var list = OnMain(() => page.CheckWiFiView.FindByName<ListView>("WiFiItemList"));
+                    OnMain(() => list.SelectedItem = page.CheckWiFiView.viewModel.WiFiList.First(n => n.Ssid == "Home"));
+                    Handler(page.CheckWiFiView, "WiFiItemList_ItemTapped");
+                    Assert.Equal("Home", form.viewModel.SelectedNetwork.Ssid);
+                    OnMain(() => form.PasswordWifi_Entry.MainCustomEntry.Text = "short");
+                    Assert.Contains(page.viewModel.Resources["FieldUnder8Symbol"], Alert(() => OnMain(() => page.viewModel.RetCommand.Execute(null))));
+                    OnMain(() => form.PasswordWifi_Entry.MainCustomEntry.Text = "wrongpass");
+                    Assert.Contains(page.viewModel.Resources["NotConnectedWithNewNetwork"], Alert(() => OnMain(() => page.viewModel.RetCommand.Execute(null))));
+                    Assert.Equal("Setup mode", ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
+                    OnMain(() => form.PasswordWifi_Entry.MainCustomEntry.Text = "homepass1");
+                    OnMain(() => page.viewModel.RetCommand.Execute(null));
+                    WaitFor(() => OnMain(() => Top is SearchAllDeviceInHomeNetworkPage), 10, "search page on the home network");
+                    Assert.Equal("Home", ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
+                    Assert.Equal("homepass1", Xamarin.Essentials.SecureStorage.GetAsync("Home").Result);
+                    Await(() => Shell.Current.Navigation.PopAsync());
+                    Await(() => Shell.Current.Navigation.PopAsync());
+                    Handler(OnMain(() => Top), "TapGestureRecognizer_Tapped_1");
+                    var again = OnMain(() => (InHomeNetworkPagePage)Top).WiFiFormView;
+                    WaitFor(() => again.viewModel.SelectedNetwork.Ssid == "Home" && again.viewModel.SelectedNetwork.Password == "homepass1", 10, "password remembered");
+                }
+                finally
+                {
+                    Xamarin.Essentials.SecureStorage.SetAsync("Home", "").Wait();
+                    ProgramApp.WiFiManager.DisconectWhithCurrentNetwork("Home");
+                    PhoneJoins("Home", "homepass1");
+                }
+            });
+        }
+
+        /// <summary>DeviceSearcher keeps one socket for all searches; a search's listeners close it for a while after the
+        /// search ends, so a search begun at once after another (quicker than a user) can lose its replies.</summary>
+        static void SearcherIdle() => System.Threading.Thread.Sleep(1000);
+
+        static string Text(byte[] value) => System.Text.Encoding.ASCII.GetString(value);
+
+        /// <summary>First setup: the wizard for a Vento, the home Wi-Fi, the unit found on "Setup mode", given the home
+        /// network, a device password and the cloud flag; when its access point is gone, it is found at home and added.</summary>
+        [Fact]
+        public void SettingUpAUnitThroughItsAccessPoint()
+        {
+            var unit = TestProgram.Units.Add("vento@127.0.0.2");
+            SearcherIdle();
+            try
+            {
+                LoggedIn(() =>
+                {
+                    OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
+                    var types = (LastVersionUA.ViewModels.CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
+                    var vento = types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup);
+                    OnMain(() => vento.CheckThisTypeCommand.Execute(vento));
+                    var setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
+                    OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == AddedDevice.TypeConnection.AddDevice)));
+                    var wifi = OnMain(() => (InHomeNetworkPagePage)Top);
+                    WaitFor(() => wifi.viewModel.ApplyIsEnabled, 10, "Wi-Fi page ready");
+                    OnMain(() => wifi.WiFiFormView.PasswordWifi_Entry.MainCustomEntry.Text = "homepass1");
+                    OnMain(() => wifi.viewModel.RetCommand.Execute(null));
+                    Handler(OnMain(() => (ClickButtonPage)Top), "Next_Button_Clicked");
+                    WaitFor(() => OnMain(() => Top is NewPasswordWifiPage), 20, "unit found on its access point");
+                    Assert.Equal("Setup mode", ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
+                    var form = OnMain(() => (NewPasswordWifiPage)Top);
+                    SearcherIdle(); // (the user types)
+                    OnMain(() => { form.DeviceName_entry.MainCustomEntry.Text = "Bedroom"; form.DevicePassword_entry.MainCustomEntry.Text = "4321"; form.CloudControl_CheckBox.IsChecked = true; });
+                    OnMain(() => form.viewModel.NextPageCommand.Execute(null));
+                    WaitFor(() => unit.Table[0x94][0] == 1, 10, "unit given the home Wi-Fi");
+                    Assert.Equal(("Home", "homepass1", "4321", 1), (Text(unit.Table[0x95]), Text(unit.Table[0x96]), unit.Password, (int)unit.Table[0x9B][0]));
+                    PhoneJoins("Home", "homepass1"); // the unit's access point is gone: the phone is back on the home network
+                    WaitFor(() => OnMain(() => List.viewModel.Items.Any(d => d.Id == unit.Id) && Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 30, "unit added");
+                    var added = OnMain(() => List.viewModel.Items.Single(d => d.Id == unit.Id));
+                    Assert.Equal(("Bedroom", "4321", AddedDevice.Groups.VentoGroup, true), (added.Name, added.DevicePWD, added.Group, added.IsSelected));
+                    SearcherIdle();
+                });
+            }
+            finally
+            {
+                TestProgram.Units.Remove(unit);
+            }
+        }
+
+        /// <summary>The universal device: no unit answers on its own access point, so the list stays; with one there, its head page opens.</summary>
+        [Fact]
+        public void TheUniversalDevice()
+        {
+            var header = OnMain(() => (View)((Xamarin.Forms.Frame)List.FindByName<ListView>("deviceList").Header).Content);
+            Tap(header);
+            WaitFor(() => OnMain(() => List.viewModel.Download), 5, "search started");
+            WaitFor(() => OnMain(() => !List.viewModel.Download), 20, "search over");
+            Assert.Contains("devicelist", OnMain(() => Shell.Current.CurrentState.Location.OriginalString));
+            var unit = TestProgram.Units.Add("breezy@127.0.0.2");
+            SearcherIdle();
+            try
+            {
+                Tap(header);
+                WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 20, "head page");
+                Assert.Equal((AddedDevice.Groups.BreezyGroup, (TypeDevice)unit.Type), (BaseModelDevice.currentVentilator.Group, BaseModelDevice.currentVentilator.DeviceType));
+            }
+            finally
+            {
+                TestProgram.Units.Remove(unit);
+                Await(() => Shell.Current.GoToAsync("//devicelist"));
+            }
+        }
+
+        /// <summary>The connection-way page (no page opens it: CheckTypeDevicePage's Download mode has no caller), pushed on the list.</summary>
+        static CheckTypeConnectionPage ConnectionWays(AddedDevice.Groups group)
+        {
+            var page = OnMain(() => new CheckTypeConnectionPage(group));
+            Await(() => List.Navigation.PushAsync(page));
+            return page;
+        }
+
+        /// <summary>Setup mode: a direct connection to a unit on "Setup mode"; its own access point gets a password
+        /// (an empty one refused), security mode and channel; then the phone is to join that access point.</summary>
+        [Fact]
+        public void SettingUpTheUnitsOwnAccessPoint()
+        {
+            var unit = TestProgram.Units.Add("vento@127.0.0.2");
+            SearcherIdle();
+            try
+            {
+                Handler(ConnectionWays(AddedDevice.Groups.VentoGroup), "TapGestureRecognizer_Tapped_1");
+                Handler(OnMain(() => (ClickButtonPage)Top), "Next_Button_Clicked");
+                WaitFor(() => OnMain(() => Top is SettupModePage), 20, "unit found on its access point");
+                var setup = OnMain(() => ((SettupModePage)Top).ViewModel);
+                Assert.Equal("FAN: " + unit.Id, setup.Ssid);
+                Assert.Contains(setup.Resources["WiFiPasswordEntryNotField_Alert"], Alert(() => OnMain(() => setup.NextPageCommand.Execute(null))));
+                OnMain(() => { setup.WiFiPasword_entry.MainCustomEntry.Text = "appass123"; setup.SecurityMode = 2; setup.WifiChanel = 5; });
+                OnMain(() => setup.NextPageCommand.Execute(null));
+                WaitFor(() => OnMain(() => Top is InHomeNetworkPagePage), 15, "next: the unit's access point");
+                Assert.Equal(("3", 6, "appass123", 1), (Text(unit.Table[0x99]), (int)unit.Table[0x9A][0], Text(unit.Table[0x96]), (int)unit.Table[0xA0][0]));
+            }
+            finally
+            {
+                TestProgram.Units.Remove(unit);
+                Await(() => Shell.Current.Navigation.PopToRootAsync());
+                PhoneJoins("Home", "homepass1");
+            }
+        }
+
+        /// <summary>The demo device: a group's demo opens on the head page without a unit.</summary>
+        [Fact]
+        public void OpeningTheDemoDevice()
+        {
+            try
+            {
+                Handler(ConnectionWays(AddedDevice.Groups.AHUGroup), "TapGestureRecognizer_Tapped_2");
+                WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 10, "head page");
+                Assert.True(BaseModelDevice.currentVentilator.IsDemo);
+                Assert.Equal((AddedDevice.Groups.AHUGroup, TypeDevice.SkyNetLarge), (BaseModelDevice.currentVentilator.Group, BaseModelDevice.currentVentilator.DeviceType));
+            }
+            finally
+            {
+                Await(() => Shell.Current.GoToAsync("//devicelist"));
+            }
+        }
+
+        /// <summary>The user puts the phone on a network in its settings.</summary>
+        static void PhoneJoins(string ssid, string password)
+        {
+            var wifi = (Android.Net.Wifi.WifiManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.WifiService);
+            wifi.EnableNetwork(wifi.AddNetwork(new Android.Net.Wifi.WifiConfiguration { Ssid = $"\"{ssid}\"", PreSharedKey = $"\"{password}\"" }), true);
+            Assert.Equal(ssid, ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
+        }
+
+        /// <summary>The row the device list's template builds for a saved device.</summary>
+        static View Row(DeviceViewModel device) => OnMain(() =>
+            ((ViewCell)((ITemplatedItemsView<Cell>)List.FindByName<ListView>("deviceList")).TemplatedItems[List.viewModel.Items.IndexOf(device)]).View);
+
+        /// <summary>Calls a page's or view's own event handler, as its control would.</summary>
+        static void Handler(object owner, string name) => OnMain(() =>
+            owner.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(owner, new object[] { null, null }));
+
+        /// <summary>Check mode, the rows' checks tapped, the work, then check mode off and the devices gone.</summary>
+        static void Checked(DeviceViewModel[] devices, Action body)
+        {
+            foreach (var d in devices) Await(() => List.viewModel.AddItemAsync(d));
+            try
+            {
+                OnMain(() => List.viewModel.ActionModeCommand.Execute(null));
+                foreach (var d in devices) Tap(Row(d));
+                body();
+            }
+            finally
+            {
+                OnMain(() => List.viewModel.CheckMode = false);
+                Await(() => List.viewModel.RemoveItemsAsync(devices.Where(d => List.viewModel.Items.Contains(d)).ToList()));
+            }
+        }
+
+        [Fact]
+        public void EditingADevice()
+        {
+            var device = Unit(0);
+            Checked(new[] { device }, () =>
+            {
+                OnMain(() => List.viewModel.EditDeviceCommand.Execute(null));
+                var edit = List.EditDeviceView.viewModel;
+                Assert.True(edit.Activated);
+                Assert.Equal((device.Name, device.Id, device.DevicePWD), (edit.Name, edit.Id, edit.Password));
+                OnMain(() => edit.Name_entry.MainCustomEntry.Text = "");
+                Assert.Contains(edit.Resources["NameEntryNotField_Alert"], Alert(() => OnMain(() => edit.RetCommand.Execute(null))));
+                OnMain(() => { edit.Name_entry.MainCustomEntry.Text = "Kitchen"; edit.Password_Entry.MainCustomEntry.Text = "2222"; });
+                OnMain(() => edit.RetCommand.Execute(null));
+                WaitFor(() => !edit.Activated, 5, "edit closed");
+                Assert.Equal(("Kitchen", "2222"), (device.Name, device.DevicePWD));
+            });
+        }
+
+        [Fact]
+        public void DeletingDevices()
+        {
+            var devices = new[] { Unit(0, "One"), Unit(1, "Two") };
+            Checked(devices, () =>
+            {
+                Assert.True(List.viewModel.DeleteButtonEnabled);
+                Assert.False(List.viewModel.EditButtonEnabled);
+                OnMain(() => List.viewModel.DeleteDevicesCommand.Execute(null));
+                Assert.Equal(devices, List.DeleteDeviceView.viewModel.DeviceViewModelList);
+                Handler(List.DeleteDeviceView, "Button_Clicked_1");
+                WaitFor(() => OnMain(() => !List.viewModel.Items.Intersect(devices).Any()), 5, "devices deleted");
+                Assert.False(List.DeleteDeviceView.viewModel.Activated);
+            });
+        }
+
+        /// <summary>An old Vento kept by its address shows a no-ID sign; its tap asks for the ID, which must be 16 hex digits.</summary>
+        [Fact]
+        public void GivingAnOldVentoItsId()
+        {
+            var old = Unit(5, "Old");
+            old.Id = "127.0.0.1";
+            Await(() => List.viewModel.AddItemAsync(old));
+            try
+            {
+                var sign = (View)((Layout<View>)((Layout<View>)Row(old)).Children[0]).Children.Last();
+                Assert.True(sign.IsVisible);
+                Tap(sign);
+                var form = List.FindByName<LastVersionUA.Views.ContentViews.EditIdVentoOld>("editIdVentoOld");
+                Assert.True(OnMain(() => form.IsVisible));
+                OnMain(() => form.IdEntryView.MainCustomEntry.Text = "12345");
+                Assert.Contains(List.viewModel.Resources["ShortID"], Alert(() => Handler(form, "Button_Clicked_1")));
+                OnMain(() => form.IdEntryView.MainCustomEntry.Text = "0000000000000ABC");
+                Handler(form, "Button_Clicked_1");
+                WaitFor(() => OnMain(() => !form.IsVisible && !sign.IsVisible), 5, "form closed, sign gone");
+                Assert.Equal("0000000000000ABC", old.Id);
+            }
+            finally
+            {
+                Await(() => List.viewModel.RemoveItemAsync(old));
+            }
+        }
+
+        /// <summary>Each listed language (first the device's own): the shell's titles and the pages' texts follow it.</summary>
+        [Fact]
+        public void ChoosingALanguage()
+        {
+            Await(() => Shell.Current.GoToAsync("//languages"));
+            var page = WaitForPage<LanguagePage>();
+            var texts = new System.Resources.ResourceManager("LastVersionUA.Resources.Resource", typeof(ProgramApp).Assembly);
+            var about = OnMain(() => ProgramApp.CurrentShell.FindByName<FlyoutItem>("About"));
+            try
+            {
+                foreach (var language in page.viewModel.Languages)
+                {
+                    var code = language.Code == "def" ? DependencyService.Get<LastVersionUA.Services.Interfaces.ILocalize>().GetCurrentCultureInfo().Name : language.Code;
+                    var expected = texts.GetString("About", new System.Globalization.CultureInfo(code));
+                    // (again while the page's own check on showing may still put back the stored choice)
+                    WaitFor(() => OnMain(() => { page.viewModel.SelectedLanguage = language; return about.Title; }) == expected && ProgramApp.CurrentLanguage == code, 5, "menu title in " + code);
+                    Assert.Equal(language.Code, OnMain(() => Application.Current.Properties["language"]));
+                    Assert.Equal(expected, List.viewModel.Resources["About"]);
+                }
+            }
+            finally
+            {
+                OnMain(() => page.viewModel.SelectedLanguage = page.viewModel.Languages[0]);
+                Await(() => Shell.Current.GoToAsync("//devicelist"));
+            }
+        }
+
+        /// <summary>Version, privacy link, the hidden log page (two double taps on the logo), the Modbus page for the brand the code names.</summary>
+        [Fact]
+        public void AboutPage()
+        {
+            Await(() => Shell.Current.GoToAsync("//about"));
+            var page = WaitForPage<AboutPage>();
+            try
+            {
+                Assert.Equal(Xamarin.Essentials.VersionTracking.CurrentVersion, page.viewModel.VesionApp);
+                var console = new System.IO.StringWriter();
+                var stdout = Console.Out;
+                Console.SetOut(console);
+                try { Handler(page, "TapGestureRecognizer_Tapped"); }
+                finally { Console.SetOut(stdout); }
+                Assert.Contains(ProgramApp.OEMConfigApp.PathPolcies, console.ToString());
+                var logo = OnMain(() => ((Grid)((Grid)page.Content).Children[0]).Children[0]);
+                Tap(logo);
+                Assert.Equal(1, OnMain(() => Shell.Current.Navigation.NavigationStack.Count));
+                Tap(logo);
+                Assert.IsType<LogCheckPage>(OnMain(() => Top));
+                Await(() => Shell.Current.Navigation.PopAsync());
+                Assert.Equal("Evvizo", ProgramApp.OEMConfigApp.Name);
+                Handler(page, "Button_Clicked_6");
+                Assert.IsType<LastVersionUA.ModBusPage>(OnMain(() => Top));
+                Await(() => Shell.Current.Navigation.PopAsync());
+            }
+            finally
+            {
+                Await(() => Shell.Current.GoToAsync("//devicelist"));
+            }
+        }
+
+        static T WaitForPage<T>() where T : Page
+        {
+            WaitFor(() => OnMain(() => Shell.Current.CurrentPage is T), 5, typeof(T).Name);
+            return OnMain(() => (T)Shell.Current.CurrentPage);
+        }
+
+        [Fact]
+        public void TappingASavedDeviceSelectsItAndOpensTheHeadPage()
+        {
+            var device = Unit(0);
+            Await(() => List.viewModel.AddItemAsync(device));
+            try
+            {
+                Tap(Row(device));
+                WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 10, "head page");
+                Assert.Same(device, ProgramApp.DeviceControler.SelectedItem);
+                Assert.Equal(device.Id, BaseModelDevice.currentVentilator.Id);
+            }
+            finally
+            {
+                Await(() => List.viewModel.RemoveItemAsync(device));
+            }
+        }
+    }
+
+}
