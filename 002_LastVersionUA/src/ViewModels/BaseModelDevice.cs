@@ -1503,7 +1503,7 @@ namespace LastVersionUA.ViewModels
                 case AddedDevice.Groups.FreshboxGroup:
                     return "¹\u0001\u0002D\u0018\u001F !\"";
                 case AddedDevice.Groups.VentoGroup:
-                    return "" + BGCP.SetPage(BGCP.GetPage(298)) + "Īcÿ\u0003̪̫̄̅";
+                    return "c" + BGCP.SetPage(BGCP.GetPage(298)) + "Īÿ\u0003̪̫̄̅";
                 case AddedDevice.Groups.SmartGroup:
                     if (deviceType != Device.TypeDevice.Smart)
                         return "";
