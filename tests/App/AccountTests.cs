@@ -88,7 +88,7 @@ namespace Tests.App
             {
                 OnMain(() => { while (Shell.Current.Navigation.NavigationStack.Count > 1) Shell.Current.Navigation.RemovePage(Shell.Current.Navigation.NavigationStack.Last()); });
                 loggedIn |= ProgramApp.AccountController.AccountStatus;
-                if (ProgramApp.AccountController.AccountStatus) OnMain(() => ProgramApp.AccountController.UnLogining());
+                if (ProgramApp.AccountController.AccountStatus || ProgramApp.AccountController.Login != "") OnMain(() => ProgramApp.AccountController.UnLogining());
                 WaitFor(() => !loggedIn || OnMain(() => ProgramApp.DeviceControler.Items.Count == 0), 5, "logged out");
                 if (loggedIn) OnMain(() => ProgramApp.DeviceControler.AddItemsAsync(before));
                 lock (Cloud) Cloud.Accounts.Remove(email);
@@ -106,15 +106,15 @@ namespace Tests.App
             Type(page, "PasswordEntry", "secret1");
             Type(page, "ConfirmPassword_Entry", "secret1");
             OnMain(() => page.FindByName<CheckBox>("Policy_CheckBox").IsChecked = true);
-            Tap(page, "PrivaciPolicy_Label");
-            lock (Xamarin.Essentials.Browser.Opened) Assert.Equal(ProgramApp.OEMConfigApp.PathPolcies, Xamarin.Essentials.Browser.Opened.Last());
             try
             {
+                Tap(page, "PrivaciPolicy_Label");
+                lock (Xamarin.Essentials.Browser.Opened) Assert.Equal(ProgramApp.OEMConfigApp.PathPolcies, Xamarin.Essentials.Browser.Opened.Last());
                 Assert.Contains(Text("RegistrationNewAccount3_Alert"), Alert(() => OnMain(() => page.viewModel.RetCommand.Execute(null))));
                 WaitFor(() => Top is AccountPage, what: "back on the account page");
                 lock (Cloud) Assert.Equal("secret1", Cloud.Accounts["new@test.io"].Password);
             }
-            finally { lock (Cloud) Cloud.Accounts.Remove("new@test.io"); }
+            finally { OnMain(() => page.Navigation.PopToRootAsync()); lock (Cloud) Cloud.Accounts.Remove("new@test.io"); }
         }
 
         /// <summary>The registration form's checks, and the cloud's answer for an e-mail already taken.</summary>
@@ -266,9 +266,10 @@ namespace Tests.App
         /// <summary>
         /// The device list follows the account: logging in merges the cloud's list with the saved one
         /// (a device saved while logged out goes up); a refresh brings a device added elsewhere;
-        /// renaming and deleting reach the cloud.
+        /// renaming and deleting reach the cloud. Deletes other tests made while logged out wait in
+        /// RemoveItems for an account and would take these units out of it: they are set aside meanwhile.
         /// </summary>
-        [Fact(Skip = "Fails after the other job tests: the list keeps devices other tests added (open issue 8)")]
+        [Fact]
         public void DeviceListFollowsTheAccount()
         {
             var units = TestProgram.Units.Units;
@@ -276,9 +277,11 @@ namespace Tests.App
                 Group = AddedDevice.CheckGroup((TypeDevice)units[i].Type), DeviceType = (TypeDevice)units[i].Type };
             global::Cloud.CloudServer.CloudDevice InCloud(int i, string name) => new global::Cloud.CloudServer.CloudDevice { Id = units[i].Id, Name = name,
                 Pwd = units[i].Password, Group = (int)AddedDevice.CheckGroup((TypeDevice)units[i].Type), Type = units[i].Type };
-            WithAccount("devices@test.io", account =>
+            var pending = OnMain(() => ProgramApp.DeviceControler.RemoveItems.ToList());
+            OnMain(() => ProgramApp.DeviceControler.RemoveItems.Clear());
+            var list = Tab<DeviceListPage>();
+            try { WithAccount("devices@test.io", account =>
             {
-                var list = Tab<DeviceListPage>();
                 OnMain(() => list.viewModel.AddItemAsync(Unit(0, "Saved")));
                 lock (Cloud) account.Devices.Add(InCloud(1, "Cloud"));
                 LogIn("devices@test.io", "secret1");
@@ -301,8 +304,8 @@ namespace Tests.App
                 Click(list.DeleteDeviceView, "Delete_MenuItem");
                 WaitFor(() => { lock (Cloud) return account.Devices.All(d => d.Id != units[0].Id); }, 10, "the device gone from the cloud");
                 Assert.DoesNotContain(OnMain(() => list.viewModel.Items.ToList()), d => d.Id == units[0].Id);
-                OnMain(() => list.viewModel.CheckMode = false);
-            });
+            }); }
+            finally { OnMain(() => { list.viewModel.CheckMode = false; pending.ForEach(ProgramApp.DeviceControler.RemoveItems.Add); }); }
         }
     }
 }
