@@ -126,6 +126,8 @@ namespace LastVersionUA.Others
                         // Blocks a pool thread until a datagram arrives. remoteIp receives the
                         // sender's endpoint.
                         var receiveBuffer = udpClient.Receive(ref remoteIp);
+                        if (receiveBuffer.Length == 0)
+                            return await Task.FromResult(false);
                         DeviceViewModel FoundedDevice = new DeviceViewModel()
                         {
                             Name = "No Determinate",
@@ -187,7 +189,7 @@ namespace LastVersionUA.Others
                 udpClient?.Close();
                 udpClient?.Dispose();
                 WiFiManager.AndroidWiFiManager?.BindProcessToNetwork(ConnectivityType.Wifi);
-                udpClient = new UdpClient { EnableBroadcast = true };
+                udpClient = new UdpClient(0) { EnableBroadcast = true };
                 return udpClient != null;
             }
             catch (SocketException e)
