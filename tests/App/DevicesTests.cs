@@ -133,12 +133,12 @@ namespace Tests.App
 
         /// <summary>Home Wi-Fi: with the phone on another network, the scan list offers the home one; a short and a wrong
         /// password are refused, the right one connects, is remembered and fills the form the next time.</summary>
-        [Fact(Skip = "Unreliable: searches that overlap share DeviceSearcher's one socket (open issue 9)")]
+        [Fact]
         public void ChoosingTheHomeWiFi()
         {
             LoggedIn(() =>
             {
-                PhoneJoins("Setup mode", "");
+                PhoneJoins("Setup mode", "11111111");
                 try
                 {
                     OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
@@ -172,24 +172,20 @@ namespace Tests.App
                 {
                     Xamarin.Essentials.SecureStorage.SetAsync("Home", "").Wait();
                     ProgramApp.WiFiManager.DisconectWhithCurrentNetwork("Home");
+                    WaitFor(() => PriraVel.WiFiConnector.CancelActivated, 5, "the connector to let go");
                     PhoneJoins("Home", "homepass1");
                 }
             });
         }
 
-        /// <summary>DeviceSearcher keeps one socket for all searches; a search's listeners close it for a while after the
-        /// search ends, so a search begun at once after another (quicker than a user) can lose its replies.</summary>
-        static void SearcherIdle() => System.Threading.Thread.Sleep(1000);
-
         static string Text(byte[] value) => System.Text.Encoding.ASCII.GetString(value);
 
         /// <summary>First setup: the wizard for a Vento, the home Wi-Fi, the unit found on "Setup mode", given the home
         /// network, a device password and the cloud flag; when its access point is gone, it is found at home and added.</summary>
-        [Fact(Skip = "Unreliable: searches that overlap share DeviceSearcher's one socket (open issue 9)")]
+        [Fact]
         public void SettingUpAUnitThroughItsAccessPoint()
         {
             var unit = TestProgram.Units.Add("vento@127.0.0.2");
-            SearcherIdle();
             try
             {
                 LoggedIn(() =>
@@ -208,7 +204,6 @@ namespace Tests.App
                     WaitFor(() => OnMain(() => Top is NewPasswordWifiPage), 20, "unit found on its access point");
                     Assert.Equal("Setup mode", ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
                     var form = OnMain(() => (NewPasswordWifiPage)Top);
-                    SearcherIdle(); // (the user types)
                     OnMain(() => { form.DeviceName_entry.MainCustomEntry.Text = "Bedroom"; form.DevicePassword_entry.MainCustomEntry.Text = "4321"; form.CloudControl_CheckBox.IsChecked = true; });
                     OnMain(() => form.viewModel.NextPageCommand.Execute(null));
                     WaitFor(() => unit.Table[0x94][0] == 1, 10, "unit given the home Wi-Fi");
@@ -217,7 +212,6 @@ namespace Tests.App
                     WaitFor(() => OnMain(() => List.viewModel.Items.Any(d => d.Id == unit.Id) && Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 30, "unit added");
                     var added = OnMain(() => List.viewModel.Items.Single(d => d.Id == unit.Id));
                     Assert.Equal(("Bedroom", "4321", AddedDevice.Groups.VentoGroup, true), (added.Name, added.DevicePWD, added.Group, added.IsSelected));
-                    SearcherIdle();
                 });
             }
             finally
@@ -227,7 +221,7 @@ namespace Tests.App
         }
 
         /// <summary>The universal device: no unit answers on its own access point, so the list stays; with one there, its head page opens.</summary>
-        [Fact(Skip = "Unreliable: searches that overlap share DeviceSearcher's one socket (open issue 9)")]
+        [Fact]
         public void TheUniversalDevice()
         {
             var header = OnMain(() => (View)((Xamarin.Forms.Frame)List.FindByName<ListView>("deviceList").Header).Content);
@@ -236,7 +230,6 @@ namespace Tests.App
             WaitFor(() => OnMain(() => !List.viewModel.Download), 20, "search over");
             Assert.Contains("devicelist", OnMain(() => Shell.Current.CurrentState.Location.OriginalString));
             var unit = TestProgram.Units.Add("breezy@127.0.0.2");
-            SearcherIdle();
             try
             {
                 Tap(header);
@@ -260,11 +253,10 @@ namespace Tests.App
 
         /// <summary>Setup mode: a direct connection to a unit on "Setup mode"; its own access point gets a password
         /// (an empty one refused), security mode and channel; then the phone is to join that access point.</summary>
-        [Fact(Skip = "Unreliable: searches that overlap share DeviceSearcher's one socket (open issue 9)")]
+        [Fact]
         public void SettingUpTheUnitsOwnAccessPoint()
         {
             var unit = TestProgram.Units.Add("vento@127.0.0.2");
-            SearcherIdle();
             try
             {
                 Handler(ConnectionWays(AddedDevice.Groups.VentoGroup), "TapGestureRecognizer_Tapped_1");
