@@ -1503,7 +1503,7 @@ namespace LastVersionUA.ViewModels
                 case AddedDevice.Groups.FreshboxGroup:
                     return "¹\u0001\u0002D\u0018\u001F !\"";
                 case AddedDevice.Groups.VentoGroup:
-                    return "c" + BGCP.SetPage(BGCP.GetPage(298)) + "Īÿ\u0003̪̫̄̅";
+                    return "c\u007F" + BGCP.SetPage(BGCP.GetPage(298)) + "Īÿ\u0003̪̫̄̅";
                 case AddedDevice.Groups.SmartGroup:
                     if (deviceType != Device.TypeDevice.Smart)
                         return "";
