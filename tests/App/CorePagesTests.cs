@@ -53,6 +53,15 @@ namespace Tests.App
                     }
                 }).Wait();
             }
+            // Pages built apart took the program's statics (each page's Current, the shell's head item, the head page): the shell's own get them back.
+            Xamarin.Forms.Device.InvokeOnMainThreadAsync(() =>
+            {
+                var head = Xamarin.Forms.Shell.Current.Items.First(i => i.Route == "headpage");
+                foreach (var page in Xamarin.Forms.Shell.Current.Items.SelectMany(i => i.Items).SelectMany(s => s.Items).Select(c => ((Xamarin.Forms.IShellContentController)c).GetOrCreateContent()))
+                    page.GetType().GetProperty("Current", BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly)?.SetValue(null, page);
+                typeof(LastVersionUA.MainShellPage).GetProperty(nameof(LastVersionUA.MainShellPage.HeadPageShellItem)).SetValue(null, head);
+                BaseModelDevice.StartedPage = (BaseDevicePage)((Xamarin.Forms.IShellContentController)head.CurrentItem.CurrentItem).GetOrCreateContent();
+            }).Wait();
             Assert.True(failures.Count == 0, string.Join("\n", failures));
         }
     }

@@ -112,12 +112,13 @@ namespace Tests.App
             Close("vento");
         }
 
-        [Fact(Skip = "Unreliable beside the other job tests (open issue 10)")]
+        [Fact]
         public void FactoryResetRestoresUnitValues()
         {
             var unit = Unit("vento");
             unit.Table[0x19] = new byte[] { 75 };
             var view = Open<LastVersionUA.Views.Vento.Views.FactorySettingsView>("vento", MenuItemType.FactorySettings);
+            HeadlessNavigation.AlertAnswer = args => false; // not what a test that stopped before its Close left
             Raise(view, "Button_Clicked");
             System.Threading.Thread.Sleep(1500);
             Assert.Equal(75, unit.Table[0x19][0]); // the user said No
@@ -236,7 +237,7 @@ namespace Tests.App
             Close("vento");
         }
 
-        [Fact(Skip = "Unreliable beside the other job tests (open issue 10)")]
+        [Fact]
         public void BreezyAirQualityHistoryCharted()
         {
             Choose("breezy");
