@@ -32,7 +32,7 @@ namespace Tests.App
             }
             string units = Free(true).ToString(), http = Free(false).ToString();
             Set("UNITS_PORT", units);
-            Set("CLOUD_UNIT", "127.0.0.1:" + units);
+            Set("CLOUD_UNIT", "127.0.0.3:" + units); // units away from the phone's network: only the relay reaches them
             Set("CLOUD_HTTP_PORT", http);
             Set("CLOUD_RELAY_PORT", Free(false).ToString());
             Set("CLOUD_SERVER_LINK", "http://127.0.0.1:" + http + "/BL_Universal/");
