@@ -23,6 +23,10 @@ namespace Tests.App
         static Units.Unit Choose(string family)
         {
             TestProgram.Start();
+            // The device list's first showing searches for a unit in setup mode (its search's listeners hold the pool while it lasts) and signs in: wait for its end.
+            var list = DeviceListPage.Current.viewModel;
+            TestProgram.WaitFor(() => !(bool)typeof(DeviceListPageViewModel).GetField("firsIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(list)
+                && !list.Download, 60, "the device list's start");
             var unit = Unit(family);
             var cv = BaseModelDevice.currentVentilator;
             var dvm = new DeviceViewModel(new DeviceModel { Group = family == "vento" ? Groups.VentoGroup : Groups.BreezyGroup,
