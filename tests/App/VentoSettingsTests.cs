@@ -23,6 +23,10 @@ namespace Tests.App
         static Units.Unit Choose(string family)
         {
             TestProgram.Start();
+            // The device list's first showing searches for a unit in setup mode (its search's listeners hold the pool while it lasts) and signs in: wait for its end.
+            var list = DeviceListPage.Current.viewModel;
+            TestProgram.WaitFor(() => !(bool)typeof(DeviceListPageViewModel).GetField("firsIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(list)
+                && !list.Download, 60, "the device list's start");
             var unit = Unit(family);
             var cv = BaseModelDevice.currentVentilator;
             var dvm = new DeviceViewModel(new DeviceModel { Group = family == "vento" ? Groups.VentoGroup : Groups.BreezyGroup,
@@ -112,12 +116,13 @@ namespace Tests.App
             Close("vento");
         }
 
-        [Fact(Skip = "Unreliable beside the other job tests (open issue 10)")]
+        [Fact]
         public void FactoryResetRestoresUnitValues()
         {
             var unit = Unit("vento");
             unit.Table[0x19] = new byte[] { 75 };
             var view = Open<LastVersionUA.Views.Vento.Views.FactorySettingsView>("vento", MenuItemType.FactorySettings);
+            HeadlessNavigation.AlertAnswer = args => false; // not what a test that stopped before its Close left
             Raise(view, "Button_Clicked");
             System.Threading.Thread.Sleep(1500);
             Assert.Equal(75, unit.Table[0x19][0]); // the user said No
@@ -236,7 +241,7 @@ namespace Tests.App
             Close("vento");
         }
 
-        [Fact(Skip = "Unreliable beside the other job tests (open issue 10)")]
+        [Fact]
         public void BreezyAirQualityHistoryCharted()
         {
             Choose("breezy");
