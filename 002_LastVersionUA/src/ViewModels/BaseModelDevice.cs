@@ -787,7 +787,7 @@ namespace LastVersionUA.ViewModels
                         ListParametrsPage = "¹";
                         break;
                     case "WiFiSettingsView":
-                        ListParametrsPage = "¹";
+                        ListParametrsPage = "¹\u0094\u0095\u0096\u009C\u009D\u009E";
                         break;
                     case "FirmwareView":
                         ListParametrsPage = "¹\u0086ÿ\u0001Ē";
