@@ -125,8 +125,13 @@ namespace Tests.App
             }
             finally
             {
-                // A closed console still hears every packet of the shared unit model: its log is switched off.
-                if (console != null) console.EnableRecord = false;
+                // The console's handlers on the shared unit model outlive its page: they are taken off again.
+                if (console != null)
+                {
+                    var cv = BaseModelDevice.currentVentilator;
+                    cv.PropertyChanged -= (System.ComponentModel.PropertyChangedEventHandler)Delegate.CreateDelegate(typeof(System.ComponentModel.PropertyChangedEventHandler), console, "CurrentVentilator_PropertyChanged");
+                    cv.CurrentDevice.SendedPaket -= (Action<byte[], bool>)Delegate.CreateDelegate(typeof(Action<byte[], bool>), console, "CurrentDevice_SendedPaket");
+                }
                 Close();
             }
         }
