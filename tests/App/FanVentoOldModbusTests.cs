@@ -46,6 +46,14 @@ namespace Tests.App
             return OnMain(() => (BaseDevicePage)Shell.Current.CurrentPage);
         }
 
+        /// <summary>The content of the page whose OnAppearing ended last: OnAppearing sends the page's first read (the program holds
+        /// one command, so a tap before it is lost) and ends by raising SetAlarmActivation.</summary>
+        static volatile object appeared;
+        static FanVentoOldModbusTests() => BaseModelDevice.SetAlarmActivation += _ => appeared = BaseModelDevice.CallPage?.viewModel.CurrentContent;
+
+        /// <summary>Waits till the page showing content has appeared, its first read is out and the unit answers over UDP (else commands are dropped).</summary>
+        static void Appeared(object content) => WaitFor(() => appeared == content && !BaseModelDevice.FlagSendParametrs && BaseModelDevice.CurDevNow.UdpConnection, 10, "page appeared");
+
         static bool Pause(int ms) { System.Threading.Thread.Sleep(ms); return true; }
 
         /// <summary>From the head page's settings button, the settings menu's entry opens its page; its content.</summary>
@@ -56,9 +64,12 @@ namespace Tests.App
             var settings = (LastVersionUA.Views.Device.Views.SettingsView)OnMain(() => ((BaseDevicePage)Shell.Current.Navigation.NavigationStack.Last()).viewModel.CurrentContent);
             WaitFor(() => settings.viewModel.MenuItems?.Any() == true, 10, "menu");
             var item = settings.viewModel.MenuItems.FirstOrDefault(x => x.Id == entry) ?? new MenuItem(entry);
+            appeared = null;
             OnMain(() => { settings.viewModel.MenuItemSelected.Execute(item); settings.viewModel.NextPageCommand.Execute(item); });
             WaitFor(() => OnMain(() => (Shell.Current.Navigation.NavigationStack.Last() as BaseDevicePage)?.viewModel.CurrentContent) is T, 10, typeof(T).Name);
-            return OnMain(() => (T)(object)((BaseDevicePage)Shell.Current.Navigation.NavigationStack.Last()).viewModel.CurrentContent);
+            var view = OnMain(() => (T)(object)((BaseDevicePage)Shell.Current.Navigation.NavigationStack.Last()).viewModel.CurrentContent);
+            Appeared(view);
+            return view;
         }
 
         /// <summary>Back to the device list, where the program stood.</summary>
@@ -93,7 +104,7 @@ namespace Tests.App
             var head = Open("fan", AddedDevice.Groups.SmartGroup, Device.TypeDevice.iFan);
             try
             {
-                WaitFor(() => Fan.P_RPM == 1500 && Fan.P_CURRENT_HUMIDITY == 55 && !OnMain(() => head.viewModel.NoConnectionActivated), 10, "fan values");
+                WaitFor(() => Fan.P_RPM == 1500 && Fan.P_CURRENT_HUMIDITY == 55 && Fan.UdpConnection && !OnMain(() => head.viewModel.NoConnectionActivated), 10, "fan values");
                 var start = Assert.IsType<FAN.StartView>(OnMain(() => head.viewModel.CurrentContent));
                 OnMain(() => start.viewModel.BoostClickCommand.Execute(null));
                 WaitFor(() => Table("fan", 5)[0] == 1 && Fan.P_BOOST_MODE == 1, 10, "boost on");
@@ -234,7 +245,7 @@ namespace Tests.App
             {
                 var vm = OnMain(() => ((LastVersionUA.Views.Vento.Views.StartView)head.viewModel.CurrentContent).viewModel);
                 var old = Assert.IsType<LastVersionUA.Views.VentoOld.ViewModels.StartViewModel>(vm);
-                WaitFor(() => BaseVentoOldViewModel.currentVentilator.P_POWER == 1 && BaseVentoOldViewModel.currentVentilator.P_SPEED_MODE == 1, 10, "old Vento read");
+                WaitFor(() => BaseVentoOldViewModel.currentVentilator.P_POWER == 1 && BaseVentoOldViewModel.currentVentilator.P_SPEED_MODE == 1 && BaseVentoOldViewModel.currentVentilator.UdpConnection, 10, "old Vento read");
                 Tap(Find<View>(vm.SpeedView, v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(g => g.Command == vm.Power_Command)));
                 WaitFor(() => Table("ventoold", 3)[0] == 0 && BaseVentoOldViewModel.currentVentilator.P_POWER == 0, 10, "power off");
                 OnMain(() => vm.SpeedUp_Command.Execute(vm.CurrentVentilator));
@@ -249,9 +260,11 @@ namespace Tests.App
             var head = Open("ventoold", AddedDevice.Groups.VentoOldGroup, Device.TypeDevice.VentoOld);
             try
             {
+                appeared = null;
                 OnMain(() => head.viewModel.GetSettingsCommand.Execute(null));
                 WaitFor(() => OnMain(() => (Shell.Current.CurrentPage as BaseDevicePage)?.viewModel.CurrentContent) is LastVersionUA.Views.VentoOld.Views.SettingsView, 10, "old Vento settings");
                 var view = OnMain(() => ((BaseDevicePage)Shell.Current.CurrentPage).viewModel.CurrentContent);
+                Appeared(view);
                 var old = BaseVentoOldViewModel.currentVentilator;
                 WaitFor(() => old.P_10V_SENSOR_CTRL == 0 && old.P_SetRH == 60, 10, "settings read");
                 // The night timer: two hours in three bytes, most significant first.

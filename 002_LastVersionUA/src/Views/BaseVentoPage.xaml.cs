@@ -337,6 +337,7 @@ namespace LastVersionUA.Views
             try
             {
                 CustomLogger.Info("Задание нового списка опрашиваемых параметров страницы при переходе на другую страницу");
+                BaseModelDevice.SetNewListParametrsPage();
 
                 CustomLogger.Info("Отправление параметров страницы, при первом входе на нее");
 
