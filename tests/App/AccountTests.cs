@@ -303,7 +303,7 @@ namespace Tests.App
                 OnMain(() => list.viewModel.DeleteDevicesCommand.Execute(null));
                 Click(list.DeleteDeviceView, "Delete_MenuItem");
                 WaitFor(() => { lock (Cloud) return account.Devices.All(d => d.Id != units[0].Id); }, 10, "the device gone from the cloud");
-                Assert.DoesNotContain(OnMain(() => list.viewModel.Items.ToList()), d => d.Id == units[0].Id);
+                WaitFor(() => OnMain(() => list.viewModel.Items.All(d => d.Id != units[0].Id)), 10, "the device gone from the list");
             }); }
             finally { OnMain(() => { list.viewModel.CheckMode = false; pending.ForEach(ProgramApp.DeviceControler.RemoveItems.Add); }); }
         }

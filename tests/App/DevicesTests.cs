@@ -285,8 +285,7 @@ namespace Tests.App
             try
             {
                 Handler(ConnectionWays(AddedDevice.Groups.AHUGroup), "TapGestureRecognizer_Tapped_2");
-                WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 10, "head page");
-                Assert.True(BaseModelDevice.currentVentilator.IsDemo);
+                WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")) && BaseModelDevice.currentVentilator.IsDemo, 10, "demo head page");
                 Assert.Equal((AddedDevice.Groups.AHUGroup, TypeDevice.SkyNetLarge), (BaseModelDevice.currentVentilator.Group, BaseModelDevice.currentVentilator.DeviceType));
             }
             finally
