@@ -394,8 +394,17 @@ namespace Tests.App
         [Fact]
         public void ChoosingALanguage()
         {
+            // Showing the page starts its check of the stored choice on a pool thread, whose language change rebuilds open pages' lists (the AHU temperature
+            // page's pickers) there: with a stored choice other than the shown one that check shows itself, and the choices below start after its end.
+            var shown = LanguagePage.Current.viewModel;
+            var checkedOnShow = false;
+            System.ComponentModel.PropertyChangedEventHandler onCheck = (s, e) => checkedOnShow |= e.PropertyName == "SelectedLanguage" && Xamarin.Forms.Device.IsInvokeRequired;
+            OnMain(() => Application.Current.Properties["language"] = shown.Languages.First(l => l != shown.SelectedLanguage).Code);
+            shown.PropertyChanged += onCheck;
             Await(() => Shell.Current.GoToAsync("//languages"));
             var page = WaitForPage<LanguagePage>();
+            WaitFor(() => checkedOnShow, 10, "the page's check of the stored choice");
+            shown.PropertyChanged -= onCheck;
             var texts = new System.Resources.ResourceManager("LastVersionUA.Resources.Resource", typeof(ProgramApp).Assembly);
             var about = OnMain(() => ProgramApp.CurrentShell.FindByName<FlyoutItem>("About"));
             try
@@ -404,7 +413,6 @@ namespace Tests.App
                 {
                     var code = language.Code == "def" ? DependencyService.Get<LastVersionUA.Services.Interfaces.ILocalize>().GetCurrentCultureInfo().Name : language.Code;
                     var expected = texts.GetString("About", new System.Globalization.CultureInfo(code));
-                    // (again while the page's own check on showing may still put back the stored choice)
                     WaitFor(() => OnMain(() => { page.viewModel.SelectedLanguage = language; return about.Title; }) == expected && ProgramApp.CurrentLanguage == code, 5, "menu title in " + code);
                     Assert.Equal(language.Code, OnMain(() => Application.Current.Properties["language"]));
                     Assert.Equal(expected, List.viewModel.Resources["About"]);

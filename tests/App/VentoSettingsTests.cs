@@ -258,22 +258,32 @@ namespace Tests.App
             Close("breezy");
         }
 
+        /// <summary>Sends a write as its control does, again every 3 s until the unit has it: the Breezy start page and its chart history's reads share the program's one command slot and may replace a write before it goes out.</summary>
+        static void Write(Action send, Func<bool> written, string what)
+        {
+            var next = DateTime.MinValue;
+            TestProgram.WaitFor(() => { if (written()) return true; if (DateTime.UtcNow > next) { TestProgram.OnMain(send); next = DateTime.UtcNow.AddSeconds(3); } return false; }, 20, what);
+        }
+
         [Fact]
         public void BreezyDisplayAndBattery()
         {
             var unit = Unit("breezy");
             var view = Open<LastVersionUA.Views.Vento.Views.Breezy.DeviceScreenView>("breezy", MenuItemType.DeviceScreen);
             var vm = (LastVersionUA.Views.Vento.ViewModels.Breezy.DeviceScreenViewModel)view.BindingContext;
-            TestProgram.OnMain(() => vm.SetP_DisplayOnOffCommand.Execute("1"));
-            TestProgram.WaitFor(() => unit.Table[0x407][0] == 1, what: "display setting written");
+            Write(() => vm.SetP_DisplayOnOffCommand.Execute("1"), () => unit.Table[0x407][0] == 1, "display setting written");
             TestProgram.OnMain(() => Shell.Current.Navigation.PopToRootAsync()).Wait();
             var start = (LastVersionUA.Views.Vento.Views.StartView)BaseModelDevice.StartedPage.viewModel.CurrentContent;
             LastVersionUA.Views.Vento.Views.BatteryView battery = null;
             TestProgram.WaitFor(() => (battery = TestProgram.OnMain(() => start.viewModel.CaroselViewList.OfType<LastVersionUA.Views.Vento.Views.BatteryView>().FirstOrDefault())) != null, what: "battery panel");
-            // The start page does not read 0x68 back: a tap asks the unit to switch it on.
-            unit.Table[0x68] = new byte[] { 0 };
-            TestProgram.OnMain(() => ((TapGestureRecognizer)battery.GestureRecognizers[0]).Command.Execute(null));
-            TestProgram.WaitFor(() => unit.Table[0x68][0] == 1, what: "battery panel's switch written");
+            // A tap sends the opposite of the value the program last heard for 0x68 (the start page does not read it): the unit is given that value first; a second tap switches it back.
+            var heard = (global::IxleNo.ParametrInterfaces.ParametrInterfaceCreator.IP_TEMP_CTRL)LastVersionUA.Views.Vento.ViewModels.Breezy.BaseViewModelBreezy.currentVentilator;
+            var was = unit.Table[0x68];
+            var known = heard.P_TEMP_CTRL;
+            unit.Table[0x68] = new[] { known };
+            foreach (var expected in new[] { 1 - known, known })
+                Write(() => ((TapGestureRecognizer)battery.GestureRecognizers[0]).Command.Execute(null), () => unit.Table[0x68][0] == expected && heard.P_TEMP_CTRL == expected, "battery panel's switch written as " + expected);
+            unit.Table[0x68] = was;
             unit.Table[0x407] = new byte[] { 0 };
             Close("breezy");
         }
