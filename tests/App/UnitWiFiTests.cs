@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using LastVersionUA.Models;
 using LastVersionUA.ViewModels;
 using LastVersionUA.Views;
 using LastVersionUA.Views.ContentViews;
@@ -9,7 +8,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 using MenuItemType = LastVersionUA.Views.Vento.ViewModels.MenuItemType;
-using SettingsView = LastVersionUA.Views.Device.Views.SettingsView;
 
 namespace Tests.App
 {
@@ -19,38 +17,10 @@ namespace Tests.App
     {
         static readonly Units.Unit Vento = TestProgram.Units.Units.First(u => u.Family == "vento");
 
-        /// <summary>Chooses the Vento unit as the device list does, opens the settings menu and the item as a tap does; returns the item's view.</summary>
-        static T Open<T>(MenuItemType item) where T : View
-        {
-            TestProgram.Start();
-            var cv = BaseModelDevice.currentVentilator;
-            var dvm = new DeviceViewModel(new DeviceModel { Group = global::IxleNo.AddedDevice.Groups.VentoGroup, DeviceType = (global::IxleNo.Device.TypeDevice)Vento.Type,
-                Id = Vento.Id, Name = "vento", Ip = "127.0.0.1", DevicePWD = Vento.Password });
-            // The program's own start-up search may still switch devices: choose again until the choice holds.
-            for (int i = 0; i < 5 && !(cv.Id == Vento.Id && cv.Connection && cv.Group == dvm.Group); i++)
-            {
-                TestProgram.OnMain(() => LastVersionUA.App.DeviceControler.AddItemAsync(dvm)).Wait();
-                TestProgram.OnMain(() => DeviceListPage.Current.GetInHeadPageAsync(dvm)).Wait();
-                System.Threading.Thread.Sleep(1000);
-            }
-            TestProgram.WaitFor(() => cv.Id == Vento.Id && cv.Connection, what: "vento chosen and answering");
-            TestProgram.OnMain(() => BaseModelDevice.StartedPage.viewModel.GetSettingsCommand.Execute(null));
-            var menu = (SettingsView)WaitPage("SettingsView").viewModel.CurrentContent;
-            TestProgram.WaitFor(() => menu.viewModel.MenuItems.Any(m => m.Id == item), what: item + " in the menu");
-            TestProgram.OnMain(() =>
-            {
-                menu.viewModel.MenuItemSelected.Execute(menu.viewModel.MenuItems.First(m => m.Id == item));
-                menu.viewModel.NextPageCommand.Execute(null);
-            });
-            return (T)(object)WaitPage(typeof(T).Name).viewModel.CurrentContent;
-        }
+        /// <summary>Chooses the Vento unit, opens the settings menu and the item as a tap does; returns the item's view.</summary>
+        static T Open<T>(MenuItemType item) where T : View => VentoSettingsTests.Open<T>("vento", item);
 
-        static BaseDevicePage WaitPage(string name)
-        {
-            BaseDevicePage page = null;
-            TestProgram.WaitFor(() => (page = TestProgram.OnMain(() => Shell.Current.Navigation.NavigationStack.LastOrDefault() as BaseDevicePage))?.viewModel.NamePage == name, what: name);
-            return page;
-        }
+        static BaseDevicePage WaitPage(string name) => VentoSettingsTests.WaitPage(name);
 
         /// <summary>Back to the head page, the unit deleted from the list, as the tests found the program.</summary>
         static void Close()

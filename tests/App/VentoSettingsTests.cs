@@ -43,7 +43,7 @@ namespace Tests.App
         }
 
         /// <summary>Chooses the unit, opens the settings menu and the item as a tap does; returns the item's view.</summary>
-        static T Open<T>(string family, MenuItemType item) where T : View
+        internal static T Open<T>(string family, MenuItemType item) where T : View
         {
             Choose(family);
             TestProgram.OnMain(() => BaseModelDevice.StartedPage.viewModel.GetSettingsCommand.Execute(null));
@@ -61,7 +61,7 @@ namespace Tests.App
             return view;
         }
 
-        static BaseDevicePage WaitPage(string name)
+        internal static BaseDevicePage WaitPage(string name)
         {
             BaseDevicePage page = null;
             TestProgram.WaitFor(() => (page = TestProgram.OnMain(() => Shell.Current.Navigation.NavigationStack.LastOrDefault() as BaseDevicePage))?.viewModel.NamePage == name, what: name);
