@@ -60,8 +60,8 @@ namespace Tests.App
                 foreach (var page in Xamarin.Forms.Shell.Current.Items.SelectMany(i => i.Items).SelectMany(s => s.Items).Select(c => ((Xamarin.Forms.IShellContentController)c).GetOrCreateContent()))
                     page.GetType().GetProperty("Current", BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly)?.SetValue(null, page);
                 typeof(LastVersionUA.MainShellPage).GetProperty(nameof(LastVersionUA.MainShellPage.HeadPageShellItem)).SetValue(null, head);
-                BaseModelDevice.StartedPage = (BaseDevicePage)((Xamarin.Forms.IShellContentController)head.CurrentItem.CurrentItem).GetOrCreateContent();
             }).Wait();
+            BaseModelDevice.StartedPage = TestProgram.ShellHeadPage();
             Assert.True(failures.Count == 0, string.Join("\n", failures));
         }
     }

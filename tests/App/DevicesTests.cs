@@ -18,18 +18,12 @@ namespace Tests.App
     public class DevicesTests
     {
         static DeviceListPage List => DeviceListPage.Current;
-        static bool settled;
 
         public DevicesTests()
         {
             Start();
             Await(() => Shell.Current.GoToAsync("//devicelist"));
-            // The list's first showing looks for a unit on its own access point; its search shares the searcher's socket.
-            var started = typeof(DeviceListPageViewModel).GetField("firsIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            WaitFor(() => OnMain(() => !(bool)started.GetValue(List.viewModel) && !List.viewModel.Download), 30, "start-up search over");
-            // ... then it checks the stored login; with none, the cloud's "invalid" logs out, which empties the list.
-            if (!settled) System.Threading.Thread.Sleep(500);
-            settled = true;
+            StartSettled();
         }
 
         /// <summary>Taps the first tap recognizer found on the view or below it.</summary>

@@ -28,24 +28,15 @@ namespace Tests.App
     {
         static Units.Unit Unit(string family) => TestProgram.Units.Units.First(u => u.Family == family);
 
-        static int settled;
 
         static BaseDevicePage Head => BaseModelDevice.StartedPage;
 
         /// <summary>Adds the unit to the device list (as the add pages do) and opens it from the list.</summary>
         static DeviceViewModel Open(Units.Unit unit, string password = null, string id = null, bool answers = true)
         {
-            TestProgram.Start();
-            // The device list's first showing looks for a unit in setup mode and signs in (which
-            // clears the list when signed out); units are added once that is over.
-            var list = DeviceListPage.Current.viewModel;
-            TestProgram.WaitFor(() => !(bool)typeof(DeviceListPageViewModel).GetField("firsIn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list)
-                && !list.Download, 30, "the device list's start");
-            if (settled++ == 0) System.Threading.Thread.Sleep(1000);
+            TestProgram.StartSettled();
             var device = Add(unit, password, id);
-            // Pages built apart from the shell (as the page tests do) take BaseModelDevice's page slot; the shell's own head page is the one.
-            TestProgram.OnMain(() => BaseModelDevice.StartedPage = (BaseDevicePage)((IShellContentController)Shell.Current.Items
-                .First(i => i.Route == "headpage").CurrentItem.CurrentItem).GetOrCreateContent());
+            BaseModelDevice.StartedPage = TestProgram.ShellHeadPage();
             DeviceListPage.Current.GetInHeadPageAsync(device).Wait();
             TestProgram.WaitFor(() => Head.viewModel.CurrentContent is StartView v && v.viewModel.CurrentVentilator.Id == device.Id
                 && (BaseModelDevice.CurDevNow.Connection || !answers) && TestProgram.OnMain(() => Shell.Current.CurrentItem.Route) == "headpage", what: "the unit's start screen");

@@ -19,32 +19,18 @@ namespace Tests.App
         /// <summary>Opens the device from the list as a tap does and waits for the start screen to hear from the unit.</summary>
         static void OpenHead(DeviceViewModel device)
         {
-            OnMain(() => BaseModelDevice.StartedPage = (BaseDevicePage)((IShellContentController)Shell.Current.Items
-                .First(i => i.Route == "headpage").CurrentItem.CurrentItem).GetOrCreateContent());
+            BaseModelDevice.StartedPage = ShellHeadPage();
             DeviceListPage.Current.GetInHeadPageAsync(device).Wait();
             WaitFor(() => Head.viewModel.CurrentContent is LastVersionUA.Views.Vento.Views.StartView v && v.viewModel.CurrentVentilator.Id == device.Id
                 && BaseModelDevice.CurDevNow.Connection, 30, "the unit's start screen");
         }
-
-        /// <summary>Starts the program and waits for the device list's first showing (its search and sign-in) to end.</summary>
-        static void Ready()
-        {
-            Start();
-            var list = DeviceListPage.Current.viewModel;
-            WaitFor(() => !(bool)typeof(DeviceListPageViewModel).GetField("firsIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(list)
-                && !list.Download, 30, "the device list's start");
-            // Its sign-in check (no login: it clears the login) follows the search at once; a login must not cross it.
-            if (!settled) System.Threading.Thread.Sleep(1000);
-            settled = true;
-        }
-        static bool settled;
 
         /// <summary>A unit away from the phone's network (the relay's side, CLOUD_UNIT) is in the account: logged in,
         /// the list takes it from the cloud, and its head page shows what it answers through the relay.</summary>
         [Fact]
         public void UnitInTheAccountIsReachedThroughTheCloudRelay()
         {
-            Ready();
+            StartSettled();
             var away = TestProgram.Units.Add("vento:3:03AAAAAAAAAAAAAA:1111@" + Environment.GetEnvironmentVariable("CLOUD_UNIT").Split(':')[0]);
             lock (away) away.Table[0x63] = BitConverter.GetBytes((short)77);
             var account = new global::Cloud.CloudServer.Account { Email = "relay@test.io", Password = "secret1" };
@@ -84,7 +70,7 @@ namespace Tests.App
         [Fact]
         public void VentoAlarmIsResetFromTheStartScreen()
         {
-            Ready();
+            StartSettled();
             var unit = TestProgram.Units.Units.First(u => u.Family == "vento");
             lock (unit) unit.Table[0x7F] = new byte[] { 1 };
             var device = new DeviceViewModel { Name = "vento unit", Id = unit.Id, DevicePWD = unit.Password, Ip = "",

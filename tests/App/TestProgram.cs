@@ -82,6 +82,22 @@ namespace Tests.App
             return app;
         }
 
+        /// <summary>Starts the program and waits for the device list's first showing to end: it searches for a unit in setup mode
+        /// (the searcher's one socket), then checks the stored login (with none, the cloud's answer clears the list).</summary>
+        public static void StartSettled(int seconds = 30)
+        {
+            Start();
+            var firstIn = typeof(LastVersionUA.ViewModels.DeviceListPageViewModel).GetField("firsIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            WaitFor(() => OnMain(() => !(bool)firstIn.GetValue(LastVersionUA.Views.DeviceListPage.Current.viewModel) && !LastVersionUA.Views.DeviceListPage.Current.viewModel.Download), seconds, "the device list's start");
+            if (!settled) Thread.Sleep(1000);
+            settled = true;
+        }
+        static bool settled;
+
+        /// <summary>The shell's own head page: pages built apart from the shell (as the page tests do) take BaseModelDevice's page slot.</summary>
+        public static LastVersionUA.Views.BaseDevicePage ShellHeadPage() => OnMain(() => (LastVersionUA.Views.BaseDevicePage)((Xamarin.Forms.IShellContentController)
+            System.Linq.Enumerable.First(Xamarin.Forms.Shell.Current.Items, i => i.Route == "headpage").CurrentItem.CurrentItem).GetOrCreateContent());
+
         /// <summary>Runs code on the program's main thread and waits for it.</summary>
         public static T OnMain<T>(Func<T> func) => Xamarin.Forms.Device.InvokeOnMainThreadAsync(func).GetAwaiter().GetResult();
         public static void OnMain(Action action) => Xamarin.Forms.Device.InvokeOnMainThreadAsync(action).GetAwaiter().GetResult();

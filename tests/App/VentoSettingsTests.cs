@@ -22,11 +22,7 @@ namespace Tests.App
         /// <summary>Chooses the unit as the device list does and waits for its head page to hear from it.</summary>
         static Units.Unit Choose(string family)
         {
-            TestProgram.Start();
-            // The device list's first showing searches for a unit in setup mode (its search's listeners hold the pool while it lasts) and signs in: wait for its end.
-            var list = DeviceListPage.Current.viewModel;
-            TestProgram.WaitFor(() => !(bool)typeof(DeviceListPageViewModel).GetField("firsIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(list)
-                && !list.Download, 60, "the device list's start");
+            TestProgram.StartSettled(60);
             var unit = Unit(family);
             var cv = BaseModelDevice.currentVentilator;
             var dvm = new DeviceViewModel(new DeviceModel { Group = family == "vento" ? Groups.VentoGroup : Groups.BreezyGroup,
