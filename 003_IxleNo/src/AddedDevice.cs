@@ -85,7 +85,7 @@ namespace IxleNo
             TypeDevice.Vento_Expert_A30, TypeDevice.TwinFresh_Style, TypeDevice.TwinFresh_Comfo, TypeDevice.TwinFresh_Atmo,
             TypeDevice.TwinFresh_Atmo_100, TypeDevice.TwinFresh_Atmo_160, TypeDevice.VentoGlancePlus };
         public static List<TypeDevice> SmartGroup = new List<TypeDevice> { TypeDevice.iFan, TypeDevice.MX_A_DC, TypeDevice.BODO,
-            TypeDevice.Smart, TypeDevice.iFAN_S, TypeDevice.iFAN04, TypeDevice.iFAN06, TypeDevice.VM3, TypeDevice.iV_800C, TypeDevice.fantester };
+            TypeDevice.Smart, TypeDevice.iFAN_S, TypeDevice.iFAN04, TypeDevice.iFAN06, TypeDevice.VM3, TypeDevice.iV_800C, TypeDevice.fantester, TypeDevice.DD_120, TypeDevice.DD_120_v3 };
         public static List<TypeDevice> VentoOldGroup = new List<TypeDevice> { TypeDevice.VentoOld };
         public static List<TypeDevice> BreezyGroup = new List<TypeDevice> { TypeDevice.Breezy_160, TypeDevice.Breezy_160_White,
             TypeDevice.Breezy_ECO_160, TypeDevice.Breezy_ECO_160_White, TypeDevice.Breezy_2000, TypeDevice.Breezy_200_White,

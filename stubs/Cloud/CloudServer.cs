@@ -179,8 +179,8 @@ namespace Cloud
         IEnumerable<Release> For(int deviceType) => Releases.Where(r => r.DeviceType == -1 || r.DeviceType == deviceType);
 
         /// <summary>
-        /// The newest release's image for the device type, made on the fly: pseudo-random words
-        /// seeded by type and version, then the CRC-32 DownloadViewFMW checks (polynomial
+        /// The newest release's image for the device type, made on the fly: its version (main, patch),
+        /// pseudo-random words seeded by type and version, then the CRC-32 DownloadViewFMW checks (polynomial
         /// 04C11DB7, start FFFFFFFF, fed one little-endian 32-bit word at a time, MSB first), little-endian.
         /// Empty when nothing is released for the type.
         /// </summary>
@@ -190,6 +190,8 @@ namespace Cloud
             if (last == null) return new byte[0];
             var image = new byte[4096 + 4];
             new Random(deviceType << 16 | last.Main << 8 | last.Patch).NextBytes(image.AsSpan(0, 4096));
+            image[0] = last.Main; // the version a unit reports once updated
+            image[1] = last.Patch;
             uint crc = 0xFFFFFFFF;
             for (int i = 0; i < 4096; i += 4)
             {

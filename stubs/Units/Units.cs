@@ -51,6 +51,9 @@ namespace Units
         readonly Dictionary<int, byte[]> week = new Dictionary<int, byte[]>();
         TimeSpan clockShift;
         readonly SortedDictionary<int, byte[]> image = new SortedDictionary<int, byte[]>();
+        /// <summary>The alarm history: each alarm (code, type) as it appeared in the alarm table 7F; raised: those in it now.</summary>
+        readonly List<(byte, byte, DateTime)> history = new List<(byte, byte, DateTime)>();
+        HashSet<int> raised = new HashSet<int>();
         /// <summary>A firmware packet number that arrives damaged once (answered with a CRC error); -1: none.</summary>
         public int DamagedPacket { get; set; } = -1;
         /// <summary>Switched off or out of range: the unit answers nothing.</summary>
@@ -81,6 +84,7 @@ namespace Units
         {
             Table.Clear();
             week.Clear();
+            history.Clear();
             foreach (var part in Family switch
             {
                 "vento" => new[] { Common, Vento },
@@ -127,11 +131,11 @@ namespace Units
                     byte d = arg?.Length > 0 ? arg[0] : (byte)1, n = arg?.Length > 1 ? arg[1] : (byte)1;
                     return week.TryGetValue(d << 8 | n, out var w) ? w : new byte[] { d, n, (byte)(n % 3 + 1), 14, (byte)(n == 4 ? 59 : 0), (byte)(n == 4 ? 23 : n * 6) };
                 case 0x11C: // alarm history: first, count, total, then 8-byte records
-                    var recs = new[] { (5, 1, -30), (12, 2, -6), (3, 1, -2) };
+                    var recs = history.ToArray();
                     int first = arg?.Length > 0 ? arg[0] : 0, cnt = Math.Max(0, Math.Min(15, recs.Length - first));
                     return new[] { (byte)first, (byte)cnt, (byte)recs.Length }.Concat(recs.Skip(first).Take(cnt).SelectMany(r =>
                     {
-                        var t = now.AddHours(r.Item3);
+                        var t = r.Item3;
                         return new[] { (byte)r.Item1, (byte)r.Item2, (byte)t.Second, (byte)t.Minute, (byte)t.Hour, (byte)t.Day, (byte)t.Month, (byte)(t.Year - 2000) };
                     })).ToArray();
                 case 0x128 when Family == "breezy": // air-quality history: position, count, total, 0, 12-byte hourly entries, newest first (position 0 is this hour)
@@ -164,6 +168,7 @@ namespace Units
             else if (code == 0x87 && value.Length > 0 && value[0] != 0) { var pwd = Password; Reset(); Password = pwd; }
             else if (code == 0x65 && value.Length > 0 && value[0] != 0) Table[0x64] = new byte[] { 0, 0, Table[0x63][0] };
             else if (code == 0x80 && value.Length > 0 && value[0] != 0) Table[0x7F] = new byte[Table[0x7F].Length];
+            else if (code == 0x11D && value.Length > 0 && value[0] != 0) history.Clear();
             else if ((code == 0x01 || code == 0x72) && value.Length > 0 && value[0] == 2) Table[code] = new[] { (byte)(Table[code][0] == 1 ? 0 : 1) };
             else if (code == 0x101 && value.Length >= 2)
             {
@@ -177,7 +182,8 @@ namespace Units
                 if (damaged) DamagedPacket = -1;
                 bool good = packet != 0xFFFF || ImageCrcMatches();
                 Table[code] = new[] { (byte)(damaged || !good ? 5 : packet >= 0xFFFE ? 1 : 4) };
-                if (packet == 0xFFFF && good) Table[0x86][1]++;
+                // The image's first two bytes are its version (main, patch), which the unit then reports.
+                if (packet == 0xFFFF && good) Table[0x86] = image.Values.SelectMany(x => x).Take(2).Concat(Table[0x86].Skip(2)).ToArray();
                 if (packet == 0xFFFF) image.Clear();
             }
             else Table[code] = value;
@@ -223,6 +229,7 @@ namespace Units
                 Put(r, ref rpage, 0xB9, Read(0xB9));
                 return Frame(q[2], pwd, r);
             }
+            RecordAlarms();
             r.Add(6);
             byte f = q[p++];
             int page = 0, len = -1;
@@ -255,6 +262,16 @@ namespace Units
             if (r.Count == 1) foreach (var c in new ushort[] { 0xB9 }.Concat(Family == "fan" ? Table.Keys.OrderBy(x => x) : new ushort[0]).ToList())
                     Put(r, ref rpage, c, Read(c));
             return Frame(q[2], pwd, r);
+        }
+
+        /// <summary>Alarms (code, type pairs, 0,0 none) newly in the alarm table 7F go into the history.</summary>
+        void RecordAlarms()
+        {
+            if (!Table.TryGetValue(0x7F, out var a)) return;
+            var now = new HashSet<int>();
+            for (int i = 0; i + 1 < a.Length; i += 2)
+                if ((a[i] | a[i + 1]) != 0 && now.Add(a[i] << 8 | a[i + 1]) && !raised.Contains(a[i] << 8 | a[i + 1])) history.Add((a[i], a[i + 1], Clock));
+            raised = now;
         }
 
         static void Put(List<byte> r, ref int rpage, ushort code, byte[] v)

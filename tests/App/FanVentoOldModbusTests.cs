@@ -63,7 +63,8 @@ namespace Tests.App
             WaitFor(() => OnMain(() => Shell.Current.Navigation.NavigationStack.LastOrDefault()) is BaseDevicePage p && p != head, 10, "settings");
             var settings = (LastVersionUA.Views.Device.Views.SettingsView)OnMain(() => ((BaseDevicePage)Shell.Current.Navigation.NavigationStack.Last()).viewModel.CurrentContent);
             WaitFor(() => settings.viewModel.MenuItems?.Any() == true, 10, "menu");
-            var item = settings.viewModel.MenuItems.FirstOrDefault(x => x.Id == entry) ?? new MenuItem(entry);
+            WaitFor(() => settings.viewModel.MenuItems.Any(x => x.Id == entry), 10, entry + " in the menu");
+            var item = settings.viewModel.MenuItems.First(x => x.Id == entry);
             appeared = null;
             OnMain(() => { settings.viewModel.MenuItemSelected.Execute(item); settings.viewModel.NextPageCommand.Execute(item); });
             WaitFor(() => OnMain(() => (Shell.Current.Navigation.NavigationStack.Last() as BaseDevicePage)?.viewModel.CurrentContent) is T, 10, typeof(T).Name);
@@ -125,6 +126,7 @@ namespace Tests.App
                 foreach (var (name, code) in new[] { ("P_24_HOURS_MODE", 3), ("P_ENABLE_INTERVAL_MODE", 0x1D), ("P_ENABLE_SILENT_MODE", 0x1E) })
                 {
                     var label = Find<Label>(view, l => l.Text.StartsWith(name + ":"));
+                    Assert.True(OnMain(() => label.IsVisible && ((View)label.Parent).IsVisible), name + " shown");
                     Tap(label);
                     WaitFor(() => Table("fan", code)[0] == 1 && OnMain(() => label.Text) == name + ": 1", 10, name);
                 }
@@ -169,6 +171,12 @@ namespace Tests.App
                 }
                 Drag(Find<Slider>(view, s => s.Maximum == 100 && s.Minimum == 0), 70);
                 WaitFor(() => Table("fan", 0x14)[0] == 70 && Fan.P_VALUE_HUMIDITY == 70, 10, "humidity threshold");
+                // The motion-light speed picker (after the motion switch) shows the unit's speed and sets it.
+                var motion = Find<Label>(view, l => l.Text.StartsWith("P_ENABLE_MOTION:"));
+                var picker = OnMain(() => (Picker)((StackLayout)motion.Parent).Children.SkipWhile(c => c != motion).ElementAt(1));
+                Assert.Equal(2, OnMain(() => picker.SelectedIndex));
+                Pick(picker, () => picker.SelectedIndex = 4);
+                WaitFor(() => Table("fan", 0x1A)[0] == 4 && Fan.P_MOTION_LIGHT_SPEED == 4, 10, "motion-light speed");
             }
             finally { Back(); }
         }
@@ -176,16 +184,17 @@ namespace Tests.App
         [Fact]
         public void FanLedColourIsSentFromTheColourPicker()
         {
-            // The menu offers LED to DD-120 fans; the same entry opens it here.
-            var view = Menu<FAN.LEDView>(Open("fan", AddedDevice.Groups.SmartGroup, Device.TypeDevice.iFan), MenuItemType.LED);
+            // The menu offers LED to a DD-120 fan (type 47).
+            var dd120 = TestProgram.Units.Add("fan:47");
             try
             {
+                var view = Menu<FAN.LEDView>(Open("fan", AddedDevice.Groups.SmartGroup, Device.TypeDevice.DD_120, dd120.Id), MenuItemType.LED);
                 var triangle = Find<ColorPicker.ColorTriangle>(view);
                 Assert.Equal(Color.FromRgb(0, 120, 255), OnMain(() => triangle.SelectedColor));
                 OnMain(() => triangle.SelectedColor = Color.FromRgb(255, 0, 0));
-                WaitFor(() => Table("fan", 0x32).SequenceEqual(new byte[] { 255, 0, 0 }) && Fan.P_RGB_COLOR.R == 255, 10, "colour");
+                WaitFor(() => { lock (dd120) return dd120.Table[0x32].SequenceEqual(new byte[] { 255, 0, 0 }) && Fan.P_RGB_COLOR.R == 255; }, 10, "colour");
             }
-            finally { Back(); }
+            finally { TestProgram.Units.Remove(dd120); Back(); }
         }
     
         /// <summary>The Modbus page from About (its handler; the About layout wires no element to it) with the address typed in.</summary>

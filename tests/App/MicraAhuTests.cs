@@ -122,6 +122,15 @@ namespace Tests.App
                 Turn(Head.viewModel.SpeedView.CutWhellView, 1);
                 WaitFor(() => Value(0x02)[0] == 5, 10, "speed 5 of 5");
                 Assert.Equal(5, (int)Model.P_SPEED_MODE);
+                // The arrows (a finger lifted from them) step down from 5 to 3 and up again.
+                var speed = Head.viewModel.SpeedView;
+                var upArrow = speed.FindByName<View>("speedUpIcon");
+                var downArrow = OnMain(() => (View)Find(speed, e => e is LastVersionUA.Renderers.Icon i && i != upArrow && i.Effects.OfType<TouchEffect>().Any()));
+                foreach (var (arrow, to) in new[] { (downArrow, 4), (downArrow, 3), (upArrow, 4), (upArrow, 5) })
+                {
+                    OnMain(() => ((TouchEffect)arrow.Effects[0]).OnTouchAction(arrow, new TouchActionEventArgs(0, TouchActionType.Released, Point.Zero, false)));
+                    WaitFor(() => Value(0x02)[0] == to && Model.P_SPEED_MODE == to && LastVersionUA.App.ClickControl, 10, "speed " + to);
+                }
             }
             finally { Close(); }
         }
@@ -223,15 +232,26 @@ namespace Tests.App
         public void AhuAlarmHistoryIsReadPageByPage()
         {
             Open("ahu");
+            var answer = HeadlessNavigation.AlertAnswer;
+            HeadlessNavigation.AlertAnswer = a => true;
             try
             {
                 var view = Setting<LastVersionUA.Views.Micra.Views.AlarmView>(MenuItemType.Allarms);
                 var alarms = (LastVersionUA.Views.Micra.ViewModels.AlarmViewModel)Context(view);
+                // The unit raises alarms 5 and 12, then 3 as they end: its history keeps all three.
+                lock (unit) unit.Table[0x7F] = new byte[] { 5, 1, 12, 2 };
+                WaitFor(() => alarms.ALARMs.Count == 2, 10, "two alarms raised");
+                lock (unit) unit.Table[0x7F] = new byte[] { 3, 1 };
+                WaitFor(() => alarms.ALARMs.Count == 1, 10, "one alarm raised");
                 Click(view, "Client_Button");
                 WaitFor(() => alarms.ALARMs.Count == 3, 10, "three alarms of the history");
                 Assert.Equal(new byte[] { 5, 12, 3 }, alarms.ALARMs.Select(a => a.Code));
+                // Ten more taps on the history button offer to reset it; the unit empties it.
+                for (int i = 0; i < 10; i++) Click(view, "Client_Button");
+                WaitFor(() => { lock (unit) return unit.Read(0x11C)[2] == 0; }, 10, "history reset at the unit");
+                WaitFor(() => alarms.ALARMs.Count == 0, 10, "history emptied on the screen");
             }
-            finally { Close(); }
+            finally { HeadlessNavigation.AlertAnswer = answer; lock (unit) unit.Reset(); Close(); }
         }
         [Fact]
         public void AhuOperatingModeIsChosenFromTheHomeTemperature()
@@ -354,12 +374,14 @@ namespace Tests.App
         static string UpdateFirmware(Action beforeSending)
         {
             var firmware = Setting<LastVersionUA.Views.Device.Views.FirmwareView>(MenuItemType.Firmware);
-            WaitFor(() => Model.P_VerMAIN_FMW.Item2 == 3, 10, "unit's firmware version");
+            var (version, newest) = (Value(0x86), TestProgram.Cloud.Releases.Last());
+            WaitFor(() => Model.P_VerMAIN_FMW.Item1 == version[0] && Model.P_VerMAIN_FMW.Item2 == version[1], 10, "unit's firmware version");
             OnMain(() => ((IButtonController)Find(firmware, e => e is Button)).SendClicked());
             WaitFor(() => Top?.viewModel.CurrentContent is LastVersionUA.Views.AHU.Views.FirmwareHistoryView, 10, "firmware history");
             var history = (LastVersionUA.Views.AHU.Views.FirmwareHistoryView)Top.viewModel.CurrentContent;
             var vm = (LastVersionUA.Views.AHU.ViewModels.FirmwareHistoryViewModel)Context(history);
-            WaitFor(() => vm.UpdateFirmvareIsTrue && OnMain(() => history.FindByName<ListView>("FMWList").ItemsSource.Cast<string>().Count()) == 2, 10, "newer firmware and its history");
+            WaitFor(() => vm.UpdateFirmvareIsTrue && OnMain(() => history.FindByName<ListView>("FMWList").ItemsSource.Cast<string>().Count()) == TestProgram.Cloud.Releases.Count
+                && OnMain(() => Find(history.FindByName<View>("newVersionFirmwareView"), e => e is Label l && l.Text == $"{newest.Main}.{newest.Patch}")) != null, 10, "newer firmware, its version and history");
             OnMain(() => ((IButtonController)Find(history, e => e is Button b && b.IsEnabled && b.Text == "Update firmware")).SendClicked());
             Assert.True(vm.UpdateFMVViewIsVisible);
             beforeSending();
@@ -375,12 +397,18 @@ namespace Tests.App
         public void AhuFirmwareIsUpdatedThroughTheCloud()
         {
             Open("ahu");
+            // A unit at 1.2 is offered release 2.1 (main.patch) and reports it once updated.
+            var release = new global::Cloud.CloudServer.Release { DeviceType = -1, Main = 2, Patch = 1, Notes = "Firmware 2.1" };
+            lock (unit) unit.Table[0x86] = new byte[] { 1, 2 }.Concat(unit.Table[0x86].Skip(2)).ToArray();
+            TestProgram.Cloud.Releases.Add(release);
             try
             {
                 Assert.Contains("The firmware was updated", UpdateFirmware(() => { }));
-                Assert.Equal(4, Value(0x86)[1]);
+                Assert.Equal(new byte[] { 2, 1 }, Value(0x86).Take(2));
+                Back();
+                WaitFor(() => Model.P_VerMAIN_FMW_Version == "2.1" && OnMain(() => Find(Top, e => e is Label l && l.Text == " 2.1")) != null, 10, "version 2.1 on the firmware page");
             }
-            finally { Close(); }
+            finally { TestProgram.Cloud.Releases.Remove(release); Close(); }
         }
 
         /// <summary>A packet the unit reports damaged (CRC error) is sent again, with the one before it.</summary>

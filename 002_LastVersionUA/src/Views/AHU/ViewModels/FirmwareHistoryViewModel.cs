@@ -15,7 +15,7 @@ namespace LastVersionUA.Views.AHU.ViewModels
     {
         private bool downloadfmw;
         private bool updateFMVViewIsVisible;
-        private double lastUpdatenumbet;
+        private string lastUpdatenumbet;
         private bool updateFirmvareIsTrue;
         public bool DownloadFMW
         {
@@ -42,13 +42,11 @@ namespace LastVersionUA.Views.AHU.ViewModels
             }
         }
 
-        public double LastUpdateNumber
+        public string LastUpdateNumber
         {
             get => lastUpdatenumbet;
             set
             {
-                // This is an exact double comparison, so a recomputed value that differs only by
-                // rounding still counts as a change.
                 if (value != lastUpdatenumbet)
                 {
                     lastUpdatenumbet = value;

@@ -149,14 +149,13 @@ namespace LastVersionUA.Views.AHU.Views
                     byte mainVersion = (byte)updateFMW_Value;
                     byte patchVersion = (byte)(updateFMW_Value >> 8);
 
-                    // The two bytes are combined with OR, so main 1 and patch 2 give 3, and the
-                    // local pair goes through the same operation.
-                    double serverDeviceVersion = patchVersion | mainVersion;
-                    double localDeviceVersion = deviceVersion1 | deviceVersion2;
+                    // Versions compare as main.patch: main in the high byte, patch in the low one.
+                    int serverDeviceVersion = mainVersion << 8 | patchVersion;
+                    int localDeviceVersion = deviceVersion1 << 8 | deviceVersion2;
 
 
                     viewModel.UpdateFirmvareIsTrue = serverDeviceVersion > localDeviceVersion;
-                    viewModel.LastUpdateNumber = serverDeviceVersion > localDeviceVersion ? serverDeviceVersion : localDeviceVersion;
+                    viewModel.LastUpdateNumber = serverDeviceVersion > localDeviceVersion ? $"{mainVersion}.{patchVersion}" : $"{deviceVersion1}.{deviceVersion2}";
 
                     return serverDeviceVersion > localDeviceVersion;
                 }

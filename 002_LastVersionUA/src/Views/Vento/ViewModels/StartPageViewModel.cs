@@ -641,7 +641,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
                                         temp = 3;
                                         break;
                                     case 3:  //    CO2
-                                        if (LastVersionUA.ViewModels.BaseModelDevice.currentVentilator.Group == Groups.BreezyWithControlLifeGuard)
+                                        if (LastVersionUA.ViewModels.BaseModelDevice.currentVentilator.Group is Groups.BreezyWithControlLifeGuard or Groups.FreshboxGroup)
                                         {
                                             temp = 4;
                                         }
@@ -649,10 +649,13 @@ namespace LastVersionUA.Views.Vento.ViewModels
                                             temp = 3;
                                         break;
                                     case 4:  //    CO2 cicl
-                                        if (LastVersionUA.ViewModels.BaseModelDevice.currentVentilator.Group == Groups.BreezyWithControlLifeGuard)
+                                        if (LastVersionUA.ViewModels.BaseModelDevice.currentVentilator.Group is Groups.BreezyWithControlLifeGuard or Groups.FreshboxGroup)
                                         {
                                             temp = 5;
                                         }
+                                        break;
+                                    case 5:
+                                        temp = 5;
                                         break;
                                     case 255:  // Ручное 
                                         temp = 3;
@@ -727,13 +730,13 @@ namespace LastVersionUA.Views.Vento.ViewModels
                                         temp = 2;
                                         break;
                                     case 4:
-                                        if (LastVersionUA.ViewModels.BaseModelDevice.currentVentilator.Group == Groups.BreezyWithControlLifeGuard)
+                                        if (LastVersionUA.ViewModels.BaseModelDevice.currentVentilator.Group is Groups.BreezyWithControlLifeGuard or Groups.FreshboxGroup)
                                         {
                                             temp = 3;
                                         }
                                         break;
                                     case 5:
-                                        if (LastVersionUA.ViewModels.BaseModelDevice.currentVentilator.Group == Groups.BreezyWithControlLifeGuard)
+                                        if (LastVersionUA.ViewModels.BaseModelDevice.currentVentilator.Group is Groups.BreezyWithControlLifeGuard or Groups.FreshboxGroup)
                                         {
                                             temp = 4;
                                         }
