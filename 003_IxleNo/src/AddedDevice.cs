@@ -50,7 +50,6 @@ namespace IxleNo
             CheckAddType,
             ClickOnDevice,
             DirectConnection,
-            InHomeNetwork,
             FindGroupDevice,
             Download,
             Demo,

@@ -1,9 +1,10 @@
 // Stand-in for Android.Net.Wifi: the phone's Wi-Fi radio. The networks in range and their passwords
 // come from ANDROID_WIFI_NETWORKS ("SSID:password;SSID2:password2", an empty password is an open
-// network, an optional third field is the signal in dBm, default -50); the phone starts connected to
-// ANDROID_WIFI_CURRENT, else to the first of them. Scans return the networks in range; a connection
-// succeeds only to a network in range with its password (an open one: with none), and the current
-// network follows.
+// network, an optional last field is the signal in dBm, default -50; a name may hold ':', as a
+// unit's "FAN: <id>" does: the password is what follows the last ':' but the signal); the phone
+// starts connected to ANDROID_WIFI_CURRENT, else to the first of them. Scans return the networks in
+// range; a connection succeeds only to a network in range with its password (an open one: with
+// none), and the current network follows.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,8 +30,14 @@ namespace Android.Net.Wifi
         public static List<AirNetwork> FromSetting() =>
             (Environment.GetEnvironmentVariable("ANDROID_WIFI_NETWORKS") ?? "")
             .Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
-            .Select(entry => entry.Split(':'))
-            .Select(f => new AirNetwork { Ssid = f[0], Password = f.Length > 1 ? f[1] : "", Level = f.Length > 2 ? int.Parse(f[2]) : -50 })
+            .Select(entry => entry.Split(':').ToList())
+            .Select(f =>
+            {
+                // A last field that is a negative number is the signal; the one before it the password.
+                var level = -50;
+                if (f.Count > 2 && int.TryParse(f[f.Count - 1], out var dbm) && dbm < 0) { level = dbm; f.RemoveAt(f.Count - 1); }
+                return new AirNetwork { Ssid = string.Join(":", f.Take(Math.Max(1, f.Count - 1))), Password = f.Count > 1 ? f[f.Count - 1] : "", Level = level };
+            })
             .ToList();
     }
 

@@ -214,73 +214,74 @@ namespace Tests.App
             }
         }
 
-        /// <summary>The universal device: no unit answers on its own access point, so the list stays; with one there, its head page opens.</summary>
-        [Fact]
-        public void TheUniversalDevice()
-        {
-            var header = OnMain(() => (View)((Xamarin.Forms.Frame)List.FindByName<ListView>("deviceList").Header).Content);
-            Tap(header);
-            WaitFor(() => OnMain(() => List.viewModel.Download), 5, "search started");
-            WaitFor(() => OnMain(() => !List.viewModel.Download), 20, "search over");
-            Assert.Contains("devicelist", OnMain(() => Shell.Current.CurrentState.Location.OriginalString));
-            var unit = TestProgram.Units.Add("breezy@127.0.0.2");
-            try
-            {
-                Tap(header);
-                WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 20, "head page");
-                Assert.Equal((AddedDevice.Groups.BreezyGroup, (TypeDevice)unit.Type), (BaseModelDevice.currentVentilator.Group, BaseModelDevice.currentVentilator.DeviceType));
-            }
-            finally
-            {
-                TestProgram.Units.Remove(unit);
-                Await(() => Shell.Current.GoToAsync("//devicelist"));
-            }
-        }
-
-        /// <summary>The connection-way page (no page opens it: CheckTypeDevicePage's Download mode has no caller), pushed on the list.</summary>
+        /// <summary>The universal device row, then the unit's type on its type page: the connection-way page for it.</summary>
         static CheckTypeConnectionPage ConnectionWays(AddedDevice.Groups group)
         {
-            var page = OnMain(() => new CheckTypeConnectionPage(group));
-            Await(() => List.Navigation.PushAsync(page));
-            return page;
+            Tap(OnMain(() => (View)((Xamarin.Forms.Frame)List.FindByName<ListView>("deviceList").Header).Content));
+            var types = OnMain(() => (CheckTypeDevicePage)Top);
+            var index = OnMain(() => ((CheckTypeDeviceViewModel)types.BindingContext).DeviceTypeItems.FindIndex(t => t.DeviceTypeNumber == group));
+            Tap(OnMain(() => ((Layout<View>)((ViewCell)((ITemplatedItemsView<Cell>)types.FindByName<ListView>("deviceListView")).TemplatedItems[index]).View).Children[0]));
+            WaitFor(() => OnMain(() => Top is CheckTypeConnectionPage), 5, "connection ways");
+            return OnMain(() => (CheckTypeConnectionPage)Top);
         }
 
-        /// <summary>Setup mode: a direct connection to a unit on "Setup mode"; its own access point gets a password
-        /// (an empty one refused), security mode and channel; then the phone is to join that access point.</summary>
+        /// <summary>One of the connection-way page's options: 0 the unit's network (fast connection), 1 setup mode, 2 demo.</summary>
+        static View Way(CheckTypeConnectionPage page, int i) => OnMain(() => page.Descendants().OfType<Xamarin.Forms.Frame>().Where(f => f.GestureRecognizers.Any()).ElementAt(i));
+
+        static void Click(Page page, string name) => OnMain(() => ((IButtonController)page.FindByName<Button>(name)).SendClicked());
+
+        /// <summary>Setup mode from the universal device: a direct connection to a unit on "Setup mode"; its own access point
+        /// gets a password (an empty one refused), security mode and channel; with the phone not on that network yet the next
+        /// step is refused, on it the unit opens on the head page.</summary>
         [Fact]
         public void SettingUpTheUnitsOwnAccessPoint()
         {
-            var unit = TestProgram.Units.Add("vento@127.0.0.2");
+            var unit = TestProgram.Units.Add("vento::" + SetupUnitId + "@127.0.0.2");
             try
             {
-                Handler(ConnectionWays(AddedDevice.Groups.VentoGroup), "TapGestureRecognizer_Tapped_1");
-                Handler(OnMain(() => (ClickButtonPage)Top), "Next_Button_Clicked");
+                Tap(Way(ConnectionWays(AddedDevice.Groups.VentoGroup), 1));
+                Click(OnMain(() => (ClickButtonPage)Top), "getMasterAddedButton");
                 WaitFor(() => OnMain(() => Top is SettupModePage), 20, "unit found on its access point");
-                var setup = OnMain(() => ((SettupModePage)Top).ViewModel);
+                var page = OnMain(() => (SettupModePage)Top);
+                var setup = page.ViewModel;
                 Assert.Equal("FAN: " + unit.Id, setup.Ssid);
-                Assert.Contains(setup.Resources["WiFiPasswordEntryNotField_Alert"], Alert(() => OnMain(() => setup.NextPageCommand.Execute(null))));
-                OnMain(() => { setup.WiFiPasword_entry.MainCustomEntry.Text = "appass123"; setup.SecurityMode = 2; setup.WifiChanel = 5; });
-                OnMain(() => setup.NextPageCommand.Execute(null));
+                Assert.Contains(setup.Resources["WiFiPasswordEntryNotField_Alert"], Alert(() => Click(page, "getMasterAddedButton")));
+                OnMain(() => { setup.WiFiPasword_entry.MainCustomEntry.Text = "appass123"; page.FindByName<Picker>("SecurityMode_Picker").SelectedIndex = 2; page.FindByName<Picker>("WiFiChanel_Picker").SelectedIndex = 5; });
+                Click(page, "getMasterAddedButton");
                 WaitFor(() => OnMain(() => Top is InHomeNetworkPagePage), 15, "next: the unit's access point");
                 Assert.Equal(("3", 6, "appass123", 1), (Text(unit.Table[0x99]), (int)unit.Table[0x9A][0], Text(unit.Table[0x96]), (int)unit.Table[0xA0][0]));
+                var wifi = OnMain(() => (InHomeNetworkPagePage)Top);
+                PhoneJoins("Home", "homepass1"); // the unit's "Setup mode" network is gone: the phone is back home
+                WaitFor(() => PriraVel.WiFiConnector.CancelActivated && wifi.viewModel.ApplyIsEnabled && wifi.viewModel.CurrentNetwork.Ssid == "Home", 10, "Wi-Fi page ready");
+                Assert.Contains(wifi.viewModel.Resources["NotInFan"], Alert(() => Click(wifi, "getMasterAddedButton")));
+                PhoneJoins("FAN: " + unit.Id, "appass123");
+                WaitFor(() => wifi.viewModel.CurrentNetwork.Ssid == "FAN: " + unit.Id, 10, "the unit's network shown");
+                Click(wifi, "getMasterAddedButton");
+                WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 20, "head page");
+                Assert.Equal((AddedDevice.Groups.VentoGroup, (TypeDevice)unit.Type, false), (BaseModelDevice.currentVentilator.Group, BaseModelDevice.currentVentilator.DeviceType, BaseModelDevice.currentVentilator.IsDemo));
             }
             finally
             {
                 TestProgram.Units.Remove(unit);
                 Await(() => Shell.Current.Navigation.PopToRootAsync());
+                Await(() => Shell.Current.GoToAsync("//devicelist"));
                 PhoneJoins("Home", "homepass1");
             }
         }
 
-        /// <summary>The demo device: a group's demo opens on the head page without a unit.</summary>
+        /// <summary>The demo from the universal device: a group's demo opens on the head page; no unit is written.</summary>
         [Fact]
         public void OpeningTheDemoDevice()
         {
+            string Tables() => string.Join(";", TestProgram.Units.Units.Select(u => { lock (u) return string.Join(",", u.Table.Select(kv => kv.Key + "=" + BitConverter.ToString(kv.Value))); }));
+            var before = Tables();
             try
             {
-                Handler(ConnectionWays(AddedDevice.Groups.AHUGroup), "TapGestureRecognizer_Tapped_2");
+                Tap(Way(ConnectionWays(AddedDevice.Groups.AHUGroup), 2));
                 WaitFor(() => OnMain(() => Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")) && BaseModelDevice.currentVentilator.IsDemo, 10, "demo head page");
                 Assert.Equal((AddedDevice.Groups.AHUGroup, TypeDevice.SkyNetLarge), (BaseModelDevice.currentVentilator.Group, BaseModelDevice.currentVentilator.DeviceType));
+                System.Threading.Thread.Sleep(2000);
+                Assert.Equal(before, Tables());
             }
             finally
             {

@@ -18,6 +18,8 @@ namespace Tests.App
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "embedded-tests-" + Environment.ProcessId);
         public const string SavedDeviceId = "0123456789ABCDEF";
         public const string SavedDeviceName = "Kitchen";
+        /// <summary>The unit the setup-mode test plays on its own access point; its network, once set up, is in range.</summary>
+        public const string SetupUnitId = "03000000000000AB";
 
         [ModuleInitializer]
         internal static void Settings()
@@ -44,7 +46,7 @@ namespace Tests.App
             Set("ESSENTIALS_SECURE_STORAGE_FILE", Path.Combine(Folder, "secure_storage.json"));
             Set("ANDROID_FILES_DIR", Path.Combine(Folder, "files"));
             Set("ANDROID_EXTERNAL_STORAGE", Path.Combine(Folder, "external"));
-            Set("ANDROID_WIFI_NETWORKS", "Home:homepass1;Setup mode:11111111");
+            Set("ANDROID_WIFI_NETWORKS", "Home:homepass1;Setup mode:11111111;FAN: " + SetupUnitId + ":appass123");
             Set("ANDROID_WIFI_CURRENT", "Home");
             // The phone holds one saved device when the program starts.
             Directory.CreateDirectory(Path.Combine(Folder, "files"));

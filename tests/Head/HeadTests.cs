@@ -59,7 +59,7 @@ namespace Tests.Head
         {
             TestProgram.Start();
             var networks = await WiFi.GetWiFiNetworksAsync();
-            Assert.Equal(new[] { "Home", "Setup mode" }, networks.Select(n => n.Ssid).OrderBy(s => s));
+            Assert.Equal(new[] { "FAN: " + TestProgram.SetupUnitId, "Home", "Setup mode" }, networks.Select(n => n.Ssid).OrderBy(s => s));
             Assert.All(networks, n => Assert.Equal(TypeAuthentification.WPA2, n.TypeAuthentification));
         }
 

@@ -101,7 +101,9 @@ namespace LastVersionUA.ViewModels
                                 await CallPage.Navigation.PushAsync(new ClickButtonPage(TypeConnection, di.DeviceTypeNumber, di.RealtypeDevice));
                                 break;
                             // Download is raised only for the duration of the push so the UI can
-                            // show progress.
+                            // show progress. The universal device row opens this page with
+                            // AccesPointCheckTypeConnection.
+                            case TypeConnection.AccesPointCheckTypeConnection:
                             case TypeConnection.Download:
                                 Download = true;
                                 await CallPage.Navigation.PushAsync(new CheckTypeConnectionPage(di.DeviceTypeNumber, di.RealtypeDevice));

@@ -60,7 +60,7 @@ namespace LastVersionUA.Views
                 if (App.ClickControl)
                 {
                     App.ClickControl = false;
-                    TypeConnection = TypeConnection.InHomeNetwork;
+                    TypeConnection = TypeConnection.WiFiRouter;
                     BaseModelDevice.StackIsOpen = false;
                     CustomLogger.Info(string.Format("Переход на страницу: InHomeNetworkPagePage, с типом подключения ЧЕРЕЗ РОУТЕР"));
                     await Navigation.PushAsync(new InHomeNetworkPagePage(TypeConnection, Group, TypeDevice));

@@ -151,14 +151,14 @@ namespace LastVersionUA.Views
         }
 
         /// <summary>
-        /// The universal device row: the unit on its own access point.
+        /// The universal device row: the unit on its own access point; its type is chosen first.
         /// </summary>
         private async void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
         {
             if (App.ClickControl)
             {
                 App.ClickControl = false;
-                await SearchTypeDeviceAsync(AddedDevice.Groups.NoValue, false, IxleNo.Device.TypeDevice.NoCheckDevice);
+                await Navigation.PushAsync(new CheckTypeDevicePage(AddedDevice.TypeConnection.AccesPointCheckTypeConnection));
                 App.ClickControl = true;
             }
         }
