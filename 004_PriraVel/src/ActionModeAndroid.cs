@@ -12,16 +12,20 @@ namespace PriraVel
     {
         public Action MenuItemClick { get; set; }
 
+        /// <summary>The selection mode open in the action bar (MainActivity hears it start and finish).</summary>
+        internal static AndroidX.AppCompat.View.ActionMode Current { get; set; }
+
         public void ActionModeEnabled()
         {
             App.ActionMenuAndroidIsActivation = true;
         }
 
-        /// <summary>Leaves the mode; true when it was on.</summary>
+        /// <summary>Leaves the mode and finishes the action bar's; true when it was on.</summary>
         public bool ActionModeDisable()
         {
             bool wasOn = App.ActionMenuAndroidIsActivation;
             App.ActionMenuAndroidIsActivation = false;
+            Current?.Finish();
             return wasOn;
         }
     }

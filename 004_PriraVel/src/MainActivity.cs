@@ -48,5 +48,21 @@ namespace PriraVel
 
             LoadApplication(new App());
         }
+
+        /// <summary>A long press on a device row opened the action bar's selection mode: the list checks, unless it is empty.</summary>
+        public override void OnSupportActionModeStarted(AndroidX.AppCompat.View.ActionMode mode)
+        {
+            base.OnSupportActionModeStarted(mode);
+            ActionModeAndroid.Current = mode;
+            if (App.DisabledActivationMenuAndroid) mode.Finish();
+            else DependencyService.Get<IActionModeAndroid>().ActionModeEnabled();
+        }
+
+        public override void OnSupportActionModeFinished(AndroidX.AppCompat.View.ActionMode mode)
+        {
+            base.OnSupportActionModeFinished(mode);
+            ActionModeAndroid.Current = null;
+            App.ActionMenuAndroidIsActivation = false;
+        }
     }
 }

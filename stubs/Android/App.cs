@@ -175,7 +175,7 @@ namespace Android.App
 
 namespace AndroidX.AppCompat.App
 {
-    public class AppCompatActivity : Android.App.Activity { }
+    public partial class AppCompatActivity : Android.App.Activity { }
 }
 
 namespace Android.OS

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using IxleNo;
 using LastVersionUA.ViewModels;
@@ -304,55 +305,119 @@ namespace Tests.App
         static void Handler(object owner, string name) => OnMain(() =>
             owner.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(owner, new object[] { null, null }));
 
-        /// <summary>Check mode, the rows' checks tapped, the work, then check mode off and the devices gone.</summary>
-        static void Checked(DeviceViewModel[] devices, Action body)
+        // Edit and delete from the device list's selection mode, which a long press on a row opens (issue 17).
+
+        /// <summary>The cell the device list's template builds for a saved device (call on the main thread).</summary>
+        static ViewCell Cell(DeviceViewModel device) =>
+            (ViewCell)((ITemplatedItemsView<Cell>)List.FindByName<ListView>("deviceList")).TemplatedItems[List.viewModel.Items.IndexOf(device)];
+
+        /// <summary>Runs the body logged in; a selection mode it leaves open is closed.</summary>
+        static void Selecting(Action body) => LoggedIn(() => { try { body(); } finally { OnMain(() => HeadlessTouch.ActionMode?.Finish()); } });
+
+        /// <summary>A long press on the first device's row opens the selection mode; a tap on each row checks it.</summary>
+        static void Check(params DeviceViewModel[] devices)
         {
-            foreach (var d in devices) Await(() => List.viewModel.AddItemAsync(d));
-            try
-            {
-                OnMain(() => List.viewModel.ActionModeCommand.Execute(null));
-                foreach (var d in devices) Tap(Row(d));
-                body();
-            }
-            finally
-            {
-                OnMain(() => List.viewModel.CheckMode = false);
-                Await(() => List.viewModel.RemoveItemsAsync(devices.Where(d => List.viewModel.Items.Contains(d)).ToList()));
-            }
+            Assert.True(OnMain(() => HeadlessTouch.LongPress(Cell(devices[0]))));
+            Assert.True(OnMain(() => List.viewModel.CheckMode));
+            foreach (var d in devices) Tap(Row(d));
+            Assert.All(devices, d => Assert.True(d.CheckedInCheckList));
         }
+
+        /// <summary>The selection mode's bar: delete (column 0) and edit (column 2).</summary>
+        static void TapBar(int column) => Tap(OnMain(() => List.FindByName<Grid>("CheckMode_Stack").Children.First(c => Grid.GetColumn(c) == column)));
+
+        static void Click(Element view, string text) => OnMain(() => view.Descendants().OfType<Button>().First(b => b.Text == text).SendClicked());
+
+        static string Saved(DeviceViewModel device) => System.IO.Path.Combine(Folder, "files", device.Id + ".ini");
+
+        /// <summary>The edit form's Apply; then the form and the selection mode close.</summary>
+        static void Apply()
+        {
+            var edit = List.EditDeviceView.viewModel;
+            Click(List.EditDeviceView, edit.Resources["Apply"]);
+            WaitFor(() => OnMain(() => !edit.Activated && !List.viewModel.CheckMode && HeadlessTouch.ActionMode == null), 10, "the form and the selection mode closed");
+        }
+
+        static List<global::Cloud.CloudServer.CloudDevice> InCloud() { lock (TestProgram.Cloud) return TestProgram.Cloud.Accounts["devices@test.io"].Devices.ToList(); }
 
         [Fact]
         public void EditingADevice()
         {
-            var device = Unit(0);
-            Checked(new[] { device }, () =>
+            Selecting(() =>
             {
-                OnMain(() => List.viewModel.EditDeviceCommand.Execute(null));
+                var device = Unit(0);
+                Await(() => List.viewModel.AddItemAsync(device));
+                Check(device);
+                TapBar(2);
                 var edit = List.EditDeviceView.viewModel;
                 Assert.True(edit.Activated);
-                Assert.Equal((device.Name, device.Id, device.DevicePWD), (edit.Name, edit.Id, edit.Password));
+                Assert.Equal((device.Name, device.DevicePWD), OnMain(() => (edit.Name_entry.MainCustomEntry.Text, edit.Password_Entry.MainCustomEntry.Text)));
                 OnMain(() => edit.Name_entry.MainCustomEntry.Text = "");
-                Assert.Contains(edit.Resources["NameEntryNotField_Alert"], Alert(() => OnMain(() => edit.RetCommand.Execute(null))));
-                OnMain(() => { edit.Name_entry.MainCustomEntry.Text = "Kitchen"; edit.Password_Entry.MainCustomEntry.Text = "2222"; });
-                OnMain(() => edit.RetCommand.Execute(null));
-                WaitFor(() => !edit.Activated, 5, "edit closed");
-                Assert.Equal(("Kitchen", "2222"), (device.Name, device.DevicePWD));
+                Assert.Contains(edit.Resources["NameEntryNotField_Alert"], Alert(() => Click(List.EditDeviceView, edit.Resources["Apply"])));
+                Assert.True(edit.Activated);
+                OnMain(() => { edit.Name_entry.MainCustomEntry.Text = "Hall"; edit.Password_Entry.MainCustomEntry.Text = "2222"; });
+                Apply();
+                Assert.Equal(("Hall", "2222"), (device.Name, device.DevicePWD));
+                WaitFor(() => System.IO.File.Exists(Saved(device)) && System.IO.File.ReadAllText(Saved(device)).Contains("Name=Hall\nId=" + device.Id + "\nDevicePWD=2222\n"), 5, "the saved file");
+                Assert.Contains(InCloud(), d => d.Id == device.Id && d.Name == "Hall" && d.Pwd == "2222");
             });
         }
 
+        /// <summary>An old Vento added by hand keeps the address typed; its edit changes the address.</summary>
+        [Fact]
+        public void EditingAnOldVentosAddress()
+        {
+            Selecting(() =>
+            {
+                OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
+                var types = (LastVersionUA.ViewModels.CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
+                var type = types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoOldGroup);
+                OnMain(() => type.CheckThisTypeCommand.Execute(type));
+                var setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
+                OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == AddedDevice.TypeConnection.HandEnter)));
+                var hand = OnMain(() => (HandEnterPage)Top);
+                OnMain(() =>
+                {
+                    hand.NameView.MainCustomEntry.Text = "Old";
+                    hand.IDView.MainCustomEntry.Text = "00000000000000AB";
+                    foreach (var (box, text) in new[] { ("ip1", "127"), ("ip2", "0"), ("ip3", "0"), ("ip4", "1") }) hand.FindByName<Entry>(box).Text = text;
+                    hand.viewModel.NextPageCommand.Execute(null);
+                });
+                WaitFor(() => OnMain(() => Shell.Current.Navigation.NavigationStack.Count == 1), 10, "back to the list");
+                var old = OnMain(() => List.viewModel.Items.Single(d => d.Id == "00000000000000AB"));
+                Assert.Equal((AddedDevice.Groups.VentoOldGroup, "127.0.0.1"), (old.Group, old.Ip));
+                Check(old);
+                TapBar(2);
+                OnMain(() => List.EditDeviceView.FindByName<Entry>("ip4").Text = "9");
+                Apply();
+                Assert.Equal("127.0.0.9", old.Ip);
+                WaitFor(() => System.IO.File.Exists(Saved(old)) && System.IO.File.ReadAllText(Saved(old)).Contains("Ip=127.0.0.9\n"), 5, "the saved file");
+            });
+        }
+
+        /// <summary>One checked device deleted, then two: gone from the list, their files and the account; the selection mode closes.</summary>
         [Fact]
         public void DeletingDevices()
         {
-            var devices = new[] { Unit(0, "One"), Unit(1, "Two") };
-            Checked(devices, () =>
+            Selecting(() =>
             {
-                Assert.True(List.viewModel.DeleteButtonEnabled);
-                Assert.False(List.viewModel.EditButtonEnabled);
-                OnMain(() => List.viewModel.DeleteDevicesCommand.Execute(null));
-                Assert.Equal(devices, List.DeleteDeviceView.viewModel.DeviceViewModelList);
-                Handler(List.DeleteDeviceView, "Button_Clicked_1");
-                WaitFor(() => OnMain(() => !List.viewModel.Items.Intersect(devices).Any()), 5, "devices deleted");
-                Assert.False(List.DeleteDeviceView.viewModel.Activated);
+                var devices = new[] { Unit(0, "One"), Unit(1, "Two"), Unit(2, "Three") };
+                foreach (var d in devices) Await(() => List.viewModel.AddItemAsync(d));
+                WaitFor(() => devices.All(d => System.IO.File.Exists(Saved(d))), 5, "the saved files");
+                Assert.All(devices, d => Assert.Contains(InCloud(), c => c.Id == d.Id));
+                foreach (var chosen in new[] { devices.Take(1).ToArray(), devices.Skip(1).ToArray() })
+                {
+                    Check(chosen);
+                    Assert.Equal((true, chosen.Length == 1), OnMain(() => (List.viewModel.DeleteButtonEnabled, List.viewModel.EditButtonEnabled)));
+                    TapBar(0);
+                    Assert.Equal(chosen, List.DeleteDeviceView.viewModel.DeviceViewModelList);
+                    Click(List.DeleteDeviceView, List.viewModel.Resources["Delete_MenuItem"]);
+                    WaitFor(() => OnMain(() => !List.viewModel.Items.Intersect(chosen).Any() && !List.DeleteDeviceView.viewModel.Activated), 10, "the devices deleted");
+                    Assert.False(OnMain(() => List.viewModel.CheckMode));
+                    Assert.Null(HeadlessTouch.ActionMode);
+                    WaitFor(() => !chosen.Any(d => System.IO.File.Exists(Saved(d))), 5, "their files gone");
+                    Assert.DoesNotContain(InCloud(), d => chosen.Any(c => c.Id == d.Id));
+                }
             });
         }
 

@@ -168,7 +168,7 @@ namespace LastVersionUA.ViewModels
                     // action-mode change.
                     App.NoActivatedActionMode = false;
                     CustomLogger.Info($"Запуск обновления РЕДАКТИРУЕМОГО УСТРЙОСТВА: {DeviceViewModel.Name}, {DeviceViewModel.Id}");
-                    if (CurrentdeviceGroup == Groups.TCP)
+                    if (CurrentdeviceGroup == Groups.VentoOldGroup)
                     {
                         var newId = Id;
                         // An ID not matching the VentoOldWiFi pattern is stored by its dotted IP
@@ -187,11 +187,11 @@ namespace LastVersionUA.ViewModels
                         }
                         await DeviceListPage.Current.viewModel.UpdateItemAsync(Name_entry.MainCustomEntry.Text, newId,
                                                 pwd: $"{Ip1}.{Ip2}.{Ip3}.{Ip4}",
-                                                   TypeUpdates.Edit);
+                                                   TypeUpdates.Edit, ip: $"{Ip1}.{Ip2}.{Ip3}.{Ip4}");
                     }
                     else
                     {
-                        // Non-TCP units keep their existing ID, and the password entry text is
+                        // Other units keep their existing ID, and the password entry text is
                         // passed as pwd.
                         await DeviceListPage.Current.viewModel.UpdateItemAsync(Name_entry.MainCustomEntry.Text, DeviceViewModel.Id,
                                                 pwd: Password_Entry.MainCustomEntry.Text,

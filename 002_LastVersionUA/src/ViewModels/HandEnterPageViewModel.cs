@@ -163,7 +163,7 @@ namespace LastVersionUA.ViewModels
                     Device.Name = Name == null ? "" : Name;
                     Device.DevicePWD = Password == null ? "" : Password;
                     Device.Id = Id;
-                    if (Device.Group == Groups.TCP)
+                    if (Device.Group == Groups.VentoOldGroup)
                     {
                         Device.Ip = $"{Ip1}.{Ip2}.{Ip3}.{Ip4}";
                         Device.DevicePWD = Device.Ip;
