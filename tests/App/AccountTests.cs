@@ -110,7 +110,7 @@ namespace Tests.App
             {
                 Tap(page, "PrivaciPolicy_Label");
                 lock (Xamarin.Essentials.Browser.Opened) Assert.Equal(ProgramApp.OEMConfigApp.PathPolcies, Xamarin.Essentials.Browser.Opened.Last());
-                Assert.Contains(Text("RegistrationNewAccount3_Alert"), Alert(() => OnMain(() => page.viewModel.RetCommand.Execute(null))));
+                Assert.StartsWith("Registration: The account was created", Alert(() => OnMain(() => page.viewModel.RetCommand.Execute(null))));
                 WaitFor(() => Top is AccountPage, what: "back on the account page");
                 lock (Cloud) Assert.Equal("secret1", Cloud.Accounts["new@test.io"].Password);
             }
@@ -137,7 +137,7 @@ namespace Tests.App
                     Type(page, "EmailEntry", "taken@test.io");
                     Type(page, "ConfirmPassword_Entry", "secret1");
                     OnMain(() => page.FindByName<CheckBox>("Policy_CheckBox").IsChecked = true);
-                    Assert.Contains(Text("RegistrationNewAccount6_Alert"), Alert(() => OnMain(() => page.viewModel.RetCommand.Execute(null))));
+                    Assert.StartsWith("Registration: This e-mail already has an account", Alert(() => OnMain(() => page.viewModel.RetCommand.Execute(null))));
                     Assert.IsType<RegistrationPage>(Top);
                 });
             }

@@ -77,11 +77,26 @@ namespace Tests.App
                 Assert.True(List.viewModel.AccountStatus);
                 OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
                 var types = (LastVersionUA.ViewModels.CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
-                OnMain(() => types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup).CheckThisTypeCommand
-                    .Execute(types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup)));
+                Assert.DoesNotContain(types.DeviceTypeItems, t => t.DeviceTypeNumber == AddedDevice.Groups.NoValue);
+                // A BODO: the password goes in the box the layout shows for that type.
+                OnMain(() => types.DeviceTypeItems.First(t => t.RealtypeDevice == TypeDevice.BODO).CheckThisTypeCommand
+                    .Execute(types.DeviceTypeItems.First(t => t.RealtypeDevice == TypeDevice.BODO)));
                 var setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
                 OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == AddedDevice.TypeConnection.HandEnter)));
                 var hand = OnMain(() => (HandEnterPage)Top);
+                var box = OnMain(() => hand.FindByName<LastVersionUA.Views.ContentViews.MainEntryView>("devicePasword_entry_Bodo"));
+                Assert.True(OnMain(() => ((VisualElement)box.Parent).IsVisible));
+                OnMain(() => { hand.IDView.MainCustomEntry.Text = "0D00000000000BD0"; box.MainCustomEntry.Text = "4321"; });
+                OnMain(() => hand.viewModel.NextPageCommand.Execute(null));
+                WaitFor(() => OnMain(() => Shell.Current.Navigation.NavigationStack.Count == 1), 10, "back to the list");
+                Assert.Equal("4321", OnMain(() => List.viewModel.Items.Single(d => d.Id == "0D00000000000BD0").DevicePWD));
+                OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
+                types = (LastVersionUA.ViewModels.CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
+                OnMain(() => types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup).CheckThisTypeCommand
+                    .Execute(types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup)));
+                setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
+                OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == AddedDevice.TypeConnection.HandEnter)));
+                hand = OnMain(() => (HandEnterPage)Top);
                 var unit = TestProgram.Units.Units[0];
                 OnMain(() => { hand.NameView.MainCustomEntry.Text = ""; hand.IDView.MainCustomEntry.Text = unit.Id.Substring(1); hand.PasswordView.MainCustomEntry.Text = unit.Password; });
                 var alert = Alert(() => OnMain(() => hand.viewModel.NextPageCommand.Execute(null)));
@@ -418,7 +433,7 @@ namespace Tests.App
             }
         }
 
-        /// <summary>Version, privacy link, the hidden log page (two double taps on the logo), the Modbus page for the brand the code names.</summary>
+        /// <summary>Version, privacy link, the hidden log page (two double taps on the logo) with the program's log, the Modbus page from its button for the brand the code names.</summary>
         [Fact]
         public void AboutPage()
         {
@@ -437,10 +452,12 @@ namespace Tests.App
                 Tap(logo);
                 Assert.Equal(1, OnMain(() => Shell.Current.Navigation.NavigationStack.Count));
                 Tap(logo);
-                Assert.IsType<LogCheckPage>(OnMain(() => Top));
+                var log = Assert.IsType<LogCheckPage>(OnMain(() => Top));
+                // What the program logged, such as the About page's start.
+                Assert.Contains("Запуск страницы: AboutPage", OnMain(() => ((Label)((ScrollView)log.Content).Content).Text));
                 Await(() => Shell.Current.Navigation.PopAsync());
                 Assert.Equal("Evvizo", ProgramApp.OEMConfigApp.Name);
-                Handler(page, "Button_Clicked_6");
+                OnMain(() => ((IButtonController)((Grid)page.Content).Children.OfType<Button>().Single()).SendClicked());
                 Assert.IsType<LastVersionUA.ModBusPage>(OnMain(() => Top));
                 Await(() => Shell.Current.Navigation.PopAsync());
             }

@@ -188,14 +188,15 @@ namespace Tests.App
             finally { Back(); }
         }
     
-        /// <summary>The Modbus page from About (its handler; the About layout wires no element to it) with the address typed in.</summary>
+        /// <summary>The Modbus page from About's ModBus button, with the address typed in.</summary>
         static Page Modbus(string address)
         {
             Start();
             OnMain(() => Shell.Current.GoToAsync("//about")).Wait();
             WaitFor(() => OnMain(() => Shell.Current.CurrentPage) is AboutPage, 10, "About");
             var about = OnMain(() => Shell.Current.CurrentPage);
-            OnMain(() => about.GetType().GetMethod("Button_Clicked_6", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(about, new object[] { null, EventArgs.Empty }));
+            var button = Find<Button>(OnMain(() => ((ContentPage)about).Content), b => b.Text == "ModBus");
+            OnMain(() => ((IButtonController)button).SendClicked());
             WaitFor(() => OnMain(() => Shell.Current.CurrentPage) is LastVersionUA.ModBusPage, 10, "ModBus page");
             var page = OnMain(() => Shell.Current.CurrentPage);
             OnMain(() => { All(page).OfType<Entry>().First().Text = address; ((IButtonController)All(page).OfType<Button>().Single()).SendClicked(); });
@@ -214,6 +215,11 @@ namespace Tests.App
                 WaitFor(() => page.CurrentTemperatur.Value?[0] == 215 && page.WorkMode.Value?[0] == 1, 10, "registers read");
                 OnMain(() => page.FindByName<Picker>("workModePicker").SelectedIndex = 3);
                 WaitFor(() => { lock (unit) return unit.Holding[82] == 3; }, 10, "mode written");
+                // '+' before the wheel has moved steps the mode's setpoint as read (23.0 for 230) by 0.1.
+                WaitFor(() => page.ComfortSpeed.Value?[0] == 230, 10, "setpoint read");
+                var plus = Find<Label>((View)page.Content, l => l.Text == "+");
+                OnMain(() => plus.Effects.OfType<LastVersionUA.SkiaLib.TouchEffect>().Single().OnTouchAction(plus, new LastVersionUA.SkiaLib.TouchActionEventArgs(0, LastVersionUA.SkiaLib.TouchActionType.Released, Point.Zero, false)));
+                WaitFor(() => { lock (unit) return unit.Holding[18] == 231; }, 10, "setpoint stepped");
                 // The wheel's 2.5 goes to the mode's setpoint register at ten times its size; the page reads it back.
                 OnMain(() => page.FindByName<Slider>("cutWhell").Value = 2.5);
                 WaitFor(() => { lock (unit) return unit.Holding[18] == 25; }, 10, "setpoint written");

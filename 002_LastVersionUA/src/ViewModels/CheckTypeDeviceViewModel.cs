@@ -144,15 +144,15 @@ namespace LastVersionUA.ViewModels
         }
 
         /// <summary>
-        /// Drops the ALL entry, which is not a real device type. The kept items are the shared
-        /// config objects, now carrying this view model's command.
+        /// Drops the "No Check Device" entry (group NoValue), which is not a real device type. The
+        /// kept items are the shared config objects, now carrying this view model's command.
         /// </summary>
         private List<DeviceType> GetListAddedDevices(List<DeviceType> devices)
         {
             List<DeviceType> _devices = new List<DeviceType>();
             foreach (DeviceType item in devices)
             {
-                if (item.DeviceTypeNumber != Groups.Add)
+                if (item.DeviceTypeNumber != Groups.NoValue)
                 {
                     item.CheckThisTypeCommand = CheckDeviceTypeCommand;
                     _devices.Add(item);

@@ -102,7 +102,7 @@ namespace LastVersionUA.ViewModels
         {
             CustomLogger.Info("Переход на страницу: CheckTypeDevicePage, с типом подключения РУЧНОЕ ДОБАВЛЕНИЕ");
             // When the config lists exactly two device types, the last one is used instead of this
-            // page's group; one is presumably ALL, which GetListAddedDevices filters out.
+            // page's group; one is the "No Check Device" entry, which GetListAddedDevices filters out.
             Groups group = App.OEMConfigApp.DeviceNameList.Count == 2 ? App.OEMConfigApp.DeviceNameList.Last().DeviceTypeNumber : Groups;
             await CheckTypeSetupPage.Navigation.PushAsync(new HandEnterPage(group, DeviceType.RealtypeDevice));
         }

@@ -31,7 +31,7 @@ namespace LastVersionUA.Views
             NameView = deviceName_entry;
             // The chosen password entry must be the one whose StackLayout the XAML triggers make
             // visible for this device type.
-            if (typeDevice == IxleNo.Device.TypeDevice.KITCHENDEVICE)
+            if (typeDevice == IxleNo.Device.TypeDevice.BODO)
                 PasswordView = devicePasword_entry_Bodo;
             else
                 PasswordView = devicePasword_entry;
