@@ -265,8 +265,8 @@ namespace Tests.App
 
         /// <summary>
         /// The device list follows the account: logging in merges the cloud's list with the saved one
-        /// (a device saved while logged out goes up); a refresh brings a device added elsewhere;
-        /// renaming and deleting reach the cloud. Deletes other tests made while logged out wait in
+        /// (a device saved while logged out goes up); a refresh brings a device added elsewhere
+        /// (editing and deleting: DevicesTests). Deletes other tests made while logged out wait in
         /// RemoveItems for an account and would take these units out of it: they are set aside meanwhile.
         /// </summary>
         [Fact]
@@ -292,20 +292,8 @@ namespace Tests.App
                 OnMain(() => list.viewModel.RefreshCommand.Execute(null));
                 WaitFor(() => OnMain(() => list.viewModel.Items.Any(d => d.Id == units[2].Id)), 10, "the refreshed list");
 
-                var saved = OnMain(() => list.viewModel.Items.Single(d => d.Id == units[0].Id));
-                OnMain(() => { list.viewModel.CheckMode = true; saved.CheckedInCheckList = true; list.viewModel.EditDeviceCommand.Execute(null); });
-                var edit = list.EditDeviceView.viewModel;
-                Assert.True(OnMain(() => edit.Activated));
-                OnMain(() => { edit.Name_entry.MainCustomEntry.Text = "Renamed"; edit.RetCommand.Execute(null); });
-                WaitFor(() => { lock (Cloud) return account.Devices.Single(d => d.Id == units[0].Id).Name == "Renamed"; }, 10, "the new name in the cloud");
-
-                OnMain(() => { list.viewModel.CheckMode = true; list.viewModel.Items.Single(d => d.Id == units[0].Id).CheckedInCheckList = true; });
-                OnMain(() => list.viewModel.DeleteDevicesCommand.Execute(null));
-                Click(list.DeleteDeviceView, "Delete_MenuItem");
-                WaitFor(() => { lock (Cloud) return account.Devices.All(d => d.Id != units[0].Id); }, 10, "the device gone from the cloud");
-                WaitFor(() => OnMain(() => list.viewModel.Items.All(d => d.Id != units[0].Id)), 10, "the device gone from the list");
             }); }
-            finally { OnMain(() => { list.viewModel.CheckMode = false; pending.ForEach(ProgramApp.DeviceControler.RemoveItems.Add); }); }
+            finally { OnMain(() => pending.ForEach(ProgramApp.DeviceControler.RemoveItems.Add)); }
         }
     }
 }
