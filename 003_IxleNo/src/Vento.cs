@@ -340,6 +340,10 @@ namespace IxleNo
                     case BGCP.P_Cur10V_SENSOR:
                         ventilator.P_Cur10V_SENSOR = str_receive_wi_fi[i + 1];
                         break;
+                    case BGCP.P_CurVBAT:
+                        // Millivolts, as AHU reads them: 3700 becomes 3.7.
+                        ventilator.P_CurVBAT = ((ushort)((str_receive_wi_fi[i + 2] << 8) | str_receive_wi_fi[i + 1])) / 1000.0;
+                        break;
 
                     case BGCP.P_ManualSPEED:
                         if ((ventilator.CurrentDevice.Group == AddedDevice.Groups.VentoGroup) && (ventilator.CurrentDevice.Group != AddedDevice.Groups.BreezyGroup))

@@ -141,7 +141,7 @@ namespace Units
                     {
                         var t = (int)(now.AddHours(-i) - new DateTime(1970, 1, 1)).TotalSeconds;
                         v.AddRange(BitConverter.GetBytes(t));
-                        foreach (var x in new[] { 600 + 15 * i, 20 + i, 40 + i % 10, 215 + i % 5 }) v.AddRange(BitConverter.GetBytes((short)x));
+                        foreach (var x in Reading(now, i)) v.AddRange(BitConverter.GetBytes(x));
                     }
                     return v.ToArray();
             }
@@ -164,7 +164,10 @@ namespace Units
             else if (code == 0x87 && value.Length > 0 && value[0] != 0) { var pwd = Password; Reset(); Password = pwd; }
             else if (code == 0x65 && value.Length > 0 && value[0] != 0) Table[0x64] = new byte[] { 0, 0, Table[0x63][0] };
             else if (code == 0x80 && value.Length > 0 && value[0] != 0) Table[0x7F] = new byte[Table[0x7F].Length];
-            else if ((code == 0x01 || code == 0x72) && value.Length > 0 && value[0] == 2) Table[code] = new[] { (byte)(Table[code][0] == 1 ? 0 : 1) };
+            // On/off values the screens switch by sending 2: power, week schedule, humidity, boost and 0-10 V sensor switches.
+            else if (new ushort[] { 0x01, 0x72, 0x0F, 0x14, 0x16 }.Contains(code) && value.Length > 0 && value[0] == 2) Table[code] = new[] { (byte)(Table[code][0] == 1 ? 0 : 1) };
+            // Set by default: the family's factory speeds (0x36 to 0x47, the manual speed aside) come back.
+            else if (code == 0x12A && value.Length > 0 && value[0] != 0) foreach (var kv in new Unit(Family, 0, Address, Port, Password).Table.Where(x => x.Key >= 0x36 && x.Key <= 0x47 && x.Key != 0x44)) Table[kv.Key] = kv.Value;
             else if (code == 0x101 && value.Length >= 2)
             {
                 // Firmware packets: number (2 bytes) then data, answered 4 (CRC OK), or 5 (CRC
@@ -199,6 +202,17 @@ namespace Units
                     crc = (crc & 0x80000000) != 0 ? crc << 1 ^ 0x04C11DB7 : crc << 1;
             }
             return crc == BitConverter.ToUInt32(all, all.Length - 4);
+        }
+
+        /// <summary>The unit's hourly readings (CO2 0x27, VOC 0x2B, RH 0x25, room temperature 0x21 in tenths), by the hour:
+        /// each hour keeps the last values the unit held in it, hours before the first reading the values of that one.</summary>
+        readonly SortedDictionary<DateTime, short[]> readings = new SortedDictionary<DateTime, short[]>();
+
+        short[] Reading(DateTime now, int hoursAgo)
+        {
+            var hour = now.Date.AddHours(now.Hour);
+            readings[hour] = new ushort[] { 0x27, 0x2B, 0x25, 0x21 }.Select(c => Table[c].Length > 1 ? BitConverter.ToInt16(Table[c], 0) : (short)Table[c][0]).ToArray();
+            return readings.LastOrDefault(r => r.Key <= hour.AddHours(-hoursAgo)).Value ?? readings.First().Value;
         }
 
         /// <summary>Answers one unit-protocol frame; null when it is not for this unit.</summary>

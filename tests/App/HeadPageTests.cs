@@ -114,38 +114,57 @@ namespace Tests.App
             finally { Close(device, unit); }
         }
 
+        /// <summary>The button of the start screen's layout that runs the command.</summary>
+        static Action Button(ICommand command) => () => ((StartView)Head.viewModel.CurrentContent).Descendants().OfType<Button>().Single(b => b.Command == command).SendClicked();
+
         [Fact]
         public void VentoStartScreenSendsItsCommandsAndShowsTheAnswers()
         {
             var unit = Unit("vento");
-            lock (unit) unit.Table[1] = new byte[] { 0 };
+            lock (unit) { unit.Table[1] = new byte[] { 1 }; unit.Table[2] = new byte[] { 2 }; unit.Table[0x44] = new byte[] { 57 }; }
             var device = Open(unit);
             try
             {
                 var start = Start;
                 var vento = (VentoViewModel)start.CurrentVentilator;
-                Press(start.Power_Command, vento, unit, 0x01, 1);
-                TestProgram.WaitFor(() => vento.P_POWER == 1, what: "power on shown");
-                // The speed-mode panel: manual speed, then back to the preset speed.
+                // The screen reads what the unit holds; its first power tap switches the unit off.
+                TestProgram.WaitFor(() => vento.P_POWER == 1 && vento.P_SPEED_MODE == 2 && vento.P_ManualSPEED == global::IxleNo.Vento.CheckManualSpeedInPercentage(57), what: "power, speed and manual speed read");
+                var power = TestProgram.OnMain(() => start.SpeedView.Descendants().OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>().Single(t => t.Command == start.Power_Command));
+                Tap(() => power.Command.Execute(power.CommandParameter), () => Value(unit, 0x01) == 0 && vento.P_POWER == 0, "power off at the unit and shown");
+                Tap(() => power.Command.Execute(power.CommandParameter), () => Value(unit, 0x01) == 1 && vento.P_POWER == 1, "power on at the unit and shown");
+                // Settings, week schedule, back, back at once: the closed pages leave the shown start screen its speed-mode panel.
+                TestProgram.OnMain(() => Head.viewModel.GetSettingsCommand.Execute(null));
+                var menu = (LastVersionUA.Views.Device.Views.SettingsView)VentoSettingsTests.WaitPage("SettingsView").viewModel.CurrentContent;
+                TestProgram.WaitFor(() => menu.viewModel.MenuItems.Any(m => m.Id == MenuItemType.Timetable), what: "the menu");
+                TestProgram.OnMain(() => { menu.viewModel.MenuItemSelected.Execute(menu.viewModel.MenuItems.First(m => m.Id == MenuItemType.Timetable)); menu.viewModel.NextPageCommand.Execute(null); });
+                VentoSettingsTests.WaitPage("TimetableView");
+                TestProgram.OnMain(() => Shell.Current.Navigation.PopAsync()).Wait();
+                TestProgram.OnMain(() => Shell.Current.Navigation.PopAsync()).Wait();
+                System.Threading.Thread.Sleep(1500);
+                Assert.Same(start, Start);
+                // The speed-mode panel: manual speed, then back to the preset speed; each choice closes the panel.
                 var modes = TestProgram.OnMain(() => ((Grid)((StartView)Head.viewModel.CurrentContent).Content).Children.OfType<CheckSpeedView>().Single());
+                TestProgram.OnMain(() => start.CheckSpeedMode_Command.Execute(null));
+                Assert.True(start.ActivatedCheckSpeedView);
                 Action Handler(string name) => () => typeof(CheckSpeedView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(modes, new object[] { null, EventArgs.Empty });
                 Tap(Handler("TapGestureRecognizer_Tapped_1"), () => Value(unit, 0x02) == 255, "manual speed mode at the unit");
+                Assert.False(start.ActivatedCheckSpeedView);
                 Press(start.ManualSpeedUp_Command, null, unit, 0x44, (byte)(vento.P_ManualSPEED + 2));
                 // The preset is the last preset speed the screen showed (1 to 3); then one step up and back, or down and back.
                 byte preset = vento.PrevSpeed is >= 1 and <= 3 ? vento.PrevSpeed : (byte)1, next = (byte)(preset < 3 ? preset + 1 : 2);
+                TestProgram.OnMain(() => start.CheckSpeedMode_Command.Execute(null));
                 Tap(Handler("TapGestureRecognizer_Tapped"), () => Value(unit, 0x02) == preset && vento.P_SPEED_MODE == preset, "the preset speed");
                 Press(preset < 3 ? start.SpeedUp_Command : start.SpeedDown_Command, null, unit, 0x02, next);
                 TestProgram.WaitFor(() => vento.P_SPEED_MODE == next, what: "the next speed shown");
                 Press(preset < 3 ? start.SpeedDown_Command : start.SpeedUp_Command, null, unit, 0x02, preset);
-                Press(start.Forced_Supply_Command, null, unit, 0xB7, 2);
-                Press(start.Ventilation_Command, null, unit, 0xB7, 0);
-                Press(start.WeekMode_Command, null, unit, 0x72, 1);
-                Press(start.NightMode_Command, null, unit, 0x07, 1);
-                TestProgram.WaitFor(() => vento.P_TIMER == 1, what: "night mode shown");
-                Press(start.PartyMode_Command, null, unit, 0x07, 2);
-                TestProgram.WaitFor(() => vento.P_TIMER == 2, what: "party mode shown");
-                Press(start.PartyMode_Command, null, unit, 0x07, 0);
+                // The layout's buttons: ventilation direction, week schedule, night and party timers.
+                foreach (var (command, code, value) in new[] { (start.Forced_Supply_Command, 0xB7, 2), (start.Recuperation_Command, 0xB7, 1), (start.Ventilation_Command, 0xB7, 0),
+                    (start.WeekMode_Command, 0x72, 1), (start.NightMode_Command, 0x07, 1), (start.PartyMode_Command, 0x07, 2), (start.PartyMode_Command, 0x07, 0) })
+                    Tap(Button(command), () => Value(unit, (ushort)code) == value, $"code {code:X} = {value} at the unit");
+                TestProgram.WaitFor(() => vento.P_DIRECTION_MODE == 0 && vento.P_WEEK == 1 && vento.P_TIMER == 0, what: "direction, week and timer shown");
+                lock (unit) { unit.Table[0x07] = new byte[] { 1 }; unit.Table[0x0B] = new byte[] { 0, 30, 7 }; }
+                TestProgram.WaitFor(() => vento.P_TIMER == 1 && vento.P_CurTIMER_TIME == new TimeSpan(7, 30, 0), what: "the unit's night timer read");
             }
             finally { Close(device, unit); }
         }

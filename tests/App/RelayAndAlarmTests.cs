@@ -88,7 +88,8 @@ namespace Tests.App
                     asked = null;
                     HeadlessNavigation.AlertAnswer = a => { asked = a.Message; return yes; };
                     WaitFor(() => !BaseModelDevice.FlagSendParametrs, what: "the screen to take taps");
-                    OnMain(() => start.Alarm_Command.Execute("1"));
+                    // The layout's alarm button.
+                    OnMain(() => ((LastVersionUA.Views.Vento.Views.StartView)Head.viewModel.CurrentContent).Descendants().OfType<Button>().Single(b => b.Command == start.Alarm_Command).SendClicked());
                     WaitFor(() => asked == start.Resources["ResetAlarm"], 5, "the question");
                     if (!yes) { System.Threading.Thread.Sleep(1000); lock (unit) Assert.Equal(1, unit.Table[0x7F][0]); }
                 }

@@ -161,13 +161,14 @@ namespace Tests.App
         public void WeekScheduleReadAndWritten()
         {
             var unit = Unit("vento");
+            unit.Write(0x77, new byte[] { 1, 2, 3, 16, 0, 12 }); // Monday's period 2 at 16 degrees
             var view = Open<LastVersionUA.Views.Vento.Views.TimetableView>("vento", MenuItemType.Timetable);
             TimePicker End(int n) => view.FindByName<TimePicker>($"End{n}_TimePicker");
             TestProgram.WaitFor(() => TestProgram.OnMain(() => End(1).Time == new TimeSpan(6, 0, 0) && view.FindByName<Picker>("End1_Picker").SelectedIndex == 2), what: "Monday's periods shown");
             TestProgram.OnMain(() => End(2).Time = new TimeSpan(14, 30, 0));
             Accept();
             Raise(view, "Button_Clicked_1");
-            TestProgram.WaitFor(() => unit.Read(0x77, new byte[] { 1, 2 }) is var p && p[2] == 3 && p[4] == 30 && p[5] == 14, what: "period 2 written");
+            TestProgram.WaitFor(() => unit.Read(0x77, new byte[] { 1, 2 }) is var p && p[2] == 3 && p[3] == 16 && p[4] == 30 && p[5] == 14, what: "period 2 written, its temperature kept");
             Close("vento");
         }
 
@@ -175,13 +176,23 @@ namespace Tests.App
         public void SensorThresholdsWritten()
         {
             var unit = Unit("vento");
+            unit.Table[0x19] = new byte[] { 70 };
+            unit.Table[0xB8] = new byte[] { 30 };
             var view = Open<LastVersionUA.Views.Vento.Views.SensorsView>("vento", MenuItemType.Sensors);
             var sliders = TestProgram.OnMain(() => Tree(view).OfType<Slider>().ToList());
+            // The unit's thresholds shown: humidity 70 % as 70 - 40, 10 V sensor 30 % as 30 - 5.
+            TestProgram.WaitFor(() => TestProgram.OnMain(() => sliders[0].Value == 30 && sliders[1].Value == 25), what: "thresholds read");
             // A drag on each slider: humidity 25 + 40 %, 10 V sensor 45 + 5 %.
             foreach (var (slider, value, code, sent) in new[] { (sliders[0], 25, 0x19, 65), (sliders[1], 45, 0xB8, 50) })
             {
                 TestProgram.OnMain(() => { ((ISliderController)slider).SendDragStarted(); slider.Value = value; ((ISliderController)slider).SendDragCompleted(); });
                 TestProgram.WaitFor(() => unit.Table[(ushort)code][0] == sent, what: "threshold " + code);
+            }
+            // The humidity sensor's switch sends 2: the unit switches it off, and on again.
+            foreach (var on in new[] { 0, 1 })
+            {
+                TestProgram.OnMain(() => { var label = Tree(view).OfType<Label>().First(l => l.Text.StartsWith("P_IntRH_CTRL")); label.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(label); });
+                TestProgram.WaitFor(() => unit.Table[0x0F][0] == on && Texts(view).Contains("P_IntRH_CTRL: " + on), what: "humidity switch " + on);
             }
             Close("vento");
         }
@@ -223,9 +234,7 @@ namespace Tests.App
             TestProgram.WaitFor(() => Math.Abs(unit.Table[0x3A][0] - 102) <= 1, what: "speed 1 written as 40 % of 255");
             Accept();
             Raise(view, "Button_Clicked");
-            TestProgram.WaitFor(() => unit.Table.TryGetValue(0x12A, out var v) && v[0] == 1, what: "defaults asked");
-            unit.Table[0x3A] = new byte[] { 80 };
-            unit.Table[0x12A] = new byte[] { 0 };
+            TestProgram.WaitFor(() => unit.Table[0x3A][0] == 80, what: "the unit's default speed 1 back");
             Close("vento");
         }
 
@@ -240,6 +249,8 @@ namespace Tests.App
         [Fact]
         public void BreezyAirQualityHistoryCharted()
         {
+            var unit = Unit("breezy");
+            unit.Table[0x27] = BitConverter.GetBytes((short)777); // the CO2 the unit reads now: its history's newest entry
             Choose("breezy");
             var history = LastVersionUA.Views.Vento.ViewModels.Breezy.BaseViewModelBreezy.currentVentilator.ChartList;
             TestProgram.WaitFor(() => history.Elements.Count >= 24, 30, "the unit's 24 hourly entries");
@@ -248,9 +259,11 @@ namespace Tests.App
             LastVersionUA.Views.AHU.Views.MicrochartView Co2() => TestProgram.OnMain(() => start.viewModel.CaroselViewList.OfType<LastVersionUA.Views.AHU.Views.MicrochartView>().FirstOrDefault(c => c.ChartValType == "CO2, ppm"));
             TestProgram.WaitFor(() => Co2() != null, what: "CO2 panel");
             var panel = Co2();
-            TestProgram.OnMain(() => start.viewModel.SetItemWithCarouselCommand.Execute(panel));
-            // The last hour's CO2 (600 and 615 ppm in the stand-in's history, not its VOC of 20 and 21) is on the chart.
-            TestProgram.WaitFor(() => Co2().Chart?.Entries.Any(e => e.Value >= 600) == true, what: "CO2 chart entries");
+            // A swipe makes the panel the carousel's current item.
+            TestProgram.OnMain(() => start.FindByName<CarouselView>("Items_CarouselView").CurrentItem = panel);
+            // The unit's CO2 now (777 ppm, not its VOC of 30) is the newest point of the hour's chart.
+            TestProgram.WaitFor(() => Co2().Chart?.Entries.Any(e => e.Value == 777) == true, 90, "CO2 chart entries");
+            unit.Table[0x27] = BitConverter.GetBytes((short)650);
             Close("breezy");
         }
 
@@ -265,13 +278,18 @@ namespace Tests.App
         public void BreezyDisplayAndBattery()
         {
             var unit = Unit("breezy");
+            unit.Table[0x24] = BitConverter.GetBytes((short)3700);
             var view = Open<LastVersionUA.Views.Vento.Views.Breezy.DeviceScreenView>("breezy", MenuItemType.DeviceScreen);
-            var vm = (LastVersionUA.Views.Vento.ViewModels.Breezy.DeviceScreenViewModel)view.BindingContext;
-            Write(() => vm.SetP_DisplayOnOffCommand.Execute("1"), () => unit.Table[0x407][0] == 1, "display setting written");
+            // The page shows the unit's temperature sensor (1); a tap on the second one writes 2.
+            RadioButton Radio(int n) => view.FindByName<RadioButton>("P_DisplayTempSensor_RadioButton_" + n);
+            TestProgram.WaitFor(() => TestProgram.OnMain(() => Radio(1).IsChecked && !Radio(2).IsChecked), what: "the unit's display sensor shown");
+            Write(() => ((TapGestureRecognizer)Radio(2).GestureRecognizers[0]).SendTapped(Radio(2)), () => unit.Table[0x403][0] == 2, "display setting written");
+            TestProgram.WaitFor(() => TestProgram.OnMain(() => Radio(2).IsChecked && !Radio(1).IsChecked), what: "the new display sensor shown");
             TestProgram.OnMain(() => Shell.Current.Navigation.PopToRootAsync()).Wait();
             var start = (LastVersionUA.Views.Vento.Views.StartView)BaseModelDevice.StartedPage.viewModel.CurrentContent;
             LastVersionUA.Views.Vento.Views.BatteryView battery = null;
             TestProgram.WaitFor(() => (battery = TestProgram.OnMain(() => start.viewModel.CaroselViewList.OfType<LastVersionUA.Views.Vento.Views.BatteryView>().FirstOrDefault())) != null, what: "battery panel");
+            TestProgram.WaitFor(() => TestProgram.OnMain(() => ((Label)battery.Content).Text) == string.Format("{0:0.0} V", 3.7), what: "the unit's battery voltage");
             // A tap sends the opposite of the value the program last heard for 0x68 (the start page does not read it): the unit is given that value first; a second tap switches it back.
             var heard = (global::IxleNo.ParametrInterfaces.ParametrInterfaceCreator.IP_TEMP_CTRL)LastVersionUA.Views.Vento.ViewModels.Breezy.BaseViewModelBreezy.currentVentilator;
             var was = unit.Table[0x68];
@@ -280,7 +298,8 @@ namespace Tests.App
             foreach (var expected in new[] { 1 - known, known })
                 Write(() => ((TapGestureRecognizer)battery.GestureRecognizers[0]).Command.Execute(null), () => unit.Table[0x68][0] == expected && heard.P_TEMP_CTRL == expected, "battery panel's switch written as " + expected);
             unit.Table[0x68] = was;
-            unit.Table[0x407] = new byte[] { 0 };
+            unit.Table[0x403] = new byte[] { 1 };
+            unit.Table[0x24] = BitConverter.GetBytes((short)3000);
             Close("breezy");
         }
     }

@@ -1482,7 +1482,7 @@ namespace LastVersionUA.ViewModels
                 case AddedDevice.Groups.FreshboxGroup:
                     return "¹\u001F !\"3»º2j";
                 case AddedDevice.Groups.VentoGroup:
-                    return "";
+                    return "¹\u000F\u0014\u0016\u0019¸";
                 case AddedDevice.Groups.SmartGroup:
                     if (deviceType != Device.TypeDevice.Smart)
                         return "";
@@ -1503,7 +1503,7 @@ namespace LastVersionUA.ViewModels
                 case AddedDevice.Groups.FreshboxGroup:
                     return "¹\u0001\u0002D\u0018\u001F !\"";
                 case AddedDevice.Groups.VentoGroup:
-                    return "c\u007F" + BGCP.SetPage(BGCP.GetPage(298)) + "Īÿ\u0003̪̫̄̅";
+                    return "\u0001\u0002D\u0007\u000Br·c\u007F" + BGCP.SetPage(BGCP.GetPage(298)) + "Īÿ\u0003̪̫̄̅";
                 case AddedDevice.Groups.SmartGroup:
                     if (deviceType != Device.TypeDevice.Smart)
                         return "";
@@ -1515,7 +1515,7 @@ namespace LastVersionUA.ViewModels
                     if (CurDevNow is IBreezy breezy)
                     {
                         var history = (ParametrInterfaceCreator.IP_AirQualityHistory)breezy;
-                        return "¹ÿ\u0001þ\u0004\u0128" + ((char)(byte)history.NextStepChartListForCheckInPage).ToString()
+                        return "¹$ÿ\u0001þ\u0004\u0128" + ((char)(byte)history.NextStepChartListForCheckInPage).ToString()
                             + ((char)(byte)(history.NextStepChartListForCheckInPage >> 8)).ToString() + "\x11\x00";
                     }
                     break;

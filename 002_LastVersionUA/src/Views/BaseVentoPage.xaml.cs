@@ -267,6 +267,10 @@ namespace LastVersionUA.Views
             // exception thrown here is not caught by a caller.
             await Task.Run(async () =>
             {
+                // A page closed while its content was initializing is no longer CallPage: its late
+                // read list and content would take the slot and the start view of the page shown.
+                if (BaseModelDevice.CallPage != this)
+                    return;
                 CustomLogger.Info("Открытие страницы в стеке управлением устройством");
                 // The read command for the page parameters is sent before the unit is polled.
                 UpdateCurrentPage();
@@ -285,7 +289,7 @@ namespace LastVersionUA.Views
             try
             {
                 // This checks the name of the page registered in BaseModelDevice, which need not
-                // be this instance.
+                // be this instance when a device switch calls it.
                 if (BaseModelDevice.CallPage.viewModel.NamePage == "StartView")
                 {
                     if (viewModel.CurrentVentilator.Id == StandartDevice.Id)

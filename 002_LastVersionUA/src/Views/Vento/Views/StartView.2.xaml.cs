@@ -101,9 +101,10 @@ namespace LastVersionUA.Views.Vento.Views
                     emptyChart.SetBinding(MicrochartView.WeekTextProperty, new Binding { Source = viewModel, Path = "Resources[Week]" });
                     emptyChart.SetBinding(MicrochartView.MonthTextProperty, new Binding { Source = viewModel, Path = "Resources[Month]" });
                     emptyChart.ChartValType = chartMesureType;
+                    // A range tap on the placeholder on screen builds the real chart in its place,
+                    // as swiping to it does.
+                    emptyChart.SetTimeCommand = new Command(() => { if (Items_CarouselView.CurrentItem == emptyChart) viewModel.SetItemWithCarouselCommand?.Execute(emptyChart); });
 
-                    // The placeholder has no SetTimeCommand and no entries, so it shows headers
-                    // only until a real chart replaces it.
                     viewModel.CaroselViewList.Add(emptyChart);
                 }
 
@@ -393,9 +394,8 @@ namespace LastVersionUA.Views.Vento.Views
             {
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    // Only charts built by CreateChartAsync have a SetTimeCommand. Placeholders
-                    // from AddEmptyChartToCarouselView and removed charts, whose fields are null,
-                    // are skipped.
+                    // A placeholder from AddEmptyChartToCarouselView builds its chart only when it
+                    // is on screen. Removed charts, whose fields are null, are skipped.
                     if (RoomTemperatureMV != null && RoomTemperatureMV.SetTimeCommand != null)
                     {
                         RoomTemperatureMV.UpdateChart();

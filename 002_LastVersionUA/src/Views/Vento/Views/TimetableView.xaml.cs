@@ -77,10 +77,8 @@ namespace LastVersionUA.Views.Vento.Views
             BindingContext = viewModel;
 
             InitializeComponent();
-            // Only Micra and Huum_P_N_U units have temperature pickers. On other groups the
-            // temperature pickers stay unset, and their SelectedIndex of -1 goes through
-            // GetTemperatur when writing.
-            if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
+            // Every group's temperature pickers take the list and the unit's values, so a write
+            // sends back the temperature the screen read.
             {
                 UpdateTemperature_Picker();
                 Temperature_Picker.ItemsSource = TempList;
@@ -303,7 +301,6 @@ namespace LastVersionUA.Views.Vento.Views
                     End1_TimePicker.Time = list[0].End;
                     End1_Picker.SelectedIndex = list[0].Speed;
 
-                    if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
                     {
                         Temperature_Picker.SelectedIndex = list[0].Temperature;
 
@@ -313,7 +310,6 @@ namespace LastVersionUA.Views.Vento.Views
                         End2_TimePicker.Time = list[1].End;
                         End2_Picker.SelectedIndex = list[1].Speed;
 
-                        if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
                         {
                             Temperatur_Picker_1.SelectedIndex = list[1].Temperature;
                         }
@@ -324,7 +320,6 @@ namespace LastVersionUA.Views.Vento.Views
                         End3_TimePicker.Time = list[2].End;
                         End3_Picker.SelectedIndex = list[2].Speed;
 
-                        if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
                         {
                             Temperatur_Picker_2.SelectedIndex = list[2].Temperature;
                         }
@@ -336,7 +331,6 @@ namespace LastVersionUA.Views.Vento.Views
                         // this screen.
                         End4_Picker.SelectedIndex = list[3].Speed;
 
-                        if ((BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup) || (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.Huum_P_N_U))
                         {
                             Temperatur_Picker_3.SelectedIndex = list[3].Temperature;
                         }
