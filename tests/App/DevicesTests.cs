@@ -69,6 +69,18 @@ namespace Tests.App
             finally { HeadlessNavigation.DialogShown -= seen; }
         }
 
+        /// <summary>The list's add button, a type from its list (the list checked first), then one of the type's ways of adding.</summary>
+        static void AddingWay(Func<LastVersionUA.Views.DeviceType, bool> type, AddedDevice.TypeConnection way, Action<List<LastVersionUA.Views.DeviceType>> check = null)
+        {
+            OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
+            var types = (CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
+            check?.Invoke(types.DeviceTypeItems);
+            var chosen = types.DeviceTypeItems.First(type);
+            OnMain(() => chosen.CheckThisTypeCommand.Execute(chosen));
+            var setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
+            OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == way)));
+        }
+
         /// <summary>Add button, a type, entry by hand: the checks, then the device saved in the list and the cloud.</summary>
         [Fact]
         public void AddingADeviceByHand()
@@ -76,14 +88,9 @@ namespace Tests.App
             LoggedIn(() =>
             {
                 Assert.True(List.viewModel.AccountStatus);
-                OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
-                var types = (LastVersionUA.ViewModels.CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
-                Assert.DoesNotContain(types.DeviceTypeItems, t => t.DeviceTypeNumber == AddedDevice.Groups.NoValue);
                 // A BODO: the password goes in the box the layout shows for that type.
-                OnMain(() => types.DeviceTypeItems.First(t => t.RealtypeDevice == TypeDevice.BODO).CheckThisTypeCommand
-                    .Execute(types.DeviceTypeItems.First(t => t.RealtypeDevice == TypeDevice.BODO)));
-                var setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
-                OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == AddedDevice.TypeConnection.HandEnter)));
+                AddingWay(t => t.RealtypeDevice == TypeDevice.BODO, AddedDevice.TypeConnection.HandEnter,
+                    types => Assert.DoesNotContain(types, t => t.DeviceTypeNumber == AddedDevice.Groups.NoValue));
                 var hand = OnMain(() => (HandEnterPage)Top);
                 var box = OnMain(() => hand.FindByName<LastVersionUA.Views.ContentViews.MainEntryView>("devicePasword_entry_Bodo"));
                 Assert.True(OnMain(() => ((VisualElement)box.Parent).IsVisible));
@@ -91,12 +98,7 @@ namespace Tests.App
                 OnMain(() => hand.viewModel.NextPageCommand.Execute(null));
                 WaitFor(() => OnMain(() => Shell.Current.Navigation.NavigationStack.Count == 1), 10, "back to the list");
                 Assert.Equal("4321", OnMain(() => List.viewModel.Items.Single(d => d.Id == "0D00000000000BD0").DevicePWD));
-                OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
-                types = (LastVersionUA.ViewModels.CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
-                OnMain(() => types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup).CheckThisTypeCommand
-                    .Execute(types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup)));
-                setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
-                OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == AddedDevice.TypeConnection.HandEnter)));
+                AddingWay(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup, AddedDevice.TypeConnection.HandEnter);
                 hand = OnMain(() => (HandEnterPage)Top);
                 var unit = TestProgram.Units.Units[0];
                 OnMain(() => { hand.NameView.MainCustomEntry.Text = ""; hand.IDView.MainCustomEntry.Text = unit.Id.Substring(1); hand.PasswordView.MainCustomEntry.Text = unit.Password; });
@@ -200,12 +202,7 @@ namespace Tests.App
             {
                 LoggedIn(() =>
                 {
-                    OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
-                    var types = (LastVersionUA.ViewModels.CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
-                    var vento = types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup);
-                    OnMain(() => vento.CheckThisTypeCommand.Execute(vento));
-                    var setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
-                    OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == AddedDevice.TypeConnection.AddDevice)));
+                    AddingWay(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoGroup, AddedDevice.TypeConnection.AddDevice);
                     var wifi = OnMain(() => (InHomeNetworkPagePage)Top);
                     WaitFor(() => wifi.viewModel.ApplyIsEnabled, 10, "Wi-Fi page ready");
                     OnMain(() => wifi.WiFiFormView.PasswordWifi_Entry.MainCustomEntry.Text = "homepass1");
@@ -385,12 +382,7 @@ namespace Tests.App
         {
             Selecting(() =>
             {
-                OnMain(() => List.viewModel.AddedDevice_Command.Execute(null));
-                var types = (LastVersionUA.ViewModels.CheckTypeDeviceViewModel)OnMain(() => Top.BindingContext);
-                var type = types.DeviceTypeItems.First(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoOldGroup);
-                OnMain(() => type.CheckThisTypeCommand.Execute(type));
-                var setup = OnMain(() => (CheckTypeSetupPage)Top).viewModel;
-                OnMain(() => setup.ChangeTypeSetupCommand.Execute(setup.AddedTypes.Single(t => t.TypeConnection == AddedDevice.TypeConnection.HandEnter)));
+                AddingWay(t => t.DeviceTypeNumber == AddedDevice.Groups.VentoOldGroup, AddedDevice.TypeConnection.HandEnter);
                 var hand = OnMain(() => (HandEnterPage)Top);
                 OnMain(() =>
                 {
