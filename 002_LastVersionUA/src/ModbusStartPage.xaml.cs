@@ -343,21 +343,21 @@ namespace LastVersionUA
                 case 1:
                     // Only the wheel sets ValueForSend; before it has moved the step starts from
                     // the setpoint read from the unit (the register holds ten times the value). A
-                    // step of 0.1 becomes 1 in the register after scaling: 2.0 becomes 2.1 and is
-                    // written as 21.
-                    EcoSpeed.ValueForSend = (double)(EcoSpeed.ValueForSend ?? EcoSpeed.Value[0] / 10.0) + 0.1;
+                    // step of 0.1, kept at one decimal, becomes 1 in the register after scaling: 2.0
+                    // becomes 2.1 and is written as 21.
+                    EcoSpeed.ValueForSend = Math.Round((double)(EcoSpeed.ValueForSend ?? EcoSpeed.Value[0] / 10.0) + 0.1, 1);
                     // The shown value is taken from the last polled register plus 10, not from
                     // ValueForSend.
                     CurentUST.Value[0] =(ushort)(EcoSpeed.Value[0]+10);
                     EcoSpeed.SendValue(EcoSpeed);
                     break;
                 case 2:
-                    PrecofortSpeed.ValueForSend = (double)(PrecofortSpeed.ValueForSend ?? PrecofortSpeed.Value[0] / 10.0) + 0.1;
+                    PrecofortSpeed.ValueForSend = Math.Round((double)(PrecofortSpeed.ValueForSend ?? PrecofortSpeed.Value[0] / 10.0) + 0.1, 1);
                     CurentUST.Value[0] =(ushort)(PrecofortSpeed.Value[0] + 10);
                     PrecofortSpeed.SendValue(PrecofortSpeed);
                     break;
                 case 3:
-                    ComfortSpeed.ValueForSend = (double)(ComfortSpeed.ValueForSend ?? ComfortSpeed.Value[0] / 10.0) + 0.1;
+                    ComfortSpeed.ValueForSend = Math.Round((double)(ComfortSpeed.ValueForSend ?? ComfortSpeed.Value[0] / 10.0) + 0.1, 1);
                     CurentUST.Value[0] =(ushort)(ComfortSpeed.Value[0] + 10);
                     ComfortSpeed.SendValue(ComfortSpeed);
                     break;
@@ -391,19 +391,19 @@ namespace LastVersionUA
                 case 1:
                     // This is the same as the increase handler but steps down by 0.1. For example,
                     // 2.1 becomes 2.0 and is written as 20.
-                    EcoSpeed.ValueForSend = (double)(EcoSpeed.ValueForSend ?? EcoSpeed.Value[0] / 10.0) - 0.1;
+                    EcoSpeed.ValueForSend = Math.Round((double)(EcoSpeed.ValueForSend ?? EcoSpeed.Value[0] / 10.0) - 0.1, 1);
                     // The shown value is the last polled register minus 10. Below 10, the ushort
                     // cast wraps it around.
                     CurentUST.Value[0] =(ushort)(EcoSpeed.Value[0]-10);
                     EcoSpeed.SendValue(EcoSpeed);
                     break;
                 case 2:
-                    PrecofortSpeed.ValueForSend = (double)(PrecofortSpeed.ValueForSend ?? PrecofortSpeed.Value[0] / 10.0) - 0.1;
+                    PrecofortSpeed.ValueForSend = Math.Round((double)(PrecofortSpeed.ValueForSend ?? PrecofortSpeed.Value[0] / 10.0) - 0.1, 1);
                     CurentUST.Value[0] =(ushort)(PrecofortSpeed.Value[0] - 10);
                     PrecofortSpeed.SendValue(PrecofortSpeed);
                     break;
                 case 3:
-                    ComfortSpeed.ValueForSend = (double)(ComfortSpeed.ValueForSend ?? ComfortSpeed.Value[0] / 10.0) - 0.1;
+                    ComfortSpeed.ValueForSend = Math.Round((double)(ComfortSpeed.ValueForSend ?? ComfortSpeed.Value[0] / 10.0) - 0.1, 1);
                     CurentUST.Value[0] =(ushort)(ComfortSpeed.Value[0] - 10);
                     ComfortSpeed.SendValue(ComfortSpeed);
                     break;

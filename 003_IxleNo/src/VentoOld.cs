@@ -202,13 +202,16 @@ namespace IxleNo
                     case 0x0e:
                         // This id carries a 3-byte big-endian count of seconds. For example, 00 0E
                         // 10 is 3600, which is one hour. Moving i forward by 2 here, plus the
-                        // usual 2 at the end of the loop, skips the id and all three bytes.
+                        // usual 2 at the end of the loop, skips the id and all three bytes, also
+                        // while SkipModule holds the value.
                         if (i + 3 < size && !device.SkipModule.Check(((byte)ParametrNumberInDevice.CurTIMER_TIME)))
                         {
                             int t2 = (str_receive_wi_fi[i + 1] << 16) | (str_receive_wi_fi[i + 2] << 8) | str_receive_wi_fi[i + 3];
                             device.P_CurTIMER_TIME = TimeSpan.FromSeconds(t2);
                             i = i + 2;
                         }
+                        else if (i + 3 < size)
+                            i = i + 2;
                         break;
                     case 0x0f:
                         if (i + 3 < size && !device.SkipModule.Check(((ushort)ParametrNumberInDevice.SetNightTHRESHOLD)))
@@ -217,6 +220,8 @@ namespace IxleNo
                             device.P_SetNightTIMER = TimeSpan.FromSeconds(endtime1);
                             i = i + 2;
                         }
+                        else if (i + 3 < size)
+                            i = i + 2;
                         break;
                     case 0x10:
 
@@ -226,6 +231,8 @@ namespace IxleNo
                             device.P_SetPartyTIMER = TimeSpan.FromSeconds(endtime2);
                             i = i + 2;
                         }
+                        else if (i + 3 < size)
+                            i = i + 2;
                         break;
 
                     case 0x11:
@@ -235,6 +242,8 @@ namespace IxleNo
                             device.Setting_Timer_after_reacting_any_sensor = TimeSpan.FromSeconds(tar);
                             i = i + 2;
                         }
+                        else if (i + 3 < size)
+                            i = i + 2;
                         break;
                     case 0x12:
                         device.P_StateFILTER = str_receive_wi_fi[i + 1];

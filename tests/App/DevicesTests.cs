@@ -127,6 +127,7 @@ namespace Tests.App
                 var wifi = OnMain(() => (InHomeNetworkPagePage)Top);
                 WaitFor(() => wifi.viewModel.ApplyIsEnabled, 10, "Wi-Fi page ready");
                 Assert.Equal("Home", wifi.viewModel.SelectedNetwork.Ssid);
+                Assert.Contains(wifi.viewModel.Resources["YourWiFiSsidIs2_Label"], Texts(wifi));
                 OnMain(() => wifi.viewModel.RetCommand.Execute(null));
                 var search = OnMain(() => (SearchAllDeviceInHomeNetworkPage)Top);
                 WaitFor(() => OnMain(() => search.CheckWiFi_View.viewModel.Activated), 5, "search started");
@@ -241,6 +242,9 @@ namespace Tests.App
         /// <summary>One of the connection-way page's options: 0 the unit's network (fast connection), 1 setup mode, 2 demo.</summary>
         static View Way(CheckTypeConnectionPage page, int i) => OnMain(() => page.Descendants().OfType<Xamarin.Forms.Frame>().Where(f => f.GestureRecognizers.Any()).ElementAt(i));
 
+        /// <summary>The texts of the page's labels (the hint among them).</summary>
+        static List<string> Texts(Page page) => OnMain(() => page.Descendants().OfType<Label>().Select(l => l.Text).ToList());
+
         static void Click(Page page, string name) => OnMain(() => ((IButtonController)page.FindByName<Button>(name)).SendClicked());
 
         /// <summary>Setup mode from the universal device: a direct connection to a unit on "Setup mode"; its own access point
@@ -264,6 +268,7 @@ namespace Tests.App
                 WaitFor(() => OnMain(() => Top is InHomeNetworkPagePage), 15, "next: the unit's access point");
                 Assert.Equal(("3", 6, "appass123", 1), (Text(unit.Table[0x99]), (int)unit.Table[0x9A][0], Text(unit.Table[0x96]), (int)unit.Table[0xA0][0]));
                 var wifi = OnMain(() => (InHomeNetworkPagePage)Top);
+                Assert.Contains(wifi.viewModel.Resources["CheckNetworkFAN"], Texts(wifi));
                 PhoneJoins("Home", "homepass1"); // the unit's "Setup mode" network is gone: the phone is back home
                 WaitFor(() => PriraVel.WiFiConnector.CancelActivated && wifi.viewModel.ApplyIsEnabled && wifi.viewModel.CurrentNetwork.Ssid == "Home", 10, "Wi-Fi page ready");
                 Assert.Contains(wifi.viewModel.Resources["NotInFan"], Alert(() => Click(wifi, "getMasterAddedButton")));

@@ -177,6 +177,11 @@ namespace Tests.App
                 Assert.Equal(2, OnMain(() => picker.SelectedIndex));
                 Pick(picker, () => picker.SelectedIndex = 4);
                 WaitFor(() => Table("fan", 0x1A)[0] == 4 && Fan.P_MOTION_LIGHT_SPEED == 4, 10, "motion-light speed");
+                // The air-quality speed (the last picker): the unit holds it plus 3, and the picker shows it read back.
+                var aqi = OnMain(() => (Picker)((StackLayout)motion.Parent).Children.Last());
+                Pick(aqi, () => aqi.SelectedIndex = 4);
+                WaitFor(() => Table("fan", 0x22)[0] == 7 && Fan.P_AQI_SPEED == 4, 10, "air-quality speed");
+                Assert.Equal(4, OnMain(() => aqi.SelectedIndex));
             }
             finally { Back(); }
         }
@@ -226,13 +231,22 @@ namespace Tests.App
                 WaitFor(() => { lock (unit) return unit.Holding[82] == 3; }, 10, "mode written");
                 // '+' before the wheel has moved steps the mode's setpoint as read (23.0 for 230) by 0.1.
                 WaitFor(() => page.ComfortSpeed.Value?[0] == 230, 10, "setpoint read");
-                var plus = Find<Label>((View)page.Content, l => l.Text == "+");
-                OnMain(() => plus.Effects.OfType<LastVersionUA.SkiaLib.TouchEffect>().Single().OnTouchAction(plus, new LastVersionUA.SkiaLib.TouchActionEventArgs(0, LastVersionUA.SkiaLib.TouchActionType.Released, Point.Zero, false)));
+                void Press(string sign)
+                {
+                    var label = Find<Label>((View)page.Content, l => l.Text == sign);
+                    OnMain(() => label.Effects.OfType<LastVersionUA.SkiaLib.TouchEffect>().Single().OnTouchAction(label, new LastVersionUA.SkiaLib.TouchActionEventArgs(0, LastVersionUA.SkiaLib.TouchActionType.Released, Point.Zero, false)));
+                }
+                Press("+");
                 WaitFor(() => { lock (unit) return unit.Holding[18] == 231; }, 10, "setpoint stepped");
-                // The wheel's 2.5 goes to the mode's setpoint register at ten times its size; the page reads it back.
-                OnMain(() => page.FindByName<Slider>("cutWhell").Value = 2.5);
-                WaitFor(() => { lock (unit) return unit.Holding[18] == 25; }, 10, "setpoint written");
-                WaitFor(() => page.CurentUST.Value?[0] == 25, 10, "setpoint read");
+                // The wheel's 1.5 goes to the mode's setpoint register at ten times its size; the page reads it back.
+                OnMain(() => page.FindByName<Slider>("cutWhell").Value = 1.5);
+                WaitFor(() => { lock (unit) return unit.Holding[18] == 15; }, 10, "setpoint written");
+                WaitFor(() => page.CurentUST.Value?[0] == 15, 10, "setpoint read");
+                // Two '-' from 1.5 step by a tenth each: 1.3, written as 13.
+                Press("-");
+                WaitFor(() => { lock (unit) return unit.Holding[18] == 14; }, 10, "setpoint stepped down");
+                Press("-");
+                WaitFor(() => { lock (unit) return unit.Holding[18] == 13; }, 10, "setpoint stepped down twice");
             }
             finally { lock (unit) unit.Reset(); Back(); }
         }
@@ -286,6 +300,15 @@ namespace Tests.App
                 var night = OnMain(() => All(view).OfType<TimePicker>().ElementAt(1));
                 Pick(night, () => night.Time = TimeSpan.FromHours(2));
                 WaitFor(() => Table("ventoold", 0x0F).SequenceEqual(new byte[] { 0, 0x1C, 0x20 }), 10, "night timer");
+                // The party timer while the unit answers (the edited value held back): the turn-off delay stays 30 minutes.
+                var delays = new List<TimeSpan>();
+                System.ComponentModel.PropertyChangedEventHandler heard = (o, e) => { lock (delays) delays.Add(old.Setting_Timer_after_reacting_any_sensor); };
+                old.PropertyChanged += heard;
+                var party = OnMain(() => All(view).OfType<TimePicker>().ElementAt(2));
+                Pick(party, () => party.Time = new TimeSpan(1, 15, 0));
+                WaitFor(() => Table("ventoold", 0x10).SequenceEqual(new byte[] { 0, 0x11, 0x94 }) && old.P_SetPartyTIMER == new TimeSpan(1, 15, 0), 10, "party timer");
+                old.PropertyChanged -= heard;
+                lock (delays) Assert.All(delays, d => Assert.Equal(TimeSpan.FromMinutes(30), d));
                 var sensor10V = OnMain(() => All(view).OfType<Switch>().ElementAt(1));
                 OnMain(() => sensor10V.IsToggled = true);
                 WaitFor(() => Table("ventoold", 0x17)[0] == 1 && old.P_10V_SENSOR_CTRL == 1, 10, "10 V sensor");

@@ -279,12 +279,20 @@ namespace Tests.App
         {
             var unit = Unit("breezy");
             unit.Table[0x24] = BitConverter.GetBytes((short)3700);
+            unit.Table[0x406] = new byte[] { 1 };
             var view = Open<LastVersionUA.Views.Vento.Views.Breezy.DeviceScreenView>("breezy", MenuItemType.DeviceScreen);
-            // The page shows the unit's temperature sensor (1); a tap on the second one writes 2.
-            RadioButton Radio(int n) => view.FindByName<RadioButton>("P_DisplayTempSensor_RadioButton_" + n);
-            TestProgram.WaitFor(() => TestProgram.OnMain(() => Radio(1).IsChecked && !Radio(2).IsChecked), what: "the unit's display sensor shown");
-            Write(() => ((TapGestureRecognizer)Radio(2).GestureRecognizers[0]).SendTapped(Radio(2)), () => unit.Table[0x403][0] == 2, "display setting written");
-            TestProgram.WaitFor(() => TestProgram.OnMain(() => Radio(2).IsChecked && !Radio(1).IsChecked), what: "the new display sensor shown");
+            // The page shows the unit's temperature sensor (1) and time in standby (1); a tap on the second one writes 2.
+            foreach (var (group, code) in new[] { ("P_DisplayTempSensor", 0x403), ("P_DisplayTimeInStandby", 0x406) })
+            {
+                RadioButton Radio(int n) => view.FindByName<RadioButton>(group + "_RadioButton_" + n);
+                TestProgram.WaitFor(() => TestProgram.OnMain(() => Radio(1).IsChecked && !Radio(2).IsChecked), what: "the unit's " + group + " shown");
+                Write(() => ((TapGestureRecognizer)Radio(2).GestureRecognizers[0]).SendTapped(Radio(2)), () => unit.Table[(ushort)code][0] == 2, group + " written");
+                TestProgram.WaitFor(() => TestProgram.OnMain(() => Radio(2).IsChecked && !Radio(1).IsChecked), what: "the new " + group + " shown");
+            }
+            // The dimmer switch shows the unit's mode (on) and a toggle turns it off (again from on where a retry is needed).
+            var dimmer = view.FindByName<Switch>("p_BRIGHTNESS_MODE_Switch");
+            TestProgram.WaitFor(() => TestProgram.OnMain(() => dimmer.IsToggled), what: "the unit's dimmer mode shown");
+            Write(() => { dimmer.IsToggled = true; dimmer.IsToggled = false; }, () => unit.Table[0x402][0] == 0, "dimmer mode written");
             TestProgram.OnMain(() => Shell.Current.Navigation.PopToRootAsync()).Wait();
             var start = (LastVersionUA.Views.Vento.Views.StartView)BaseModelDevice.StartedPage.viewModel.CurrentContent;
             LastVersionUA.Views.Vento.Views.BatteryView battery = null;
@@ -299,6 +307,8 @@ namespace Tests.App
                 Write(() => ((TapGestureRecognizer)battery.GestureRecognizers[0]).Command.Execute(null), () => unit.Table[0x68][0] == expected && heard.P_TEMP_CTRL == expected, "battery panel's switch written as " + expected);
             unit.Table[0x68] = was;
             unit.Table[0x403] = new byte[] { 1 };
+            unit.Table[0x406] = new byte[] { 5 };
+            unit.Table[0x402] = new byte[] { 1 };
             unit.Table[0x24] = BitConverter.GetBytes((short)3000);
             Close("breezy");
         }

@@ -51,10 +51,10 @@ namespace LastVersionUA.Converters
             // SSID hint.
             switch (newtype)
             {
-                case "SearchInNetwork":
+                case "SearchInInternet":
                     searchKey = "YourWiFiSsidIs2_Label";
                     break;
-                case "FastConnect":
+                case "WiFiRouter":
                     searchKey = "CheckNetworkFAN";
                     break;
                 default:

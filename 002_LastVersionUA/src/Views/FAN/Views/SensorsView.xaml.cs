@@ -239,8 +239,9 @@ namespace LastVersionUA.Views.FAN.Views
             if (P_AQI_SPEED != value)
             {
                 // The leading quote character is the register byte for this parameter and is sent
-                // the same way as the escaped bytes in the other writes.
-                LastVersionUA.ViewModels.BaseModelDevice.SentReadWriteCommand($"\"{(char)value}");
+                // the same way as the escaped bytes in the other writes. The unit holds the speed
+                // plus 3, as ParametrList's P_AQI_SPEED writes it.
+                LastVersionUA.ViewModels.BaseModelDevice.SentReadWriteCommand($"\"{(char)(value + 3)}");
             }
             viewModel.CurrentVentilator.UnFocusElementCommand?.Execute(Application.Current.Resources[IxleNo.ParametrList.P_AQI_SPEED.Name]);
         }

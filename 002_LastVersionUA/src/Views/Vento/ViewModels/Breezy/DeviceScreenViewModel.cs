@@ -24,6 +24,7 @@ namespace LastVersionUA.Views.Vento.ViewModels.Breezy
         public Command SetP_DisplayTimeSensorsCommand => new Command((x) => SetParametrValue(x, nameof(BreezyViewModel.P_DisplayTimeSensors)));
         public Command SetP_DisplayTempSensorCommand => new Command((x) => SetParametrValue(x, nameof(BreezyViewModel.P_DisplayTempSensor)));
         public Command SetP_DisplayVocCO2SensorCommand => new Command((x) => SetParametrValue(x, nameof(BreezyViewModel.P_DisplayVocCO2Sensor)));
+        public Command SetP_DisplayTimeInStandbyCommand => new Command((x) => SetParametrValue(x, nameof(BreezyViewModel.P_DisplayTimeInStandby)));
         public Command SetP_DisplayOnOffCommand => new Command((x) => SetParametrValue(x, nameof(BreezyViewModel.P_DisplayOnOff)));
 
         public string TemperatureHumidityLabelText
