@@ -286,7 +286,6 @@ namespace LastVersionUA.Account
                             device.DevicePWD += str[i];
                             i++;
                         }
-                        i++;
                         device.Group = groupDevice;
                         list.Add(device);
                     }
