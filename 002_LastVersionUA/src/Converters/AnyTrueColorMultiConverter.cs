@@ -151,8 +151,8 @@ namespace LastVersionUA.Converters
         }
 
         /// <summary>
-        /// Only values with no rule at their index are checked. Any value of an unlisted type ends
-        /// the scan as enabled, so values after it are not checked.
+        /// Only values with no rule at their index are checked. Any value of an unlisted type is
+        /// skipped, and the values after it are still checked.
         /// </summary>
         private bool CheckEnableColorValue(object[] values)
         {
@@ -175,13 +175,12 @@ namespace LastVersionUA.Converters
                         case "Int16":
                         case "Int32":
                         case "Int64":
-                            // Unboxing to int throws for boxed Int16 or Int64, which sends control
-                            // to the caller's catch.
-                            if ((int)values[i] <= 0)
+                            // Each integer width is widened to long before the check.
+                            if (System.Convert.ToInt64(values[i]) <= 0)
                                 return false;
                             break;
                         default:
-                            return true;
+                            break;
                     }
                 }
             }
