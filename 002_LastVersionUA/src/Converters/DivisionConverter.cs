@@ -26,10 +26,9 @@ namespace LastVersionUA.Converters
                     Value2 = (byte)value;
                     break;
                 case "Double":
-                    // Back-conversion rounds and multiplies, so 23.5 with "10" rounds to 24 and
-                    // becomes 240. Casts to ushort wrap on overflow in unchecked code.
-                    Value2 = (ushort)Math.Round((double)value);
-                    break;
+                    // Back-conversion multiplies and then rounds, so 23.5 with "10" becomes 235.
+                    // Casts to ushort wrap on overflow in unchecked code.
+                    return (ushort)Math.Round((double)value * int.Parse((string)parameter));
                 case "Decimal":
                     Value2 = (ushort)Math.Round((decimal)value);
                     break;
