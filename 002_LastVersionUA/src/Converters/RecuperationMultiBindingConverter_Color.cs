@@ -21,9 +21,9 @@ namespace LastVersionUA.Converters
 
             if (values[0] is byte status && values[1] is Groups groups && values[2] is TypeDevice typeDevice)
             {
-                // values[3] is read without a length check, so a binding that supplies exactly
-                // three values throws here when passive ventilation mode is available.
-                if (BaseModelDevice.IsPassiveVentModeAvailable() && values[3] is byte index && index == 1)
+                // values[3] is read only when the binding supplies a fourth value, so a binding
+                // that supplies exactly three values skips this check.
+                if (BaseModelDevice.IsPassiveVentModeAvailable() && values.Length > 3 && values[3] is byte index && index == 1)
                 {
                     return Application.Current.Resources["ButtonDisabledApp"];
                 }
