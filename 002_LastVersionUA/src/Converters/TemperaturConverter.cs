@@ -21,9 +21,12 @@ namespace LastVersionUA.Converters
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // The unit comes from the stored preference, but the number is not converted, so a
-            // Fahrenheit setting only changes the suffix.
-            return $"{value} {Preferences.Get("temperature", "°C")}";
+            // The unit comes from the stored preference; any unit other than "°C" converts a
+            // numeric value to Fahrenheit.
+            var unit = Preferences.Get("temperature", "°C");
+            if (unit != "°C" && value is IConvertible && double.TryParse(System.Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out var celsius))
+                value = celsius * 1.8 + 32;
+            return $"{value} {unit}";
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
