@@ -10,9 +10,9 @@ namespace LastVersionUA.Converters
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {       
             bool result = false;
-            // values[2] is read after only a two-value check; the view model is required but never
+            // values[2] is read only after a three-value check; the view model is required but never
             // used.
-            if (values.Length >= 2)
+            if (values.Length >= 3)
             {
                 if (values[0] is bool isMode && values[1] is byte index && values[2] is ViewModelBase viewmodel)
                 {
