@@ -30,7 +30,7 @@ namespace LastVersionUA.Data
 
         }
 
-        public ObservableCollection<IDevice> Items { get; }
+        public ObservableCollection<IDevice> Items { get; } = new ObservableCollection<IDevice>();
 
         public IDevice SelectedItem { get; }
 
