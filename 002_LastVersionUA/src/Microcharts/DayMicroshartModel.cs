@@ -24,7 +24,7 @@ namespace LastVersionUA.Microcharts
         {
             var entries = new List<ChartEntry>();
 
-            DateTime startTime = now.AddHours(-23);
+            DateTime startTime = now.AddHours(-24);
 
             // Keys are whole hours since startTime; each hour's readings are averaged into one
             // bar.
