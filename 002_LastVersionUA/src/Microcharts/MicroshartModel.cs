@@ -344,7 +344,7 @@ namespace LastVersionUA.Microcharts
                       
                             var values = GenerateValuesWithPrevAndNextVal(prevElement, curElement, countItems)?.OrderByDescending(x=>x.TimeStampNoSec)?.ToList();
 
-                            for (int k = values.Count - 1; k >= 0; k--)
+                            for (int k = 0; k < values.Count; k++)
                             {
 
                                 var val = values[k];
@@ -446,7 +446,7 @@ namespace LastVersionUA.Microcharts
             {
                 var amplitude = (prevValue - nextValue) / 2;
 
-                for (int i = 1; i < countItems; i++)
+                for (int i = (int)countItems - 1; i > 0; i--)
                 {
                     var val = i / countItems * 180;
                     var rh = nextValue.Value + Math.Cos(val * Math.PI / 180) * amplitude + amplitude;
