@@ -91,9 +91,9 @@ namespace LastVersionUA
                 {
                     if(IsFocus)
                     {
-                        // The first tick fires at once (due time 0), then every 1000 ms.
+                        // The first tick fires after 1000 ms, then every 1000 ms.
                         if (FocusTimer == null)
-                            FocusTimer = new Timer(TimerCalbackIsUnFoucs, this, 0, 1000);
+                            FocusTimer = new Timer(TimerCalbackIsUnFoucs, this, 1000, 1000);
                     }
                     else
                     {
