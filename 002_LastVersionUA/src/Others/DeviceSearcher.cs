@@ -157,7 +157,7 @@ namespace LastVersionUA.Others
                     }
                     catch (ObjectDisposedException)
                     {
-                        CreateUdpClient();
+                        return await Task.FromResult(false);
                     }
                     catch (Exception ex)
                     {
@@ -170,7 +170,7 @@ namespace LastVersionUA.Others
                             CustomLogger.Error(ex.Message);
                         }
                     }
-                } while (Thread.CurrentThread.ThreadState == ThreadState.Running);
+                } while (!endToken.timeIsDown);
                 return await Task.FromResult(false);
             });
         }
