@@ -99,7 +99,7 @@ namespace LastVersionUA.Renderers
         /// </summary>
         public void SetNewValue(object newvalue)
         {
-            switch (newvalue.GetType().Name)
+            switch (newvalue?.GetType().Name)
             {
                 case "Byte":
                     IsChecked = (byte)newvalue == TrueValue;
