@@ -71,7 +71,7 @@ namespace LastVersionUA.Renderers
         /// </summary>
         public void SetNewValue(object newvalue)
         {
-            switch (newvalue.GetType().Name)
+            switch (newvalue?.GetType().Name)
             {
                 case "Byte":
                     Value = (byte)newvalue;
@@ -118,7 +118,7 @@ namespace LastVersionUA.Renderers
         public void ChangeMinimum(double value)
         {
             SendValueController.TapedValueChange = false;
-            Minimum = value;
+            Minimum = value < Maximum ? value : Maximum - 1;
             SendValueController.TapedValueChange = true;
 
         }
