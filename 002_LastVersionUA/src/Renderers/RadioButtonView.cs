@@ -50,7 +50,7 @@ namespace LastVersionUA.Renderers
                 }
                 else if (Content is NewRadioButton view1)
                 {
-                    return (bool)view1.GetValue(CheckBox.IsCheckedProperty);
+                    return (bool)view1.GetValue(RadioButton.IsCheckedProperty);
                 }
                 return (bool)GetValue(IsCheckedProperty);
             }
@@ -114,7 +114,7 @@ namespace LastVersionUA.Renderers
         {
             if (Content is IIsChecked switchView)
             {
-                switch (newvalue.GetType().Name)
+                switch (newvalue?.GetType().Name)
                 {
                     case "Byte":
                         switchView.IsChecked = (byte)newvalue == TrueValue;
