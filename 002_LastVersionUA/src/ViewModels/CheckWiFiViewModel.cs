@@ -29,7 +29,7 @@ namespace LastVersionUA.ViewModels
         }
 
         /// <summary>
-        /// Async void event handler; an exception thrown during the scan is not caught here.
+        /// Async void event handler; an exception thrown during the scan is caught here.
         /// </summary>
         private async void CheckWiFiViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -40,7 +40,13 @@ namespace LastVersionUA.ViewModels
                     // The back button is disabled and its action deactivates the view, which
                     // re-enables it through the else branch.
                     MainShellPage.BackButtonIsEnabled = (false, () => { Activated = false; });
-                    await UpdateWiFiListAsync();
+                    try
+                    {
+                        await UpdateWiFiListAsync();
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
                 else
                 {
@@ -123,25 +129,31 @@ namespace LastVersionUA.ViewModels
         }
         /// <summary>
         /// CheckWiFi_Activated works as a busy flag, so an overlapping call returns immediately.
-        /// Any exception from the scan leaves the flag set and blocks later scans.
+        /// The flag is cleared again even when the scan throws.
         /// </summary>
         public async Task UpdateWiFiListAsync()
         {
             if (CheckWiFi_Activated == false)
             {
                 CheckWiFi_Activated = true;
-                List<IWiFiNetwork> list = await WiFiManager.GetWiFiNetworksAsync();
-                // The list is cleared only after the scan returns, so the old entries stay visible
-                // while it runs.
-                WiFiList.Clear();
-                if (list.Count != 0)
+                try
                 {
-                    foreach (IWiFiNetwork item in list)
+                    List<IWiFiNetwork> list = await WiFiManager.GetWiFiNetworksAsync();
+                    // The list is cleared only after the scan returns, so the old entries stay visible
+                    // while it runs.
+                    WiFiList.Clear();
+                    if (list.Count != 0)
                     {
-                        WiFiList.Add(new WiFiNetworkViewModel().Update(item));
+                        foreach (IWiFiNetwork item in list)
+                        {
+                            WiFiList.Add(new WiFiNetworkViewModel().Update(item));
+                        }
                     }
                 }
-                CheckWiFi_Activated = false;
+                finally
+                {
+                    CheckWiFi_Activated = false;
+                }
             }
         }
     }
