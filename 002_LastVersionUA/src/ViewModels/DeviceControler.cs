@@ -327,9 +327,9 @@ namespace LastVersionUA.ViewModels
             try
             {
                 await RemoveItemsAsync(devices);
-                // The first item is reselected only when a selection still exists, so an empty
-                // list never reaches First().
-                if (Items.Where(x => x.IsSelected == true).Count() != 0)
+                // The first item is selected only when no selection remains and the list is
+                // not empty, so an empty list never reaches First().
+                if (Items.Where(x => x.IsSelected == true).Count() == 0 && Items.Count != 0)
                 {
                     await UpdateSelectedItemAsync(Items.First());
                 }
