@@ -235,7 +235,7 @@ namespace LastVersionUA.ViewModels
                     if (CheckedItemSelectedInActionMode == 1)
                     {
                         CallPage.EditDeviceView.viewModel.Activated = true;
-                        var item = Items.FirstOrDefault(x => x.CheckedInCheckList == true);
+                        var item = Items.FirstOrDefault(x => x.CheckedInCheckList == true && x.Id != StandartDevice.Id);
                         CustomLogger.Info("Установка УСТРОЙСТВА для РЕЖИМА РЕДАКТИРОВАНИЯ УСТРОЙСТВА: " + item.Id);
                         CustomLogger.Info("Запуск режима редактирования устройства: " + item.Id);
                         CallPage.ChangeEditDevice(item);
@@ -873,6 +873,7 @@ namespace LastVersionUA.ViewModels
                 statusInInternetAdded.Statuses!= CloudStatus.Success &&
                 statusInInternetAdded.Statuses!= CloudStatus.Not_Found)
             {
+                device.UpdateType = TypeUpdates.Remove;
                 App.DeviceControler.RemoveItems.Add(device);
             }
 
