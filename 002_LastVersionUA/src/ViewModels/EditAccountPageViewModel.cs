@@ -191,9 +191,10 @@ namespace LastVersionUA.ViewModels
             }
             catch (Exception e)
             {
-                // Only the exception is logged; if it is thrown during the update call, Download
-                // stays true.
+                // The exception is logged, Download is reset and the user is shown the error.
                 CustomLogger.Error($"{e}");
+                Download = false;
+                await CallPage.DisplayAlert(Resources["Attention_Allert"], e.Message, Resources["OK"]);
             }
         }
         private async Task DisplayAllert(Status response)
