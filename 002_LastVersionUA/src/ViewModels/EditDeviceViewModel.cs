@@ -179,11 +179,21 @@ namespace LastVersionUA.ViewModels
                         {
                             await App.AccountController.DeleteDevice(this.DeviceViewModel.Id);
 
-                            this.DeviceViewModel.Id = Id;
-
-                            await App.AccountController.AddDeviceAsync(this.DeviceViewModel.Name, this.DeviceViewModel.Id,
+                            try
+                            {
+                                await App.AccountController.AddDeviceAsync(this.DeviceViewModel.Name, Id,
                                                                     this.DeviceViewModel.DevicePWD, this.DeviceViewModel.Group,
                                                                     this.DeviceViewModel.DeviceType);
+                            }
+                            catch
+                            {
+                                await App.AccountController.AddDeviceAsync(this.DeviceViewModel.Name, this.DeviceViewModel.Id,
+                                                                    this.DeviceViewModel.DevicePWD, this.DeviceViewModel.Group,
+                                                                    this.DeviceViewModel.DeviceType);
+                                throw;
+                            }
+
+                            this.DeviceViewModel.Id = Id;
                         }
                         await DeviceListPage.Current.viewModel.UpdateItemAsync(Name_entry.MainCustomEntry.Text, newId,
                                                 pwd: $"{Ip1}.{Ip2}.{Ip3}.{Ip4}",
@@ -217,6 +227,7 @@ namespace LastVersionUA.ViewModels
                 CustomLogger.Error(e.Message);
                 Activated = false;
                 Download = false;
+                await CallPage.DisplayAlert(Resources["Attention_Allert"], e.Message, Resources["OK"]);
             }
         }
         /// <summary>
