@@ -154,8 +154,8 @@ namespace LastVersionUA.ViewModels
         }
         /// <summary>
         /// Constructor without ICheckWifiNetwork. CheckWiFiNetwork stays null, so
-        /// SelectedNetwork_UpdateNetwork, CheckNetworkIsTrue and BackPage for MasterDevice would
-        /// throw if they run with this instance.
+        /// CheckNetworkIsTrue and BackPage for MasterDevice would throw if they run with this
+        /// instance, and SelectedNetwork_UpdateNetwork keeps WiFiNetworksEquals false.
         /// </summary>
         public InHomeNetworkPagePageViewModel(InHomeNetworkPagePage page, TypeConnection stypeConnection)
         {
@@ -212,9 +212,9 @@ namespace LastVersionUA.ViewModels
 
         void SelectedNetwork_UpdateNetwork(IWiFiNetwork network)
         {
-            // True only when the checker's network and the current network share an SSID and that
-            // SSID is not the literal "Setup mode".
-            WiFiNetworksEquals = CheckWiFiNetwork.CurNetwork.Ssid == CurrentNetwork.Ssid && CheckWiFiNetwork.CurNetwork.Ssid != "Setup mode";
+            // True only when a checker is set, the checker's network and the current network share
+            // an SSID and that SSID is not the literal "Setup mode".
+            WiFiNetworksEquals = CheckWiFiNetwork != null && CheckWiFiNetwork.CurNetwork.Ssid == CurrentNetwork.Ssid && CheckWiFiNetwork.CurNetwork.Ssid != "Setup mode";
             SetPasswordIsVisible();
         }
 
