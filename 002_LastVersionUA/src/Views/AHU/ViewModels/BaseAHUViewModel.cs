@@ -33,8 +33,9 @@ namespace LastVersionUA.Views.AHU.ViewModels
         public BaseAHUViewModel() : base()
         {
             TemperatureController = new Settings.TemperatureController(this);
-            // This subscribes a static event on every construction and never unsubscribes. Each
-            // new screen view model therefore adds one more handler.
+            // The handler is static and is removed before it is added, so the static event holds
+            // one handler and keeps no instance alive.
+            LastVersionUA.ViewModels.BaseModelDevice.UpdateDevice -= BaseModelVento_UpdateDevice;
             LastVersionUA.ViewModels.BaseModelDevice.UpdateDevice += BaseModelVento_UpdateDevice;
         }
 
@@ -43,7 +44,7 @@ namespace LastVersionUA.Views.AHU.ViewModels
         /// Runs for any device update but only acts for the AHU group. It zeroes the shared unit's
         /// state, so the screens show empty values until new data arrives.
         /// </summary>
-        private void BaseModelVento_UpdateDevice(LastVersionUA.ViewModels.DeviceViewModel sender)
+        private static void BaseModelVento_UpdateDevice(LastVersionUA.ViewModels.DeviceViewModel sender)
         {
             if (sender.Group == AddedDevice.Groups.AHUGroup)
             {
