@@ -426,6 +426,19 @@ namespace Tests.App
         }
 
         [Fact]
+        public void AhuFirmwareUpdateReportsADownloadThatFails()
+        {
+            Open("ahu");
+            var link = LastVersionUA.Services.CloudWorker.ServerLink;
+            try
+            {
+                Assert.Contains("The update failed", UpdateFirmware(() => LastVersionUA.Services.CloudWorker.ServerLink = "http://127.0.0.1:1/BL_Universal/"));
+                Assert.Equal(3, Value(0x86)[1]);
+            }
+            finally { LastVersionUA.Services.CloudWorker.ServerLink = link; Close(); }
+        }
+
+        [Fact]
         public void AhuFirmwareUpdateFailsWhenTheUnitStopsAnswering()
         {
             Open("ahu");

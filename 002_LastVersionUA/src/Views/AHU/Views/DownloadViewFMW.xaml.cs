@@ -60,10 +60,15 @@ namespace LastVersionUA.Views.AHU.Views
             MainThread.BeginInvokeOnMainThread(() => boostView.ActualBoostValue = 0.1);
             Task.Run(() =>
             {
-                var response = CloudWorker.DownloadFMWAsync(typeDevice).Result;
-                if (CheckSum(response))
+                var result = UpdateStatus.Undefined;
+                try
                 {
-                    var result = SendPakets(response.Item2);
+                    var response = CloudWorker.DownloadFMWAsync(typeDevice).Result;
+                    if (CheckSum(response))
+                        result = SendPakets(response.Item2);
+                }
+                catch (Exception) { }
+                {
                     string allert = "";
                     switch (result)
                     {
@@ -133,7 +138,12 @@ namespace LastVersionUA.Views.AHU.Views
                                     else if (resultRepeat == UpdateStatus.CRC_EROR)
                                     {
                                         aHU.UpdateList.Remove(aHU.UpdateList.Last());
-                                        startIndex -= countByte;
+                                        var prevUpd = aHU.UpdateList.LastOrDefault();
+                                        if (prevUpd != null)
+                                        {
+                                            aHU.UpdateList.Remove(prevUpd);
+                                            startIndex -= countByte;
+                                        }
                                         startIndex = startIndex < 0 ? 0 : startIndex;
                                     }
                                     else
@@ -170,7 +180,7 @@ namespace LastVersionUA.Views.AHU.Views
                     }
                     catch (Exception ex) { }
                 }
-                if (aHU.UpdateList.FirstOrDefault() != null)
+                if (UpdateIsActive && aHU.UpdateList.FirstOrDefault() != null)
                 {
                     var resultEnd = SendCommandFoeUpdate(aHU, (ushort)65535);
                     if (resultEnd == UpdateStatus.Revert)
