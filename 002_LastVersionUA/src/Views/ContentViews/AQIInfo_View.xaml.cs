@@ -112,9 +112,9 @@ namespace LastVersionUA.Views.ContentViews
                 }
                 else
                 {
-                    // This branch resets only text colours, to the values the XAML declares. The
-                    // header and the three heaviest rows get white text, and the first four rows
-                    // get black text.
+                    // This branch resets text colours to the values the XAML declares and restores
+                    // the background colours captured by the constructor. The header and the three
+                    // heaviest rows get white text, and the first four rows get black text.
                     aqiInfo.Eindex_IAQ_Value_Label.TextColor = Color.White;
                     aqiInfo.aIR_Quality_Property_Label.TextColor = Color.White;
 
@@ -137,6 +137,12 @@ namespace LastVersionUA.Views.ContentViews
                     aqiInfo.Extremely_severe_pollution_Value_Label.TextColor = Color.White;
 
                     aqiInfo.Extremely_severe_pollution_Property_Label.TextColor = Color.White;
+
+                    Label[] labels = aqiInfo.IndexLabels();
+                    for (int i = 0; i < labels.Length; i++)
+                    {
+                        labels[i].BackgroundColor = aqiInfo.originalBackgrounds[i];
+                    }
                 }
             }
         }
@@ -174,8 +180,26 @@ namespace LastVersionUA.Views.ContentViews
             Extremely_severe_pollution_Value_Label = extremely_severe_pollution_Value_Label;
             Extremely_severe_pollution_Property_Label = extremely_severe_pollution_Property_Label;
 
+            originalBackgrounds = Array.ConvertAll(IndexLabels(), l => l.BackgroundColor);
+
             // The handler below only reads the context, and the panel does not react to it yet.
             BindingContextChanged += AQIInfo_View_BindingContextChanged;
+        }
+
+        private Color[] originalBackgrounds;
+
+        private Label[] IndexLabels()
+        {
+            return new[]
+            {
+                Excellent_Value_Label, Excellent_Property_Label,
+                Good_Value_Label, Good_Property_Label,
+                Weak_pollution_Value_Label, Weak_pollution_Property_Label,
+                Medium_pollution_Value_Label, Medium_pollution_Property_Label,
+                Heavy_pollution_Value_Label, Heavy_pollution_Property_Label,
+                Very_heavy_pollution_Value_Label, Very_heavy_pollution_Property_Label,
+                Extremely_severe_pollution_Value_Label, Extremely_severe_pollution_Property_Label
+            };
         }
 
         private void AQIInfo_View_BindingContextChanged(object sender, EventArgs e)
