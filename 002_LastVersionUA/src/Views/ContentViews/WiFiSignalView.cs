@@ -18,10 +18,10 @@ namespace LastVersionUA.Views.ContentViews
 
         public WiFiSignalView()
         {
-            // Set before InitializeComponent, so bindings in this view's XAML resolve against the
+            // Set on the content after InitializeComponent, so bindings in this view's XAML resolve against the
             // view's own properties.
-            BindingContext = this;
             InitializeComponent();
+            if (Content != null) Content.BindingContext = this;
         }
     }
 }
