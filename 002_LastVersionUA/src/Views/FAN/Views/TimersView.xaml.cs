@@ -65,6 +65,8 @@ namespace LastVersionUA.Views.FAN.Views
         /// </summary>
         private void RadioButton_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
+            if (!e.Value)
+                return;
             // The XAML Value holds a decimal byte, and the cast sends that byte as one character
             // code after the prefix. For example, "4" becomes '#' followed by char 4.
             var command = byte.Parse((sender as RadioButton).Value as string);
@@ -80,6 +82,8 @@ namespace LastVersionUA.Views.FAN.Views
         /// </summary>
         private void RadioButton_CheckedChanged_1(object sender, CheckedChangedEventArgs e)
         {
+            if (!e.Value)
+                return;
             var command = byte.Parse((sender as RadioButton).Value as string);
             if (viewModel.CurrentVentilator.DeviceType == IxleNo.Device.TypeDevice.BODO)
                 BaseModelDevice.SentReadWriteCommand("f" + ((char)GetValueForBODO(command)).ToString());
