@@ -465,11 +465,11 @@ namespace Tests.App
         [Fact]
         public void ChoosingALanguage()
         {
-            // Showing the page starts its check of the stored choice on a pool thread, whose language change rebuilds open pages' lists (the AHU temperature
+            // Showing the page starts its check of the stored choice on the main thread, whose language change rebuilds open pages' lists (the AHU temperature
             // page's pickers) there: with a stored choice other than the shown one that check shows itself, and the choices below start after its end.
             var shown = LanguagePage.Current.viewModel;
             var checkedOnShow = false;
-            System.ComponentModel.PropertyChangedEventHandler onCheck = (s, e) => checkedOnShow |= e.PropertyName == "SelectedLanguage" && Xamarin.Forms.Device.IsInvokeRequired;
+            System.ComponentModel.PropertyChangedEventHandler onCheck = (s, e) => checkedOnShow |= e.PropertyName == "SelectedLanguage" && !Xamarin.Forms.Device.IsInvokeRequired;
             OnMain(() => Application.Current.Properties["language"] = shown.Languages.First(l => l != shown.SelectedLanguage).Code);
             shown.PropertyChanged += onCheck;
             Await(() => Shell.Current.GoToAsync("//languages"));

@@ -37,10 +37,7 @@ namespace LastVersionUA.Views
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            _ = await Task.Run(async () =>
-            {
-                return await CheckSelectedLanguageAsync();
-            });
+            _ = await CheckSelectedLanguageAsync();
         }
         public async Task<bool> CheckSelectedLanguageAsync()
         {
