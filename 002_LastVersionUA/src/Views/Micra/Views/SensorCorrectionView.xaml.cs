@@ -29,6 +29,10 @@ namespace LastVersionUA.Views.Micra.Views
         {
             this.SpeedSenderer = new Thread(SendnewSped);
             this.SpeedSenderer.Start();
+            if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
+                viewModel = new SensorCorrectionViewModel(new BaseViewModelMicra());
+            else if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.AHUGroup)
+                viewModel = new SensorCorrectionViewModel(new BaseAHUViewModel());
             BindingContext = context;
             InitializeComponent();
         }
