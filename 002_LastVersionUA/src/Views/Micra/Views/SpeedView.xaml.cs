@@ -31,6 +31,7 @@ namespace LastVersionUA.Views.Micra.Views
             // The sender thread is started before viewModel is set. Until viewModel is set, any
             // exception it throws is caught by the loop's handler.
             SpeedSenderer = new System.Threading.Thread(SendnewSped);
+            SpeedSenderer.IsBackground = true;
             SpeedSenderer.Start();
 
             viewModel = context;
@@ -46,6 +47,7 @@ namespace LastVersionUA.Views.Micra.Views
         public SpeedView()
         {
             SpeedSenderer = new System.Threading.Thread(SendnewSped);
+            SpeedSenderer.IsBackground = true;
             SpeedSenderer.Start();
 
             InitializeComponent();
