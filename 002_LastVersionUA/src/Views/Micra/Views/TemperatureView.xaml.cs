@@ -15,7 +15,7 @@ namespace LastVersionUA.Views.Micra.Views
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class TemperatureView : ContentView
 	{
-		Thread SpeedSenderer;
+		volatile Thread SpeedSenderer;
 		private bool movedIsActive;
 		/// <summary>
 		/// Page swiping is turned off while a step control is held and back on at release, so a
@@ -39,8 +39,9 @@ namespace LastVersionUA.Views.Micra.Views
 
 		public TemperatureView(StartPageViewModel context)
 		{
-			// The loop runs for the life of the view, polling every 100 ms while nothing is held.
+			// The loop runs while the view is attached, polling every 100 ms while nothing is held.
 			SpeedSenderer = new Thread(SendnewSped);
+			SpeedSenderer.IsBackground = true;
 			SpeedSenderer.Start();
 			if (context.BaseModelVithVentilator is IMicraViewModel)
 				viewModel = context.BaseModelVithVentilator as IMicraViewModel;
@@ -55,13 +56,29 @@ namespace LastVersionUA.Views.Micra.Views
 			InitializeComponent();
 		}
 
+		protected override void OnParentSet()
+		{
+			base.OnParentSet();
+			if (Parent == null)
+			{
+				SpeedSenderer = null;
+			}
+			else if (SpeedSenderer == null)
+			{
+				var sender = new Thread(SendnewSped);
+				sender.IsBackground = true;
+				SpeedSenderer = sender;
+				sender.Start();
+			}
+		}
+
 		private void SendnewSped()
 		{
 			try
 			{
 				int delay = 100;
 				int count = 0;
-				while (true)
+				while (Thread.CurrentThread == SpeedSenderer)
 				{
 					try
 					{
