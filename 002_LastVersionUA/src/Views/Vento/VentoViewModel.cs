@@ -286,17 +286,14 @@ namespace LastVersionUA.Views.Vento
             }
         }
 
-        // The getter and setter use the model's P_AllowBoostInPassivVentMode. The notification is
-        // raised under the name P_ExSPEED3, so bindings to P_AllowBoostInPassivVentMode are not
-        // told about changes made here.
         public byte P_ExSPEED3
         {
-            get => CurrentDevice.P_AllowBoostInPassivVentMode;
+            get => CurrentDevice.P_ExSPEED3;
             set
             {
-                if (CurrentDevice.P_AllowBoostInPassivVentMode != value)
+                if (CurrentDevice.P_ExSPEED3 != value)
                 {
-                    CurrentDevice.P_AllowBoostInPassivVentMode = value;
+                    CurrentDevice.P_ExSPEED3 = value;
                     OnPropertyChanged(nameof(P_ExSPEED3));
                 }
             }
@@ -328,8 +325,7 @@ namespace LastVersionUA.Views.Vento
             }
         }
 
-        // Shares its backing model value with P_ExSPEED3. A change through either property raises
-        // only that property's own notification.
+        // Reads and writes the model's P_AllowBoostInPassivVentMode.
         public BYTE P_AllowBoostInPassivVentMode
         {
             get => CurrentDevice.P_AllowBoostInPassivVentMode;
