@@ -657,11 +657,13 @@ namespace LastVersionUA.Views.Vento.ViewModels
         /// </summary>
         private async Task Nextpage()
         {
+            bool guardTaken = false;
             try
             {
                 if (App.ClickControl)
                 {
                     App.ClickControl = false;
+                    guardTaken = true;
                     SetDownloadIndicator(true);
                     switch (SelectMenuItem.Id)
                     {
@@ -811,8 +813,11 @@ namespace LastVersionUA.Views.Vento.ViewModels
             }
             finally
             {
-                App.ClickControl = true;
-                SetDownloadIndicator(false);
+                if (guardTaken)
+                {
+                    App.ClickControl = true;
+                    SetDownloadIndicator(false);
+                }
             }
 
         }
