@@ -131,6 +131,16 @@ namespace Tests.App
                     OnMain(() => ((TouchEffect)arrow.Effects[0]).OnTouchAction(arrow, new TouchActionEventArgs(0, TouchActionType.Released, Point.Zero, false)));
                     WaitFor(() => Value(0x02)[0] == to && Model.P_SPEED_MODE == to && LastVersionUA.App.ClickControl, 10, "speed " + to);
                 }
+                // The speed-mode panel: manual, then the preset row brings back the unit's last preset speed.
+                byte preset = BaseViewModelVento.currentVentilator.PrevSpeed == 3 ? (byte)2 : (byte)3;
+                lock (unit) unit.Table[0x02] = new[] { preset };
+                WaitFor(() => Model.P_SPEED_MODE == preset, 10, "preset speed read");
+                var modes = OnMain(() => ((Grid)Head.Content).Children.OfType<LastVersionUA.Views.Vento.Views.CheckSpeedView>().Single());
+                foreach (var (row, to) in new[] { ("TapGestureRecognizer_Tapped_1", 255), ("TapGestureRecognizer_Tapped", preset) })
+                {
+                    OnMain(() => modes.GetType().GetMethod(row, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(modes, new object[] { null, EventArgs.Empty }));
+                    WaitFor(() => Value(0x02)[0] == to, 10, "speed mode " + to);
+                }
             }
             finally { Close(); }
         }

@@ -137,34 +137,33 @@ namespace LastVersionUA.Views.Vento.Views
 
 					if (ventIrface != null)
 					{
-						// PrevSpeed is always read from the Vento view model, whatever device
-						// group is connected. The command itself goes through the binding
-						// context's ventilator.
-						switch (BaseViewModelVento.currentVentilator.PrevSpeed)
+						// PrevSpeed is read from the view model of the connected device group.
+						// The command itself goes through the binding context's ventilator.
+						switch (GetPrevSpeed())
 						{
 							case (byte)1:
 								BaseModelDevice.SentReadWriteCommand(ventIrface.CreateSpeedModeCommand(1));
 								// In demo mode nothing answers the command, so the new mode is set
 								// locally to update the UI.
-								if (BaseViewModelVento.currentVentilator.IsDemo)
-									BaseViewModelVento.currentVentilator.P_SPEED_MODE = 1;
+								if (IsCurrentDemo())
+									ventIrface.P_SPEED_MODE = 1;
 								break;
 							case (byte)2:
 								BaseModelDevice.SentReadWriteCommand(ventIrface.CreateSpeedModeCommand(2));
-								if (BaseViewModelVento.currentVentilator.IsDemo)
-									BaseViewModelVento.currentVentilator.P_SPEED_MODE = 2;
+								if (IsCurrentDemo())
+									ventIrface.P_SPEED_MODE = 2;
 								break;
 							case (byte)3:
 								BaseModelDevice.SentReadWriteCommand(ventIrface.CreateSpeedModeCommand(3));
-								if (BaseViewModelVento.currentVentilator.IsDemo)
-									BaseViewModelVento.currentVentilator.P_SPEED_MODE = 3;
+								if (IsCurrentDemo())
+									ventIrface.P_SPEED_MODE = 3;
 								break;
 							// A PrevSpeed outside 1–3, for example 255 or 0, falls back to speed
 							// 1.
 							default:
 								BaseModelDevice.SentReadWriteCommand(ventIrface.CreateSpeedModeCommand(1));
-								if (BaseViewModelVento.currentVentilator.IsDemo)
-									BaseViewModelVento.currentVentilator.P_SPEED_MODE = 1;
+								if (IsCurrentDemo())
+									ventIrface.P_SPEED_MODE = 1;
 
 								break;
 						}
@@ -208,6 +207,30 @@ namespace LastVersionUA.Views.Vento.Views
 
         private void StandartSpeed_RadioButton_Clicked(object sender, EventArgs e)
         {
+		}
+
+		private byte GetPrevSpeed()
+		{
+			switch (BaseModelDevice.currentVentilator.Group)
+			{
+				case Groups.AHUGroup: return BaseAHUViewModel.currentVentilator.PrevSpeed;
+				case Groups.FreshboxGroup: return BaseViewModelMicra.currentVentilator.PrevSpeed;
+				case Groups.VentoOldGroup: return BaseVentoOldViewModel.currentVentilator.PrevSpeed;
+				case Groups.BreezyGroup: return BaseViewModelBreezy.currentVentilator.PrevSpeed;
+				default: return BaseViewModelVento.currentVentilator.PrevSpeed;
+			}
+		}
+
+		private bool IsCurrentDemo()
+		{
+			switch (BaseModelDevice.currentVentilator.Group)
+			{
+				case Groups.AHUGroup: return BaseAHUViewModel.currentVentilator.IsDemo;
+				case Groups.FreshboxGroup: return BaseViewModelMicra.currentVentilator.IsDemo;
+				case Groups.VentoOldGroup: return BaseVentoOldViewModel.currentVentilator.IsDemo;
+				case Groups.BreezyGroup: return BaseViewModelBreezy.currentVentilator.IsDemo;
+				default: return BaseViewModelVento.currentVentilator.IsDemo;
+			}
 		}
     }
 }
