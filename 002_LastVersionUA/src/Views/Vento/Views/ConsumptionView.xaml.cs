@@ -130,7 +130,10 @@ namespace LastVersionUA.Views.Vento.Views
             // refresh.
             if (e.PropertyName == nameof(BaseModelDevice.currentVentilator.NotWorkedParametrs))
             {
-                getMasterAddedButton.IsVisible = !BaseModelDevice.currentVentilator.NotWorkedParametrs.Contains(298);
+                MainThread.BeginInvokeOnMainThread(() =>
+                {
+                    getMasterAddedButton.IsVisible = !BaseModelDevice.currentVentilator.NotWorkedParametrs.Contains(298);
+                });
             }
         }
 
