@@ -47,23 +47,23 @@ namespace Tests.App
                 TestProgram.WaitFor(() => vm.ApplyIsEnabled, what: "the unit's Wi-Fi settings read");
                 Assert.Equal(("10.0.0.7", "255.255.0.0", "127.0.0.1", "12345678", true), (vm.CurWIGIIP, vm.SubnetMask, vm.WIFIIP, vm.PasswordAccentPoint, vm.ClientEnabled));
 
-                // The address editor opens with the unit's address; an octet over 255 becomes 255.
+                // The address editor opens with the unit's address; an octet over 255 becomes 255, an emptied one 0.
                 Raise(view, "IP_Tapped");
                 var editor = view.FindByName<LastVersionUA.Views.Vento.Views.EditWiFiIpView>("EditWiFiIp");
                 Entry Octet(string name) => editor.FindByName<Entry>(name);
                 TestProgram.WaitFor(() => TestProgram.OnMain(() => editor.IsVisible && Octet("IP_Entry4").Text == "7"), what: "address editor shown");
                 TestProgram.OnMain(() => Octet("IP_Entry4").Text = "300");
                 Assert.Equal("255", TestProgram.OnMain(() => Octet("IP_Entry4").Text));
-                TestProgram.OnMain(() => { Octet("IP_Entry4").Text = "9"; Octet("Subnet_Entry3").Text = "255"; });
+                TestProgram.OnMain(() => { Octet("IP_Entry4").Text = "9"; Octet("Subnet_Entry3").Text = "255"; Octet("Getaway_Entry4").Text = ""; });
                 Raise(editor, "Button_Clicked");
-                TestProgram.WaitFor(() => vm.CurWIGIIP == "10.0.0.9" && vm.SubnetMask == "255.255.255.0" && !TestProgram.OnMain(() => editor.IsVisible), what: "address taken");
+                TestProgram.WaitFor(() => vm.CurWIGIIP == "10.0.0.9" && vm.SubnetMask == "255.255.255.0" && vm.WIFIIP == "127.0.0.0" && !TestProgram.OnMain(() => editor.IsVisible), what: "address taken");
 
                 // Access-point mode with a new password, applied.
                 TestProgram.OnMain(() => { vm.ClientEnabled = false; vm.PasswordAccentPoint = "newpass1"; });
                 Raise(view, "Apply_Clicked");
                 TestProgram.WaitFor(() => Vento.Table[0xA0][0] == 1, what: "settings applied");
-                Assert.Equal((2, "newpass1", "10.0.0.9", "255.255.255.0"), (Vento.Table[0x94][0], Encoding.ASCII.GetString(Vento.Table[0x96]),
-                    string.Join(".", Vento.Table[0x9C]), string.Join(".", Vento.Table[0x9D])));
+                Assert.Equal((2, "newpass1", "10.0.0.9", "255.255.255.0", "127.0.0.0"), (Vento.Table[0x94][0], Encoding.ASCII.GetString(Vento.Table[0x96]),
+                    string.Join(".", Vento.Table[0x9C]), string.Join(".", Vento.Table[0x9D]), string.Join(".", Vento.Table[0x9E])));
             }
             finally
             {

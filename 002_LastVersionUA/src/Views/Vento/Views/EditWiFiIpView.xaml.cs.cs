@@ -194,6 +194,11 @@ namespace LastVersionUA.Views.Vento.Views
         {
         }
 
+        private static string Octet(string text)
+        {
+            return string.IsNullOrEmpty(text) ? "0" : text;
+        }
+
         public void UpdateEntry()
         {
             try
@@ -257,12 +262,12 @@ namespace LastVersionUA.Views.Vento.Views
                 {
                     try
                     {
-                        // The dotted strings are built straight from field text, so an empty octet
-                        // produces an empty segment between dots. These run on a worker thread via
+                        // The dotted strings are built from field text, with an empty octet written
+                        // as "0". These run on a worker thread via
                         // Task.Run and read the Entry controls from there.
-                        viewModel.CallModelView.CurWIGIIP = IP_Entry1.Text + "." + IP_Entry2.Text + "." + IP_Entry3.Text + "." + IP_Entry4.Text;
-                        viewModel.CallModelView.SubnetMask = Subnet_Entry1.Text + "." + Subnet_Entry2.Text + "." + Subnet_Entry3.Text + "." + Subnet_Entry4.Text;
-                        viewModel.CallModelView.WIFIIP = Getaway_Entry1.Text + "." + Getaway_Entry2.Text + "." + Getaway_Entry3.Text + "." + Getaway_Entry4.Text;
+                        viewModel.CallModelView.CurWIGIIP = Octet(IP_Entry1.Text) + "." + Octet(IP_Entry2.Text) + "." + Octet(IP_Entry3.Text) + "." + Octet(IP_Entry4.Text);
+                        viewModel.CallModelView.SubnetMask = Octet(Subnet_Entry1.Text) + "." + Octet(Subnet_Entry2.Text) + "." + Octet(Subnet_Entry3.Text) + "." + Octet(Subnet_Entry4.Text);
+                        viewModel.CallModelView.WIFIIP = Octet(Getaway_Entry1.Text) + "." + Octet(Getaway_Entry2.Text) + "." + Octet(Getaway_Entry3.Text) + "." + Octet(Getaway_Entry4.Text);
                     }
                     catch (Exception Ex)
                     {
