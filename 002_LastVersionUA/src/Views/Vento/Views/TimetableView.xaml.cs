@@ -353,11 +353,11 @@ namespace LastVersionUA.Views.Vento.Views
             try
             {
                 viewModel.Download = true;
-                // The Task.Run body does not await ReceiveParametrs, so Download is cleared here
-                // before the read finishes. ReceiveParametrs sets it again itself.
+                // The Task.Run body awaits ReceiveParametrs, so Download is cleared here only
+                // after the read finishes.
                 await Task.Run(async () => 
                 {
-                    ReceiveParametrs();
+                    await ReceiveParametrs();
                     
                 });
 
