@@ -49,6 +49,8 @@ namespace IxleNo
 		/// </summary>
 		private bool _isTimerForRequestActivated = false;
 
+		private System.Threading.Timer _recheckTimer;
+
 		/// <summary>
 		/// Starts true so the first history reply is always processed; reset to false at the end of
 		/// every UpdateChartList call and set back to true by the timer.
@@ -635,11 +637,11 @@ namespace IxleNo
 				if (!_isTimerForRequestActivated)
 				{
 					// The timer fires once after one minute, asks from 0/0 again and re-opens the
-					// check. The timer object has no kept reference.
+					// check. The timer object is kept in a field until it fires.
 					this._isAllChartDataLoaded = true;  // на устройстве нет больше данных на заправшиваемый интервал дат. Соответсвенно, графики содержат все имеющиеся у устройства данные
 					breezy.ChartList.RefreshDataAvailability(_isAllChartDataLoaded);
 					this._isTimerForRequestActivated = true;
-					var timer = new System.Threading.Timer(async (e) =>
+					_recheckTimer = new System.Threading.Timer(async (e) =>
 					{
 						await RefreshChartsDataAsync(breezy, 0, 0);
 						this._isTimerForRequestActivated = false;
