@@ -428,6 +428,11 @@ namespace IxleNo
             }
             else
             {
+                if (parametr.Device != null)
+                {
+                    P_BOOST_LEFTOVER_TIMER.Device = parametr.Device;
+                    P_STATUS_TIMER.Device = parametr.Device;
+                }
                 str = (char)GetConstValue(P_POWER) + "\x0001" + (char)GetConstValue(P_BOOST_MODE) + (char)res + 'ü' + '\x0001' + (char)GetConstValue(P_BOOST_LEFTOVER_TIMER) + (char)GetConstValue(P_STATUS_TIMER);
             }
             return str + "";
