@@ -46,13 +46,28 @@ namespace IxleNo
             IPAddress[] host = Dns.GetHostAddresses(Dns.GetHostName());
             foreach (IPAddress hostIP in host)
             {
-                IP = hostIP;
-                break;
+                if (hostIP.AddressFamily == AddressFamily.InterNetwork)
+                {
+                    IP = hostIP;
+                    break;
+                }
             }
 
-            // If the host resolves to no addresses, IP stays null and this line throws.
+            // If the host resolves to no IPv4 addresses, IP stays null and this line throws.
             byte[] ipByte = IP.GetAddressBytes();
-            ipByte[3] = 255;
+            byte[] maskByte;
+            try
+            {
+                maskByte = GetSubnetMask(IP).GetAddressBytes();
+            }
+            catch (ArgumentException)
+            {
+                maskByte = new byte[] { 255, 255, 255, 0 };
+            }
+            for (int i = 0; i < 4; i++)
+            {
+                ipByte[i] = (byte)(ipByte[i] | ~maskByte[i]);
+            }
 
             return new IPAddress(ipByte);
         }
