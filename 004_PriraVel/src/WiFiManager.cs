@@ -299,10 +299,13 @@ namespace PriraVel
         {
             try
             {
-                var network = new WifiNetworkSuggestion.Builder()
-                .SetSsid(wiFinetwork.Ssid)
-                .SetWpa2Passphrase(wiFinetwork.Password)
-                .Build();
+                var builder = new WifiNetworkSuggestion.Builder()
+                .SetSsid(wiFinetwork.Ssid);
+                if (wiFinetwork.TypeAuthentification != TypeAuthentification.Open && !string.IsNullOrEmpty(wiFinetwork.Password))
+                {
+                    builder.SetWpa2Passphrase(wiFinetwork.Password);
+                }
+                var network = builder.Build();
 
                 var list = new List<WifiNetworkSuggestion>();
                 list.Add(network);
@@ -453,13 +456,13 @@ namespace PriraVel
             // Retries EnableNetwork up to 10 times, 1 second apart.
             int currentCouont = 0;
             WifiManager.StartScan();
+            // A fresh callback is created and registered once for all retries, and the order
+            // matters: it must exist before RegisterDefaultNetworkCallback receives it.
+            BindProcessToConnectedNetwork(ChangeWiFinetwork);
+            connectivityManager.RegisterDefaultNetworkCallback(_networkCallback);
             do
             {
                 WifiManager.Disconnect();
-                // A fresh callback is created and registered on every retry, and the order
-                // matters: it must exist before RegisterDefaultNetworkCallback receives it.
-                BindProcessToConnectedNetwork(ChangeWiFinetwork);
-                connectivityManager.RegisterDefaultNetworkCallback(_networkCallback);
                 CancelActivated = false;
                 isConnect = WifiManager.EnableNetwork(addNetwork, true);
                 WifiManager.Reconnect();
