@@ -12,9 +12,8 @@ namespace LastVersionUA.Converters
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             string iconPath = ImagePathExtensions.GetPath("Buttons.Ventilation.svg");
-            // values[2] and values[3] are indexed after only checking for two values, so a binding
-            // with fewer than four values throws.
-            if (values.Length >= 2)
+            // values[2] and values[3] are indexed only after a four-value check.
+            if (values.Length >= 4)
             {
                 // Convert also executes the command: false when everything is off, true when the
                 // passive icon is chosen. Each re-evaluation of the binding therefore calls the
