@@ -53,9 +53,7 @@ namespace LastVersionUA.Converters
                 case "Int16":
                 case "Int32":
                 case "Int64":
-                    // Boxed Int16 or Int64 throw on this unbox, and Convert's catch then returns
-                    // 0.
-                    return (int)obj;
+                    return System.Convert.ToDouble(obj);
                 case "String":
                     double value;
                     if (double.TryParse((string)obj, out value))
