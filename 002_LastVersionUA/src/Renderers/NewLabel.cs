@@ -80,9 +80,8 @@ namespace LastVersionUA.Renderers
         public ISendValueControler SendValueController { get; set; }
         public void SetNewValue(object newvalue)
         {
-            // Expects a non-null value, since GetType() is called on it. Types not listed, such as
-            // String or SByte, leave Text unchanged.
-            switch (newvalue.GetType().Name)
+            // A null value, like types not listed such as String or SByte, leaves Text unchanged.
+            switch (newvalue?.GetType().Name)
             {
                 case "Byte":
                     Text = ((byte)newvalue).ToString();
