@@ -86,9 +86,9 @@ namespace LastVersionUA.Renderers
         public ISendValueControler SendValueController { get; set; }
         public void SetNewValue(object newvalue)
         {
-            // The value is used directly as an index, so 3 selects the fourth item. Null throws
-            // from GetType(); unlisted types leave the selection as it is.
-            switch (newvalue.GetType().Name)
+            // The value is used directly as an index, so 3 selects the fourth item. A null value
+            // and unlisted types leave the selection as it is.
+            switch (newvalue?.GetType().Name)
             {
                 case "Byte":
                     SelectedIndex = ((byte)newvalue);
