@@ -44,7 +44,13 @@ namespace LastVersionUA.Views.ContentViews
             // Ignored while a scan is running, because the refresh label's tap also routes here.
             if (!viewModel.CheckWiFi_Activated)
             {
-                await viewModel.UpdateWiFiListAsync();
+                try
+                {
+                    await viewModel.UpdateWiFiListAsync();
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
