@@ -42,8 +42,9 @@ namespace LastVersionUA.Views.FAN.ViewModels
 
         public BaseViewModeliFAN()
         {
-            // Subscribes to a static event, so every instance stays reachable from it and each one
-            // runs the reset below on every update.
+            // The handler is static and is removed before it is added, so the static event holds
+            // one handler and keeps no instance alive.
+            BaseModelDevice.UpdateDevice -= BaseModelVento_UpdateDevice;
             BaseModelDevice.UpdateDevice += BaseModelVento_UpdateDevice;
 
             TemperatureController = new TemperatureController(this);
@@ -237,7 +238,7 @@ namespace LastVersionUA.Views.FAN.ViewModels
         /// </summary>
         public static iFANViewModel currentVentilator { get; } = new iFANViewModel(BaseModelDevice.currentVentilator);
 
-        void BaseModelVento_UpdateDevice(DeviceViewModel sender)
+        static void BaseModelVento_UpdateDevice(DeviceViewModel sender)
         {
             // Only updates to devices in the FAN group reset the readings; other groups leave them
             // untouched.
