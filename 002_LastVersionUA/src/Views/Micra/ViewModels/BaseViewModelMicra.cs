@@ -48,12 +48,13 @@ namespace LastVersionUA.Views.Micra.ViewModels
 		}
 		public BaseViewModelMicra()
         {
+            BaseModelDevice.UpdateDevice -= BaseModelVento_UpdateDevice;
             BaseModelDevice.UpdateDevice += BaseModelVento_UpdateDevice;
             
             TemperatureController = new Settings.TemperatureController(this);
         }
 
-        private void BaseModelVento_UpdateDevice(DeviceViewModel sender)
+        private static void BaseModelVento_UpdateDevice(DeviceViewModel sender)
         {
             if (sender.Group == AddedDevice.Groups.VentoU)
             {
