@@ -74,16 +74,17 @@ namespace LastVersionUA.Views.Vento.ViewModels.Breezy
         }
 
         /// <summary>
-        /// Subscribes to a static event and never unsubscribes. The event keeps each instance
-        /// alive, and every instance reacts to each update.
+        /// The handler is static and is removed before it is added, so the static event holds
+        /// one handler and keeps no instance alive.
         /// </summary>
         public BaseViewModelBreezy()
         {
+            BaseModelDevice.UpdateDevice -= BaseModelVento_UpdateDevice;
             BaseModelDevice.UpdateDevice += BaseModelVento_UpdateDevice;
             TemperatureController = new TemperatureController(this);
         }
 
-        private void BaseModelVento_UpdateDevice(DeviceViewModel sender)
+        private static void BaseModelVento_UpdateDevice(DeviceViewModel sender)
         {
             // Only a Breezy update resets the chart. Clearing the elements and both step counters
             // together makes the history download start again from step 0 instead of appending to
