@@ -28,6 +28,7 @@ namespace LastVersionUA.Views.Micra.Views
         public SensorCorrectionView(StartPageViewModel context)
         {
             this.SpeedSenderer = new Thread(SendnewSped);
+            this.SpeedSenderer.IsBackground = true;
             this.SpeedSenderer.Start();
             if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
                 viewModel = new SensorCorrectionViewModel(new BaseViewModelMicra());
@@ -39,6 +40,7 @@ namespace LastVersionUA.Views.Micra.Views
         public SensorCorrectionView()
         {
             this.SpeedSenderer = new Thread(SendnewSped);
+            this.SpeedSenderer.IsBackground = true;
             this.SpeedSenderer.Start();
             if (BaseModelDevice.currentVentilator.Group == AddedDevice.Groups.FreshboxGroup)
                 viewModel = new SensorCorrectionViewModel(new BaseViewModelMicra());
