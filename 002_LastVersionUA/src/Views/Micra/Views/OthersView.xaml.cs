@@ -26,6 +26,7 @@ namespace LastVersionUA.Views.Micra.Views
         public OthersView()
         {
             SpeedSenderer = new Thread(SendnewSped);
+            SpeedSenderer.IsBackground = true;
             SpeedSenderer.Start();
             viewModel = new BaseViewModelMicra();
             BindingContext = viewModel;
