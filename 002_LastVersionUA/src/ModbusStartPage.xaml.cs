@@ -68,6 +68,7 @@ namespace LastVersionUA
             // The polling thread runs alongside the UI thread and writes to the parameters' Value
             // arrays. The handlers below read and change those same arrays.
             TCPThreadendParametrPage = new Thread(() => SendPageParametrsTCP());
+            TCPThreadendParametrPage.IsBackground = true;
             TCPThreadendParametrPage.Start();
 
             BindingContext = this;
