@@ -10,7 +10,7 @@ namespace LastVersionUA.Views
 {
     /// <summary>
     /// Main code-behind of the device list: the page, its panels, the row template of
-    /// DeviceListPage.2 and the taps of both.
+    /// DeviceListPage.RowTemplate and the taps of both.
     /// </summary>
     public partial class DeviceListPage : ContentPage
     {
@@ -36,7 +36,7 @@ namespace LastVersionUA.Views
             // The panels build their view models before they know their page.
             EditDeviceView.viewModel.CallPage = this;
             DeleteDeviceView.viewModel.CallPage = this;
-            // Each saved device is shown by the row template of DeviceListPage.2.
+            // Each saved device is shown by the row template of DeviceListPage.RowTemplate.
             deviceList.ItemTemplate = new DataTemplate(new cp { root = this }.LoadDataTemplate);
         }
 
