@@ -14,7 +14,7 @@ using TypeDevice = IxleNo.Device.TypeDevice;
 
 namespace Tests.App
 {
-    /// <summary>Issue 9's jobs from the program's start: the device list, adding and setting up units, language, about.</summary>
+    /// <summary>The jobs from the program's start: the device list, adding and setting up units, language, about.</summary>
     [Collection("Program")]
     public class DevicesTests
     {
@@ -323,7 +323,7 @@ namespace Tests.App
         static void Handler(object owner, string name) => OnMain(() =>
             owner.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(owner, new object[] { null, null }));
 
-        // Edit and delete from the device list's selection mode, which a long press on a row opens (issue 17).
+        // Edit and delete from the device list's selection mode, which a long press on a row opens.
 
         /// <summary>The cell the device list's template builds for a saved device (call on the main thread).</summary>
         static ViewCell Cell(DeviceViewModel device) =>
