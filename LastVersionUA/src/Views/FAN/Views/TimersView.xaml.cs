@@ -43,15 +43,15 @@ namespace LastVersionUA.Views.FAN.Views
         {
             switch(val)
             {
-                case (byte)0:
+                case 0:
                     return 0;
-                case (byte)2:
+                case 2:
                     return 5;
-                case (byte)3:
+                case 3:
                     return 15;
-                case (byte)4:
+                case 4:
                     return 30;
-                case (byte)6:
+                case 6:
                     return 60;
                 default:
                     return 0;

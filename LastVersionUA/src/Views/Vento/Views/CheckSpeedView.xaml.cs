@@ -141,19 +141,19 @@ namespace LastVersionUA.Views.Vento.Views
 						// The command itself goes through the binding context's ventilator.
 						switch (GetPrevSpeed())
 						{
-							case (byte)1:
+							case 1:
 								BaseModelDevice.SentReadWriteCommand(ventIrface.CreateSpeedModeCommand(1));
 								// In demo mode nothing answers the command, so the new mode is set
 								// locally to update the UI.
 								if (IsCurrentDemo())
 									ventIrface.P_SPEED_MODE = 1;
 								break;
-							case (byte)2:
+							case 2:
 								BaseModelDevice.SentReadWriteCommand(ventIrface.CreateSpeedModeCommand(2));
 								if (IsCurrentDemo())
 									ventIrface.P_SPEED_MODE = 2;
 								break;
-							case (byte)3:
+							case 3:
 								BaseModelDevice.SentReadWriteCommand(ventIrface.CreateSpeedModeCommand(3));
 								if (IsCurrentDemo())
 									ventIrface.P_SPEED_MODE = 3;
