@@ -265,7 +265,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
             };
             // Parameter 58 is the one this check ties to the Consumption entry; if the unit lists
             // it as not working, the entry is left out.
-            if (!BaseModelDevice.currentVentilator.NotWorkedParametrs.Contains(58))
+            if (!BaseModelDevice.currentVentilator.NotWorkedParametrs.Contains(IxleNo.BGCP.P_SuSPEED1))
             {
                 tmpList.Insert(0, new MenuItem()
                 {
@@ -513,7 +513,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
             };
             // Uses the same parameter 58 rule as the Breezy menu to decide whether Consumption is
             // shown.
-            if(!BaseModelDevice.currentVentilator.NotWorkedParametrs.Contains(58))
+            if(!BaseModelDevice.currentVentilator.NotWorkedParametrs.Contains(IxleNo.BGCP.P_SuSPEED1))
             {
                 tmpList.Insert(0, new MenuItem()
                 {

@@ -108,7 +108,7 @@ namespace LastVersionUA.Views.Vento.Views
                 // NotWorkedParametrs. The handler attached on the next line re-evaluates this
                 // whenever that list is replaced, so the button tracks the unit after construction
                 // too.
-                getMasterAddedButton.IsVisible = !BaseModelDevice.currentVentilator.NotWorkedParametrs.Contains(298);
+                getMasterAddedButton.IsVisible = !BaseModelDevice.currentVentilator.NotWorkedParametrs.Contains(BGCP.C_RestorSpeedSettings);
                 // This subscription is made for every device group, unlike the speed-limit
                 // subscriptions, which are only made for Multimatic and AHU.
                 BaseModelDevice.currentVentilator.PropertyChanged += CurrentVentilator_PropertyChanged2;
@@ -132,7 +132,7 @@ namespace LastVersionUA.Views.Vento.Views
             {
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
-                    getMasterAddedButton.IsVisible = !BaseModelDevice.currentVentilator.NotWorkedParametrs.Contains(298);
+                    getMasterAddedButton.IsVisible = !BaseModelDevice.currentVentilator.NotWorkedParametrs.Contains(BGCP.C_RestorSpeedSettings);
                 });
             }
         }
@@ -295,7 +295,7 @@ namespace LastVersionUA.Views.Vento.Views
                     // The write is only sent after the user answers Yes. Cancelling or dismissing
                     // the alert sends nothing. The page prefix comes from BGCP for parameter 298,
                     // the same number that controls the button's visibility.
-                    BaseModelDevice.SentWriteCommand(BGCP.SetPage(BGCP.GetPage(298)) +
+                    BaseModelDevice.SentWriteCommand(BGCP.SetPage(BGCP.GetPage(BGCP.C_RestorSpeedSettings)) +
                                                      "\u012A\u0001");
                 }
             }
