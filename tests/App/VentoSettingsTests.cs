@@ -263,10 +263,11 @@ namespace Tests.App
             TestProgram.OnMain(() => start.FindByName<CarouselView>("Items_CarouselView").CurrentItem = panel);
             // The unit's CO2 now (777 ppm, not its VOC of 30) is the newest point of the hour's chart.
             TestProgram.WaitFor(() => Co2().Chart?.Entries.Any(e => e.Value == 777) == true, 90, "CO2 chart entries");
-            // The Day button: one bar for each of the unit's 24 hourly entries, the newest last.
+            // The Day button: a bar an hour for the last 24 hours, the newest (this hour's entry) last.
+            TestProgram.WaitFor(() => history.Elements.Count >= 24 && history.IsDayDataLoaded, 90, "the day's history");
             var day = (Button)((Grid)((StackLayout)Co2().Content).Children[3]).Children[1];
             TestProgram.OnMain(() => day.SendClicked());
-            TestProgram.WaitFor(() => Co2().Chart?.Entries.Count() == 24 && Co2().Chart.Entries.All(e => e.Value.HasValue), 60, "24 filled day bars");
+            TestProgram.WaitFor(() => Co2().Chart?.Entries.Count() == 24 && Co2().Chart.Entries.Last().Value == 777, 60, "the day's newest bar");
             unit.Table[0x27] = BitConverter.GetBytes((short)650);
             Close("breezy");
         }
