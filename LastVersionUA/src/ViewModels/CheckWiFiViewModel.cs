@@ -29,7 +29,8 @@ namespace LastVersionUA.ViewModels
         }
 
         /// <summary>
-        /// Async void event handler; an exception thrown during the scan is caught here.
+        /// Async void event handler; an exception thrown during the scan is caught in
+        /// UpdateWiFiListAsync.
         /// </summary>
         private async void CheckWiFiViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -40,13 +41,7 @@ namespace LastVersionUA.ViewModels
                     // The back button is disabled and its action deactivates the view, which
                     // re-enables it through the else branch.
                     MainShellPage.BackButtonIsEnabled = (false, () => { Activated = false; });
-                    try
-                    {
-                        await UpdateWiFiListAsync();
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    await UpdateWiFiListAsync();
                 }
                 else
                 {
@@ -129,7 +124,7 @@ namespace LastVersionUA.ViewModels
         }
         /// <summary>
         /// CheckWiFi_Activated works as a busy flag, so an overlapping call returns immediately.
-        /// The flag is cleared again even when the scan throws.
+        /// An exception from the scan is caught, and the flag is cleared again.
         /// </summary>
         public async Task UpdateWiFiListAsync()
         {
@@ -150,10 +145,10 @@ namespace LastVersionUA.ViewModels
                         }
                     }
                 }
-                finally
+                catch (Exception)
                 {
-                    CheckWiFi_Activated = false;
                 }
+                CheckWiFi_Activated = false;
             }
         }
     }

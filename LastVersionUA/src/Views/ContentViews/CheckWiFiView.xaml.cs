@@ -44,13 +44,7 @@ namespace LastVersionUA.Views.ContentViews
             // Ignored while a scan is running, because the refresh label's tap also routes here.
             if (!viewModel.CheckWiFi_Activated)
             {
-                try
-                {
-                    await viewModel.UpdateWiFiListAsync();
-                }
-                catch (Exception)
-                {
-                }
+                await viewModel.UpdateWiFiListAsync();
             }
         }
 
