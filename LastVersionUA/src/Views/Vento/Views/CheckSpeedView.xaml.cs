@@ -137,32 +137,32 @@ namespace LastVersionUA.Views.Vento.Views
 
 					if (ventIrface != null)
 					{
-						// PrevSpeed is read from the view model of the connected device group.
-						// The command itself goes through the binding context's ventilator.
-						switch (GetPrevSpeed())
+						// PrevSpeed is read from the binding context's ventilator, the view model
+						// of the connected device group, and the command goes through it too.
+						switch ((parent.CurrentVentilator as VentoViewModel)?.PrevSpeed)
 						{
 							case 1:
 								BaseModelDevice.SentReadWriteCommand(ventIrface.CreateSpeedModeCommand(1));
 								// In demo mode nothing answers the command, so the new mode is set
 								// locally to update the UI.
-								if (IsCurrentDemo())
+								if (parent.CurrentVentilator.IsDemo)
 									ventIrface.P_SPEED_MODE = 1;
 								break;
 							case 2:
 								BaseModelDevice.SentReadWriteCommand(ventIrface.CreateSpeedModeCommand(2));
-								if (IsCurrentDemo())
+								if (parent.CurrentVentilator.IsDemo)
 									ventIrface.P_SPEED_MODE = 2;
 								break;
 							case 3:
 								BaseModelDevice.SentReadWriteCommand(ventIrface.CreateSpeedModeCommand(3));
-								if (IsCurrentDemo())
+								if (parent.CurrentVentilator.IsDemo)
 									ventIrface.P_SPEED_MODE = 3;
 								break;
 							// A PrevSpeed outside 1–3, for example 255 or 0, falls back to speed
 							// 1.
 							default:
 								BaseModelDevice.SentReadWriteCommand(ventIrface.CreateSpeedModeCommand(1));
-								if (IsCurrentDemo())
+								if (parent.CurrentVentilator.IsDemo)
 									ventIrface.P_SPEED_MODE = 1;
 
 								break;
@@ -207,30 +207,6 @@ namespace LastVersionUA.Views.Vento.Views
 
         private void StandartSpeed_RadioButton_Clicked(object sender, EventArgs e)
         {
-		}
-
-		private byte GetPrevSpeed()
-		{
-			switch (BaseModelDevice.currentVentilator.Group)
-			{
-				case Groups.AHUGroup: return BaseAHUViewModel.currentVentilator.PrevSpeed;
-				case Groups.FreshboxGroup: return BaseViewModelMicra.currentVentilator.PrevSpeed;
-				case Groups.VentoOldGroup: return BaseVentoOldViewModel.currentVentilator.PrevSpeed;
-				case Groups.BreezyGroup: return BaseViewModelBreezy.currentVentilator.PrevSpeed;
-				default: return BaseViewModelVento.currentVentilator.PrevSpeed;
-			}
-		}
-
-		private bool IsCurrentDemo()
-		{
-			switch (BaseModelDevice.currentVentilator.Group)
-			{
-				case Groups.AHUGroup: return BaseAHUViewModel.currentVentilator.IsDemo;
-				case Groups.FreshboxGroup: return BaseViewModelMicra.currentVentilator.IsDemo;
-				case Groups.VentoOldGroup: return BaseVentoOldViewModel.currentVentilator.IsDemo;
-				case Groups.BreezyGroup: return BaseViewModelBreezy.currentVentilator.IsDemo;
-				default: return BaseViewModelVento.currentVentilator.IsDemo;
-			}
 		}
     }
 }
