@@ -947,8 +947,8 @@ namespace LastVersionUA.ViewModels
         {
             try
             {
-                SetFlag_check_Click(false);
                 draged = false;
+                SetFlag_check_Click(false);
             }
             catch (Exception ex)
             {
