@@ -56,7 +56,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetCO2).P_SetCO2 = (ushort)((int)value);
+                        (device as IP_SetCO2).P_SetCO2 = (ushort)((short)value);
                         break;
 
                     // In the default unchecked context, an int outside 0..65535 wraps modulo
@@ -66,7 +66,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetCO2).P_SetCO2 = (ushort)((int)value);
+                        (device as IP_SetCO2).P_SetCO2 = (ushort)((long)value);
                         break;
 
                     // UInt16 needs no conversion, so the full range is kept.
