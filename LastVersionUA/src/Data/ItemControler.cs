@@ -32,7 +32,7 @@ namespace LastVersionUA.Data
 
         public ObservableCollection<IDevice> Items { get; } = new ObservableCollection<IDevice>();
 
-        public IDevice SelectedItem { get; }
+        public IDevice SelectedItem { get; private set; }
 
         public async Task<bool> AddItemAsync(IDevice device)
         {
@@ -176,6 +176,7 @@ namespace LastVersionUA.Data
             try
             {
                 await AddItemAsync(device);
+                SelectedItem = Items.FirstOrDefault(x => x.Id == device.Id);
                 await UpdateSelectedItemAsync(device);
                 return await Task.FromResult(true);
             }
@@ -193,6 +194,7 @@ namespace LastVersionUA.Data
                 await AddItemsAsync(devices);
                 // The first device given is used as the selection source; an empty sequence throws
                 // and gives false.
+                SelectedItem = Items.FirstOrDefault(x => x.Id == devices.First().Id);
                 await UpdateSelectedItemAsync(devices.First());
                 AddItemsAndSelectLastItems?.Invoke(devices);
                 return await Task.FromResult(true);
