@@ -202,6 +202,10 @@ namespace LastVersionUA.ViewModels
                             CustomLogger.Error(ex.Message);
                         }
                     }
+                    catch (ObjectDisposedException)
+                    {
+                        break;
+                    }
                     catch (Exception ex)
                     {                        
                         CustomLogger.Error(ex.Message);
