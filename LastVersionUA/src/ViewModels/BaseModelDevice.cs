@@ -2153,7 +2153,7 @@ namespace LastVersionUA.ViewModels
                                             try
                                             {
                                                 if(Stream.CanRead)
-                                                    bytes = Stream.Read(data, 0, data.Length);
+                                                    bytes += Stream.Read(data, bytes, data.Length - bytes);
                                             }
                                             catch (ArgumentNullException ex)
                                             {
@@ -2218,7 +2218,7 @@ namespace LastVersionUA.ViewModels
                                                 break;
                                             } 
                                         }
-                                        while (Stream != null && Stream.DataAvailable);
+                                        while (Stream != null && Stream.DataAvailable && bytes < data.Length);
 
                                         if (bytes == 0)
                                             continue;
