@@ -53,6 +53,7 @@ namespace LastVersionUA.ViewModels
         static int PeriodAccountConfirmed { get; set; } = 30000;
 
         static bool _udpClientAvailable = true;
+        static Task<UdpReceiveResult> _pendingReceive;
 
         static readonly WiFiManager WiFiManager = App.WiFiManager;
         static readonly NLog.Logger CustomLogger = LogManager.GetCurrentClassLogger();
@@ -2003,7 +2004,8 @@ namespace LastVersionUA.ViewModels
                                 {
                                     if (UdpClient.Client != null && _udpClientAvailable == true)
                                     {
-                                        var receiveTask = UdpClient.ReceiveAsync();
+                                        var receiveTask = _pendingReceive ?? UdpClient.ReceiveAsync();
+                                        _pendingReceive = null;
                                         if (await Task.WhenAny(receiveTask, Task.Delay(5000)) == receiveTask)
                                         {
                                             data = receiveTask.Result.Buffer;
@@ -2014,11 +2016,12 @@ namespace LastVersionUA.ViewModels
                                         {
                                             isParameterReceivedByUDP = false;
                                             _udpClientAvailable = false;
+                                            _pendingReceive = receiveTask;
                                         }
                                     }
                                     else
                                     {
-                                        _udpClientAvailable = UdpClient.Available > 0 ? true : false;
+                                        _udpClientAvailable = UdpClient.Available > 0 || _pendingReceive != null ? true : false;
                                     }
                                 }
                                 catch (ObjectDisposedException ex)
