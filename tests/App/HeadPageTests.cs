@@ -177,8 +177,12 @@ namespace Tests.App
             var device = Open(unit, id: "03FFFFFFFFFFFFFF", answers: false);
             try
             {
-                System.Threading.Thread.Sleep(1500);
+                System.Threading.Thread.Sleep(6000);
                 Assert.True(TestProgram.OnMain(() => Head.viewModel.NoConnectionView.IsVisible) && !BaseModelDevice.CurDevNow.Connection);
+                // Past the five-second receive timeout the receive loop waits for the next reply; it does not spin.
+                var cpu = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
+                System.Threading.Thread.Sleep(2000);
+                Assert.True((System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime - cpu).TotalMilliseconds < 1000);
             }
             finally { Close(device, unit); }
             device = Open(unit, password: "9999");
