@@ -75,6 +75,14 @@ namespace LastVersionUA
             InitializeComponent();
         }
 
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            // Taken off the navigation stack (back): the closed connection ends the polling loop.
+            if (Parent == null)
+                tcpClient.Close();
+        }
+
         void UnFocusElement(object x)
         {
             var view = (ParametrModeBus)x;
@@ -174,7 +182,7 @@ namespace LastVersionUA
         {
             try
             {
-                while (true)
+                while (tcpClient.Connected)
                 {
                     // Any failure ends the current pass, and the items left in that pass are
                     // skipped until the next pass one second later.

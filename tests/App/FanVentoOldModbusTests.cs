@@ -247,6 +247,11 @@ namespace Tests.App
                 WaitFor(() => { lock (unit) return unit.Holding[18] == 14; }, 10, "setpoint stepped down");
                 Press("-");
                 WaitFor(() => { lock (unit) return unit.Holding[18] == 13; }, 10, "setpoint stepped down twice");
+                // Back from the page: it reads the unit no more, so a new room temperature stays unread.
+                OnMain(() => Shell.Current.Navigation.PopAsync(false)).Wait();
+                lock (unit) unit.Input[1] = 216;
+                System.Threading.Thread.Sleep(2500);
+                Assert.Equal(215, (int)page.CurrentTemperatur.Value[0]);
             }
             finally { lock (unit) unit.Reset(); Back(); }
         }
