@@ -1126,7 +1126,7 @@ namespace LastVersionUA.Views.Vento.ViewModels
                 {
                     passiveState = 0;
                     // Set Passive Mode to 0 on current device
-                    LastVersionUA.ViewModels.BaseModelDevice.SentReadWriteCommand($"{BGCP.SetPage(BGCP.GetPage(routePP))}{(char)routePP}");
+                    LastVersionUA.ViewModels.BaseModelDevice.SentReadWriteCommand($"{BGCP.SetPage(BGCP.GetPage(routePP))}{(char)routePP}{(char)passiveState}");
                     // Set Passive Mode to Decentral
                     LastVersionUA.ViewModels.BaseModelDevice.SentReadWriteCommand("·\x00");
                     IsPassiveVentModeActivated = false;
