@@ -128,12 +128,14 @@ namespace Tests.App
                 WaitFor(() => wifi.viewModel.ApplyIsEnabled, 10, "Wi-Fi page ready");
                 Assert.Equal("Home", wifi.viewModel.SelectedNetwork.Ssid);
                 Assert.Contains(wifi.viewModel.Resources["YourWiFiSsidIs2_Label"], Texts(wifi));
-                OnMain(() => wifi.viewModel.RetCommand.Execute(null));
-                var search = OnMain(() => (SearchAllDeviceInHomeNetworkPage)Top);
+                var onMain = new List<bool>(); // the list's changes, whether each came on the main thread
+                var search = OnMain(() => { wifi.viewModel.RetCommand.Execute(null); var page = (SearchAllDeviceInHomeNetworkPage)Top;
+                    page.viewModel.Devices.CollectionChanged += (s, e) => { lock (onMain) onMain.Add(Xamarin.Essentials.MainThread.IsMainThread); }; return page; });
                 WaitFor(() => OnMain(() => search.CheckWiFi_View.viewModel.Activated), 5, "search started");
                 WaitFor(() => OnMain(() => !search.CheckWiFi_View.viewModel.Activated), 20, "search done");
                 var units = TestProgram.Units.Units.Where(u => !u.IsOld).ToList();
                 var found = OnMain(() => search.viewModel.Devices.ToList());
+                lock (onMain) Assert.True(onMain.Count > 0 && onMain.All(m => m), "the found list changed off the main thread");
                 foreach (var d in found)
                     Assert.Equal(units.Single(u => u.Id == d.Id).Type, (byte)d.DeviceType);
                 Assert.Contains(found, d => d.Id == units[0].Id);

@@ -189,7 +189,7 @@ namespace LastVersionUA.ViewModels
                             {
                                 CustomLogger.Info(string.Format("Новое устройство прошло проверку и готово к добавлению, количество елементов в списке: {0}", Devices.Count));
                                 viewModel.AddedDevice = true;
-                                Devices.Add(viewModel);
+                                MainThread.InvokeOnMainThreadAsync(() => Devices.Add(viewModel)).Wait();
                                 CustomLogger.Info(string.Format("Новое устройство добавлено, количество елементов в списке: {0}", Devices.Count));
                                 countInen = 0;
                             }
