@@ -386,12 +386,14 @@ namespace Tests.App
             var firmware = Setting<LastVersionUA.Views.Device.Views.FirmwareView>(MenuItemType.Firmware);
             var (version, newest) = (Value(0x86), TestProgram.Cloud.Releases.Last());
             WaitFor(() => Model.P_VerMAIN_FMW.Item1 == version[0] && Model.P_VerMAIN_FMW.Item2 == version[1], 10, "unit's firmware version");
-            OnMain(() => ((IButtonController)Find(firmware, e => e is Button)).SendClicked());
-            WaitFor(() => Top?.viewModel.CurrentContent is LastVersionUA.Views.AHU.Views.FirmwareHistoryView, 10, "firmware history");
+            var onMain = new System.Collections.Generic.List<bool>(); // the history list's changes, whether each came on the main thread
+            OnMain(() => { ((IButtonController)Find(firmware, e => e is Button)).SendClicked(); ((LastVersionUA.Views.AHU.Views.FirmwareHistoryView)Top.viewModel.CurrentContent)
+                .FMVList.CollectionChanged += (s, e) => { lock (onMain) onMain.Add(Xamarin.Essentials.MainThread.IsMainThread); }; });
             var history = (LastVersionUA.Views.AHU.Views.FirmwareHistoryView)Top.viewModel.CurrentContent;
             var vm = (LastVersionUA.Views.AHU.ViewModels.FirmwareHistoryViewModel)Context(history);
             WaitFor(() => vm.UpdateFirmvareIsTrue && OnMain(() => history.FindByName<ListView>("FMWList").ItemsSource.Cast<string>().Count()) == TestProgram.Cloud.Releases.Count
                 && OnMain(() => Find(history.FindByName<View>("newVersionFirmwareView"), e => e is Label l && l.Text == $"{newest.Main}.{newest.Patch}")) != null, 10, "newer firmware, its version and history");
+            lock (onMain) Assert.True(onMain.Count > 0 && onMain.All(m => m), "the history list changed off the main thread");
             OnMain(() => ((IButtonController)Find(history, e => e is Button b && b.IsEnabled && b.Text == "Update firmware")).SendClicked());
             Assert.True(vm.UpdateFMVViewIsVisible);
             beforeSending();

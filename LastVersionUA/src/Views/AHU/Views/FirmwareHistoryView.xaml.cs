@@ -53,7 +53,7 @@ namespace LastVersionUA.Views.AHU.Views
 
         private void FirmwareHistoryView_CallPageUpdate(Page page)
         {
-            // The cloud checks run off the UI thread, and any exception thrown on this path is
+            // The cloud checks are waited for off the UI thread, and any exception thrown on this path is
             // swallowed here.
             Task.Run(() =>
             {
@@ -85,7 +85,7 @@ namespace LastVersionUA.Views.AHU.Views
 
         private void CheckUpdates()
         {
-            UpdateList();
+            MainThread.InvokeOnMainThreadAsync(UpdateList).Wait();
             // Blocks this worker thread until the server check finishes, so the new-version view
             // is shown only after it.
             _ = CheckUpdatesOnServer(viewModel.CurrentVentilator.DeviceType, viewModel.CurrentVentilator.P_VerMAIN_FMW.Item1, viewModel.CurrentVentilator.P_VerMAIN_FMW.Item2).Result;
@@ -94,7 +94,7 @@ namespace LastVersionUA.Views.AHU.Views
 
       
 
-        private async void UpdateList()
+        private async Task UpdateList()
         {
             var fmwINFO = await CloudWorker.CheckFMWINFOAsync(viewModel.CurrentVentilator.DeviceType, App.CultureInfo);
 
