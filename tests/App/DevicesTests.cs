@@ -212,6 +212,12 @@ namespace Tests.App
                     OnMain(() => wifi.viewModel.RetCommand.Execute(null));
                     Handler(OnMain(() => (ClickButtonPage)Top), "Next_Button_Clicked");
                     WaitFor(() => OnMain(() => Top is NewPasswordWifiPage), 20, "unit found on its access point");
+                    unit.Silent = true; // the unit answers no more: the phone stays on its access point, and the setup fails back to the button page
+                    OnMain(() => ((NewPasswordWifiPage)Top).viewModel.NextPageCommand.Execute(null));
+                    WaitFor(() => OnMain(() => Top is ClickButtonPage), 25, "the button page again");
+                    unit.Silent = false;
+                    Handler(OnMain(() => (ClickButtonPage)Top), "Next_Button_Clicked");
+                    WaitFor(() => OnMain(() => Top is NewPasswordWifiPage), 20, "unit found on its access point");
                     Assert.Equal("Setup mode", ProgramApp.WiFiManager.GetCurrentNetwork().Ssid);
                     var form = OnMain(() => (NewPasswordWifiPage)Top);
                     OnMain(() => { form.DeviceName_entry.MainCustomEntry.Text = "Bedroom"; form.DevicePassword_entry.MainCustomEntry.Text = "4321"; form.CloudControl_CheckBox.IsChecked = true; });

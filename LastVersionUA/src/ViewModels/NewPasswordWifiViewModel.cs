@@ -277,7 +277,7 @@ namespace LastVersionUA.ViewModels
         {
             try
             {
-                Shell.Current.Navigation.RemovePage(CallPage.Navigation.NavigationStack[CallPage.Navigation.NavigationStack.Count - 2]);
+                Shell.Current.Navigation.RemovePage(CallPage.Navigation.NavigationStack[CallPage.Navigation.NavigationStack.Count - 3]);
                 Shell.Current.Navigation.RemovePage(CallPage.Navigation.NavigationStack[CallPage.Navigation.NavigationStack.Count - 3]);
                 CustomLogger.Info("Возврат на страницу ClickButtonPage");
                 await Shell.Current.Navigation.PopAsync();
