@@ -53,8 +53,8 @@ namespace LastVersionUA.Views.AHU.Views
 
         private void FirmwareHistoryView_CallPageUpdate(Page page)
         {
-            // The cloud checks are waited for off the UI thread, and any exception thrown on this path is
-            // swallowed here.
+            // The cloud checks are waited for off the UI thread, and any exception thrown on this
+            // path is swallowed here.
             Task.Run(() =>
             {
                 try
