@@ -981,7 +981,7 @@ namespace LastVersionUA.ViewModels
         {
             try
             {
-                Function = 4;
+                Function = 5;
 
                 if (str == null)
                     str = "";
