@@ -19,13 +19,12 @@ namespace LastVersionUA.Converters
                     // The first true bool gives true at once.
                     case bool boolValue when boolValue:
                         return true;
-                    // The first byte decides the result alone: 1 or more gives true, 0 gives
-                    // false, and later values are not checked.
-                    case byte byteValue:
-                        return byteValue >= 1;
+                    // So does the first byte of 1 or more; a byte of 0 is passed over.
+                    case byte byteValue when byteValue >= 1:
+                        return true;
                 }
             }
-            // Also false for an empty list or when only false bools and other types are present.
+            // Also false for an empty list or when only false bools, zero bytes and other types are present.
             return false;
         }
 
