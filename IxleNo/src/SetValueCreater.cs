@@ -93,7 +93,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetPM2_5).P_SetPM2_5 = (ushort)((int)value);
+                        (device as IP_SetPM2_5).P_SetPM2_5 = (ushort)((short)value);
                         break;
 
                     // An int out of the ushort range wraps: 65536 is stored as 0, and 65537 as 1.
@@ -102,7 +102,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetPM2_5).P_SetPM2_5 = (ushort)((int)value);
+                        (device as IP_SetPM2_5).P_SetPM2_5 = (ushort)((long)value);
                         break;
 
                     case "UInt16":
@@ -127,7 +127,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_BoostDelaySwitchingOn).P_BoostDelaySwitchingOn = (byte)((int)value);
+                        (device as IP_BoostDelaySwitchingOn).P_BoostDelaySwitchingOn = (byte)((short)value);
                         break;
 
                     // The int-to-byte cast keeps only the low 8 bits. For example, 300 is stored
@@ -137,7 +137,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_BoostDelaySwitchingOn).P_BoostDelaySwitchingOn = (byte)((int)value);
+                        (device as IP_BoostDelaySwitchingOn).P_BoostDelaySwitchingOn = (byte)((long)value);
                         break;
 
                     // A ushort above 255 wraps the same way: 256 becomes 0 and 511 becomes 255.
@@ -165,7 +165,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_BoostDelaySwitchingOff).P_BoostDelaySwitchingOff = (byte)((int)value);
+                        (device as IP_BoostDelaySwitchingOff).P_BoostDelaySwitchingOff = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -173,7 +173,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_BoostDelaySwitchingOff).P_BoostDelaySwitchingOff = (byte)((int)value);
+                        (device as IP_BoostDelaySwitchingOff).P_BoostDelaySwitchingOff = (byte)((long)value);
                         // Only the low 8 bits of the int survive, so 260 is stored as 4.
                         break;
 
@@ -206,7 +206,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_VALUE_TEMPERATURE).P_VALUE_TEMPERATURE = (sbyte)((int)value);
+                        (device as IP_VALUE_TEMPERATURE).P_VALUE_TEMPERATURE = (sbyte)((short)value);
                         break;
 
                     // An int keeps its low 8 bits read as signed. For example, -10 stays -10, 200
@@ -216,7 +216,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_VALUE_TEMPERATURE).P_VALUE_TEMPERATURE = (sbyte)((int)value);
+                        (device as IP_VALUE_TEMPERATURE).P_VALUE_TEMPERATURE = (sbyte)((long)value);
                         break;
 
                     // A ushort wraps the same way: 255 becomes -1 and 383 becomes 127.
@@ -244,7 +244,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_VALUE_AQI).P_VALUE_AQI = (int)value;
+                        (device as IP_VALUE_AQI).P_VALUE_AQI = (short)value;
                         break;
 
                     // The int is stored as given, negative values included.
@@ -253,7 +253,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_VALUE_AQI).P_VALUE_AQI = (int)value;
+                        (device as IP_VALUE_AQI).P_VALUE_AQI = (int)(long)value;
                         break;
 
                     // A ushort widens to int, so 65535 stays 65535.
@@ -280,7 +280,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_VALUE_HUMIDITY).P_VALUE_HUMIDITY = (byte)((int)value);
+                        (device as IP_VALUE_HUMIDITY).P_VALUE_HUMIDITY = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -290,7 +290,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_VALUE_HUMIDITY).P_VALUE_HUMIDITY = (byte)((int)value);
+                        (device as IP_VALUE_HUMIDITY).P_VALUE_HUMIDITY = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -317,7 +317,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_MOTION_LIGHT_SPEED).P_MOTION_LIGHT_SPEED = (byte)((int)value);
+                        (device as IP_MOTION_LIGHT_SPEED).P_MOTION_LIGHT_SPEED = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -325,7 +325,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_MOTION_LIGHT_SPEED).P_MOTION_LIGHT_SPEED = (byte)((int)value);
+                        (device as IP_MOTION_LIGHT_SPEED).P_MOTION_LIGHT_SPEED = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -352,7 +352,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_BOOST_SPEED).P_BOOST_SPEED = (byte)((int)value);
+                        (device as IP_BOOST_SPEED).P_BOOST_SPEED = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -360,7 +360,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_BOOST_SPEED).P_BOOST_SPEED = (byte)((int)value);
+                        (device as IP_BOOST_SPEED).P_BOOST_SPEED = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -386,7 +386,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_INTERVAL_SPEED).P_INTERVAL_SPEED = (byte)((int)value);
+                        (device as IP_INTERVAL_SPEED).P_INTERVAL_SPEED = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -394,7 +394,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_INTERVAL_SPEED).P_INTERVAL_SPEED = (byte)((int)value);
+                        (device as IP_INTERVAL_SPEED).P_INTERVAL_SPEED = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -421,7 +421,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_MANUAL_SPEED).P_MANUAL_SPEED = (byte)((int)value);
+                        (device as IP_MANUAL_SPEED).P_MANUAL_SPEED = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -429,7 +429,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_MANUAL_SPEED).P_MANUAL_SPEED = (byte)((int)value);
+                        (device as IP_MANUAL_SPEED).P_MANUAL_SPEED = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -456,7 +456,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_ManualSPEED).P_ManualSPEED = (byte)((int)value);
+                        (device as IP_ManualSPEED).P_ManualSPEED = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -464,7 +464,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_ManualSPEED).P_ManualSPEED = (byte)((int)value);
+                        (device as IP_ManualSPEED).P_ManualSPEED = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -491,7 +491,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_Set10V_SENSOR).P_Set10V_SENSOR = (byte)((int)value);
+                        (device as IP_Set10V_SENSOR).P_Set10V_SENSOR = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -499,7 +499,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_Set10V_SENSOR).P_Set10V_SENSOR = (byte)((int)value);
+                        (device as IP_Set10V_SENSOR).P_Set10V_SENSOR = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -525,7 +525,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetRH).P_SetRH = (byte)((int)value);
+                        (device as IP_SetRH).P_SetRH = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -533,7 +533,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetRH).P_SetRH = (byte)((int)value);
+                        (device as IP_SetRH).P_SetRH = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -560,7 +560,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetVOC).P_SetVOC = (byte)((int)value);
+                        (device as IP_SetVOC).P_SetVOC = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -568,7 +568,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetVOC).P_SetVOC = (byte)((int)value);
+                        (device as IP_SetVOC).P_SetVOC = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -594,7 +594,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetFILTER_TIMER).P_SetFILTER_TIMER = (ushort)((int)value);
+                        (device as IP_SetFILTER_TIMER).P_SetFILTER_TIMER = (ushort)((short)value);
                         break;
 
                     // An int wraps modulo 65536: 65540 is stored as 4.
@@ -603,7 +603,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetFILTER_TIMER).P_SetFILTER_TIMER = (ushort)((int)value);
+                        (device as IP_SetFILTER_TIMER).P_SetFILTER_TIMER = (ushort)((long)value);
                         break;
 
                     case "UInt16":
@@ -629,7 +629,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SuSPEED0).P_SuSPEED0 = (byte)((int)value);
+                        (device as IP_SuSPEED0).P_SuSPEED0 = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -637,7 +637,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SuSPEED0).P_SuSPEED0 = (byte)((int)value);
+                        (device as IP_SuSPEED0).P_SuSPEED0 = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -663,7 +663,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_ExSPEED0).P_ExSPEED0 = (byte)((int)value);
+                        (device as IP_ExSPEED0).P_ExSPEED0 = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -671,7 +671,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_ExSPEED0).P_ExSPEED0 = (byte)((int)value);
+                        (device as IP_ExSPEED0).P_ExSPEED0 = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -698,7 +698,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetMinSuAirOutTEMP).P_SetMinSuAirOutTEMP = (byte)((int)value);
+                        (device as IP_SetMinSuAirOutTEMP).P_SetMinSuAirOutTEMP = (byte)((short)value);
                         break;
 
                     // A negative int comes out as 256 minus its magnitude: -5 is stored as 251.
@@ -707,7 +707,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetMinSuAirOutTEMP).P_SetMinSuAirOutTEMP = (byte)((int)value);
+                        (device as IP_SetMinSuAirOutTEMP).P_SetMinSuAirOutTEMP = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -733,7 +733,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetTEMP_WinterSummer).P_SetTEMP_WinterSummer = (byte)((int)value);
+                        (device as IP_SetTEMP_WinterSummer).P_SetTEMP_WinterSummer = (byte)((short)value);
                         break;
 
                     // A negative int wraps: -1 is stored as 255, and 300 as 44.
@@ -742,7 +742,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetTEMP_WinterSummer).P_SetTEMP_WinterSummer = (byte)((int)value);
+                        (device as IP_SetTEMP_WinterSummer).P_SetTEMP_WinterSummer = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -769,7 +769,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_MainHeaterMODE).P_MainHeaterMODE = (byte)((int)value);
+                        (device as IP_MainHeaterMODE).P_MainHeaterMODE = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -777,7 +777,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_MainHeaterMODE).P_MainHeaterMODE = (byte)((int)value);
+                        (device as IP_MainHeaterMODE).P_MainHeaterMODE = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -803,7 +803,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetMainHeaterMANUAL).P_SetMainHeaterMANUAL = (byte)((int)value);
+                        (device as IP_SetMainHeaterMANUAL).P_SetMainHeaterMANUAL = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -811,7 +811,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetMainHeaterMANUAL).P_SetMainHeaterMANUAL = (byte)((int)value);
+                        (device as IP_SetMainHeaterMANUAL).P_SetMainHeaterMANUAL = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -837,7 +837,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_CoolerMODE).P_CoolerMODE = (byte)((int)value);
+                        (device as IP_CoolerMODE).P_CoolerMODE = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -845,7 +845,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_CoolerMODE).P_CoolerMODE = (byte)((int)value);
+                        (device as IP_CoolerMODE).P_CoolerMODE = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -871,7 +871,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetCoolerMANUAL).P_SetCoolerMANUAL = (byte)((int)value);
+                        (device as IP_SetCoolerMANUAL).P_SetCoolerMANUAL = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -879,7 +879,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetCoolerMANUAL).P_SetCoolerMANUAL = (byte)((int)value);
+                        (device as IP_SetCoolerMANUAL).P_SetCoolerMANUAL = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -905,7 +905,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_BPS_ROTOR_MODE).P_BPS_ROTOR_MODE = (byte)((int)value);
+                        (device as IP_BPS_ROTOR_MODE).P_BPS_ROTOR_MODE = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -913,7 +913,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_BPS_ROTOR_MODE).P_BPS_ROTOR_MODE = (byte)((int)value);
+                        (device as IP_BPS_ROTOR_MODE).P_BPS_ROTOR_MODE = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -939,7 +939,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetBpsRotorMANUAL).P_SetBpsRotorMANUAL = (byte)((int)value);
+                        (device as IP_SetBpsRotorMANUAL).P_SetBpsRotorMANUAL = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -947,7 +947,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetBpsRotorMANUAL).P_SetBpsRotorMANUAL = (byte)((int)value);
+                        (device as IP_SetBpsRotorMANUAL).P_SetBpsRotorMANUAL = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -973,7 +973,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_FPLC_SuSPEED).P_FPLC_SuSPEED = (byte)((int)value);
+                        (device as IP_FPLC_SuSPEED).P_FPLC_SuSPEED = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -981,7 +981,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_FPLC_SuSPEED).P_FPLC_SuSPEED = (byte)((int)value);
+                        (device as IP_FPLC_SuSPEED).P_FPLC_SuSPEED = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1007,7 +1007,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_FPLC_ExSPEED).P_FPLC_ExSPEED = (byte)((int)value);
+                        (device as IP_FPLC_ExSPEED).P_FPLC_ExSPEED = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1015,7 +1015,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_FPLC_ExSPEED).P_FPLC_ExSPEED = (byte)((int)value);
+                        (device as IP_FPLC_ExSPEED).P_FPLC_ExSPEED = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1042,7 +1042,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_OPERATION_MODE).P_OPERATION_MODE = (byte)((int)value);
+                        (device as IP_OPERATION_MODE).P_OPERATION_MODE = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1050,7 +1050,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_OPERATION_MODE).P_OPERATION_MODE = (byte)((int)value);
+                        (device as IP_OPERATION_MODE).P_OPERATION_MODE = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1076,7 +1076,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetTIMER_TEMP).P_SetTIMER_TEMP = (byte)((int)value);
+                        (device as IP_SetTIMER_TEMP).P_SetTIMER_TEMP = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1084,7 +1084,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetTIMER_TEMP).P_SetTIMER_TEMP = (byte)((int)value);
+                        (device as IP_SetTIMER_TEMP).P_SetTIMER_TEMP = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1111,7 +1111,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_SetPreHeaterMANUAL).P_SetPreHeaterMANUAL = (byte)((int)value);
+                        (device as IP_SetPreHeaterMANUAL).P_SetPreHeaterMANUAL = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1119,7 +1119,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_SetPreHeaterMANUAL).P_SetPreHeaterMANUAL = (byte)((int)value);
+                        (device as IP_SetPreHeaterMANUAL).P_SetPreHeaterMANUAL = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1145,7 +1145,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_KKB_HYSTERESIS).P_KKB_HYSTERESIS = (byte)((int)value);
+                        (device as IP_KKB_HYSTERESIS).P_KKB_HYSTERESIS = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1153,7 +1153,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_KKB_HYSTERESIS).P_KKB_HYSTERESIS = (byte)((int)value);
+                        (device as IP_KKB_HYSTERESIS).P_KKB_HYSTERESIS = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1179,7 +1179,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_KKB_MinTimeON).P_KKB_MinTimeON = (byte)((int)value);
+                        (device as IP_KKB_MinTimeON).P_KKB_MinTimeON = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1187,7 +1187,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_KKB_MinTimeON).P_KKB_MinTimeON = (byte)((int)value);
+                        (device as IP_KKB_MinTimeON).P_KKB_MinTimeON = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1213,7 +1213,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_KKB_MinTimeOFF).P_KKB_MinTimeOFF = (byte)((int)value);
+                        (device as IP_KKB_MinTimeOFF).P_KKB_MinTimeOFF = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1221,7 +1221,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_KKB_MinTimeOFF).P_KKB_MinTimeOFF = (byte)((int)value);
+                        (device as IP_KKB_MinTimeOFF).P_KKB_MinTimeOFF = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1247,7 +1247,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_PreHeaterMODE).P_PreHeaterMODE = (byte)((int)value);
+                        (device as IP_PreHeaterMODE).P_PreHeaterMODE = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1255,7 +1255,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_PreHeaterMODE).P_PreHeaterMODE = (byte)((int)value);
+                        (device as IP_PreHeaterMODE).P_PreHeaterMODE = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1281,7 +1281,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_TEMP_CTRL).P_TEMP_CTRL = (byte)((int)value);
+                        (device as IP_TEMP_CTRL).P_TEMP_CTRL = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1289,7 +1289,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_TEMP_CTRL).P_TEMP_CTRL = (byte)((int)value);
+                        (device as IP_TEMP_CTRL).P_TEMP_CTRL = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1316,7 +1316,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_WaterMinStartTemp).P_WaterMinStartTemp = (byte)((int)value);
+                        (device as IP_WaterMinStartTemp).P_WaterMinStartTemp = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1324,7 +1324,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_WaterMinStartTemp).P_WaterMinStartTemp = (byte)((int)value);
+                        (device as IP_WaterMinStartTemp).P_WaterMinStartTemp = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1350,7 +1350,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_WaterMaxStartTemp).P_WaterMaxStartTemp = (byte)((int)value);
+                        (device as IP_WaterMaxStartTemp).P_WaterMaxStartTemp = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1358,7 +1358,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_WaterMaxStartTemp).P_WaterMaxStartTemp = (byte)((int)value);
+                        (device as IP_WaterMaxStartTemp).P_WaterMaxStartTemp = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1385,7 +1385,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_WaterMinAlarmTemp).P_WaterMinAlarmTemp = (byte)((int)value);
+                        (device as IP_WaterMinAlarmTemp).P_WaterMinAlarmTemp = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1393,7 +1393,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_WaterMinAlarmTemp).P_WaterMinAlarmTemp = (byte)((int)value);
+                        (device as IP_WaterMinAlarmTemp).P_WaterMinAlarmTemp = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1419,7 +1419,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_WaterMaxAlarmTemp).P_WaterMaxAlarmTemp = (byte)((int)value);
+                        (device as IP_WaterMaxAlarmTemp).P_WaterMaxAlarmTemp = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1427,7 +1427,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_WaterMaxAlarmTemp).P_WaterMaxAlarmTemp = (byte)((int)value);
+                        (device as IP_WaterMaxAlarmTemp).P_WaterMaxAlarmTemp = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1453,7 +1453,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_WaterMaxStartTime).P_WaterMaxStartTime = (byte)((int)value);
+                        (device as IP_WaterMaxStartTime).P_WaterMaxStartTime = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1461,7 +1461,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_WaterMaxStartTime).P_WaterMaxStartTime = (byte)((int)value);
+                        (device as IP_WaterMaxStartTime).P_WaterMaxStartTime = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1488,7 +1488,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_WaterValveMinPos).P_WaterValveMinPos = (byte)((int)value);
+                        (device as IP_WaterValveMinPos).P_WaterValveMinPos = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1496,7 +1496,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_WaterValveMinPos).P_WaterValveMinPos = (byte)((int)value);
+                        (device as IP_WaterValveMinPos).P_WaterValveMinPos = (byte)((long)value);
                         break;
 
                     case "UInt16":
@@ -1523,7 +1523,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_MainHEATER_TYPE).P_MainHEATER_TYPE = (byte)((int)value);
+                        (device as IP_MainHEATER_TYPE).P_MainHEATER_TYPE = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1531,7 +1531,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_MainHEATER_TYPE).P_MainHEATER_TYPE = (byte)((int)value);
+                        (device as IP_MainHEATER_TYPE).P_MainHEATER_TYPE = (byte)((long)value);
                         break;
 
                     // The sbyte bits are reinterpreted as unsigned: -1 becomes 255, -128 becomes
@@ -1570,7 +1570,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_DEF_MODE).P_DEF_MODE = (byte)((int)value);
+                        (device as IP_DEF_MODE).P_DEF_MODE = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1578,7 +1578,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_DEF_MODE).P_DEF_MODE = (byte)((int)value);
+                        (device as IP_DEF_MODE).P_DEF_MODE = (byte)((long)value);
                         break;
 
                     case "SByte":
@@ -1613,7 +1613,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_AutoReductionAirFlow).P_AutoReductionAirFlow = (byte)((int)value);
+                        (device as IP_AutoReductionAirFlow).P_AutoReductionAirFlow = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1621,7 +1621,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_AutoReductionAirFlow).P_AutoReductionAirFlow = (byte)((int)value);
+                        (device as IP_AutoReductionAirFlow).P_AutoReductionAirFlow = (byte)((long)value);
                         break;
 
                     case "SByte":
@@ -1656,7 +1656,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        (device as IP_MAIN_UpdFMW).P_MAIN_UpdFMW = ((byte)((int)value)).ToString();
+                        (device as IP_MAIN_UpdFMW).P_MAIN_UpdFMW = ((byte)((short)value)).ToString();
                         break;
 
                     case "Int32":
@@ -1664,7 +1664,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        (device as IP_MAIN_UpdFMW).P_MAIN_UpdFMW = ((byte)((int)value)).ToString();
+                        (device as IP_MAIN_UpdFMW).P_MAIN_UpdFMW = ((byte)((long)value)).ToString();
                         break;
 
                     // A string is stored exactly as given, without parsing or trimming.
@@ -1704,7 +1704,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        d1.P_BRIGHTNESS_MODE = (byte)((int)value);
+                        d1.P_BRIGHTNESS_MODE = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1712,7 +1712,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        d1.P_BRIGHTNESS_MODE = (byte)((int)value);
+                        d1.P_BRIGHTNESS_MODE = (byte)((long)value);
                         break;
 
                     case "SByte":
@@ -1760,7 +1760,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        d1.P_DisplayTimeSensors = (byte)((int)value);
+                        d1.P_DisplayTimeSensors = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1768,7 +1768,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        d1.P_DisplayTimeSensors = (byte)((int)value);
+                        d1.P_DisplayTimeSensors = (byte)((long)value);
                         break;
 
                     case "SByte":
@@ -1812,7 +1812,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        d1.P_DisplayTempSensor = (byte)((int)value);
+                        d1.P_DisplayTempSensor = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1820,7 +1820,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        d1.P_DisplayTempSensor = (byte)((int)value);
+                        d1.P_DisplayTempSensor = (byte)((long)value);
                         break;
 
                     case "SByte":
@@ -1864,7 +1864,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        d1.P_DisplayVocCO2Sensor = (byte)((int)value);
+                        d1.P_DisplayVocCO2Sensor = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1872,7 +1872,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        d1.P_DisplayVocCO2Sensor = (byte)((int)value);
+                        d1.P_DisplayVocCO2Sensor = (byte)((long)value);
                         break;
 
                     case "SByte":
@@ -1916,7 +1916,7 @@ namespace IxleNo
                         break;
 
                     case "Int16":
-                        d1.P_DisplayOnOff = (byte)((int)value);
+                        d1.P_DisplayOnOff = (byte)((short)value);
                         break;
 
                     case "Int32":
@@ -1924,7 +1924,7 @@ namespace IxleNo
                         break;
 
                     case "Int64":
-                        d1.P_DisplayOnOff = (byte)((int)value);
+                        d1.P_DisplayOnOff = (byte)((long)value);
                         break;
 
                     case "SByte":
