@@ -24,7 +24,8 @@ namespace LastVersionUA.Converters
                         return true;
                 }
             }
-            // Also false for an empty list or when only false bools, zero bytes and other types are present.
+            // Also false for an empty list or when only false bools, zero bytes and other types are
+            // present.
             return false;
         }
 
