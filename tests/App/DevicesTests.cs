@@ -222,12 +222,14 @@ namespace Tests.App
                     var form = OnMain(() => (NewPasswordWifiPage)Top);
                     OnMain(() => { form.DeviceName_entry.MainCustomEntry.Text = "Bedroom"; form.DevicePassword_entry.MainCustomEntry.Text = "4321"; form.CloudControl_CheckBox.IsChecked = true; });
                     OnMain(() => form.viewModel.NextPageCommand.Execute(null));
-                    WaitFor(() => unit.Table[0x94][0] == 1, 10, "unit given the home Wi-Fi");
-                    Assert.Equal(("Home", "homepass1", "4321", 1), (Text(unit.Table[0x95]), Text(unit.Table[0x96]), unit.Password, (int)unit.Table[0x9B][0]));
+                    WaitFor(() => { lock (unit) return unit.Table[0x94][0] == 1; }, 10, "unit given the home Wi-Fi"); // the stand-in applies one frame under its lock
+                    lock (unit) Assert.Equal(("Home", "homepass1", "4321", 1), (Text(unit.Table[0x95]), Text(unit.Table[0x96]), unit.Password, (int)unit.Table[0x9B][0]));
                     PhoneJoins("Home", "homepass1"); // the unit's access point is gone: the phone is back on the home network
                     WaitFor(() => OnMain(() => List.viewModel.Items.Any(d => d.Id == unit.Id) && Shell.Current.CurrentState.Location.OriginalString.Contains("headpage")), 30, "unit added");
                     var added = OnMain(() => List.viewModel.Items.Single(d => d.Id == unit.Id));
                     Assert.Equal(("Bedroom", "4321", AddedDevice.Groups.VentoGroup, true), (added.Name, added.DevicePWD, added.Group, added.IsSelected));
+                    Assert.Equal((unit.Id, "Bedroom"), OnMain(() => (BaseModelDevice.CurDevNow.Id, BaseModelDevice.CurDevNow.Name))); // the head page shows the new unit
+                    WaitFor(() => ProgramApp.ClickControl, 10, "the setup step's end"); // till then the program takes no tap
                 });
             }
             finally

@@ -90,6 +90,7 @@ namespace LastVersionUA.ViewModels
             App.AccountController.UpdateAccountStatusAction += AccountController_UpdateAccountStatusAction;
             App.DeviceControler.UpdateSelectedItemAction += UpdateItems;
             App.DeviceControler.UpdateSelectedItemAction += DeviceControler_UpdateSelectedItemAction;
+            App.DeviceControler.UpdateSelectedItemAction += BaseModelDevice.Items_UpdateSelectedItem;
             App.DeviceControler.UpdateItemAction += UpdateItems;
             App.DeviceControler.AddItemsAction += UpdateItems;
             App.DeviceControler.RemoveItemsAction += UpdateItems;
