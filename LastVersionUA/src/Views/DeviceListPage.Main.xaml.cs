@@ -115,7 +115,6 @@ namespace LastVersionUA.Views
             viewModel.StandartItem.Group = AddedDevice.Groups.Add;
             viewModel.StandartItem.DeviceType = IxleNo.Device.TypeDevice.NoCheckDevice;
             await App.DeviceControler.UpdateSelectedItemAsync(viewModel.StandartItem);
-            BaseModelDevice.Items_UpdateSelectedItem(viewModel.StandartItem);
         }
 
         /// <summary>
